@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CamTestScript : MonoBehaviour {
+    void Awake()
+    {
+        // Keeps this camera object alive when a new scene loads.
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,58 @@
+namespace IdxResCS
+{
+    public class QuestTutorialDataY05131
+    {
+        /// <summary>
+        /// Thirty-six steps, 0 to 35, with Max at 36 as the count. Every int field defaults to 0
+        /// and param0 to null, so an unassigned step has command 0.
+        /// </summary>
+        public enum eID : int
+        {
+              QTutoDataY000
+            , QTutoDataY001
+            , QTutoDataY002
+            , QTutoDataY003
+            , QTutoDataY004
+            , QTutoDataY005
+            , QTutoDataY006
+            , QTutoDataY007
+            , QTutoDataY008
+            , QTutoDataY009
+            , QTutoDataY010
+            , QTutoDataY011
+            , QTutoDataY012
+            , QTutoDataY013
+            , QTutoDataY014
+            , QTutoDataY015
+            , QTutoDataY016
+            , QTutoDataY017
+            , QTutoDataY018
+            , QTutoDataY019
+            , QTutoDataY020
+            , QTutoDataY021
+            , QTutoDataY022
+            , QTutoDataY023
+            , QTutoDataY024
+            , QTutoDataY025
+            , QTutoDataY026
+            , QTutoDataY027
+            , QTutoDataY028
+            , QTutoDataY029
+            , QTutoDataY030
+            , QTutoDataY031
+            , QTutoDataY032
+            , QTutoDataY033
+            , QTutoDataY034
+            , QTutoDataY035
+            , Max
+        }
+        public int command = 0;
+        public int posX = 0;
+        public int posY = 0;
+        public int value1 = 0;
+        public int value2 = 0;
+        public string param0;
+        public int wait = 0;
+        public int ofsY;
+    }
+}
