@@ -1,0 +1,725 @@
+// Stand-in for the Unity engine: the player loop that the host runs. It keeps the live objects, calls the
+// scripts' life-cycle messages, runs coroutines, invokes and destroys, loads scenes from the table the host
+// gives, makes blank placeholders for what a scene would hold, and prints the hierarchy (the screen).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class EngineLoop
+	{
+		static readonly List<GameObject> objects = new List<GameObject>();
+		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<SceneRequest> sceneRequests = new List<SceneRequest>();
+		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+
+		class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+		class SceneRequest { public string name; public bool additive; public AsyncOperation op; }
+
+		/// <summary>Scene name to its root objects: "path=Type,Type" (object path and the scripts it holds) or "Type".</summary>
+		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
+		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
+		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
+		/// <summary>Exceptions that scripts threw inside a message, a coroutine or an invoke (each is printed too).</summary>
+		public static readonly List<Exception> Errors = new List<Exception>();
+		public static bool QuitRequested { get; internal set; }
+		public static string ActiveSceneName { get; private set; } = string.Empty;
+		public static event Action<string> SceneLoaded;
+
+		// ---------------------------------------------------------------- the loop
+
+		/// <summary>Clears every object and loads the named scene now.</summary>
+		public static void Start(string scene)
+		{
+			foreach (GameObject go in objects.ToArray()) if (go.tr.parent == null) DestroyNow(go);
+			coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); sceneRequests.Clear();
+			QuitRequested = false;
+			BuildScene(scene, false);
+		}
+
+		public static void RunFrames(int n) { for (int i = 0; i < n && !QuitRequested; i++) RunFrame(); }
+
+		/// <summary>Runs frames until the condition holds (true) or maxFrames have run (false).</summary>
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames && !QuitRequested; i++) { if (condition()) return true; RunFrame(); }
+			return condition();
+		}
+
+		public static void RunFrame()
+		{
+			WWW.WaitForPending();
+			Input.BeginFrame();
+			Input.DeliverTap();
+			RunStarts();
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null, false);
+			RunInvokes();
+			RunCoroutines(false);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null, false);
+			RunCoroutines(true);
+			RunDestroys();
+			RunSceneRequests();
+			Time.Advance();
+		}
+
+		static void RunStarts()
+		{
+			for (int pass = 0; pass < 8; pass++)
+			{
+				bool any = false;
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+				{
+					if (mb.started || !mb.awakened || !mb.isActiveAndEnabled) continue;
+					mb.started = true; any = true;
+					object r = Call(mb, "Start", null, false);
+					if (r is IEnumerator e) StartCoroutine(mb, e, null);
+				}
+				if (!any) break;
+			}
+		}
+
+		// ---------------------------------------------------------------- objects and components
+
+		internal static void Register(GameObject go) { objects.Add(go); }
+
+		internal static Component Construct(Type type, GameObject go)
+		{
+			GameObject prev = Component.constructingFor;
+			Component.constructingFor = go;
+			try { return (Component)Activator.CreateInstance(type, true); }
+			finally { Component.constructingFor = prev; }
+		}
+
+		internal static Component AddComponent(GameObject go, Type type, bool fill)
+		{
+			if (type == typeof(Transform)) return go.tr;
+			Component c;
+			try { c = Construct(type, go); }
+			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+			go.components.Add(c);
+			if (c is MonoBehaviour mb)
+			{
+				behaviours.Add(mb);
+				if (fill) FillFields(mb, mb.transform, 0);
+				if (go.activeInHierarchy) Activate(mb);
+			}
+			return c;
+		}
+
+		static void Activate(MonoBehaviour mb)
+		{
+			if (mb.destroyed) return;
+			if (!mb.awakened)
+			{
+				mb.awakened = true;
+				object r = Call(mb, "Awake", null, false);
+				if (r is IEnumerator e) StartCoroutine(mb, e, null);
+			}
+			if (mb.enabledFlag && !mb.enableNotified && !mb.destroyed && mb.go.activeInHierarchy)
+			{
+				mb.enableNotified = true;
+				Call(mb, "OnEnable", null, false);
+			}
+		}
+
+		static void Deactivate(MonoBehaviour mb)
+		{
+			if (!mb.enableNotified) return;
+			mb.enableNotified = false;
+			Call(mb, "OnDisable", null, false);
+		}
+
+		internal static void SetActive(GameObject go, bool value)
+		{
+			bool was = go.activeInHierarchy;
+			go.activeSelfFlag = value;
+			ActiveChanged(go, was);
+		}
+
+		internal static void ActiveChanged(GameObject go, bool was)
+		{
+			if (go.destroyed) return;
+			bool now = go.activeInHierarchy;
+			if (was == now) return;
+			if (now) ActivateTree(go); else DeactivateTree(go);
+		}
+
+		static void ActivateTree(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray())
+			{
+				if (!go.activeInHierarchy) return;
+				if (c is MonoBehaviour mb) Activate(mb);
+			}
+			foreach (Transform t in go.tr.Children()) if (t.gameObject.activeSelfFlag && go.activeInHierarchy) ActivateTree(t.gameObject);
+		}
+
+		static void DeactivateTree(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour mb) { Deactivate(mb); StopCoroutines(mb, r => true); }
+			foreach (Transform t in go.tr.Children()) if (t.gameObject.activeSelfFlag) DeactivateTree(t.gameObject);
+		}
+
+		internal static void SetEnabled(Behaviour b, bool value)
+		{
+			if (b.enabledFlag == value) return;
+			b.enabledFlag = value;
+			if (b is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy)
+			{
+				if (value) Activate(mb); else Deactivate(mb);
+			}
+		}
+
+		// ---------------------------------------------------------------- destroying
+
+		internal static void ScheduleDestroy(Object obj, float delay)
+		{
+			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+		}
+
+		static void RunDestroys()
+		{
+			foreach (var e in destroyQueue.ToArray())
+			{
+				if (e.Value > Time.time + 1e-5f) continue;
+				destroyQueue.Remove(e);
+				DestroyNow(e.Key);
+			}
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (Object.IsNull(obj)) return;
+			if (obj is GameObject go) DestroyObject(go);
+			else if (obj is Transform t) DestroyObject(t.gameObject);
+			else if (obj is Component c) DestroyComponent(c);
+			else obj.destroyed = true;
+		}
+
+		static void DestroyObject(GameObject go)
+		{
+			if (go.destroyed) return;
+			foreach (Transform t in go.tr.Children()) DestroyObject(t.gameObject);
+			foreach (Component c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+			if (go.tr.parent != null) go.tr.parent.children.Remove(go.tr);
+			go.tr.destroyed = true;
+			go.destroyed = true;
+			objects.Remove(go);
+		}
+
+		static void DestroyComponent(Component c)
+		{
+			if (c.destroyed || c is Transform) return;
+			if (c is MonoBehaviour mb)
+			{
+				Deactivate(mb);
+				if (mb.awakened) Call(mb, "OnDestroy", null, false);
+				StopCoroutines(mb, r => true);
+				invokes.RemoveAll(i => i.owner == mb);
+				behaviours.Remove(mb);
+			}
+			c.go.components.Remove(c);
+			c.destroyed = true;
+		}
+
+		// ---------------------------------------------------------------- messages
+
+		static MethodInfo[] Methods(Type type, string name)
+		{
+			string key = type.AssemblyQualifiedName + ":" + name;
+			if (methodCache.TryGetValue(key, out MethodInfo[] found)) return found;
+			List<MethodInfo> list = new List<MethodInfo>();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition && !list.Any(x => x.GetBaseDefinition() == m.GetBaseDefinition())) list.Add(m);
+			return methodCache[key] = list.ToArray();
+		}
+
+		/// <summary>Calls the named method (any visibility) with one argument or none; its exception is printed and kept.</summary>
+		public static object Call(object target, string name, object value, bool hasValue)
+		{
+			MethodInfo[] ms = Methods(target.GetType(), name);
+			if (ms.Length == 0) return null;
+			MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue ? 1 : 0)) ?? ms[0];
+			object[] args = m.GetParameters().Length == 0 ? null : new object[] { hasValue ? value : null };
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { Report(e.InnerException); }
+			catch (ArgumentException e) { Report(e); }
+			return null;
+		}
+
+		internal static bool HasMethod(object target, string name) { return Methods(target.GetType(), name).Length > 0; }
+
+		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		{
+			if (go.destroyed) return;
+			bool found = false;
+			foreach (Component c in go.components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.destroyed || !HasMethod(c, name)) continue;
+				found = true;
+				Call(c, name, value, hasValue);
+			}
+			if (!found && options == SendMessageOptions.RequireReceiver)
+				Debug.LogWarning("SendMessage " + name + " has no receiver on " + go.name);
+		}
+
+		static void Report(Exception e)
+		{
+			Errors.Add(e);
+			Debug.LogException(e);
+		}
+
+		// ---------------------------------------------------------------- coroutines and invokes
+
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		{
+			if (routine == null) return null;
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive");
+				return null;
+			}
+			Coroutine c = new Coroutine { routine = routine, methodName = name, owner = owner, startFrame = Time.frameCount };
+			c.stack.Push(routine);
+			coroutines.Add(c);
+			Advance(c);
+			return c;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+		{
+			foreach (Coroutine c in coroutines.ToArray())
+				if (c.owner == owner && which(c)) { c.finished = true; coroutines.Remove(c); }
+		}
+
+		static void Advance(Coroutine c)
+		{
+			while (!c.finished)
+			{
+				IEnumerator top = c.stack.Peek();
+				bool moved;
+				try { moved = top.MoveNext(); }
+				catch (Exception e) { Report(e); Finish(c); return; }
+				if (c.finished) return;
+				if (!moved)
+				{
+					c.stack.Pop();
+					if (c.stack.Count == 0) { Finish(c); return; }
+					continue;
+				}
+				object y = top.Current;
+				if (y is IEnumerator nested && !(y is WWW)) { c.stack.Push(nested); continue; }
+				c.waitingOn = y;
+				c.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : 0f;
+				c.waitEndOfFrame = y is WaitForEndOfFrame;
+				return;
+			}
+		}
+
+		static void Finish(Coroutine c) { c.finished = true; coroutines.Remove(c); }
+
+		static bool Ready(Coroutine c)
+		{
+			object y = c.waitingOn;
+			if (y is WaitForSeconds) return Time.time + 1e-5f >= c.resumeAt;
+			if (y is WWW www) return www.isDone;
+			if (y is AsyncOperation op) return op.isDone;
+			if (y is Coroutine other) return other.finished;
+			if (y is CustomYieldInstruction cy) return !cy.keepWaiting;
+			return true;
+		}
+
+		static void RunCoroutines(bool endOfFrame)
+		{
+			foreach (Coroutine c in coroutines.ToArray())
+			{
+				if (c.finished || c.waitEndOfFrame != endOfFrame) continue;
+				if (c.startFrame == Time.frameCount && !endOfFrame && !(c.waitingOn is Coroutine)) continue;
+				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) continue;
+				if (Ready(c)) Advance(c);
+			}
+		}
+
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		{
+			invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+		}
+		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
+		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && (method == null || i.method == method)); }
+
+		static void RunInvokes()
+		{
+			foreach (InvokeEntry i in invokes.ToArray())
+			{
+				if (i.at > Time.time + 1e-5f || !invokes.Contains(i)) continue;
+				if (i.owner.destroyed) { invokes.Remove(i); continue; }
+				if (!i.owner.gameObject.activeInHierarchy) continue;
+				if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
+				Call(i.owner, i.method, null, false);
+			}
+		}
+
+		// ---------------------------------------------------------------- placeholders
+
+		internal static GameObject MakePlaceholder(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name, true);
+			if (parent != null) go.tr.SetParent(parent, false);
+			return go;
+		}
+
+		static bool IsScript(Type t) { return ScriptAssemblies.Contains(t.Assembly.GetName().Name); }
+
+		/// <summary>A component that a placeholder object lacks, made on first use. On a placeholder that stands for a
+		/// scene reference, a script that the scene already holds is the one handed back.</summary>
+		internal static Component MakePlaceholderComponent(GameObject go, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
+			if (go.fieldPlaceholder && IsScript(type))
+			{
+				Object existing = FindActive(type).FirstOrDefault();
+				if (existing != null) return (Component)existing;
+			}
+			return AddComponent(go, type, true);
+		}
+
+		static bool Serialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Serialized(f)) yield return f;
+		}
+
+		/// <summary>Gives a scene script what the scene would: blank placeholders for its unset object references,
+		/// empty arrays, lists and strings, and new instances of its serializable classes.</summary>
+		static void FillFields(object target, Transform owner, int depth)
+		{
+			if (depth > 6 || (target is MonoBehaviour && !IsScript(target.GetType()))) return;
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			{
+				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
+				object v = Blank(f.FieldType, f.Name, owner, depth);
+				if (v != null) f.SetValue(target, v);
+			}
+		}
+
+		static object Blank(Type ft, string name, Transform owner, int depth)
+		{
+			if (ft == typeof(string)) return string.Empty;
+			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
+			{
+				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
+				if (IsScript(ft))
+				{
+					Object existing = FindActive(ft).FirstOrDefault();
+					if (existing != null) return existing;
+				}
+				GameObject child = MakePlaceholder(name, owner);
+				child.fieldPlaceholder = true;
+				if (ft == typeof(GameObject)) return child;
+				if (ft == typeof(Transform)) return child.tr;
+				return AddComponent(child, ft, true);
+			}
+			if (typeof(Object).IsAssignableFrom(ft))
+				return ft.IsAbstract ? null : Activator.CreateInstance(ft, true);
+			if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
+			{
+				object o = Activator.CreateInstance(ft);
+				FillFields(o, owner, depth + 1);
+				return o;
+			}
+			return null;
+		}
+
+		// ---------------------------------------------------------------- instantiating
+
+		internal static Object Clone(Object original, Transform parent)
+		{
+			if (original is GameObject go) return CloneTree(go, parent, null, out _);
+			if (original is Component c)
+			{
+				CloneTree(c.gameObject, parent, c, out Component copy);
+				return copy;
+			}
+			Object asset = original.CloneAsset();
+			asset.name = original.name + "(Clone)";
+			return asset;
+		}
+
+		static GameObject CloneTree(GameObject original, Transform parent, Component wanted, out Component wantedCopy)
+		{
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CopyObjects(original, map, pairs);
+			root.name = original.name + "(Clone)";
+			bool active = root.activeSelfFlag;
+			root.activeSelfFlag = false;
+			foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
+			root.tr.SetParent(parent, false);
+			if (parent == null) root.tr.localPosition = original.tr.position;
+			SetActive(root, active);
+			wantedCopy = wanted != null && map.TryGetValue(wanted, out object w) ? (Component)w : null;
+			return root;
+		}
+
+		static GameObject CopyObjects(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
+		{
+			GameObject dst = new GameObject(src.name, src.placeholder) { tag = src.tag, layer = src.layer };
+			dst.activeSelfFlag = src.activeSelfFlag;
+			dst.tr.localPosition = src.tr.localPosition;
+			dst.tr.localRotation = src.tr.localRotation;
+			dst.tr.localScale = src.tr.localScale;
+			map[src] = dst; map[src.tr] = dst.tr;
+			foreach (Component c in src.components)
+			{
+				if (c is Transform || c.destroyed) continue;
+				Component copy = Construct(c.GetType(), dst);
+				if (c is Behaviour b) ((Behaviour)copy).enabledFlag = b.enabledFlag;
+				dst.components.Add(copy);
+				if (copy is MonoBehaviour mb) behaviours.Add(mb);
+				map[c] = copy;
+				pairs.Add(new KeyValuePair<Component, Component>(c, copy));
+			}
+			foreach (Transform child in src.tr.children)
+			{
+				if (child.destroyed) continue;
+				GameObject cc = CopyObjects(child.gameObject, map, pairs);
+				cc.tr.SetParent(dst.tr, false);
+			}
+			return dst;
+		}
+
+		static void CopyFields(object src, object dst, Dictionary<object, object> map)
+		{
+			for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					bool engineState = t.Assembly == typeof(Object).Assembly;
+					if (!engineState && !Serialized(f)) continue;
+					if (engineState && (f.Name == "go" || f.IsInitOnly)) continue;
+					f.SetValue(dst, CopyValue(f.GetValue(src), map));
+				}
+		}
+
+		static object CopyValue(object v, Dictionary<object, object> map)
+		{
+			if (v == null) return null;
+			if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
+			Type t = v.GetType();
+			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+			if (v is Array a)
+			{
+				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+				return copy;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(t);
+				foreach (object e in (IList)v) list.Add(CopyValue(e, map));
+				return list;
+			}
+			if (t.IsSerializable && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object copy = Activator.CreateInstance(t);
+				CopyFields(v, copy, map);
+				return copy;
+			}
+			return v;
+		}
+
+		// ---------------------------------------------------------------- finding
+
+		internal static Type FindType(string name)
+		{
+			foreach (string script in ScriptAssemblies)
+				try { Assembly.Load(script); } catch (System.IO.IOException) { }
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(name, false);
+				if (t != null) return t;
+			}
+			return null;
+		}
+
+		internal static List<Object> FindActive(Type type)
+		{
+			List<Object> list = new List<Object>();
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (type == typeof(GameObject) || type == typeof(Object)) { list.Add(go); continue; }
+				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
+			}
+			return list;
+		}
+
+		static IEnumerable<GameObject> Roots() { return objects.Where(g => !g.destroyed && !g.isAsset && g.tr.parent == null).ToList(); }
+
+		/// <summary>The engine's GameObject.Find: an active object by name, or by a path of names from a root.</summary>
+		internal static GameObject FindByPath(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			if (path.IndexOf('/') < 0) return objects.FirstOrDefault(g => !g.destroyed && g.name == path && g.activeInHierarchy);
+			string[] parts = path.Trim('/').Split('/');
+			foreach (GameObject root in Roots())
+			{
+				foreach (GameObject start in path.StartsWith("/") ? new[] { root } : Descendants(root))
+				{
+					if (start.name != parts[0]) continue;
+					Transform t = start.tr;
+					for (int i = 1; i < parts.Length && t != null; i++) t = t.children.FirstOrDefault(c => !c.destroyed && c.name == parts[i]);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		static IEnumerable<GameObject> Descendants(GameObject go)
+		{
+			yield return go;
+			foreach (Transform c in go.tr.Children()) foreach (GameObject d in Descendants(c.gameObject)) yield return d;
+		}
+
+		// ---------------------------------------------------------------- scenes
+
+		internal static AsyncOperation RequestScene(string name, bool additive)
+		{
+			AsyncOperation op = new AsyncOperation();
+			sceneRequests.Add(new SceneRequest { name = name, additive = additive, op = op });
+			return op;
+		}
+
+		static void RunSceneRequests()
+		{
+			while (sceneRequests.Count > 0)
+			{
+				SceneRequest r = sceneRequests[0];
+				sceneRequests.RemoveAt(0);
+				BuildScene(r.name, r.additive);
+				r.op.Complete();
+			}
+		}
+
+		static void BuildScene(string name, bool additive)
+		{
+			if (!additive)
+			{
+				foreach (GameObject go in Roots()) if (!go.keepOnLoad) DestroyNow(go);
+				ActiveSceneName = name;
+			}
+			if (!Scenes.TryGetValue(name, out string[] entries))
+			{
+				Debug.LogWarning("Scene '" + name + "' is not in the scene table; it comes up empty");
+				entries = new string[0];
+			}
+			List<GameObject> made = new List<GameObject>();
+			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			foreach (string entry in entries)
+			{
+				int eq = entry.IndexOf('=');
+				string path = eq < 0 ? entry : entry.Substring(0, eq);
+				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+				GameObject go = ScenePath(path, made);
+				foreach (string tn in types)
+				{
+					Type t = FindType(tn.Trim());
+					if (t == null) { Debug.LogWarning("Scene '" + name + "': script " + tn + " is not in the build"); continue; }
+					Component c = Construct(t, go);
+					go.components.Add(c);
+					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
+				}
+			}
+			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
+			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
+			SceneLoaded?.Invoke(name);
+		}
+
+		static GameObject ScenePath(string path, List<GameObject> made)
+		{
+			Transform t = null;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = t == null
+					? made.FirstOrDefault(g => g.tr.parent == null && g.name == part)?.tr
+					: t.children.FirstOrDefault(c => c.name == part);
+				if (next == null)
+				{
+					GameObject go = new GameObject(part, true);
+					go.activeSelfFlag = t != null;
+					if (t != null) go.tr.SetParent(t, false);
+					made.Add(go);
+					next = go.tr;
+				}
+				t = next;
+			}
+			return t.gameObject;
+		}
+
+		// ---------------------------------------------------------------- the host's input and screen
+
+		/// <summary>A tap on the screen, and on the object at this path when one is given: the press and click
+		/// messages that the UI camera sends, over two frames.</summary>
+		public static bool Tap(string path)
+		{
+			GameObject target = string.IsNullOrEmpty(path) ? null : FindByPath(path);
+			if (!string.IsNullOrEmpty(path) && target == null) return false;
+			Input.QueueTap(target);
+			RunFrame();
+			RunFrame();
+			return true;
+		}
+
+		internal static void PressMessages(GameObject target, bool down)
+		{
+			if (Object.IsNull(target) || !target.activeInHierarchy) return;
+			Send(target, "OnPress", down, true, SendMessageOptions.DontRequireReceiver);
+			if (!down) Send(target, "OnClick", null, false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>The active hierarchy, one object a line, with the texts that its components show.</summary>
+		public static string Show()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.AppendLine("[scene " + ActiveSceneName + "]");
+			foreach (GameObject root in Roots()) ShowTree(root, 0, sb);
+			return sb.ToString();
+		}
+
+		static void ShowTree(GameObject go, int depth, StringBuilder sb)
+		{
+			if (!go.activeInHierarchy) return;
+			sb.Append(' ', depth * 2).Append(go.name);
+			foreach (Component c in go.components)
+			{
+				if (!(c is Behaviour b) || !b.enabledFlag) continue;
+				PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
+				if (p == null || p.GetIndexParameters().Length > 0) continue;
+				string text = p.GetValue(c) as string;
+				if (!string.IsNullOrEmpty(text)) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
+			}
+			sb.AppendLine();
+			foreach (Transform c in go.tr.Children()) ShowTree(c.gameObject, depth + 1, sb);
+		}
+	}
+}
