@@ -693,6 +693,8 @@ namespace UnityEngine
 		internal static void PressMessages(GameObject target, bool down)
 		{
 			if (Object.IsNull(target) || !target.activeInHierarchy) return;
+			// A disabled collider is not hit by the UI camera.
+			if (target.components.Any(c => c is Collider col && !c.destroyed && !col.enabled)) return;
 			Send(target, "OnPress", down, true, SendMessageOptions.DontRequireReceiver);
 			if (!down) Send(target, "OnClick", null, false, SendMessageOptions.DontRequireReceiver);
 		}
