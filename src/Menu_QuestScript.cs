@@ -4,6 +4,9 @@ using System.Linq;
 using UnityEngine;
 
 public partial class Menu_QuestScript : BodyMenuBase {
+	// 選択中のマップとクエスト(中断データに保存される)
+	public static int SelectMapID { get; set; }
+	public static int SelectQuestID { get; set; }
 	/// <summary>
 	/// Builds the quest list for MenuCommon.nowQuestCategorie. It places the fixed plates from the
 	/// top in order: multiplayer, endless, old endless, arena, old arena, daily missions, yakata
