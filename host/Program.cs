@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | tap [PATH] | key NAME | show | quit";
+	const string Help = "commands: frames N | tap [PATH] | key NAME | type TEXT | show | quit";
 
 	public static int Main(string[] args)
 	{
@@ -27,6 +27,7 @@ public static class Program
 					Input.PressKey(key);
 					EngineLoop.RunFrames(2);
 					break;
+				case "type": Input.TypeText(arg); EngineLoop.RunFrames(1); break;
 				case "show": Console.Write(EngineLoop.Show()); break;
 				case "quit": return 0;
 				default: Console.WriteLine(Help); break;

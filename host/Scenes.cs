@@ -10,7 +10,7 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
 		{ "Title", new[] { "Title=TitleScript" } },
 		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
 		{ "MainMenu", new[] { "Main Menu=MainMenuScript" } },
@@ -21,14 +21,52 @@ public static class Scenes
 		{ "Endless_End", new[] { "Endless_End=Menu_EndlessEnd" } },
 		{ "ChocoboResult", new[] { "ChocoboResult=ChocoboResult" } },
 		{ "EndleseTest", new[] { "EndleseTest=Endless_Test" } },
-		{ "Seq_Maintenance", new string[0] },
-		{ "Seq_VersionErr", new string[0] },
+		{ "Seq_Maintenance", new[] { "Maintenance" } },
+		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
+
+	/// <summary>The buttons a scene's UIButtonMessage components hold: scene, button path, target path, method.</summary>
+	public static readonly string[][] Buttons =
+	{
+		new[] { "Title", "Title/StartButton", "Title", "pushGameStartButton" },
+		new[] { "Title", "Title/RecoveryButton", "Title", "OnRecovery" },
+		new[] { "Title", "Title/gobjRecoveryWindow/SystemDataButton", "Title", "OnSystemDataBtn" },
+		new[] { "Title", "Title/gobjRecoveryWindow/AssetBundleButton", "Title", "OnAssetBundleBtn" },
+		new[] { "Title", "Title/gobjRecoveryWindow/CloseButton", "Title", "OnRecoveryClose" },
+		new[] { "Menu_DownLoading", "DownLoading/nameInputWindow/OkButton", "DownLoading", "OnNameDecide" },
+		new[] { "Menu_DownLoading", "DownLoading/continueLoginWindow/YesButton", "DownLoading", "OnContinueLoginYes" },
+		new[] { "Menu_DownLoading", "DownLoading/continueLoginWindow/NoButton", "DownLoading", "OnContinueLoginNo" },
+		new[] { "Menu_MakerLogo", "AssetLoader/AssetLoadWindow/gobjOkBtn", "AssetLoader/AssetLoadWindow", "OnLoadOk" },
+	};
+
+	static void WireButtons(string scene)
+	{
+		foreach (string[] b in Buttons)
+		{
+			if (b[0] != scene) continue;
+			Transform button = Node(b[1]), target = Node(b[2]);
+			if (button == null || target == null) continue;
+			UIButtonMessage m = button.gameObject.AddComponent<UIButtonMessage>();
+			m.target = target.gameObject;
+			m.functionName = b[3];
+		}
+	}
+
+	// A scene object by path (its missing children are made, as on a scene placeholder).
+	static Transform Node(string path)
+	{
+		int slash = path.IndexOf('/');
+		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+		if (root == null) return null;
+		return slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+	}
 
 	/// <summary>Gives the engine stand-in the table and the project's resources folder (src/Resources).</summary>
 	public static void Install()
 	{
 		EngineLoop.Scenes = Table;
+		EngineLoop.SceneLoaded -= WireButtons;
+		EngineLoop.SceneLoaded += WireButtons;
 		if (string.IsNullOrEmpty(Resources.Root))
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)

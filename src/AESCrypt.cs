@@ -32,6 +32,7 @@ public class AESCrypt
             else s[i] = 0x00;
         }
         aes.Key = s;
+        aes.IV = new byte[16];
 
         // 復号
         ICryptoTransform decryptor = aes.CreateDecryptor();
@@ -65,6 +66,7 @@ public class AESCrypt
             else s[i] = 0x00;
         }
         aes.Key = s;
+        aes.IV = new byte[16];
 
         // 暗号化
         ICryptoTransform encryptor = aes.CreateEncryptor();
@@ -97,6 +99,7 @@ public class AESCrypt
             else s[i] = 0x00;
         }
         aes.Key = s;
+        aes.IV = new byte[16];
 
         // 暗号化
         byte[] src = Encoding.UTF8.GetBytes(sourceString);
@@ -130,6 +133,7 @@ public class AESCrypt
             else s[i] = 0x00;
         }
         aes.Key = s;
+        aes.IV = new byte[16];
 
         // 復号
         byte[] src = Convert.FromBase64String(sourceString);

@@ -596,6 +596,7 @@ public class Define : MonoBehaviour {
 	public enum eAbilityAttackType : int
 	{
 		attack = 0,
+		physical = attack,
 		heal,
 		summon,
 		skillBlack,

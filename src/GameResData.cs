@@ -575,13 +575,13 @@ public class GameResData : MonoBehaviour
 			// The Dec, HateUp, Efficacy, Defense and Cost entries start at 0 instead of 1. This
 			// suggests they are added as bonuses rather than multiplied, so a neutral value of 0
 			// leaves the result unchanged.
-			param[(int)Define.eLeaderSkillOut.lo029_GilDec] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo030_ExpDec] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo042__HateUp] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo043_Efficacy] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo044_Defense] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo061_Efficacy] = 0.0f;
-			param[(int)Define.eLeaderSkillOut.lo065_Cost] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo029_Critical] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo030_Fire] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo042_GaugeUp] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo043_GaugeDown] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo044_MagicNoAttribute] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo061_Dia] = 0.0f;
+			param[(int)Define.eLeaderSkillOut.lo065_TurnDamageDown] = 0.0f;
 			// The weapon bonus tables have 26 entries that start at 1.0 in the same way.
 			// Initialize creates new arrays, so any earlier reference to them becomes stale.
 			weaponParam = new float[26];
@@ -601,6 +601,7 @@ public class GameResData : MonoBehaviour
 		public Timing procTiming;
 		public bool isCheckNum;
 
+		[System.Xml.Serialization.XmlType("OpInHpComp")]
 		public enum Comp
 		{
 			over,
@@ -609,6 +610,7 @@ public class GameResData : MonoBehaviour
 			max
 		};
 
+		[System.Xml.Serialization.XmlType("OpInHpTiming")]
 		public enum Timing
 		{
 			turnEnd,
@@ -625,6 +627,7 @@ public class GameResData : MonoBehaviour
 		public int turnNow;
 		public Comp compType;
 
+		[System.Xml.Serialization.XmlType("OpInBattleStartComp")]
 		public enum Comp
 		{
 			loop,
@@ -641,6 +644,7 @@ public class GameResData : MonoBehaviour
 		public Comp compType;
 		public Timing procTiming;
 
+		[System.Xml.Serialization.XmlType("OpInTurnComp")]
 		public enum Comp
 		{
 			loop,
@@ -650,6 +654,7 @@ public class GameResData : MonoBehaviour
 			max
 		};
 
+		[System.Xml.Serialization.XmlType("OpInTurnTiming")]
 		public enum Timing
 		{
 			turnEnd,
@@ -685,6 +690,7 @@ public class GameResData : MonoBehaviour
 			dark,
 			max
 		};
+		[System.Xml.Serialization.XmlType("OpInDamageType")]
 		public enum Type
 		{
 			normal,
@@ -706,6 +712,7 @@ public class GameResData : MonoBehaviour
 	}
 
 	public class OpInState {
+		[System.Xml.Serialization.XmlType("OpInStateTiming")]
 		public enum Timing
 		{
             awake,
@@ -726,12 +733,14 @@ public class GameResData : MonoBehaviour
 	}
 
 	public class OpInAnswerSpeed {
+		[System.Xml.Serialization.XmlType("OpInAnswerSpeedComp")]
 		public enum Comp
 		{
 			equal,
 			els,
 			max
 		};
+		[System.Xml.Serialization.XmlType("OpInAnswerSpeedTiming")]
 		public enum Timing
 		{
 			turnEnd,
@@ -745,6 +754,7 @@ public class GameResData : MonoBehaviour
 	}
 
 	public class OpInMemento {
+		[System.Xml.Serialization.XmlType("OpInMementoTiming")]
 		public enum Timing
 		{
 			turnEnd,
@@ -756,6 +766,7 @@ public class GameResData : MonoBehaviour
 	}
 
 	public class OpInMonsterNum {
+		[System.Xml.Serialization.XmlType("OpInMonsterNumComp")]
 		public enum Comp
 		{
 			over,
@@ -763,6 +774,7 @@ public class GameResData : MonoBehaviour
 			equal,
 			max
 		};
+		[System.Xml.Serialization.XmlType("OpInMonsterNumTiming")]
 		public enum Timing
 		{
 			turnEnd,
@@ -850,6 +862,7 @@ public class GameResData : MonoBehaviour
 		public AbilityType abilityType;
 		public BuffType buffType;
 		public int dir;
+		[System.Xml.Serialization.XmlType("OpOutMorphType")]
 		public enum Type
 		{
 			normal,
@@ -888,6 +901,7 @@ public class GameResData : MonoBehaviour
 	public class OpOutParam {
 		public Type type;
 		public int arg1;
+		[System.Xml.Serialization.XmlType("OpOutParamType")]
 		public enum Type
 		{
 			immortal,
@@ -947,6 +961,7 @@ public class GameResData : MonoBehaviour
 			arg3 = -1;
 		}
 
+		[System.Xml.Serialization.XmlType("OpOutAbilitySpType")]
 		public enum Type
 		{
 			ODive,
@@ -973,6 +988,7 @@ public class GameResData : MonoBehaviour
 			isPlayNum = false;
 		}
 		
+		[System.Xml.Serialization.XmlType("OpOutResetOPType")]
 		public enum Type
 		{
 			opId,

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameResData;
+using static GameResData;
 
 /// <summary>
 /// ゲーム中で使用する便利メソッド

@@ -144,6 +144,11 @@ public class MasterData
 		{ "ChocoboWeaponData", "Category" },
 		{ "ChocoboDropItemData", "id" },
 		{ "PlusFusionOverLimitData", "Num" },
+		{ "QuestSData", "Qid" },
+		{ "QuestRData", "Qid" },
+		{ "QuestBattleData", "Bid" },
+		{ "QuestBattleEndlessData", "Bid" },
+		{ "QuestBattleChocoboData", "Bid" },
 	};
 
 	/// <summary>

@@ -87,6 +87,7 @@ public class Menu_DownloadingScript : MonoBehaviour
 		FlowPhase = DLMenuPhase.NameInput;
 		setStatus("名前を入力してください");
 		nameInputWindow.SetActive(true);
+		nameInputWindow.transform.Find("Input").GetComponent<UIInput>().text = string.Empty;
 	}
 
 	// 名前決定ボタン

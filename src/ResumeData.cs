@@ -414,7 +414,13 @@ public class ResumeData : MonoBehaviour
         /// <summary>
         /// モンスターが受けた能力操作の履歴
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public List<GameResData.CharaOperation>[] operationDataList { get; set; }
+        // XMLのセーブは配列で持つ(.NETのXmlSerializerはリストの配列を読めない)
+        public GameResData.CharaOperation[][] operationDataListXml {
+            get { return operationDataList == null ? null : System.Array.ConvertAll(operationDataList, l => l == null ? null : l.ToArray()); }
+            set { operationDataList = value == null ? null : System.Array.ConvertAll(value, a => a == null ? null : new List<GameResData.CharaOperation>(a)); }
+        }
         /// <summary>
         /// モンスターの行動操作
         /// </summary>

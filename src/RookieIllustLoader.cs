@@ -52,7 +52,7 @@ public class RookieIllustLoader : MonoBehaviour
 
 	public static void Load(List<int> bgId)
 	{
-		thisObj.GetComponent<PlateBannerLoader>().LoadSub(bgId);
+		thisObj.GetComponent<RookieIllustLoader>().LoadSub(bgId);
 	}
 
 	public static bool IsLoadEnd()

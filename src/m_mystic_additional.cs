@@ -205,9 +205,9 @@ public class m_mystic_additional
     public enum AdditionalType
     {
         /// <summary>
-        /// Codes start at 1 and have no member for 0. A stored 0 casts to an unnamed
-        /// AdditionalType, which matches no case.
+        /// 0 is Nothing (no effect); the effect codes start at 1.
         /// </summary>
+        Nothing = 0,
         StatusUp = 1,   // ã‚¹ãƒ†ãƒ¼ã‚¿ã‚¹ã‚¢ãƒƒãƒ—
         ElementAttach = 2,   // å±žæ€§é­”æ³•ä»˜ä¸Ž
         BlackOut = 3,   // ãƒ–ãƒ©ãƒƒã‚¯ã‚¢ã‚¦ãƒˆ

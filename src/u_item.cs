@@ -146,7 +146,7 @@ public class u_item
 	public int		ElementAttachLv2 { get; set; }
 	public int		ElementAttachLv3 { get; set; }
 	public List<int> LearningAdditional { get; set; }	// 習得済みの追加効果(m_mystic_additional)
-	public DateTime	RegDate { get; set; }
+	public DateTime?	RegDate { get; set; }
 
 	//-------------------------------------------------------------------------
 	// 武器・アビリティのマスター(それ以外はnull)

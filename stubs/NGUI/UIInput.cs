@@ -1,5 +1,5 @@
 // NGUI replacement: a text input. It holds its text and shows it on its label (the default text while empty).
-// A tap selects it; Return while selected submits: functionName ("OnSubmit") is sent to eventReceiver (its own
+// A tap selects it; typed text (Input.inputString) goes in while selected; Return while selected submits: functionName ("OnSubmit") is sent to eventReceiver (its own
 // object when unset) with the text.
 using UnityEngine;
 
@@ -32,6 +32,15 @@ public class UIInput : MonoBehaviour
 
 	void Update()
 	{
+		if (selected && Input.inputString.Length > 0)
+		{
+			foreach (char c in Input.inputString)
+			{
+				if (c == '\b') { if (mText.Length > 0) mText = mText.Substring(0, mText.Length - 1); }
+				else if (c != '\n' && c != '\r') mText += c;
+			}
+			UpdateLabel();
+		}
 		if (!selected || !Input.GetKeyDown(KeyCode.Return)) return;
 		current = null;
 		UpdateLabel();

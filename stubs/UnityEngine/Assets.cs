@@ -122,6 +122,7 @@ namespace UnityEngine
 		public Font font;
 	}
 
+	public class GUIText : Behaviour { public string text = string.Empty; public Color color = Color.white; }
 	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; public float range = 10f; }
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -239,7 +240,7 @@ namespace UnityEngine
 	}
 	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
 	public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; public Vector3 velocity; }
-	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } }
+	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } public Transform transform { get { return collider?.transform; } } }
 
 	public struct Ray
 	{

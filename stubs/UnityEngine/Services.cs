@@ -43,11 +43,17 @@ namespace UnityEngine
 		static bool tapQueued, tapReleasePending;
 		static GameObject tapTarget;
 		static readonly List<Touch> touchList = new List<Touch>();
+		static string nextText = string.Empty;
+		/// <summary>The characters typed this frame ('\b' for a backspace).</summary>
+		public static string inputString { get; private set; } = string.Empty;
 		public static Vector3 mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		public static bool multiTouchEnabled = true;
 
 		/// <summary>Presses a key for the next frame (down that frame, up the frame after).</summary>
 		public static void PressKey(KeyCode key) { nextDown.Add(key); }
+
+		/// <summary>Types text on the keyboard: it is the next frame's inputString.</summary>
+		public static void TypeText(string text) { nextText += text; }
 
 		internal static void QueueTap(GameObject target) { tapQueued = true; tapTarget = target; }
 
@@ -58,6 +64,7 @@ namespace UnityEngine
 			held.ExceptWith(up);
 			foreach (KeyCode k in nextDown) { down.Add(k); held.Add(k); }
 			nextDown.Clear();
+			inputString = nextText; nextText = string.Empty;
 		}
 
 		internal static void DeliverTap()
@@ -84,7 +91,8 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetKey(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKey(k); }
 		public static bool GetKeyDown(string name) { return Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k); }
-		public static bool GetButtonDown(string name) { return false; }
+		/// <summary>The default input manager's buttons: "Fire1" is the left mouse button (a tap).</summary>
+		public static bool GetButtonDown(string name) { return name == "Fire1" && GetKeyDown(KeyCode.Mouse0); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }

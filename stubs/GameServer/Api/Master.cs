@@ -1,0 +1,32 @@
+// The game server's stand-in: master data, the asset list, event parameters.
+using System.Text.Json.Nodes;
+
+public partial class GameServer
+{
+	// The tables, as MasterData names them; an up-to-date client (same master_version) gets none.
+	[Api("Master_fetch", MasterCheck = false)]
+	Reply MasterFetch(Request req)
+	{
+		string sent;
+		JsonObject tables = req.Form.TryGetValue("master_version", out sent) && sent == MasterVersion.ToString()
+			? new JsonObject()
+			: DataFile("master.json").AsObject();
+		return new Reply().Set("returnData", tables).Set("master_version", MasterVersion.ToString());
+	}
+
+	[Api("Asset_fetch", MasterCheck = false)]
+	Reply AssetFetch(Request req)
+	{
+		return new Reply().Set("returnData", DataFile("assets.json"));
+	}
+
+	[Api("EventParam_feath")]
+	Reply EventParamFetch(Request req)
+	{
+		JsonObject e = DataFile("event_param.json").AsObject();
+		Reply r = new Reply().Set("returnData", e["returnData"].DeepClone());
+		foreach (var kv in e)
+			if (kv.Key != "returnData") r.Set(kv.Key, kv.Value.DeepClone());
+		return r;
+	}
+}
