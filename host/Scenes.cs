@@ -1,5 +1,5 @@
 // The scene table: each scene the game loads, with the root objects it holds and their scripts
-// ("object path=Script,Script"). Scenes are not written as files; a script that is not in the build yet
+// ("object path=Script,Script", "path#Tag" for a tagged object). Scenes are not written as files; a script that is not in the build yet
 // leaves its object empty.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
 		{ "Title", new[] { "Title=TitleScript" } },
 		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
 		{ "MainMenu", new[] { "Main Menu=MainMenuScript" } },

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,15 +9,36 @@ using Xunit;
 /// <summary>Starts the program as the host does, on a fresh save folder.</summary>
 public static class Game
 {
-	public static void Start(string scene = "Menu_MakerLogo")
+	static string dataPath;
+
+	/// <summary>keepData: start again on the save folder of the previous start (a player coming back).</summary>
+	public static void Start(string scene = "Menu_MakerLogo", bool keepData = false)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		string data = keepData && dataPath != null ? dataPath : Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+		// The save file names are static fields made from the save folder on first use: point them at this one.
+		foreach (Type t in new[] { typeof(UserData), typeof(ResumeData) })
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
+				if (f.FieldType == typeof(string) && dataPath != null && f.GetValue(null) is string v && v.StartsWith(dataPath))
+					f.SetValue(null, data + v.Substring(dataPath.Length));
+		dataPath = data;
+		// The sound driver's lists and its playing BGM are static; a new process starts without them.
+		foreach (FieldInfo f in typeof(SoundDrv).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
+				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
 		EngineLoop.Start(scene);
 		EngineLoop.RunFrames(1);
+	}
+
+	/// <summary>Starts the game server's stand-in in this process on a free port; the game's requests go to it.</summary>
+	public static GameServer StartServer()
+	{
+		GameServer server = GameServer.StartNew();
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+		return server;
 	}
 }

@@ -154,8 +154,8 @@ public partial class GameServer
 		}
 		catch (Exception e)
 		{
-			Console.Error.WriteLine("game server: " + e);
-			ctx.Response.StatusCode = 500;
+			Console.Error.WriteLine("game server: " + e.Message);
+			try { ctx.Response.StatusCode = 500; } catch (Exception) { }
 		}
 		finally
 		{

@@ -23,7 +23,7 @@ namespace UnityEngine
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 		class SceneRequest { public string name; public bool additive; public AsyncOperation op; }
 
-		/// <summary>Scene name to its root objects: "path=Type,Type" (object path and the scripts it holds) or "Type".</summary>
+		/// <summary>Scene name to its root objects: "path=Type,Type" (object path and the scripts it holds; "path#Tag" gives it a tag) or "Type".</summary>
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
@@ -640,7 +640,9 @@ namespace UnityEngine
 				int eq = entry.IndexOf('=');
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-				GameObject go = ScenePath(path, made);
+				int hash = path.IndexOf('#');		// "path#Tag": the object's tag
+				GameObject go = ScenePath(hash < 0 ? path : path.Substring(0, hash), made);
+				if (hash >= 0) go.tag = path.Substring(hash + 1);
 				foreach (string tn in types)
 				{
 					Type t = FindType(tn.Trim());
