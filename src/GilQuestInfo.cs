@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MaguroUnityLib;
 using UnityEngine;
-using UGameInfo = MaguroUnityLib.UnityGameInfo;
-using UGUIParts = MaguroUnityLib.UnityGUIParts;
 
 /// <summary>
 /// One quest's detail window, filled once by Initialize; the manager clones it per quest and places

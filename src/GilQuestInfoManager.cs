@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MaguroUnityLib;
 using UnityEngine;
-using UGameInfo = MaguroUnityLib.UnityGameInfo;
-using UGUIParts = MaguroUnityLib.UnityGUIParts;
 
 /// <summary>
 /// Owns the pager: one GilQuestInfo clone per quest, laid out infoItemInterval apart, with infoRoot

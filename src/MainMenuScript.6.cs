@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using JsonFx.Json;
 
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Checkpoint screen shown before entering the next block: tower info, paid helper items, and the

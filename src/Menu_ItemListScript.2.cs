@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 using UnityEngine;
 
 public partial class Menu_ItemListScript : BodyMenuBase

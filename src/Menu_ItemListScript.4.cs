@@ -1,9 +1,5 @@
 using System;
 
-using Memoria;
-using Memoria.Assets;
-using Memoria.Data;
-using Memoria.Prime;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

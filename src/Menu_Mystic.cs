@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
-using Master;
-using FooterConstant;
-using BackKeyManager;
 
 
 public class Menu_Mystic : BodyMenuBase

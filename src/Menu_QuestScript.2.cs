@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security.Cryptography;
-using HTTP;
 
 
 public partial class Menu_QuestScript : BodyMenuBase

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CallbackDefs;			// コールバック定義をusingする
 
-using CharaData;	// キャラデータのusing
-using SandboxNetwork;
 
 
 //*****************************************************************************

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CallbackDefs;			// コールバック定義をusingする
-using SandboxNetwork;
 
 
 //*****************************************************************************

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using WelviNia;
 
 public class Quest_clear : API_ActionBase
 {

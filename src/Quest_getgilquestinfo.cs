@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MiniJSON;
 
 using System;
 using System.Collections.Generic;

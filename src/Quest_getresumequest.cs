@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 using System;
 using System.IO;
 using System.Collections.Generic;

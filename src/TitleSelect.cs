@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Lets the player pick one owned title as the displayed title. The current choice lives in

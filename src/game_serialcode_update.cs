@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BIJ;
 
 /// <summary>
 /// シリアルコード利用のBridge通信optionを作成する
