@@ -274,7 +274,8 @@ namespace UnityEngine
 				Debug.LogWarning("SendMessage " + name + " has no receiver on " + go.name);
 		}
 
-		static void Report(Exception e)
+		/// <summary>Keeps and prints an exception a script threw (plug-ins that call scripts report theirs here).</summary>
+		public static void Report(Exception e)
 		{
 			Errors.Add(e);
 			Debug.LogException(e);
