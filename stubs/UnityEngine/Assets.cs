@@ -122,6 +122,8 @@ namespace UnityEngine
 		public Font font;
 	}
 
+	public class GUIText : Behaviour { public string text = string.Empty; public Color color = Color.white; }
+
 	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; public float range = 10f; }
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
