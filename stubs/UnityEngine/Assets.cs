@@ -196,6 +196,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool loop, playOnAwake = true;
+		public float time;
 		public float startSize = 1f, startSpeed, startLifetime = 1f, playbackSpeed = 1f, emissionRate, duration, startDelay, startRotation;
 		public Color startColor = Color.white;
 		public int maxParticles = 1000;
@@ -232,6 +233,32 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+		/// <summary>Where the ray enters this collider (its bounds), within maxDistance.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			hit = default(RaycastHit);
+			if (!enabled) return false;
+			float d = Enter(ray);
+			if (d < 0f || d > maxDistance) return false;
+			hit = new RaycastHit { collider = this, point = ray.GetPoint(d), distance = d };
+			return true;
+		}
+
+		// The ray's distance to the bounds (slab test), or -1 when it misses.
+		protected virtual float Enter(Ray ray)
+		{
+			Bounds b = bounds;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], dir = ray.direction[i], lo = b.min[i], hi = b.max[i];
+				if (Math.Abs(dir) < 1e-7f) { if (o < lo || o > hi) return -1f; continue; }
+				float t1 = (lo - o) / dir, t2 = (hi - o) / dir;
+				near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
+			}
+			return near <= far && far >= 0f ? Math.Max(near, 0f) : -1f;
+		}
 	}
 	public class BoxCollider : Collider
 	{
@@ -239,7 +266,22 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 	}
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		protected override float Enter(Ray ray)
+		{
+			Vector3 s = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			Vector3 oc = ray.origin - transform.TransformPoint(center);
+			float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r, disc = b * b - c;
+			if (disc < 0f) return -1f;
+			float t = -b - (float)Math.Sqrt(disc);
+			if (t < 0f) t = -b + (float)Math.Sqrt(disc);
+			return t < 0f ? -1f : t;
+		}
+	}
 	public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; public Vector3 velocity; }
 	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } }
 
@@ -260,23 +302,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		/// <summary>The first active box collider that the ray passes through, nearest first.</summary>
+		/// <summary>The nearest enabled, active collider that the ray passes through.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity)
 		{
 			hit = default(RaycastHit);
-			float best = float.PositiveInfinity;
 			foreach (Object o in EngineLoop.FindActive(typeof(Collider)))
-			{
-				Collider c = (Collider)o;
-				if (!c.enabled) continue;
-				Bounds b = c.bounds;
-				if (Math.Abs(ray.direction.z) < 1e-6f) continue;
-				float d = (b.center.z - ray.origin.z) / ray.direction.z;
-				Vector3 p = ray.GetPoint(d);
-				if (d < 0 || d > distance || d >= best) continue;
-				if (p.x < b.min.x || p.x > b.max.x || p.y < b.min.y || p.y > b.max.y) continue;
-				best = d; hit = new RaycastHit { collider = c, point = p, distance = d };
-			}
+				if (((Collider)o).Raycast(ray, out RaycastHit h, distance) && (hit.collider == null || h.distance < hit.distance)) hit = h;
 			return hit.collider != null;
 		}
 	}
@@ -421,6 +452,8 @@ namespace UnityEngine
 		public Object Load(string assetName) { return LoadAsset(assetName); }
 		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
 		public bool Contains(string assetName) { return true; }
+		/// <summary>No art is shipped: a blank bundle lists no assets.</summary>
+		public string[] GetAllAssetNames() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 

@@ -40,6 +40,7 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 		public int childCount { get { return children.Count; } }
+		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
 		public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
 		public void SetSiblingIndex(int i) { if (parentTr != null) { parentTr.children.Remove(this); parentTr.children.Insert(Math.Min(i, parentTr.children.Count), this); } }
