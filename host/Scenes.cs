@@ -10,7 +10,7 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/QuestBgLoader=QuestBgLoader", "AssetLoader/PlateBannerLoader=PlateBannerLoader", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
 		{ "Title", new[] { "Title=TitleScript" } },
 		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
 		{ "MainMenu", new[] { "Main Menu=MainMenuScript" } },
