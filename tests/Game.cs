@@ -18,13 +18,13 @@ public static class Game
 		Directory.CreateDirectory(data);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		// The save file names are static fields made from the save folder on first use: point them at this one.
-		foreach (Type t in new[] { typeof(UserData), typeof(ResumeData) })
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
+		foreach (Type t in new[] { GameType("UserData"), GameType("ResumeData") })
+			foreach (FieldInfo f in t?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? new FieldInfo[0])
 				if (f.FieldType == typeof(string) && dataPath != null && f.GetValue(null) is string v && v.StartsWith(dataPath))
 					f.SetValue(null, data + v.Substring(dataPath.Length));
 		dataPath = data;
 		// The sound driver's lists and its playing BGM are static; a new process starts without them.
-		foreach (FieldInfo f in typeof(SoundDrv).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+		foreach (FieldInfo f in GameType("SoundDrv")?.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static) ?? new FieldInfo[0])
 			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
 		PlayerPrefs.Reload();
@@ -33,6 +33,8 @@ public static class Game
 		EngineLoop.Start(scene);
 		EngineLoop.RunFrames(1);
 	}
+
+	static Type GameType(string name) { return Type.GetType(name + ", Game"); }
 
 	/// <summary>Starts the game server's stand-in in this process on a free port; the game's requests go to it.</summary>
 	public static GameServer StartServer()
