@@ -21,8 +21,8 @@ public static class Scenes
 		{ "Endless_End", new[] { "Endless_End=Menu_EndlessEnd" } },
 		{ "ChocoboResult", new[] { "ChocoboResult=ChocoboResult" } },
 		{ "EndleseTest", new[] { "EndleseTest=Endless_Test" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
+		{ "Seq_Maintenance", new[] { "Maintenance=" } },
+		{ "Seq_VersionErr", new[] { "VersionErr=" } },
 	};
 
 	/// <summary>The buttons a scene's UIButtonMessage components hold: scene, button path, target path, method.</summary>
