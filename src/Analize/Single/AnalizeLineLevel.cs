@@ -25,7 +25,7 @@ namespace Analize.Single
     {
       // The first technique that matches is returned. Unknown always matches, so any line tried
       // here gets at least Unknown; the Zero after the loop is never reached.
-      for (eLineLevel level = eLineLevel.Zero; level < eLineLevel.Unknown; level++)
+      for (eLineLevel level = eLineLevel.Zero; level <= eLineLevel.Unknown; level++)
       {
         bool isHit = false;
 
