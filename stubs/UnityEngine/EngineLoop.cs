@@ -274,7 +274,8 @@ namespace UnityEngine
 				Debug.LogWarning("SendMessage " + name + " has no receiver on " + go.name);
 		}
 
-		static void Report(Exception e)
+		/// <summary>Keeps and prints an exception a script threw (plug-ins that call scripts report theirs here).</summary>
+		public static void Report(Exception e)
 		{
 			Errors.Add(e);
 			Debug.LogException(e);
@@ -693,6 +694,8 @@ namespace UnityEngine
 		internal static void PressMessages(GameObject target, bool down)
 		{
 			if (Object.IsNull(target) || !target.activeInHierarchy) return;
+			// A disabled collider is not hit by the UI camera.
+			if (target.components.Any(c => c is Collider col && !c.destroyed && !col.enabled)) return;
 			Send(target, "OnPress", down, true, SendMessageOptions.DontRequireReceiver);
 			if (!down) Send(target, "OnClick", null, false, SendMessageOptions.DontRequireReceiver);
 		}
