@@ -261,7 +261,7 @@ public class AtkAdditionCommon : MonoBehaviour
 					effect = true;
 				}
                 //状態異常解除
-                if (addition.Type == (int)Define.eAttackAddition.resetDebuff && !AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.guardianDeity))
+                if (addition.Type == (int)Define.eAttackAddition.debuffErase && !AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.guardianDeity))
                 {
                     gobjTarget.GetComponent<PlayerChara>().ResetDebuff(true);
 					effect = true;

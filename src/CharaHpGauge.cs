@@ -31,7 +31,7 @@ public class CharaHpGauge : MonoBehaviour {
 		mIsDamage = false;
 		mEndCnt = 0;
 
-		if (damageType == Define.eDamageType.Physics) {
+		if (damageType == Define.eDamageType.normal) {
 			sprDamageType.spriteName = "Action_Attack_on";
 		} else {
 			sprDamageType.spriteName = "Action_Magic_on";
@@ -48,7 +48,7 @@ public class CharaHpGauge : MonoBehaviour {
 		mIsDamage = false;
 		mEndCnt = 0;
 		
-		if (damageType == Define.eDamageType.Physics) {
+		if (damageType == Define.eDamageType.normal) {
 			sprDamageType.spriteName = "Action_Attack_on";
 		} else {
 			sprDamageType.spriteName = "Action_Magic_on";

@@ -544,6 +544,8 @@ public class Define : MonoBehaviour {
 		guidingLight,
 		aerialPulse,
 		aerialHeal,
+		enlightenment,
+		heal_for_received_damage,
 		/// <summary>
 		/// stateStart is 2, the same value as atk, so the two compare equal.
 		/// </summary>
@@ -678,6 +680,8 @@ public class Define : MonoBehaviour {
 		receiveDamageUp,		//被ダメージ増加
 		debuffErase,
 		lymmentOverDamage,		// リメントダメージアップ専用
+		LymmentDown,			// リメントゲージダウン
+		shootoverlaid,			// 撃ち抜かれ
 	
 		max,
 	}
@@ -970,5 +974,34 @@ public class Define : MonoBehaviour {
 		s048_Meikyo = 48,
 		s049_Encouraged = 49,
 		max,
+	}
+
+	// 入力演出の状態
+	public enum State : int
+	{
+		Init = 0,
+		Main,
+		Next,
+	}
+
+	// パーティの並び（フレンドはゲスト枠）
+	public enum ePartyEnemy : int
+	{
+		Friend = GuestPartyId,
+		TotalNum = PartyMax,
+	}
+
+	public enum eJobId : int
+	{
+		Ninja = 106,
+		Samurai = 110,
+	}
+
+	// デバッグ無敵の対象
+	public enum eInvincibleMode : int
+	{
+		none = 0,
+		player,
+		enemy,
 	}
 }

@@ -669,7 +669,7 @@ public class LeaderSkill : MonoBehaviour
 					{
 						++num;
 					}
-					if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.readingMagic )
+					if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.book )
 					{
 						++num;
 					}
@@ -1093,7 +1093,7 @@ public class LeaderSkill : MonoBehaviour
 			// 自分はカウントしない
 			if( i == myId ){ continue; }
 			
-			if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.waving )
+			if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.wave )
 			{
 				return true;
 			}
@@ -1123,7 +1123,7 @@ public class LeaderSkill : MonoBehaviour
 			// 自分はカウントしない
 			if( i == myId ){ continue; }
 			
-			if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.waving )
+			if( GameResData.player[i].equipMainWeapon.kind == (int)Define.eWeaponType.wave )
 			{
 				++num;
 			}
@@ -1173,7 +1173,7 @@ public class LeaderSkill : MonoBehaviour
 					{
 						++num;
 					}
-					if( GameResData.player[i].weaponType == (int)Define.eWeaponType.readingMagic )
+					if( GameResData.player[i].weaponType == (int)Define.eWeaponType.book )
 					{
 						++num;
 					}
@@ -1201,7 +1201,7 @@ public class LeaderSkill : MonoBehaviour
 		if( mIsBattle == false ){ return 0; }
 
         // 攻略速度により効果が変動
-		Define.eQuickAnswer quickAnswer = (Define.eQuickAnswer)QuestResData.resumeBattle.puzzleSpeed;
+		AnswerSpeed.eScore quickAnswer = (AnswerSpeed.eScore)QuestResData.resumeBattle.puzzleSpeed;
 
         // 現在何人目か
 		int ofNum = GameResData.player[myId].ofNum + 1;
@@ -1221,9 +1221,9 @@ public class LeaderSkill : MonoBehaviour
 			{
 				switch( quickAnswer )
 				{
-				case Define.eQuickAnswer.Excellent:
+				case AnswerSpeed.eScore.excellent:
 					return MasterData.UnitLeaderSkillSpeedData[key].Excellent;
-				case Define.eQuickAnswer.Great:
+				case AnswerSpeed.eScore.great:
 					return MasterData.UnitLeaderSkillSpeedData[key].Great;
 				default:
 					return MasterData.UnitLeaderSkillSpeedData[key].Nice;
@@ -1613,23 +1613,23 @@ public class LeaderSkill : MonoBehaviour
 
 			// 全アップ
 			case Define.eLeaderSkillOut.lo038_AllParam:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_Hp ] += percentOutParam;	// HP
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_Agi ] += percentOutParam;	// 俊敏
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_Luk ] += percentOutParam;	// 器用
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_HpUp ] += percentOutParam;	// HP
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_AgiUp ] += percentOutParam;	// 俊敏
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_LukUp ] += percentOutParam;	// 器用
 				break;
 
 			// 全属性
 			case Define.eLeaderSkillOut.lo039_AllElement:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_Fire ] += percentOutParam;	// 火
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_Ice ] += percentOutParam;		// 氷
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo022_Thunder ] += percentOutParam; // 雷
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo023_Wind ] += percentOutParam;		// 風
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_Earth ] += percentOutParam;	// 土
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_LightSaint ] += percentOutParam;	// 聖
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_Water ] += percentOutParam;		// 水
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_LightDark ] += percentOutParam;	// 闇
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_ElementFire ] += percentOutParam;	// 火
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_ElementIce ] += percentOutParam;		// 氷
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo022_ElementThunder ] += percentOutParam; // 雷
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo023_ElementWind ] += percentOutParam;		// 風
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_ElementEarth ] += percentOutParam;	// 土
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_ElementSaint ] += percentOutParam;	// 聖
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_ElementWater ] += percentOutParam;		// 水
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_ElementDark ] += percentOutParam;	// 闇
 				// The emperor flag is set only by these element-wide outputs. It is cleared only
 				// in CheckSkillAwake, not in CalcUpdate.
 				mIsEmperor = true;
@@ -1637,8 +1637,8 @@ public class LeaderSkill : MonoBehaviour
 			
 			// 白黒
 			case Define.eLeaderSkillOut.lo040_BlackWhite:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo015_Dark ]  += percentOutParam;	// 暗
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo014_Light ] += percentOutParam;	// 明
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo015_MagicBlackUp ]  += percentOutParam;	// 暗
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo014_MagicWhiteUp ] += percentOutParam;	// 明
 				break;
 
 			// シャープミラージュ
@@ -1649,69 +1649,69 @@ public class LeaderSkill : MonoBehaviour
 
 			// カーネリアHP＋筋力
 			case Define.eLeaderSkillOut.lo049_HpStrUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_Hp ] += percentOutParam;	// HP
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_HpUp ] += percentOutParam;	// HP
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
 				break;
 			
 			// HPと耐久
 			case Define.eLeaderSkillOut.lo050_HpIntUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_Hp ] += percentOutParam;	// HP
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_HpUp ] += percentOutParam;	// HP
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
 				break;
 
 			// HPと俊敏
 			case Define.eLeaderSkillOut.lo051_HpAgiUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_Hp ] += percentOutParam;	// HP
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_Agi ] += percentOutParam;	// 俊敏
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_HpUp ] += percentOutParam;	// HP
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_AgiUp ] += percentOutParam;	// 俊敏
 				break;
 
 			// HPと器用
 			case Define.eLeaderSkillOut.lo052_HpLukUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_Hp ] += percentOutParam;	// HP
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_Luk ] += percentOutParam;	// 器用
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo001_HpUp ] += percentOutParam;	// HP
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_LukUp ] += percentOutParam;	// 器用
 				break;
 
 			// 筋力と耐久
 			case Define.eLeaderSkillOut.lo053_StrIntUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
 				break;
 
 			// 筋力と俊敏
 			case Define.eLeaderSkillOut.lo054_StrAgiUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_Agi ] += percentOutParam;	// 俊敏
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_AgiUp ] += percentOutParam;	// 俊敏
 				break;
 
 			// 筋力と器用
 			case Define.eLeaderSkillOut.lo055_StrLukUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_Luk ] += percentOutParam;	// 器用
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_LukUp ] += percentOutParam;	// 器用
 				break;
 
 			// 俊敏と耐久
 			case Define.eLeaderSkillOut.lo056_IntAgiUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_Agi ] += percentOutParam;	// 俊敏
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_AgiUp ] += percentOutParam;	// 俊敏
 				break;
 
 			// 耐久と器用
 			case Define.eLeaderSkillOut.lo057_IntLukUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_Luk ] += percentOutParam;	// 器用
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_LukUp ] += percentOutParam;	// 器用
 				break;
 
 			// 俊敏と器用
 			case Define.eLeaderSkillOut.lo058_AgiLukUp:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_Agi ] += percentOutParam;	// 俊敏
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_Luk ] += percentOutParam;	// 器用
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo004_AgiUp ] += percentOutParam;	// 俊敏
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo005_LukUp ] += percentOutParam;	// 器用
 				break;
 
 			// ヴァジュラ
 			case Define.eLeaderSkillOut.lo059_FireIceEarth:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_Fire ] += percentOutParam;		// 火
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_Earth ] += percentOutParam;	// 土
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_Water ] += percentOutParam;	// 水
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_ElementFire ] += percentOutParam;		// 火
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_ElementEarth ] += percentOutParam;	// 土
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_ElementWater ] += percentOutParam;	// 水
 				mIsEmperor = true;
 				break;
 
@@ -1743,7 +1743,7 @@ public class LeaderSkill : MonoBehaviour
 							GameResData.leaderSkill.weaponParam[(int)Define.eWeaponType.shuriken] += percentOutParam * checkMemoria;
 							GameResData.leaderSkill.weaponParam[(int)Define.eWeaponType.blasterEdge] += percentOutParam * checkMemoria;
 							GameResData.leaderSkill.weaponParam[(int)Define.eWeaponType.blitzBall] += percentOutParam * checkMemoria;
-							GameResData.leaderSkill.weaponParam[(int)Define.eWeaponType.readingMagic] += percentOutParam * checkMemoria;
+							GameResData.leaderSkill.weaponParam[(int)Define.eWeaponType.book] += percentOutParam * checkMemoria;
 							break;
 						default:
 							GameResData.leaderSkill.weaponParam[(int)checkWeaponType] += percentOutParam * checkMemoria;
@@ -1776,32 +1776,32 @@ public class LeaderSkill : MonoBehaviour
 
 			// 特定効果＋
 			case Define.eLeaderSkillOut.lo068_ElementFireAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_Fire ] += percentOutParam;	// 火
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo020_ElementFire ] += percentOutParam;	// 火
 				break;
 			case Define.eLeaderSkillOut.lo069_ElementIceAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_Ice ] += percentOutParam;		// 氷
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_ElementIce ] += percentOutParam;		// 氷
 				break;
 			case Define.eLeaderSkillOut.lo070_ElementThunderAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo022_Thunder ] += percentOutParam; // 雷
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo022_ElementThunder ] += percentOutParam; // 雷
 				break;
 			case Define.eLeaderSkillOut.lo071_ElementWindAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo023_Wind ] += percentOutParam;		// 風
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo023_ElementWind ] += percentOutParam;		// 風
 				break;
 			case Define.eLeaderSkillOut.lo072_ElementEarthAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_Earth ] += percentOutParam;	// 土
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo024_ElementEarth ] += percentOutParam;	// 土
 				break;
 			case Define.eLeaderSkillOut.lo073_ElementSaintAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_LightSaint ] += percentOutParam;	// 聖
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_ElementSaint ] += percentOutParam;	// 聖
 				break;
 			case Define.eLeaderSkillOut.lo074_ElementWaterAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_Water ] += percentOutParam;		// 水
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo026_ElementWater ] += percentOutParam;		// 水
 				break;
 			case Define.eLeaderSkillOut.lo075_ElementDarkAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_LightDark ] += percentOutParam;	// 闇
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_ElementDark ] += percentOutParam;	// 闇
 				break;
 			case Define.eLeaderSkillOut.lo076_ElementSaintDarkAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_LightSaint ] += percentOutParam;	// 聖
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_LightDark ] += percentOutParam;	// 闇
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo025_ElementSaint ] += percentOutParam;	// 聖
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo027_ElementDark ] += percentOutParam;	// 闇
 				break;
 			case Define.eLeaderSkillOut.lo077_DamageUpAndBuff:
 				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo006_DamageUp ] += percentOutParam;	// ダメージUp
@@ -1812,17 +1812,17 @@ public class LeaderSkill : MonoBehaviour
 				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo009_DamageGuard ] -= percentOutParam;	// ダメージ低下
 				break;
 			case Define.eLeaderSkillOut.lo079_RecoveryUpAndBuff:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo017_Recovery ] += percentOutParam;	// 回復Up
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo017_RecoveryUp ] += percentOutParam;	// 回復Up
 				break;
 
 			case Define.eLeaderSkillOut.lo080_LimitAndStrInt:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_Str ] += percentOutParam;	// 筋力
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_Int ] += percentOutParam;	// 耐久
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo002_StrUp ] += percentOutParam;	// 筋力
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo003_IntUp ] += percentOutParam;	// 耐久
 				break;
 
 			case Define.eLeaderSkillOut.lo081_ElementIceAndFly:
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_Ice ] += percentOutParam;		// 氷
-				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo067_FlyGuard ] += percentOutParam;	// 法抜け減低
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo021_ElementIce ] += percentOutParam;		// 氷
+				GameResData.leaderSkill.param[ (int)Define.eLeaderSkillOut.lo067_ElementFlyUp ] += percentOutParam;	// 法抜け減低
 				break;
 			
 			default:
@@ -1856,8 +1856,8 @@ public class LeaderSkill : MonoBehaviour
 					break;
 
 				case Define.eLeaderSkillOut.lo045_DefMdefUp:
-					GameResData.leaderSkill.num[ (int)Define.eLeaderSkillOut.lo012_Def ] += (int)outV;
-					GameResData.leaderSkill.num[ (int)Define.eLeaderSkillOut.lo013_Mdef ] += (int)outV;
+					GameResData.leaderSkill.num[ (int)Define.eLeaderSkillOut.lo012_PhysicalDefUp ] += (int)outV;
+					GameResData.leaderSkill.num[ (int)Define.eLeaderSkillOut.lo013_MagicDefUp ] += (int)outV;
 					return;
 				
 				case Define.eLeaderSkillOut.lo046_DefMdefGuard:

@@ -641,7 +641,7 @@ public partial class PlayerChara : MonoBehaviour
                     {
                         // 順番が大切
                         trgStatus.isSkillElement = true;
-                        trgStatus.skillAttribute[0] = (int)Define.eElement.thunder;
+                        trgStatus.skillAttribute[0] = (int)Define.eCharaAttr.thunder;
                     }
                     // 基本形態のみ飛行属性付与
                     else

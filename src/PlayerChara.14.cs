@@ -217,17 +217,17 @@ public partial class PlayerChara : MonoBehaviour
 		//----------------------------------------
 		// パーティボーナスの強制終了
 		//----------------------------------------
-		if( ( QuestResData.partyBonus.addElement == ( int )Define.eSorceryType.fire ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.fireAddParty ) == false ) )
+		if( ( QuestResData.partyBonus.addElement == ( int )Define.eCharaAttr.fire ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.fireAddParty ) == false ) )
 		{
-			QuestResData.partyBonus.addElement = ( int )Define.eSorceryType.none;
+			QuestResData.partyBonus.addElement = ( int )Define.eElement.none;
 		}
-		if( ( QuestResData.partyBonus.addElement == ( int )Define.eSorceryType.dark ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.darkAddParty ) == false ) )
+		if( ( QuestResData.partyBonus.addElement == ( int )Define.eCharaAttr.dark ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.darkAddParty ) == false ) )
 		{
-			QuestResData.partyBonus.addElement = ( int )Define.eSorceryType.none;
+			QuestResData.partyBonus.addElement = ( int )Define.eElement.none;
 		}
-		if( ( QuestResData.partyBonus.addElement == ( int )Define.eSorceryType.saint ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.saintAddParty ) == false ) )
+		if( ( QuestResData.partyBonus.addElement == ( int )Define.eCharaAttr.saint ) && ( AbilityStateController.IsActiveState( true , Define.eAbilityEffectType.saintAddParty ) == false ) )
 		{
-			QuestResData.partyBonus.addElement = ( int )Define.eSorceryType.none;
+			QuestResData.partyBonus.addElement = ( int )Define.eElement.none;
 		}
 		// Master-summon bonus for job 50 is cleared only while the turn premium flag is set, so it
 		// is reset once together with that flag.

@@ -581,7 +581,6 @@ public partial class PlayerChara : MonoBehaviour
 		return mIsPlayPremiumSkill;
 	}
 	
-	private float mSetMineBulletsCnt;
 
 	/// <summary>
 	/// プレミアムアビリティリスト再取得での最初のターン開始Id再設定.
@@ -861,7 +860,7 @@ public partial class PlayerChara : MonoBehaviour
 				// 物理.
 				for (int j = 0; j < 8; j++)
 				{
-					if (GameResData.player[mId].abilityData[actionId].data.attackType != Define.eAttackType.Physical)
+					if (GameResData.player[mId].abilityData[actionId].data.attackType != Define.eAbilityAttackType.attack)
 					{
 						break;
 					}

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Define;
+using static Define;
 
 /// <summary>
 /// プレイヤーキャラ制御

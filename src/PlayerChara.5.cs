@@ -288,7 +288,7 @@ public partial class PlayerChara : MonoBehaviour
 					mIsSkillSkip = true;
 				}
 				gobjBreakGauge.GetComponent<BreakGauge>().SetActive( false );
-				gobjDebuffController.GetComponent<PlayerCharaDebuffController>().Reest( Define.eStateEffectId.magicReflection1 );
+				gobjDebuffController.GetComponent<PlayerCharaDebuffController>().Reest( Define.eStateEffectId.magicReflection );
 				mIsMagicReflection = false;
 				mIsCaPlay = true;
 				mAttackCnt = 0;
@@ -570,7 +570,7 @@ public partial class PlayerChara : MonoBehaviour
 		// The party is assumed to have exactly five slots; disabled slots are skipped.
 		for( int idx = 0; idx < 5; idx++ ) {
 			if( GameResData.player[idx].enable == false ) continue;
-			if( GameResData.player[idx].weaponType == (int)Define.eRoleWeapon.WAVE_WEAPON ) {
+			if( GameResData.player[idx].weaponType == (int)Define.eWeaponType.wave ) {
 				num++;
 			}
 		}

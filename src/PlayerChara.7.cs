@@ -773,7 +773,7 @@ public partial class PlayerChara:MonoBehaviour {
 		//光の盾があったら開放に差し替える.
 		bool isOurea = gobjDebuffController.GetComponent<PlayerCharaDebuffController>().IsSetBuff(Define.eStateEffectId.shieldOfLight);
 
-		if(damageType == Define.eDamageType.damage)
+		if(damageType == Define.eDamageType.normal)
 		{
 			if(isOurea)
 			{

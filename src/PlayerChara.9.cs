@@ -1044,7 +1044,7 @@ public partial class PlayerChara : MonoBehaviour
         float luckParam = PlayerJobSkillBonus.GetSkillRate(PlayerJobSkillBonus.eBonus.luk);
         float luk = GameResData.player[mId].luck + charaStatus.luckBuffNum + charaStatus.mementoParam.luk
         + QuestResData.partyBonus.premStatus.luk;
-        float gysahl = QuestResData.partyBonus.gysahlParam[(int)Define.eGysahlParam.luk];
+        float gysahl = QuestResData.partyBonus.gysahlParam[(int)Define.eGysahlType.Luk];
         float lukUp = LeaderSkill.GetCalcParam(Define.eLeaderSkillOut.lo005_LukUp, luk);
         lukUp *= gysahl;
         GameResData.CharaAbilityData abiData = new GameResData.CharaAbilityData();
@@ -1059,7 +1059,7 @@ public partial class PlayerChara : MonoBehaviour
         abiData.type = Define.eAbilityType.max;
         if (slotId == PlayerChara.eSlotSet.SevenFlash)
         {
-            abiData.data.damageType = (int)Define.eDamageType.strength;
+            abiData.data.damageType = (int)Define.eDamageType.normal;
         }
         else
         {

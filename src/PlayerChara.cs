@@ -233,7 +233,7 @@ public partial class PlayerChara : MonoBehaviour {
 			// Only the first 8 attribute entries are looked at.
 			for( int i = 0; i < 8; i++ )
 			{
-				if( GameResData.player[ mId ].abilityData[ id ].data.attackType != Define.eAttackType.buki ) break;
+				if( GameResData.player[ mId ].abilityData[ id ].data.attackType != Define.eAbilityAttackType.attack ) break;
 
 				int attr = GameResData.player[ mId ].abilityData[ id ].data.attr[ i ];
 				if( attr > 0 )
