@@ -57,14 +57,14 @@ public class AbilityStateIcon : MonoBehaviour {
 		if (mId == id)
 		{
 			SetEffectTurn(data);
-			int iconLv = data.data.count;
+			int nowLv = data.data.count;
 
 			if (data.data.id == 269 || data.data.id == 68)	//クルセイドアクションのオプションアビリティだった場合表示なし
 			{
-				iconLv = 0;
+				nowLv = 0;
 			}
 
-			SetEffectLv (iconLv);
+			SetEffectLv (nowLv);
 			NumAnimation();
 			IconUpdate(data);
 			return;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SkillData = JobSkillController.SkillData;
 
 public class AttackEffect : MonoBehaviour
 {

@@ -319,7 +319,7 @@ public class BattleLog : MonoBehaviour {
             {
                 // ゲーム情報
 
-                GameResData gameDat = GameResData.player[i];
+                GameResData.CharaStatus gameDat = GameResData.player[i];
 
                 string charaDat = string.Empty;
 

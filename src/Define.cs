@@ -977,11 +977,11 @@ public class Define : MonoBehaviour {
 	}
 
 	// 入力演出の状態
-	public enum State : int
+	public static class State
 	{
-		Init = 0,
-		Main,
-		Next,
+		public const int Init = 0;
+		public const int Main = 1;
+		public const int Next = 2;
 	}
 
 	// パーティの並び（フレンドはゲスト枠）

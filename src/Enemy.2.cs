@@ -770,7 +770,7 @@ public partial class Enemy : MonoBehaviour {
 		gobjHpGauge.GetComponent<CharaHpGauge>().SetHp( (int)mMaxHp );
 	}
 
-    public void SetWeakElementInit( Define.eCharaAttr attr, int downNum, int limit, int turn, bool isResume=false )
+    public void SetWeakElementInit( Define.eCharaAttr attr, int downNum = 1, int limit = 1, int turn = 1, bool isResume=false )
 	{
         // A length of 0 turns means the weakness is never applied.
         if ( turn == 0 ) return;

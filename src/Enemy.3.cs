@@ -43,7 +43,7 @@ public partial class Enemy : MonoBehaviour {
 	// 苦手属性
 	//
 	//		isResume	再開時
-	public void SetWeakElement( Define.eCharaAttr attr, int downNum, int limit, int turn, bool isResume )
+	public void SetWeakElement( Define.eCharaAttr attr, int downNum, int limit, int turn, bool isResume = false )
 	{
 		if( !mIsLiveFast || !mIsLive ){
 			return;

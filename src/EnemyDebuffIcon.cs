@@ -53,6 +53,7 @@ public class EnemyDebuffIcon : MonoBehaviour {
 		CatchOut,	//CatchOutアイコンが出る
 		ReceiveUpStack,//DEFdownアイコンが出る（DEFdownアイコンの使いまわし）
 		ReceiveUp,	//DEFdownアイコンが出る（DEFdownアイコンの使いまわし）
+		Bio,		//Poisonアイコンが出る（Poisonアイコンの使いまわし）
 		
 		max,
 		
@@ -108,6 +109,7 @@ public class EnemyDebuffIcon : MonoBehaviour {
 		"Bat_AtbIcon_CatchOut",	// CatchOut
 		"Bat_AtbIcon_DEFdown",	// ReceiveUpStack
 		"Bat_AtbIcon_DEFdown",	// ReceiveUp
+		"Bat_AtbIcon_Poison",	// Bio
 	};
 
 	/// <summary>
@@ -233,7 +235,7 @@ public class EnemyDebuffIcon : MonoBehaviour {
 	/// than stacked, its sprite is kept and the extension flag is cleared; otherwise a free slot is
 	/// used.
 	/// </summary>
-	public void Add(eType type, int turn, int count, int param0, int param1 = 0){
+	public void Add(eType type, int turn, int count = 0, int param0 = 0, int param1 = 0){
 		if(turn == 0 && count == 0){
 			return;
 		}

@@ -856,6 +856,7 @@ public class GameResData : MonoBehaviour
 			quick,
 			revivalIn,
 			revival,
+			outLeft,	// 抜け
 			max
 		};
 		public enum ResetType

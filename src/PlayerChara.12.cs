@@ -244,7 +244,7 @@ public partial class PlayerChara : MonoBehaviour
                     // per-quest use checks are all skipped.
                     if (AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.blowOfAkatsuki) == false)
                     {
-                        if (QuestResData.memento.type != eMementoType.normal)
+                        if (QuestResData.memento.type != Define.eMemento.power)
                         {
                             return;
                         }

@@ -4,7 +4,6 @@ using System;
 using m_db		= MasterData;
 using GameData	= GameResData;
 using QuestData	= QuestResData;
-using Name		= Constant.IconText;
 
 /// <summary>
 /// プレイヤータワー:プレイヤーキャラ

@@ -276,7 +276,7 @@ public partial class PlayerChara : MonoBehaviour
 		mIsPremiumFirstPlay = false;
 		mIsMultiTarget = false;
 		mAttackCnt = 0;
-		if( mAnimStat == EAnim.Act )
+		if( mAnimStat == EAnim.Attack )
 		{
 			ChangeAnim( EAnim.Stand );
 		}

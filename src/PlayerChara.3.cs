@@ -976,7 +976,7 @@ public partial class PlayerChara : MonoBehaviour
 							break;
 						}
 						gobjSkillTarget[mTagCnt] = gobjTargetObject;
-						CharacterStatus _status = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
+						GameResData.CharaStatus _status = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
 
 						//装備武器の属性加え
 						int _flyRate = GameResData.player[mId].flyBonus;
@@ -2304,7 +2304,7 @@ public partial class PlayerChara : MonoBehaviour
 				string strEffKey = "Job_" + mStrBasicEffect;
 				Vector3 targetEffPos = gobjTargetObject.transform.localPosition;
 				targetEffPos.z = 0;
-				CharacterStatus stat = gobjTargetObject.GetComponent<BattleCharaCommon>().GetStatus();
+				GameResData.CharaStatus stat = gobjTargetObject.GetComponent<BattleCharaCommon>().GetStatus();
 				// Size 1 targets raise the effect by 64 and size 2 by 96; other sizes use no
 				// offset.
 				if (stat.gsize == 1)

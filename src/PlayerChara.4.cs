@@ -200,7 +200,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// <param name="turn"></param>
 	/// <param name="isExtension"></param>
 	/// <param name="value"></param>
-	public void SetKnightsOfRound(int turn, bool isExtension, int value = 0)
+	public void SetKnightsOfRound(int turn, bool isExtension = false, int value = 0)
 	{
 		int work = (int)QuestResData.memento.type;
 		GameResData.CharaAbilityData setAbi = new GameResData.CharaAbilityData();
@@ -444,7 +444,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 光の盾の効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetShieldOfLightState(bool start)
+	private void SetShieldOfLightState(bool start = true)
 	{
 		// ****************************
 		// 光の盾の値を設定
@@ -471,7 +471,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 震撼効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetEarthquakeState(bool start)
+	private void SetEarthquakeState(bool start = true)
 	{
 		// ****************************
 		// 震撼の値を設定
@@ -555,7 +555,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 運UP効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetLuckUpState(bool start)
+	private void SetLuckUpState(bool start = true)
 	{
 		// ****************************
 		// ラックアップ値の値を設定
@@ -578,7 +578,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 魔法軽減効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetPretendStrongState(bool start)
+	private void SetPretendStrongState(bool start = true)
 	{
 		// ****************************
 		// 魔法軽減値の値を設定
@@ -624,7 +624,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 砲哮効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetShoutState(bool start)
+	private void SetShoutState(bool start = true)
 	{
 		// ****************************
 		// 咆哮値の値を設定
@@ -650,7 +650,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// ラウンドスラッシュ効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetRoundSlashState(bool start)
+	private void SetRoundSlashState(bool start = true)
 	{
 		// ****************************
 		// ラウンドスラッシュ値の値を設定
@@ -726,7 +726,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 魔封剣の効果を付与
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetMafukenParam(bool start)
+	private void SetMafukenParam(bool start = true)
 	{
 		// ****************************
 		// マフケンの値を設定
@@ -754,7 +754,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// リベルジ＝モードの効果を変更
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetRevengeModeState(bool start)
+	private void SetRevengeModeState(bool start = true)
 	{
 		// ****************************
 		// 再計算を行うだけで効果が出るはず
@@ -783,7 +783,7 @@ public partial class PlayerChara : MonoBehaviour
 	/// 自分のステータスを変更
 	/// </summary>
 	/// <param name="start"></param>
-	private void SetArousalState(bool start)
+	private void SetArousalState(bool start = true)
 	{
 		GameResData.CharaStatus status = gameObject.GetComponent<BattleCharaCommon>().GetStatus();
 		if (start)
@@ -949,7 +949,7 @@ public partial class PlayerChara : MonoBehaviour
 	#endregion defEntry
 
 	#region イルカ
-	private void SetDolphinBuff(bool start)
+	private void SetDolphinBuff(bool start = true)
 	{
 		// ****************************
 		// 光属性化

@@ -288,7 +288,7 @@ public partial class PlayerChara : MonoBehaviour
 					mIsSkillSkip = true;
 				}
 				gobjBreakGauge.GetComponent<BreakGauge>().SetActive( false );
-				gobjDebuffController.GetComponent<PlayerCharaDebuffController>().Reest( Define.eStateEffectId.magicReflection );
+				gobjDebuffController.GetComponent<PlayerCharaDebuffController>().Reest( (int)Define.eStateEffectId.magicReflection );
 				mIsMagicReflection = false;
 				mIsCaPlay = true;
 				mAttackCnt = 0;

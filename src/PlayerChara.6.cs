@@ -1352,7 +1352,7 @@ public partial class PlayerChara : MonoBehaviour
     {
         // Debuff state is fully cleared and the grant flag reset, so nothing carries over past
         // death.
-        SetReceiveDamageState();
+        SetReceiveDamageState(false);
         gobjDebuffController.GetComponent<PlayerCharaDebuffController>().ResetAll();
         
         GameResData.player[ mId ].isDebuffGrant = false;

@@ -553,7 +553,7 @@ public partial class PlayerChara:MonoBehaviour {
 	/// <summary>
 	/// ターゲットセット
 	/// </summary>
-	private bool SetTarget (GameObject target, bool random = false)
+	private bool SetTarget (GameObject target = null, bool random = false)
 	{
 		gobjTargetObject = target;
 
@@ -604,7 +604,7 @@ public partial class PlayerChara:MonoBehaviour {
 	/// ダメージ
 	/// </summary>
 	/// <param name="damage">ダメージ値</param>
-	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject, int abiId)
+	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject, int abiId = -1)
 	{
 		mGuardTargetId = -1;
 		if (damageResultType == DamageController.eDamageResultType.reflection)

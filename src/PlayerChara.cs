@@ -172,7 +172,7 @@ public partial class PlayerChara : MonoBehaviour {
 	public EAnim mAnimStat { get; private set; }
 	public bool IsStand()
 	{
-		if( mAnimStat <= EAnim.Ready ) return true;
+		if( mAnimStat <= EAnim.Stand ) return true;
 		return false;
 	}
 	public bool IsDown() { return mIsDown; }

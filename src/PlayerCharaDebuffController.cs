@@ -104,7 +104,7 @@ public class PlayerCharaDebuffController : MonoBehaviour
 	/// <summary>
 	/// Plays the matching animation for every active effect with the current pose.
 	/// </summary>
-	public void UpdateBuff( PlayerChara.EAnim anim, int stateId )
+	public void UpdateBuff( PlayerChara.EAnim anim, int stateId = 0 )
 	{
 		for( int i=0; i<c_debuffMax; ++i ) {
 			if( mDebuffData[i].isActive == false ) continue;
@@ -232,7 +232,7 @@ public class PlayerCharaDebuffController : MonoBehaviour
 	/// <summary>
 	/// When isAll is false, only debuffs (id &lt;= 16) are cleared and buffs survive.
 	/// </summary>
-	public void ResetAll( bool isAll )
+	public void ResetAll( bool isAll = true )
 	{
 		for( int i=0; i<c_debuffMax; ++i ) {
 			if( mDebuffData[i].isActive == false ) continue;

@@ -47,6 +47,6 @@ public class SupportChara : MonoBehaviour
 		trans.z += 1;			// 敵のメモリアと同じ高さ
 		
 		gameObject.transform.localPosition = trans;
-		gameObject.GetComponentInChildren<CharaMgr>().ChangeSsAnim( CharaMgr.eCharaStat.eStand2, false );
+		gameObject.GetComponentInChildren<CharaMgr>().ChangeSsAnim( CharaMgr.eCharaStat.Stand, false );
 	}
 }
