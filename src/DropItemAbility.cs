@@ -126,7 +126,7 @@ public class DropItemAbility : MonoBehaviour {
 					// types, by type and id from master data.
 					if(myUniqueId != null){
 						if (MenuCommon.UserUnit.PossData.ContainsKey (myUniqueId)) {
-							Hashtable hashTable = MenuCommon.UserUnit.PossData [myUniqueId];
+							u_character hashTable = MenuCommon.UserUnit.PossData [myUniqueId];
 							questClear.openDetail (hashTable);
 						} else {
 							questClear.openDetail (myType, myId);

@@ -172,6 +172,7 @@ namespace UnityEngine
 	{
 		public float speed = 1f;
 		public void Play(string state) { }
+		public void Play(int stateNameHash) { }
 		public void SetTrigger(string name) { }
 		public void SetBool(string name, bool value) { }
 		public void SetInteger(string name, int value) { }
@@ -282,7 +283,7 @@ namespace UnityEngine
 			return t < 0f ? -1f : t;
 		}
 	}
-	public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; public Vector3 velocity; }
+	public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; public bool freezeRotation; public Vector3 velocity; }
 	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } }
 
 	public struct Ray

@@ -1,0 +1,191 @@
+using UnityEngine;
+
+/// <summary>
+/// プレイヤーキャラクター（毎フレームの更新、移動、通常攻撃エフェクト）
+/// </summary>
+public partial class PlayerChara : MonoBehaviour
+{
+	/// <summary>
+	/// 毎フレームの更新。アニメーションの終了で攻撃や登場を終える
+	/// </summary>
+	void Update()
+	{
+		if( gobjBattleController == null ) return;
+
+		UpdateSkill();
+		UpdateMove();
+
+		if( !mIsAnimDefault ) return;
+		CharaMgr chara = gobjCharaPosition.GetComponent<CharaMgr>();
+		if( chara.IsPlaying() ) return;
+		if( mMoveData.isActive ) return;
+
+		switch( mAnimStat ){
+		case EAnim.Attack:
+		case EAnim.SpAttack:
+			// 攻撃アニメの終了（アニメのイベントで呼ばれる処理）
+			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
+			SetBaseAnim();
+			break;
+		case EAnim.In:
+			mIsAnimDefault = false;
+			if( mIsCaPlay ){
+				// コマンドアビリティの登場が終わったら発動して終了
+				UpdateCommandAbility();
+			}
+			else if( mIsDown ){
+				ChangeAnim( EAnim.Down );
+			}
+			else{
+				ChangeAnim( EAnim.Stand );
+			}
+			break;
+		case EAnim.Out:
+			mIsAnimDefault = false;
+			gameObject.SetActive( false );
+			break;
+		case EAnim.Damage:
+			mIsAnimDefault = false;
+			ChangeAnim( mIsDown ? EAnim.Down : EAnim.Stand );
+			break;
+		default:
+			mIsAnimDefault = false;
+			break;
+		}
+	}
+
+	// コマンドアビリティの発動：アビリティの効果を適用して行動を終える
+	private void UpdateCommandAbility()
+	{
+		int memento = (int)QuestResData.memento.type;
+		GameResData.CharaAbilityData data = GameResData.player[mId].abilityData[memento];
+		mIsCaPlay = false;
+		mIsAbilityIn = false;
+		if( data.isSet ){
+			SetAbilityData( data );
+			string name = gobjAttackEffect.GetComponent<AttackEffectController>().GetAbilityName( data.data.id, data.data.type );
+			if( name != null ){
+				Vector3 target = gobjTargetObject != null ? gobjTargetObject.transform.localPosition : GameResData.battleFieldCenter;
+				gobjAttackEffect.GetComponent<AttackEffectController>().Set( name, target, Vector3.zero );
+			}
+			if( !string.IsNullOrEmpty( data.data.name ) ){
+				MsgWindow.SetMessage( data.data.name, MsgWindow.ePriority.result, true );
+			}
+		}
+		ChangeAnim( EAnim.Attack );
+		mIsAttack = true;
+		mIsAnimDefault = true;
+	}
+
+	//------------------------------------------------------------------------
+	// 移動（speed は1フレームの移動量）
+	private void SetCharaMove( Vector3 target, int speed )
+	{
+		Vector3 pos = gameObject.transform.localPosition;
+		Vector3 diff = target - pos;
+		diff.z = 0f;
+		float len = diff.magnitude;
+		if( speed <= 0 || len <= 0f ){
+			pos.x = target.x;
+			pos.y = target.y;
+			gameObject.transform.localPosition = pos;
+			mMoveData.isActive = false;
+			return;
+		}
+		mMoveData.isActive = true;
+		mMoveData.targetPos = new Vector3( target.x, target.y, pos.z );
+		mMoveData.moveVec = diff / len * speed;
+		mMoveData.moveCnt = len / speed;
+	}
+
+	private void UpdateMove()
+	{
+		if( !mMoveData.isActive ) return;
+		float frame = Time.deltaTime * 60.0f;
+		mMoveData.moveCnt -= frame;
+		if( mMoveData.moveCnt <= 0f ){
+			mMoveData.isActive = false;
+			gameObject.transform.localPosition = mMoveData.targetPos;
+			return;
+		}
+		gameObject.transform.localPosition += mMoveData.moveVec * frame;
+	}
+
+	// 位置を戻す
+	//	isBase		戦闘位置に戻す
+	private void ResetPosition( bool isBase )
+	{
+		mMoveData.isActive = false;
+		if( isBase ){
+			Vector3 pos = gameObject.transform.localPosition;
+			gameObject.transform.localPosition = new Vector3( mBasePosition.x, mBasePosition.y, pos.z );
+		}
+		gobjCharaPosition.transform.localPosition = Vector3.zero;
+		mIsResetPosition = false;
+	}
+
+	// 隠していたキャラを戻して待機
+	private void ShowCharaAnimEnd()
+	{
+		ShowChara();
+		gameObject.GetComponent<BattleCharaCommon>().IsHide = false;
+		ChangeAnim( mIsDown ? EAnim.Down : EAnim.Stand );
+	}
+
+	//------------------------------------------------------------------------
+	// 通常攻撃エフェクトの登録（武器種と武器ID）
+	private void JoinBasicAttackEffect()
+	{
+		string key = GameResData.player[mId].weaponType.ToString( "00" ) + "_" + GameResData.player[mId].weaponId.ToString( "000" );
+		mStrBasicEffect = "WeaponEffect_" + key;
+		string name = "Job_" + mStrBasicEffect + "_Control";
+		if( gobjAttackEffect.GetComponent<AttackEffectController>().IsEnableAbility( name ) ) return;
+		GameObject prefab = Resources.Load( "Character/WeaponEffect/" + name ) as GameObject;
+		if( prefab == null ) return;
+		GameObject obj = (GameObject)Instantiate( prefab );
+		obj.name = name;
+		obj.transform.parent = gobjAttackEffect.transform;
+		obj.transform.localScale = Vector3.one;
+		obj.transform.localPosition = Vector3.zero;
+		obj.SetActive( false );
+	}
+
+	// 攻撃アニメの「エフェクト開始」：通常攻撃エフェクトを対象の位置で再生
+	private void EffectDataFunc( GameObject partsObj, Library_SpriteStudio.Data.AttributeUserData ssData )
+	{
+		if( gobjTargetObject == null || string.IsNullOrEmpty( mStrBasicEffect ) ) return;
+		Vector3 pos = gobjTargetObject.transform.localPosition;
+		pos.z = 0f;
+		gobjAttackEffect.GetComponent<AttackEffectController>().SetCharacter( gameObject );
+		gobjAttackEffect.GetComponent<AttackEffectController>().Set( "Job_" + mStrBasicEffect, pos, Vector3.zero );
+	}
+
+	// 攻撃アニメの効果音（テキストがSE名、無ければ番号）
+	private void SoundDataFunc( Library_SpriteStudio.Data.AttributeUserData ssData )
+	{
+		if( ssData.IsText && !string.IsNullOrEmpty( ssData.Text ) ){
+			SoundDrv.PlaySe( ssData.Text.Trim() );
+		}
+		else{
+			SoundDrv.PlaySe( "se" + ssData.Number.ToString( "0000" ) );
+		}
+	}
+
+	//------------------------------------------------------------------------
+	// 実行できなかったプレミアムのイベントを終える
+	private void EndPremiumEventState()
+	{
+		mIsPlayPremiumSkill = false;
+		mEndPhaseState = PlayerCharaController.eEndPhaseStat.none;
+		gameObject.GetComponent<BattleCharaCommon>().SetEventEnd();
+	}
+
+	// 発動中のプレミアムのイベントを終える（演出も止めて戦闘位置に戻る）
+	private void EndPremiumEventStateActive()
+	{
+		gobjPremiumSkill.GetComponent<JobSkillController>().SetAnimEnd( true );
+		mIsResetPosition = true;
+		SetStealMove();
+		EndPremiumEventState();
+	}
+}

@@ -1,0 +1,453 @@
+using UnityEngine;
+
+//=============================================================================
+// クエストの進行（パズルと戦闘の切り替え、勝敗、コンティニュー、中断）
+//=============================================================================
+public class QuestMain : MonoBehaviour
+{
+	public GameObject			gobjBattleMain;		// BattleMain, BattleController, BattleCommon
+	public GameObject			gobjPlayerController;
+	public GameObject			gobjEnemyController;
+	public GameObject			gobjAttrChara;
+	public GameObject			gobjHpController;
+	public GameObject			gobjBreakGauge;
+	public GameObject			gobjBattleBg;
+	public GameObject			gobjInput;			// パズルの入力
+	public GameObject			gobjMask;			// 入力を止めるマスク
+	public GameObject			gobjFeverBg;		// ブレイク中の背景
+	public GameObject			gobjContinueWindow;	// コンティニュー確認
+	public GameObject			gobjQuestClear;		// クリア画面
+	public UILabel				textContinue;		// コンティニュー確認の文言
+
+	private enum eState
+	{
+		init,
+		load,
+		start,
+		question,
+		puzzle,
+		battle,
+		battleNext,
+		lose,
+		continueWait,
+		giveUpWait,
+		clear,
+		end,
+	}
+	private eState				mState = eState.init;
+	private PrsEditor.Prs_Play	mPrs;
+	private string				mLoadQuestion = string.Empty;
+	private bool				mIsEndFast;
+	private bool				mIsClear;
+	private bool				mIsPaintInit;
+	private bool				mIsPremiumScene;
+	private Quest_continue		mContinueApi;
+	private Quest_tonzura		mGiveUpApi;
+
+	//------------------------------------------------------------------------
+	void Start()
+	{
+		mState = eState.init;
+	}
+
+	void Update()
+	{
+		switch( mState ){
+		case eState.init:
+			InitQuest();
+			mState = eState.load;
+			break;
+
+		case eState.load:
+			if( !gobjPlayerController.GetComponent<PlayerCharaController>().IsInitializeEnd() ) return;
+			if( !gobjEnemyController.GetComponent<EnemyController>().IsInitializeEnd() ) return;
+			if( !gobjBattleMain.GetComponent<BattleMain>().IsInitializeEnd() ) return;
+			mState = eState.start;
+			break;
+
+		case eState.start:
+			{
+				BattleMain battle = gobjBattleMain.GetComponent<BattleMain>();
+				battle.StartSet();
+				battle.SetBattleTurn();
+				battle.CheckBossEffect();
+				if( !battle.IsBossEffect() ) battle.CheckBgmChange();
+				battle.SetBattleStartSkill();
+				gobjEnemyController.GetComponent<EnemyController>().SetScene( false );
+				SaveResume();
+				mState = eState.question;
+			}
+			break;
+
+		case eState.question:
+			if( gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() ) return;
+			if( gobjBattleMain.GetComponent<BattleMain>().IsSkillPlaying() ) return;
+			if( BattleCommon.IsActiveBattleController() ) return;
+			StartQuestion();
+			mState = eState.puzzle;
+			break;
+
+		case eState.puzzle:
+			// パズルが完成するか、敵が全滅したらターン終了へ
+			if( !gameObject.GetComponent<QuestionController>().IsComplate() && !mIsEndFast ) return;
+			EndQuestion();
+			mState = eState.battle;
+			break;
+
+		case eState.battle:
+			{
+				BattleController ctrl = gobjBattleMain.GetComponent<BattleController>();
+				if( !ctrl.IsTurnEnd() ) return;
+				if( ctrl.IsBattleEnd() ){
+					// 敵全滅：ドロップ表示の後 BattleMain から次のバトルかクリアが呼ばれる
+					mState = eState.battleNext;
+					return;
+				}
+				SaveResume();
+				mState = eState.question;
+			}
+			break;
+
+		case eState.continueWait:
+			UpdateContinue();
+			break;
+
+		case eState.giveUpWait:
+			if( Quest_tonzura.errorCode != 1 ) return;
+			QuestSave.Reset();
+			mState = eState.end;
+			SeqList.MainMenu.EntryLoading();
+			break;
+
+		case eState.clear:
+			break;
+		}
+	}
+
+	//------------------------------------------------------------------------
+	// クエスト開始の初期化（パーティとクエストのデータは編成画面で用意されている）
+	private void InitQuest()
+	{
+		QuestResData.dropData.Reset();
+		QuestResData.battleDropTmp.Reset();
+		QuestResData.paintNum = 0;
+		QuestResData.attackNum = 0;
+		QuestResData.abilityKillNum = 0;
+		QuestResData.gilStealTotal = 0;
+		QuestResData.frogTotal = 0;
+		QuestResData.continueNum = 0;
+		if( GameResData.questData.isResume ){
+			QuestSave.Load( false );
+			QuestResData.memento.type = (Define.eMemento)QuestResData.resumeBattle.Memento;
+		}
+		else{
+			QuestResData.resumeBattle = new ResumeData.BattleResume();
+			QuestResData.resumeBattle.IsPlaying = true;
+		}
+		if( GameResData.enemy == null ){
+			GameResData.enemy = new GameResData.CharaStatus[Define.EnemyMax];
+			for( int i = 0; i < GameResData.enemy.Length; i++ ) GameResData.enemy[i] = new GameResData.CharaStatus();
+		}
+
+		// パーティのHPと回復力
+		int totalHp = 0;
+		int totalInt = 0;
+		for( int i = 0; i < Define.PartyMax; i++ ){
+			if( !GameResData.player[i].enable || GameResData.player[i].jobId == -1 ) continue;
+			totalHp += (int)GameResData.player[i].hp;
+			totalInt += (int)GameResData.player[i].intelligence;
+		}
+		HpController.SetPlayerHp( totalHp, totalInt );
+		LeaderSkill.CalcUpdate();
+
+		gobjBreakGauge.GetComponent<BreakGauge>().Initialize();
+		gobjAttrChara.GetComponent<AttrCharaController>().Initialize();
+		gobjPlayerController.GetComponent<PlayerCharaController>().Initialize();
+		gobjBattleMain.GetComponent<BattleMain>().Initialize();
+		int battleId = gobjBattleMain.GetComponent<BattleController>().GetNowBattleId();
+		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
+		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
+		gameObject.GetComponent<QuestionController>().Initialize();
+		mIsEndFast = false;
+		mIsClear = false;
+		SceneEnable( false );
+	}
+
+	// 問題を作ってパズル開始
+	private void StartQuestion()
+	{
+		QuestionController question = gameObject.GetComponent<QuestionController>();
+		mPrs = question.LoadQuestion( mLoadQuestion, gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() );
+		mLoadQuestion = string.Empty;
+		if( !mIsPaintInit ){
+			gameObject.GetComponent<PaintController>().Initialize();
+			gameObject.GetComponent<HintController>().Initialize();
+			mIsPaintInit = true;
+		}
+		question.FieldReset();
+		gameObject.GetComponent<HintController>().UpdateHintNum( mPrs );
+		gameObject.GetComponent<HintController>().UpdateHintColor( mPrs );
+		gobjBattleMain.GetComponent<BattleController>().SetTurnStart();
+		gobjBattleMain.GetComponent<BattleMain>().NextQuestionStart();
+		gobjBattleMain.GetComponent<BattleMain>().SingCheck();
+		question.SetInputEnable( true );
+		question.SetTimeEnable( true );
+		SceneEnable( true );
+	}
+
+	// パズル完成：ターン終了
+	private void EndQuestion()
+	{
+		QuestionController question = gameObject.GetComponent<QuestionController>();
+		question.CheckPremiumGauge();
+		question.SetInputEnable( false );
+		gobjBattleMain.GetComponent<BattleMain>().SetQuestionClear();
+		SceneEnable( false );
+		gobjBattleMain.GetComponent<BattleController>().SetTurnEnd();
+	}
+
+	//------------------------------------------------------------------------
+	// パズル入力の有効/無効
+	public void SceneEnable( bool isEnable, bool isMask = false )
+	{
+		if( gobjInput != null ) gobjInput.SetActive( isEnable );
+		if( gobjMask != null ) gobjMask.SetActive( !isEnable && isMask );
+		gameObject.GetComponent<QuestionController>().SetInputEnable( isEnable );
+	}
+
+	// ブレイク中の背景
+	public void SetFeverBg( bool isFever )
+	{
+		if( gobjFeverBg != null ) gobjFeverBg.SetActive( isFever );
+	}
+
+	// 敵の全滅（演出前）
+	public void SetEndFast()
+	{
+		mIsEndFast = true;
+		gameObject.GetComponent<QuestionController>().SetInputEnable( false );
+	}
+
+	// 問題を作り直す（isCreate で新しい問題）
+	//	isFull		全マス埋まった5x5（クリスタルコアなど）
+	public void Set5x5Question( bool isFull, bool isCreate = false )
+	{
+		QuestionController question = gameObject.GetComponent<QuestionController>();
+		if( isFull ){
+			question.SetClaerPanel();
+			return;
+		}
+		if( isCreate ){
+			mPrs = question.LoadQuestion( string.Empty );
+			question.FieldReset();
+			gameObject.GetComponent<HintController>().UpdateHintNum( mPrs );
+		}
+		else{
+			question.FieldReset();
+		}
+	}
+
+	// チュートリアルなど決まった問題を読む
+	public void SetLoadQuestion( string name )
+	{
+		mLoadQuestion = name;
+		if( mState == eState.puzzle ){
+			mPrs = gameObject.GetComponent<QuestionController>().LoadQuestion( name );
+			gameObject.GetComponent<QuestionController>().FieldReset();
+			gameObject.GetComponent<HintController>().UpdateHintNum( mPrs );
+			mLoadQuestion = string.Empty;
+		}
+	}
+
+	public bool IsClear()
+	{
+		return gameObject.GetComponent<QuestionController>().IsComplate();
+	}
+
+	// プレミアムスキル選択中の切り替え。パズル中でなければ開けない
+	public bool PremiumSkillScene( bool isOpen, bool isPlay )
+	{
+		if( isOpen ){
+			if( mState != eState.puzzle ) return false;
+			mIsPremiumScene = true;
+			gameObject.GetComponent<QuestionController>().SetTimeEnable( false );
+			SceneEnable( false, true );
+			return true;
+		}
+		mIsPremiumScene = false;
+		gameObject.GetComponent<QuestionController>().SetTimeEnable( true );
+		if( !isPlay && mState == eState.puzzle ) SceneEnable( true );
+		return true;
+	}
+
+	//------------------------------------------------------------------------
+	// バトルの結果をクエスト全体に記録
+	public void SetClearStatus( int battleId )
+	{
+		if( QuestResData.resumeBattle.turnNum != null && battleId < QuestResData.resumeBattle.turnNum.Length ){
+			QuestResData.resumeBattle.turnNum[battleId] = QuestResData.battleTurn;
+		}
+		QuestResData.resumeBattle.BattleNum = battleId;
+		QuestResData.resumeBattle.State = mIsClear ? 2 : 1;
+		SaveResume();
+	}
+
+	// 次のバトル開始
+	public void SetNextBattle( int battleId )
+	{
+		mIsEndFast = false;
+		GameResData.questData.isResume = false;
+		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
+		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
+		gobjPlayerController.GetComponent<PlayerCharaController>().SetOutAll();
+		gobjAttrChara.GetComponent<AttrCharaController>().ResetAll();
+		SaveResume();
+		mState = eState.question;
+	}
+
+	// 無限ダンジョンの次のバトル
+	public void EndlessNextBattle()
+	{
+		gobjBattleMain.GetComponent<BattleMain>().SetNextBattle();
+	}
+
+	// チョコボダンジョンの次のバトル
+	public void ChocoboNextBattle()
+	{
+		gobjBattleMain.GetComponent<BattleMain>().SetNextBattle( true );
+		gobjBattleMain.GetComponent<BattleMain>().SetChocoboNextBattle();
+		SetNextBattle( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
+	}
+
+	// チョコボダンジョンで逃走
+	public void ChocoboEscape()
+	{
+		SetGiveUp();
+	}
+
+	// クエストクリア：クリア画面へ
+	public void SetQuestClear()
+	{
+		if( mState == eState.clear ) return;
+		mIsClear = true;
+		QuestResData.resumeBattle.State = 2;
+		SaveResume();
+		SceneEnable( false );
+		mState = eState.clear;
+		gobjQuestClear.SetActive( true );
+		gobjQuestClear.GetComponent<QuestClearMain>().StartClear();
+	}
+
+	//------------------------------------------------------------------------
+	// パーティ全滅：コンティニューの確認
+	public void PlayerLose()
+	{
+		if( mState == eState.continueWait || mState == eState.giveUpWait || mState == eState.end ) return;
+		SceneEnable( false );
+		gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
+		gobjBattleMain.GetComponent<BattleController>().ResetStack();
+		gobjContinueWindow.SetActive( true );
+		textContinue.text = "コンティニューしますか？";
+		mContinueApi = null;
+		mState = eState.continueWait;
+	}
+
+	// コンティニュー「はい」：ジェムを使って復活
+	private void OnContinueYes()
+	{
+		if( mState != eState.continueWait || mContinueApi != null ) return;
+		SoundDrv.PlaySe( "se1001" );
+		GameObject api = new GameObject( "Quest_continue" );
+		mContinueApi = api.AddComponent<Quest_continue>();
+		mContinueApi.startSet();
+	}
+
+	// コンティニュー「いいえ」：クエストを諦める
+	private void OnContinueNo()
+	{
+		if( mState != eState.continueWait || mContinueApi != null ) return;
+		SoundDrv.PlaySe( "se1001" );
+		gobjContinueWindow.SetActive( false );
+		SetGiveUp();
+	}
+
+	private void UpdateContinue()
+	{
+		if( mContinueApi == null ) return;
+		if( Quest_continue.errorResult == 1 ){
+			// キャンセル
+			mContinueApi.end();
+			mContinueApi = null;
+			return;
+		}
+		if( mContinueApi.GetErrorCode() != 1 ) return;
+		mContinueApi.end();
+		mContinueApi = null;
+		gobjContinueWindow.SetActive( false );
+		QuestResData.continueNum++;
+		QuestResData.resumeBattle.ContinueNum++;
+		// 全回復して無敵時間の後に再開
+		HpController.SetHp( HpController.GetMaxHp() );
+		gobjBattleMain.GetComponent<BattleMain>().SetInvulnerability();
+		mState = eState.battle;
+	}
+
+	// 復活の無敵時間が終わった：戦闘を続けるか、次の問題へ
+	public void SetContinue( bool isContinue )
+	{
+		BattleController ctrl = gobjBattleMain.GetComponent<BattleController>();
+		ctrl.ResetStack();
+		ctrl.SetWaitStatus( BattleController.ActionNext.none );
+		mState = eState.question;
+	}
+
+	// クエストを諦める
+	private void SetGiveUp()
+	{
+		GameObject api = new GameObject( "Quest_tonzura" );
+		mGiveUpApi = api.AddComponent<Quest_tonzura>();
+		mGiveUpApi.startSet();
+		mState = eState.giveUpWait;
+	}
+
+	//------------------------------------------------------------------------
+	// [EXA]再挑戦
+	public void ExaRestart()
+	{
+		mIsEndFast = false;
+		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
+		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
+		mState = eState.question;
+	}
+
+	// [EXA]結果
+	public void SetExaResult( bool isEnd, bool isWin )
+	{
+		SceneEnable( false );
+		if( isWin ){
+			SetQuestClear();
+			return;
+		}
+		if( isEnd ) SetGiveUp();
+	}
+
+	//------------------------------------------------------------------------
+	// 中断データの保存
+	private void SaveResume()
+	{
+		if( GameResData.questData.isExa || GameResData.questData.isMulti ) return;
+		QuestResData.resumeBattle.IsPlaying = true;
+		QuestResData.resumeBattle.BattleNum = gobjBattleMain.GetComponent<BattleController>().GetNowBattleId();
+		QuestResData.resumeBattle.battleTurn = QuestResData.battleTurn;
+		QuestResData.resumeBattle.totalHp = HpController.GetNowHp();
+		QuestResData.resumeBattle.Memento = (int)QuestResData.memento.type;
+		for( int i = 0; i < Define.EnemyMax; i++ ){
+			if( GameResData.enemy[i] == null ) continue;
+			QuestResData.resumeBattle.monsterHp[i] = (int)GameResData.enemy[i].hp;
+			QuestResData.resumeBattle.monsterHpMax[i] = (int)GameResData.enemy[i].maxHp;
+			QuestResData.resumeBattle.monsterActCnt[i] = GameResData.enemy[i].actCount;
+		}
+		gobjEnemyController.GetComponent<EnemyController>().SaveDebuffData();
+		QuestSave.SaveAll( Menu_PartyScript.IsEndless );
+	}
+}
