@@ -48,6 +48,12 @@ public class QuestClearMain : MonoBehaviour
 	private int					mStaminaBefore;
 	private bool				mIsConfirm;
 
+	void Awake()
+	{
+		gobjResultRoot.SetActive( false );
+		gobjNextBtn.SetActive( false );
+	}
+
 	//------------------------------------------------------------------------
 	// 結果画面の開始：クリアAPIを送る
 	public void StartClear()

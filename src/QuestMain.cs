@@ -170,6 +170,7 @@ public class QuestMain : MonoBehaviour
 		gameObject.GetComponent<QuestionController>().Initialize();
 		mIsEndFast = false;
 		mIsClear = false;
+		gobjContinueWindow.SetActive( false );
 		SceneEnable( false );
 	}
 

@@ -1,0 +1,216 @@
+// The game server's stand-in: the quest API (start, clear, continue, give up, resume). It keeps the quest a player
+// has started (its battles and drops) in memory; the battle itself is computed by the client.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+public partial class GameServer
+{
+	/// <summary>The quest a player is in: group, level and the battle ids of its route.</summary>
+	public class QuestPlay
+	{
+		public int Group;
+		public int Lv;
+		public bool Special;
+		public int[] Battles = new int[0];
+	}
+	public readonly Dictionary<string, QuestPlay> Quests = new Dictionary<string, QuestPlay>();	// by UUID
+
+	static JsonArray QuestTable(bool special)
+	{
+		return DataFile("master.json")[special ? "QuestSData" : "QuestRData"].AsArray();
+	}
+
+	static JsonObject FindQuest(bool special, int group, int lv)
+	{
+		foreach (JsonNode q in QuestTable(special))
+			if ((int)q["gid"] == group && (int)q["lv"] == lv) return q.AsObject();
+		return null;
+	}
+
+	// The battles of a quest, in route order, from the quest's battle table.
+	static int[] QuestBattles(int group, int lv)
+	{
+		JsonObject route = DataFile("quest_battle.json")["QuestRoute"].AsObject();
+		JsonNode ids = route[group + "_" + lv];
+		return ids == null ? new int[0] : ids.AsArray().Select(n => (int)n).ToArray();
+	}
+
+	// The battle master that the client reads at the start (battles, monsters, their behaviour).
+	static JsonObject BattleMaster()
+	{
+		JsonObject data = DataFile("quest_battle.json").AsObject();
+		JsonObject ret = new JsonObject();
+		foreach (string key in new[] { "QuestBattleData", "UnitMonsterData", "UnitMonsterOperationData" })
+			ret[key] = data[key].DeepClone();
+		return ret;
+	}
+
+	static JsonObject BattleRow(int bid)
+	{
+		foreach (JsonNode b in DataFile("quest_battle.json")["QuestBattleData"].AsArray())
+			if ((int)b["bid"] == bid) return b.AsObject();
+		return null;
+	}
+
+	static JsonObject MonsterRow(int id)
+	{
+		foreach (JsonNode m in DataFile("quest_battle.json")["UnitMonsterData"].AsArray())
+			if ((int)m["id"] == id) return m.AsObject();
+		return null;
+	}
+
+	static int Int(JsonNode n) { return n == null ? 0 : (int)n; }
+
+	// Starts a quest: spends the stamina and rolls the drops of each battle's monsters.
+	[Api("Quest_start")]
+	Reply QuestStart(Request req)
+	{
+		bool special = req.Get("special") == "1";
+		int group = Convert.ToInt32(req.Get("group"));
+		int lv = Convert.ToInt32(req.Get("lv"));
+		JsonObject quest = FindQuest(special, group, lv);
+		if (quest == null) return new Reply().Set("errorCode", 1);
+		JsonObject core = req.Player.Data["core"].AsObject();
+		int stamina = (int)core["stamina"] - (int)quest["stamina"];
+		if (stamina < 0) return new Reply().Set("errorCode", 1);
+		core["stamina"] = stamina;
+
+		int[] battles = QuestBattles(group, lv);
+		Quests[req.Player.Uuid] = new QuestPlay { Group = group, Lv = lv, Special = special, Battles = battles };
+
+		Random rnd = new Random();
+		JsonArray drops = new JsonArray();
+		JsonArray gil = new JsonArray();
+		JsonArray ele = new JsonArray();
+		foreach (int bid in battles)
+		{
+			JsonObject battle = BattleRow(bid);
+			JsonArray battleDrops = new JsonArray();
+			for (int i = 0; i < 6; i++)
+			{
+				JsonObject monster = MonsterRow(Int(battle["monster" + i]));
+				int dropId = monster == null ? 0 : Int(monster["drop_id"]);
+				int rate = monster == null ? 0 : Int(monster["drop_rate"]);
+				bool drop = dropId > 0 && rnd.Next(100) < rate;
+				battleDrops.Add(new JsonObject { ["drop_item_id"] = dropId, ["drop_item_type"] = (int)Define.eItemType.material, ["drop_item_num"] = 1, ["drop_drop"] = drop });
+			}
+			drops.Add(battleDrops);
+			gil.Add(Int(battle["get_gil"]));
+			JsonArray e = new JsonArray();
+			for (int i = 1; i <= 6; i++) e.Add(Int(battle["get_ele" + i]).ToString());
+			ele.Add(e);
+		}
+		JsonObject dropData = new JsonObject
+		{
+			["questRoot"] = new JsonArray(battles.Select(b => (JsonNode)b.ToString()).ToArray()),
+			["dropData"] = drops,
+			["gilData"] = gil,
+			["eleData"] = ele,
+		};
+		return new Reply()
+			.Set("battle_master", BattleMaster())
+			.Set("dropData", dropData)
+			.Set("stamina", stamina)
+			.Set("use_time", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"))
+			.Set("get_fp", 0);
+	}
+
+	// Clears the quest: the experience and gil of the quest go to the player; the rank goes up with the
+	// experience (every 100).
+	[Api("Quest_clear")]
+	Reply QuestClear(Request req)
+	{
+		QuestPlay play;
+		if (!Quests.TryGetValue(req.Player.Uuid, out play)) return Reply.Error(2);
+		Quests.Remove(req.Player.Uuid);
+		JsonObject quest = FindQuest(play.Special, play.Group, play.Lv);
+		JsonObject core = req.Player.Data["core"].AsObject();
+		JsonObject point = req.Player.Data["point"].AsObject();
+		int userExp = Int(quest["user_exp"]);
+		int exp = (int)core["exp"] + userExp;
+		core["exp"] = exp;
+		int rank = Math.Max((int)core["rank"], 1 + exp / 100);
+		if (rank > (int)core["rank"])
+		{
+			core["rank"] = rank;
+			core["stamina_max"] = (int)core["stamina_max"] + 1;
+		}
+		int gil = (int)point["gil"];
+		int getGil = 0;
+		int charaExp = 0;
+		foreach (int bid in play.Battles)
+		{
+			JsonObject battle = BattleRow(bid);
+			getGil += Int(battle["get_gil"]);
+			for (int i = 0; i < 6; i++)
+			{
+				JsonObject monster = MonsterRow(Int(battle["monster" + i]));
+				if (monster != null) { charaExp += Int(monster["exp"]); getGil += Int(monster["gil"]); }
+			}
+		}
+		gil += getGil;
+		point["gil"] = gil;
+		JsonArray elements = new JsonArray();
+		for (int i = 0; i < 6; i++) elements.Add(((int)point["element" + i]).ToString());
+
+		int clearNum = 1;
+		JsonObject progress = req.Player.Data["quest_progress"] as JsonObject;
+		if (progress == null) req.Player.Data["quest_progress"] = progress = new JsonObject();
+		string key = play.Group + "_" + play.Lv;
+		if (progress[key] != null) clearNum = (int)progress[key] + 1;
+		progress[key] = clearNum;
+
+		return new Reply()
+			.Set("exp", exp).Set("rank", (int)core["rank"]).Set("stamina_max", (int)core["stamina_max"])
+			.Set("fp", (int)point["friend_point"])
+			.Set("group_id", play.Group).Set("lv", play.Lv).Set("clear_num", clearNum)
+			.Set("user_gil", gil).Set("user_element", elements).Set("user_gem", (int)point["gem"])
+			.Set("user_ep", (int)point["friend_point"]).Set("user_frog", (int)point["frog"])
+			.Set("fp_get_rate", 1).Set("gilgamesh_exp", new JsonArray("0", "0", "0", "0"))
+			.Set("clear_date", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")).Set("reward", new JsonObject())
+			.Set("get_char_exp", charaExp).Set("get_gil", getGil);
+	}
+
+	// Continues after the party fell: spends the gems a continue costs (UseGemDefineData quest_retry).
+	[Api("Quest_continue")]
+	Reply QuestContinue(Request req)
+	{
+		JsonObject point = req.Player.Data["point"].AsObject();
+		int cost = 1;
+		foreach (JsonNode g in DataFile("master.json")["UseGemDefineData"].AsArray())
+			if ((string)g["name"] == "quest_retry") cost = (int)g["num"];
+		int gem = (int)point["gem"];
+		if (gem < cost) return Reply.Error(2);
+		point["gem"] = gem - cost;
+		return new Reply().Set("returnData", gem - cost);
+	}
+
+	// Gives the quest up: it is dropped and the stamina is not given back.
+	[Api("Quest_tonzura")]
+	Reply QuestGiveUp(Request req)
+	{
+		Quests.Remove(req.Player.Uuid);
+		return new Reply().Set("stamina", (int)req.Player.Data["core"]["stamina"]);
+	}
+
+	// Checks that the quest the client left off is still open here (errorCode 1), else 2: the client drops its save.
+	[Api("Quest_checkresume")]
+	Reply QuestCheckResume(Request req)
+	{
+		return new Reply().Set("errorCode", Quests.ContainsKey(req.Player.Uuid) ? 1 : 2);
+	}
+
+	// At the start: the quest left off, with the battle master and its leader (the party's first unit), or nothing.
+	[Api("Quest_getresumequest")]
+	Reply QuestGetResume(Request req)
+	{
+		QuestPlay play;
+		if (!Quests.TryGetValue(req.Player.Uuid, out play)) return new Reply();
+		JsonObject leader = new JsonObject();
+		JsonArray units = req.Player.Data["unit"].AsArray();
+		if (units.Count > 0) leader["memoria"] = units[0].DeepClone();
+		return new Reply().Set("battle_master", BattleMaster()).Set("leader", leader).Set("continue_num", 0);
+	}
+}
