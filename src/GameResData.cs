@@ -869,6 +869,7 @@ public class GameResData : MonoBehaviour
 			quick,
 			revivalIn,
 			revival,
+			outLeft,	// 抜け
 			max
 		};
 		public enum ResetType
