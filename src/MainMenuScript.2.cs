@@ -149,6 +149,10 @@ public partial class MainMenuScript : MonoBehaviour
         menuInputMask = uiCameraObject.transform.Find("Anchor/MenuInputMask").gameObject;
         menuInputMaskAlpha = uiCameraObject.transform.Find("Anchor/MenuInputMaskAlpha").gameObject;
         menuInputMaskAlphaOriginal = uiCameraObject.transform.Find("Anchor/MenuInputMaskAlphaOriginal").gameObject;
+        footerInputMask = uiCameraObject.transform.Find("Anchor_Bottom/FooterInputMask").gameObject;
+        readMailWindow = uiCameraObject.transform.Find("Anchor/ReadMailWindow").gameObject;
+        sendMailWindow = uiCameraObject.transform.Find("Anchor/SendMailWindow").gameObject;
+        closeReadMailWindow();
         // All masks and windows start closed, so nothing blocks input or shows until a screen asks
         // for it.
         closeMenuInputMask();

@@ -356,7 +356,7 @@ public partial class MainMenuScript : MonoBehaviour
 								retTween.eventReceiver = this.gameObject;
 								retTween.callWhenFinished = "finishFilterSortCategoryAnim";
 
-								filterSortAnimatonMagnitude = nearCenterCategory.transform.localPosition.x;
+								FilterSortAnimatonMagnitude = nearCenterCategory.transform.localPosition.x;
 								
 								// 慣性を消す
 								draggable.currentMomentum = Vector3.zero;
@@ -436,7 +436,7 @@ public partial class MainMenuScript : MonoBehaviour
 								retTween.eventReceiver = this.gameObject;
 								retTween.callWhenFinished = "finishFilterSortCategoryAnim_JobSkill";
 
-								filterSortAnimatonMagnitude_JobSkill = nearCenterCategory.transform.localPosition.x;
+								FilterSortAnimatonMagnitude_JobSkill = nearCenterCategory.transform.localPosition.x;
 								
 								// 慣性を消す
 								draggable.currentMomentum = Vector3.zero;
@@ -520,7 +520,7 @@ public partial class MainMenuScript : MonoBehaviour
 									retTween.eventReceiver = this.gameObject;
 									retTween.callWhenFinished = "finishMysticElementAnim";
 
-									mysticElementAnimatonMagnitude = nearCenterCategory.transform.localPosition.x;
+									MysticElementAnimatonMagnitude = nearCenterCategory.transform.localPosition.x;
 									
 									// 慣性を消す
 									draggable.currentMomentum = Vector3.zero;

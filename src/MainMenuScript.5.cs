@@ -4,13 +4,8 @@ using UnityEngine;
 
 public partial class MainMenuScript : MonoBehaviour
 {
-		private static GameObject closeWebViewButtonObject;
-		private static GameObject supportButtonObject;
-		private static WebViewObject webViewObject;
 		
-		public static bool EscapekeyEnabled { get; set; }
 
-		private static Stack<ReturnData> backStateManager;
 		
 		/// <summary>
 		/// Steps back popNum screens and reopens the screen then on top. With more than two entries

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MenuCommon;
 
 /// <summary>
 /// メインメニュー大元。シーケンスを管理
@@ -1280,5 +1279,652 @@ public partial class MainMenuScript : MonoBehaviour
     /// Read-only accessor for itemDetailWindow.
     /// </summary>
     public static GameObject ItemDetailWindow { get { return itemDetailWindow; } }
+    #endregion
+    #region 画面切り替え
+    /// <summary>
+    /// 本体画面を切り替える。未読み込みのシーンは加算読み込みし、LateUpdateで差し替える
+    /// </summary>
+    public static void changeBodyMenu(string scene_name, GameObject event_receiver, string event_method, object argument = null, bool reset_return = true, bool push_return = true)
+    {
+        // 切り替え中の要求は受け付けない
+        if (bodySceneChangeFlag)
+        {
+            return;
+        }
+        bodySceneChangeFlag = true;
+        asyncChangeTempSceneName = scene_name;
+        asyncChangeEventReceiver = event_receiver;
+        asyncChangeEventMethod = event_method;
+        asyncChangeEventArgument = argument;
+        asyncChangeEventResetReturn = reset_return;
+        asyncChangeEventPushReturn = push_return;
+
+        if (loadedBodyScene.ContainsKey(scene_name))
+        {
+            bodyMenuAsyncOperation = null;
+        }
+        else
+        {
+            bodyMenuAsyncOperation = Application.LoadLevelAdditiveAsync(scene_name);
+            bodyMenuAsyncOperation.allowSceneActivation = false;
+            bodyMenuAsyncLoadFlag = true;
+        }
+    }
+
+    /// <summary>
+    /// 本体画面の登場アニメーション終了
+    /// </summary>
+    void finishBodyInAnimation()
+    {
+        asyncChangeAnimationFinishChecker = true;
+        if (asyncChangeAnimationAnchor != null)
+        {
+            asyncChangeAnimationAnchor.relativeOffset = Vector2.zero;
+        }
+        if (asyncChangeAnimationObject != null)
+        {
+            Destroy(asyncChangeAnimationObject);
+            asyncChangeAnimationObject = null;
+        }
+    }
+
+    /// <summary>
+    /// 戻るボタン
+    /// </summary>
+    public void pushBackButton()
+    {
+        SoundDrv.PlaySe("se1001");
+        pushBackButtonNoSE();
+    }
+
+    /// <summary>
+    /// 戻るボタン(SEなし)
+    /// </summary>
+    public void pushBackButtonNoSE()
+    {
+        if (bodySceneChangeFlag || asyncChangeAnimationObject != null)
+        {
+            return;
+        }
+        pushBackButton_Pop();
+    }
+
+    /// <summary>
+    /// 表示するUIを設定する
+    /// </summary>
+    public static void setUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    {
+        uiData = ui;
+        uiData2 = ui2;
+
+        categoryObject.SetActive((ui & MenuCommon.UI.Categorie) != 0);
+        subCategoryObject.SetActive((ui & MenuCommon.UI.Categorie) != 0);
+        menuBackButton.SetActive((ui & MenuCommon.UI.ReturnButton) != 0);
+        scrollActivityObject.SetActive((ui & MenuCommon.UI.ScrollActivity) != 0);
+        scrollBarObject.SetActive((ui & MenuCommon.UI.ScrollBar) != 0);
+        scrollBarLeftObject.SetActive((ui & MenuCommon.UI.ScrollBar) != 0);
+        sideScrollBarObject.SetActive((ui & MenuCommon.UI.SideScrollBar) != 0);
+        listTabObject.SetActive((ui & MenuCommon.UI.ListTab) != 0);
+        listTab2Object.SetActive((ui & MenuCommon.UI.ListTab2) != 0);
+        filterSortButtonObject.SetActive((ui & MenuCommon.UI.FilterSort) != 0);
+        listOrderButtonObject.SetActive((ui & MenuCommon.UI.FilterSort) != 0);
+        dispItemNumObject.SetActive((ui & MenuCommon.UI.DispNum) != 0);
+        extensionButtonObject.SetActive((ui & MenuCommon.UI.ExtensionButton) != 0);
+        sellModeButtonObject.SetActive((ui & MenuCommon.UI.SellModeButton) != 0);
+        removeButtonObject.SetActive((ui & MenuCommon.UI.RemoveButton) != 0);
+        deleteWindowObject.SetActive((ui & MenuCommon.UI.DeleteWindow) != 0);
+        equipViewObject.SetActive((ui & MenuCommon.UI.EquipView) != 0);
+        selectThumbnailObject.SetActive((ui & MenuCommon.UI.SelectThumbnail) != 0);
+        selectMaterialObject.SetActive((ui & MenuCommon.UI.MatSelectWindow) != 0);
+        partyPresetTabObject.SetActive((ui & MenuCommon.UI.PartyPresetTab) != 0);
+        guestReloadButtonObject.SetActive((ui & MenuCommon.UI.GuestReloadButton) != 0);
+        questNextButtonObject.SetActive((ui & MenuCommon.UI.QuestNextButton) != 0);
+        premiumSkillInfomationButtonObject.SetActive((ui & MenuCommon.UI.PremiumSkillInfo) != 0);
+        mogNutObject.SetActive((ui & MenuCommon.UI.MogNut) != 0);
+        menuHelpButtonObject.SetActive((ui & MenuCommon.UI.MenuHelp) != 0);
+        weaponFilterObject.SetActive((ui & MenuCommon.UI.WeaponFilter) != 0);
+
+        MainMenuScript script = mainMenuScriptObject.GetComponent<MainMenuScript>();
+        script.listTab3Object.SetActive((ui2 & MenuCommon.UI2.ListTab3) != 0);
+        jobSkillFilterObject.SetActive((ui2 & MenuCommon.UI2.JobSkillFilter) != 0);
+        script.pageChangeButton.gameObject.SetActive((ui2 & MenuCommon.UI2.PageChangeButton) != 0);
+        searchTextObject.SetActive((ui2 & MenuCommon.UI2.SearchBox) != 0);
+        script.plusFusionMatWindow.gameObject.SetActive((ui2 & MenuCommon.UI2.PlusFusionMatWindow) != 0);
+        script.changeNormalSupportButton.SetActive((ui2 & MenuCommon.UI2.NormalSupportChange) != 0);
+        multiQuestReadyButtonObject.SetActive((ui2 & MenuCommon.UI2.MultiQuestReadyButton) != 0);
+        multiQuestNextButtonObject.SetActive((ui2 & MenuCommon.UI2.MultiQuestNextButton) != 0);
+        multiQuestBackButtonObject.SetActive((ui2 & MenuCommon.UI2.MultiQuestBackButton) != 0);
+        noItemTextObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// 表示中のUIに追加する
+    /// </summary>
+    public static void addUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    {
+        setUI(uiData | ui, uiData2 | ui2);
+    }
+
+    /// <summary>
+    /// 表示中のUIから外す
+    /// </summary>
+    public static void removeUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    {
+        setUI(uiData & ~ui, uiData2 & ~ui2);
+    }
+
+    /// <summary>
+    /// 機能名(天井タブ)とフッタの選択状態を切り替える
+    /// </summary>
+    public static void changeCategory(MenuCommon.MenuType type)
+    {
+        string name;
+        int footerIndex;
+        switch (type)
+        {
+            case MenuCommon.MenuType.Plate: name = "メモリアプレート"; footerIndex = 0; break;
+            case MenuCommon.MenuType.Quest: name = "クエスト"; footerIndex = 1; break;
+            case MenuCommon.MenuType.Party: name = "パーティー"; footerIndex = 2; break;
+            case MenuCommon.MenuType.Shop: name = "ショップ"; footerIndex = 3; break;
+            case MenuCommon.MenuType.Friend: name = "フレンド"; footerIndex = 4; break;
+            case MenuCommon.MenuType.Other: name = "その他"; footerIndex = 5; break;
+            default: name = string.Empty; footerIndex = -1; break;
+        }
+        categoryObject.transform.Find("Text").GetComponent<UILabel>().text = name;
+        for (int i = 0; i < 6; i++)
+        {
+            footerObject.transform.Find("FooterButton" + i + "/Select").gameObject.SetActive(i == footerIndex);
+        }
+        questTabObject.SetActive(type == MenuCommon.MenuType.Quest);
+        questTextObject.SetActive(false);
+        dispPictItemNumObject.SetActive(false);
+        pictCollectAllButtonObject.SetActive(false);
+        buyLimitObject.SetActive(type == MenuCommon.MenuType.Shop);
+    }
+
+    /// <summary>
+    /// 機能詳細名を設定する
+    /// </summary>
+    public static void setSubCategoryName(string name, bool is_support = false)
+    {
+        subCategoryObject.transform.Find("Text").GetComponent<UILabel>().text = name;
+        subCategoryObject.transform.Find("SupportIcon").gameObject.SetActive(is_support);
+    }
+
+    /// <summary>
+    /// スクロールバーをリストのドラッグパネルに結び付ける
+    /// </summary>
+    public static void setScrollBarLength(BodyCommonDraggableSetting drag_setting)
+    {
+        if (drag_setting == null)
+        {
+            return;
+        }
+        UIDraggablePanel panel = drag_setting.uiDraggablePanel;
+        if (panel == null)
+        {
+            return;
+        }
+        UIScrollBar bar = scrollBarObject.GetComponent<UIScrollBar>();
+        if (panel.scale.x > panel.scale.y)
+        {
+            panel.horizontalScrollBar = sideScrollBarObject.GetComponent<UIScrollBar>();
+        }
+        else
+        {
+            panel.verticalScrollBar = bar;
+        }
+        panel.UpdateScrollbars(true);
+    }
+
+    /// <summary>
+    /// 強化・練成の対象を表示する
+    /// </summary>
+    public static void setSelectThumbnail(u_character chara, u_item item, u_stock stock)
+    {
+        UISprite icon = selectThumbnailObject.transform.Find("Icon").GetComponent<UISprite>();
+        UILabel label = selectThumbnailObject.transform.Find("Name").GetComponent<UILabel>();
+        if (chara != null)
+        {
+            icon.atlas = AssetLoader.GetCharaAtlas();
+            icon.spriteName = string.Format("Menu_Job_{0:D3}_0", chara.getGid());
+            label.text = chara.getUnitData().Name;
+        }
+        else if (item != null)
+        {
+            icon.atlas = AssetLoader.GetItemAtlas();
+            icon.spriteName = MenuCommon.GetIconSprName(item.Kind, item.Iid);
+            label.text = MenuCommon.GetItemName(item.Kind, item.Iid);
+        }
+        else if (stock != null)
+        {
+            icon.atlas = AssetLoader.GetItemAtlas();
+            icon.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.stock, stock.Iid);
+            label.text = MenuCommon.GetItemName((int)Define.eItemType.stock, stock.Iid);
+        }
+        else
+        {
+            icon.spriteName = string.Empty;
+            label.text = string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// 所持数/上限の表示
+    /// </summary>
+    public static void updateDispNum(int num, int max)
+    {
+        UILabel label = dispItemNumObject.transform.Find("Num").GetComponent<UILabel>();
+        // 上限を超えたら赤で表示
+        if (num > max)
+        {
+            label.text = string.Format("[FF0000]{0}[-] / {1}", num, max);
+        }
+        else
+        {
+            label.text = string.Format("{0} / {1}", num, max);
+        }
+    }
+
+    /// <summary>
+    /// もぐりきんの数の表示
+    /// </summary>
+    public static void updateMogNutNum(int num)
+    {
+        mogNutObject.transform.Find("Num").GetComponent<UILabel>().text = num.ToString();
+    }
+
+    /// <summary>
+    /// 削除件数の表示
+    /// </summary>
+    public static void updateDeleteWindow(int num)
+    {
+        deleteWindowObject.transform.Find("Num").GetComponent<UILabel>().text = num.ToString();
+        deleteWindowObject.transform.Find("DeleteButton").GetComponent<ItemTemplateEnabledManager>().setEnabled(num > 0);
+        deleteWindowObject.transform.Find("DeleteButton").GetComponent<Collider>().enabled = num > 0;
+    }
+
+    /// <summary>
+    /// クエスト次へボタンのチュートリアルカーソル
+    /// </summary>
+    public static void setQuestNextButtonTutorial(bool active)
+    {
+        questNextButtonObject.transform.Find("TutorialSelectCursor").gameObject.SetActive(active);
+    }
+
+    /// <summary>
+    /// メニュー全体の表示切り替え(上乗せシーン表示中は隠す)
+    /// </summary>
+    public static void setAllMenuActive(bool active)
+    {
+        uiCameraObject.SetActive(active);
+        menuBodyObject.SetActive(active);
+        if (activeBodySceneObject != null)
+        {
+            activeBodySceneObject.SetActive(active);
+        }
+        generalofMenu.transform.Find("Menu BG").gameObject.SetActive(active);
+        generalofMenu.transform.Find("Menu Quest BG").gameObject.SetActive(active);
+    }
+
+    /// <summary>
+    /// フッタのボタンを一つだけ押せるようにする(フッタマスク中のチュートリアル用)
+    /// </summary>
+    public static void footerItemSetEnable(MenuCommon.MenuType type, bool enable = true)
+    {
+        int index = footerIndexOf(type);
+        if (index < 0)
+        {
+            return;
+        }
+        footerObject.transform.Find("FooterButton" + index).GetComponent<Collider>().enabled = enable;
+    }
+
+    static int footerIndexOf(MenuCommon.MenuType type)
+    {
+        switch (type)
+        {
+            case MenuCommon.MenuType.Plate: return 0;
+            case MenuCommon.MenuType.Quest: return 1;
+            case MenuCommon.MenuType.Party: return 2;
+            case MenuCommon.MenuType.Shop: return 3;
+            case MenuCommon.MenuType.Friend: return 4;
+            case MenuCommon.MenuType.Other: return 5;
+        }
+        return -1;
+    }
+
+    /// <summary>
+    /// ヘッダのキャラクターのアニメーションを切り替える
+    /// </summary>
+    public static void changeCharacterAnimation(int index, CharaMgr.eCharaStat stat)
+    {
+        if (headerCharacters.ContainsKey(index))
+        {
+            headerCharacters[index].GetComponent<CharaMgr>().ChangeSsAnim(stat, false);
+        }
+    }
+
+    /// <summary>
+    /// クエストの種類(通常/特別/ギル)を切り替える
+    /// </summary>
+    public static void changeQuestCategory(MenuCommon.QuestType type)
+    {
+        MenuCommon.nowQuestCategorie = type;
+        questTabObject.transform.Find("Normal").GetComponent<UISprite>().spriteName = type == MenuCommon.QuestType.Normal ? "Menu_QuestTab_1" : "Menu_QuestTab_0";
+        questTabObject.transform.Find("Special").GetComponent<UISprite>().spriteName = type == MenuCommon.QuestType.Special ? "Menu_QuestTab_1" : "Menu_QuestTab_0";
+        questTabObject.transform.Find("Gil").GetComponent<UISprite>().spriteName = type == MenuCommon.QuestType.Gil ? "Menu_QuestTab_1" : "Menu_QuestTab_0";
+    }
+    #endregion
+
+    #region マスク
+    public static void dispMenuInputMask() { menuInputMask.SetActive(true); }
+    public static void closeMenuInputMask() { menuInputMask.SetActive(false); }
+    public static void dispMenuInputMaskAlpha() { menuInputMaskAlpha.SetActive(true); }
+    public static void closeMenuInputMaskAlpha() { menuInputMaskAlpha.SetActive(false); }
+    public static void dispMenuInputMaskAlphaOriginal() { menuInputMaskAlphaOriginal.SetActive(true); }
+    public static void closeMenuInputMaskAlphaOriginal() { menuInputMaskAlphaOriginal.SetActive(false); }
+
+    /// <summary>
+    /// フッタだけを押せなくする
+    /// </summary>
+    public static void dispFooterInputMask()
+    {
+        footerInputMask.SetActive(true);
+        isFooterMaskDisplay = true;
+        for (int i = 0; i < 6; i++)
+        {
+            footerObject.transform.Find("FooterButton" + i).GetComponent<Collider>().enabled = false;
+        }
+    }
+
+    public static void closeFooterInputMask()
+    {
+        footerInputMask.SetActive(false);
+        isFooterMaskDisplay = false;
+        for (int i = 0; i < 6; i++)
+        {
+            footerObject.transform.Find("FooterButton" + i).GetComponent<Collider>().enabled = true;
+        }
+    }
+    #endregion
+
+    #region ウィンドウ
+    /// <summary>
+    /// アイテム詳細ウィンドウ
+    /// </summary>
+    public static void dispItemDetailWindow(u_item item_data, GameObject item_obj = null, bool disp_favorite = false, bool button1_enable = true, bool button2_enable = true)
+    {
+        if (isMenuWindowDisplay || item_data == null)
+        {
+            return;
+        }
+        DetailItemData detail = openItemDetailWindow();
+        detail.dispDetailData(item_data, disp_favorite, item_obj, DetailItemData.ButtonType.OK, string.Empty, string.Empty, button1_enable, button2_enable);
+    }
+
+    public static void dispItemDetailWindow(u_stock stock_data)
+    {
+        if (isMenuWindowDisplay || stock_data == null)
+        {
+            return;
+        }
+        openItemDetailWindow().dispDetailData(stock_data);
+    }
+
+    /// <summary>
+    /// 種類とIDで詳細を表示する(報酬など所持していない物)
+    /// </summary>
+    public static void dispDetailWindow(Define.eItemType type, int id)
+    {
+        if (isMenuWindowDisplay)
+        {
+            return;
+        }
+        SoundDrv.PlaySe("se1001");
+        openItemDetailWindow().dispDetailData(type, id, 0, DetailItemData.ButtonType.OK);
+    }
+
+    static DetailItemData openItemDetailWindow()
+    {
+        isMenuWindowDisplay = true;
+        itemDetailWindow.transform.localPosition = new Vector3(0f, 0f, -200f);
+        itemDetailWindow.SetActive(true);
+        DetailItemData detail = itemDetailWindow.GetComponent<DetailItemData>();
+        detail.Button_OK.target = mainMenuScriptObject;
+        detail.Button_OK.functionName = "defaultCloseItemDetailWindow";
+        return detail;
+    }
+
+    public static void closeItemDetailWindow()
+    {
+        itemDetailWindow.SetActive(false);
+        isMenuWindowDisplay = false;
+    }
+
+    void defaultCloseItemDetailWindow()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeItemDetailWindow();
+    }
+
+    public static void closeFilterSortWindow()
+    {
+        filterSortWindow.SetActive(false);
+        isMenuWindowDisplay = false;
+    }
+
+    void defaultCloseFilterSortWindow()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeFilterSortWindow();
+    }
+
+    /// <summary>
+    /// 魔晶石の付与ウィンドウ
+    /// </summary>
+    public static void dispMysticDetailWindow(m_mystic_additional additional_data)
+    {
+        if (isMysticWindowDisplay)
+        {
+            return;
+        }
+        mysticDetailWindow.transform.localPosition = new Vector3(0f, 0f, -200f);
+        mysticDetailWindow.SetActive(true);
+        mysticDetailWindow.GetComponent<MysticDetail>().setWindow(additional_data);
+        isMysticWindowDisplay = true;
+    }
+
+    public static void closeMysticDetailWindow()
+    {
+        mysticDetailWindow.SetActive(false);
+        isMysticWindowDisplay = false;
+    }
+
+    void defaultCloseMysticDetailWindow()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeMysticDetailWindow();
+    }
+
+    /// <summary>
+    /// リーダー設定ウィンドウ
+    /// </summary>
+    public static void dispLeaderSettingWindow()
+    {
+        if (isLeaderSettingDisplay)
+        {
+            return;
+        }
+        leaderSettingWindow.transform.localPosition = new Vector3(0f, 0f, -200f);
+        leaderSettingWindow.SetActive(true);
+        isLeaderSettingDisplay = true;
+    }
+
+    /// <summary>
+    /// リーダー設定ウィンドウを閉じる(leave_select:リーダー選択の状態を残すか)
+    /// </summary>
+    public static void closeLeaderSettingWindow(bool leave_select)
+    {
+        leaderSettingWindow.SetActive(false);
+        isLeaderSettingDisplay = false;
+        if (!leave_select)
+        {
+            Menu_PartyScript.IsLeaderSelect = false;
+        }
+    }
+
+    void defaultCloseLeaderSettingWindow()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeLeaderSettingWindow(false);
+    }
+
+    /// <summary>
+    /// イラストのプレビュー
+    /// </summary>
+    public static void dispIllustPreview(UISprite illust)
+    {
+        illustPreviewMask.SetActive(true);
+        UISprite preview = illustPreviewMask.transform.Find("Illust").GetComponent<UISprite>();
+        preview.atlas = illust.atlas;
+        preview.spriteName = illust.spriteName;
+        IllustPreviewing = true;
+    }
+
+    public static void closeIllustPreview()
+    {
+        illustPreviewMask.SetActive(false);
+        IllustPreviewing = false;
+    }
+
+    void closeIllustAnimation()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeIllustPreview();
+    }
+
+    /// <summary>
+    /// メール送信ウィンドウ
+    /// </summary>
+    public static void dispSendMaillWindow()
+    {
+        if (!isMailWindowDisplay)
+        {
+            sendMailWindow.transform.localPosition = Vector3.zero;
+            sendMailWindow.SetActive(true);
+            isMailWindowDisplay = true;
+        }
+    }
+
+    public static void closeReadMailWindow()
+    {
+        readMailWindow.SetActive(false);
+        sendMailWindow.SetActive(false);
+        isMailWindowDisplay = false;
+    }
+    #endregion
+
+    #region 開催確認
+    /// <summary>
+    /// エクスアバトリアの開催確認の返答:状態を記録してメニューを始める
+    /// </summary>
+    void checkExabattlia_Success(Dictionary<string, object> ret_data)
+    {
+        if (ret_data.ContainsKey("exa_stat")) ExabattliaStatus = Convert.ToInt32(ret_data["exa_stat"]);
+        if (ret_data.ContainsKey("exa_before")) BeforeExabattliaEnable = Convert.ToInt32(ret_data["exa_before"]) == 1;
+        if (ret_data.ContainsKey("mystic_stat")) EndlessStatus = Convert.ToInt32(ret_data["mystic_stat"]);
+        if (ret_data.ContainsKey("mystic_before")) BeforeEndlessEnable = Convert.ToInt32(ret_data["mystic_before"]) == 1;
+        if (ret_data.ContainsKey("chocobo_stat")) ChocoboStatus = Convert.ToInt32(ret_data["chocobo_stat"]);
+        Destroy(exabattliaOpenChecker);
+        exabattliaOpenChecker = null;
+        exaCheckFlag = true;
+        menuStart();
+    }
+
+    void checkExabattlia_Failure(Dictionary<string, object> ret_data)
+    {
+        Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "retryExabattliaCheck", "リトライ", null, null, "いいえ", false, "プレミアムメモリアを返喚する", true);
+    }
+
+    void retryExabattliaCheck()
+    {
+        SoundDrv.PlaySe("se1001");
+        Utility.HideUtilityWindow();
+        exabattliaOpenChecker.StartAccess(DefineURL.EXABATTLIA_CHECK_OPEN, null, checkExabattlia_Success, checkExabattlia_Failure, false, false);
+    }
+
+    /// <summary>
+    /// 祝祭の開始
+    /// </summary>
+    public static void startExabattliaFestival()
+    {
+        ExabattliaStatus = 2;
+    }
+
+    /// <summary>
+    /// エクスアバトリアから抜ける
+    /// </summary>
+    public static void endExabattlia()
+    {
+        Menu_PartyScript.IsExabattlia = false;
+        MenuCommon.isGotoExabattlia = false;
+    }
+
+    /// <summary>
+    /// チュートリアル終了後のボーナス確認:通常の優先順位で画面を開く
+    /// </summary>
+    void checkLoginBonus()
+    {
+        menuPriorityDispMode();
+    }
+
+    /// <summary>
+    /// フェスタの開始/終了を検知したらタイトルからやり直す
+    /// </summary>
+    void gotoFestaError()
+    {
+        festaStartChecker = false;
+        dispMenuWindow(MenuCommon.WindowType.OK, "フェスタが開始されました。\nタイトルに戻ります。", Vector2.zero, gameObject, "pushReturnToTitleButton", "はい");
+    }
+
+    void gotoFestaEndError()
+    {
+        festaEndChecker = false;
+        dispMenuWindow(MenuCommon.WindowType.OK, "フェスタが終了しました。\nタイトルに戻ります。", Vector2.zero, gameObject, "pushReturnToTitleButton", "はい");
+    }
+
+    /// <summary>
+    /// パーティー未編成時:ロゴからやり直す
+    /// </summary>
+    void returnToLogo()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeMenuWindow();
+        dispMenuInputMask();
+        SeqList.Menu_MakerLogo.EntryLoading();
+    }
+    #endregion
+
+    #region フィルターソート
+    void finishFilterSortCategoryAnim()
+    {
+        Destroy(filterSortAnimationObject);
+        filterSortAnimationObject = null;
+        Menu_ItemListScript.MenuItemListScriptObject.GetComponent<Menu_ItemListScript>().updateItemList();
+    }
+
+    void finishFilterSortCategoryAnim_JobSkill()
+    {
+        Destroy(filterSortAnimationObject_JobSkill);
+        filterSortAnimationObject_JobSkill = null;
+        Menu_ItemListScript.MenuItemListScriptObject.GetComponent<Menu_ItemListScript>().updateItemList();
+    }
+
+    void finishMysticElementAnim()
+    {
+        Destroy(mysticElementAnimationObject);
+        mysticElementAnimationObject = null;
+    }
     #endregion
 }

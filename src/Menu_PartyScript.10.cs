@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class Menu_PartyScript : BodyMenuBase {
+public partial class Menu_PartyScript : BodyMenuBase {
 
 	//---------------------------------------------------------------------------------------------------------
 	#region ---------- 賢者の石 Begin ----------

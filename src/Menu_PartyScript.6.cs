@@ -2,50 +2,50 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class Menu_PartyScript : BodyMenuBase {
+public partial class Menu_PartyScript : BodyMenuBase {
     /// <summary>
     /// Builds the fusion screen for the recipe at SelectRecipeIndex applied to FusionTarget. It
     /// fills or keeps the material slots, previews the result, stores the "before" values for the
     /// result screen, and enables the start button only when every check passes.
     /// </summary>
     private void setExFusionMenu() {
-        MainMenuScript.setSubCategoryName(this.FusionRecipeList[this.SelectRecipeIndex].Title, false);
+        MainMenuScript.setSubCategoryName(FusionRecipeList[SelectRecipeIndex].Title, false);
         MainMenuScript.changeCategory(MenuCommon.MenuType.Party);
         MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity, MenuCommon.UI2.None);
         this.allPartyMenuObjectDisable();
-        this.exFusionMenuObject.transform.localPosition = Vector3.zero;
-        this.exFusionMenuObject.SetActive(true);
+        exFusionMenuObject.transform.localPosition = Vector3.zero;
+        exFusionMenuObject.SetActive(true);
         // Previously spawned material cells are removed before new ones are created, so repeated
         // calls do not stack cells.
         this.clearFusionMaterialItem();
-        m_recipe_fusion recipe = this.FusionRecipeList[this.SelectRecipeIndex];
-        m_unit_character resource = this.FusionTarget.getUnitData();
+        m_recipe_fusion recipe = FusionRecipeList[SelectRecipeIndex];
+        m_unit_character resource = FusionTarget.getUnitData();
         if (recipe.Id == 9999999) {
-            this.IsExFusion = false;
+            IsExFusion = false;
         }
         else {
-            this.IsExFusion = true;
+            IsExFusion = true;
         }
 
         // マテリアル欄の初期化
-        if (this.MatInitFlag == false)
+        if (MatInitFlag == false)
         {
-            this.MatInitFlag = true;
-            this.MaterialBox = new Dictionary<int, RecipeMaterial>();
+            MatInitFlag = true;
+            MaterialBox = new Dictionary<int, RecipeMaterial>();
             // Ten slots keyed 0 to 9, all starting empty (null). Slot keys line up with recipe
             // entry indices and with the on-screen cells.
             for (int i = 0; i < 10; i++)
             {
-                this.MaterialBox.Add(i, null);
+                MaterialBox.Add(i, null);
             }
 
             // マテリアルにならないリスト
-            if (this.IsExFusion)
+            if (IsExFusion)
             {
                 // For EX recipes, these units are never offered as material: the target itself,
                 // members of the current party, and every favorite unit.
-                this.NonMaterialList_Character = new List<u_character>();
-                this.NonMaterialList_Character.Add(this.FusionTarget);
+                NonMaterialList_Character = new List<u_character>();
+                NonMaterialList_Character.Add(FusionTarget);
                 u_user_party tmpParty = MenuCommon.UserUnit.getCurrentParty();
                 for (int i = 0; i < 4; i++)
                 {
@@ -56,68 +56,68 @@ public class Menu_PartyScript : BodyMenuBase {
                         u_character tmpChar = MenuCommon.UserUnit.PossData[tmpParty.chara[i]];
                         // The Contains check keeps a unit from being listed twice when it is both
                         // the target and a party member, or appears in several slots.
-                        if (tmpChar != null && this.NonMaterialList_Character.Contains(tmpChar) == false)
+                        if (tmpChar != null && NonMaterialList_Character.Contains(tmpChar) == false)
                         {
-                            this.NonMaterialList_Character.Add(tmpChar);
+                            NonMaterialList_Character.Add(tmpChar);
                         }
                     }
                 }
                 foreach (KeyValuePair<string, u_character> pair in MenuCommon.UserUnit.PossData)
                 {
-                    if (pair.Value.Favorite && this.NonMaterialList_Character.Contains(pair.Value) == false)
+                    if (pair.Value.Favorite && NonMaterialList_Character.Contains(pair.Value) == false)
                     {
-                        this.NonMaterialList_Character.Add(pair.Value);
+                        NonMaterialList_Character.Add(pair.Value);
                     }
                 }
-                this.NonMaterialList_Item = new List<u_item>();
+                NonMaterialList_Item = new List<u_item>();
                 foreach (KeyValuePair<string, u_item> pair in MenuCommon.UserItem.PossData)
                 {
                     // Equipped items (those with an owner) and favorite items are kept out of EX
                     // material selection.
                     if (string.IsNullOrEmpty(pair.Value.OwnerId) == false)
                     {
-                        this.NonMaterialList_Item.Add(pair.Value);
+                        NonMaterialList_Item.Add(pair.Value);
                     }
                     else if (pair.Value.Favorite)
                     {
-                        this.NonMaterialList_Item.Add(pair.Value);
+                        NonMaterialList_Item.Add(pair.Value);
                     }
                 }
             }
             else
             {
                 // 強化ならセットされているキャラと対象キャラだけ
-                this.NonMaterialList_Character = new List<u_character>();
-                this.NonMaterialList_Character.Add(this.FusionTarget);
+                NonMaterialList_Character = new List<u_character>();
+                NonMaterialList_Character.Add(FusionTarget);
                 u_user_party tmpParty = MenuCommon.UserUnit.getCurrentParty();
                 for (int i = 0; i < 4; i++)
                 {
                     if (MenuCommon.UserUnit.PossData.ContainsKey(tmpParty.chara[i]))
                     {
                         u_character tmpChar = MenuCommon.UserUnit.PossData[tmpParty.chara[i]];
-                        if (tmpChar != null && this.NonMaterialList_Character.Contains(tmpChar) == false)
+                        if (tmpChar != null && NonMaterialList_Character.Contains(tmpChar) == false)
                         {
-                            this.NonMaterialList_Character.Add(tmpChar);
+                            NonMaterialList_Character.Add(tmpChar);
                         }
                     }
                 }
-                this.NonMaterialList_Item = new List<u_item>();
+                NonMaterialList_Item = new List<u_item>();
             }
         }
 
-        if (this.IsExFusion) {
+        if (IsExFusion) {
             MainMenuScript.updateMaterialWindow(MenuCommon.ActivityTextDataDict[24]);
-            this.exFusionPowerUpObject.SetActive(false);
-            this.exFusionSlotPlusObject.SetActive(true);
+            exFusionPowerUpObject.SetActive(false);
+            exFusionSlotPlusObject.SetActive(true);
 
             // 素材枠ビフォー部分
-            this.exFusionSlotPlusObject.transform.Find("FusionBefore/Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
+            exFusionSlotPlusObject.transform.Find("FusionBefore/Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
             // The sprite name pads the Gid to three digits. For example, Gid 7 gives
             // "Menu_Job_007_0".
-            this.exFusionSlotPlusObject.transform.Find("FusionBefore/Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", this.FusionTarget.getGid());
-            this.exFusionSlotPlusObject.transform.Find("FusionBefore/Text_CharaName").GetComponent<UILabel>().text = this.FusionTarget.getUnitData().getGradeName();
-            UISprite __gradeObj = this.exFusionSlotPlusObject.transform.Find("FusionBefore/MemoriaGrade").GetComponent<UISprite>();
-            string tmp = MenuCommon.getGradeIconName(this.FusionTarget);
+            exFusionSlotPlusObject.transform.Find("FusionBefore/Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", FusionTarget.getGid());
+            exFusionSlotPlusObject.transform.Find("FusionBefore/Text_CharaName").GetComponent<UILabel>().text = FusionTarget.getUnitData().getGradeName();
+            UISprite __gradeObj = exFusionSlotPlusObject.transform.Find("FusionBefore/MemoriaGrade").GetComponent<UISprite>();
+            string tmp = MenuCommon.getGradeIconName(FusionTarget);
             // The grade badge is hidden when no grade icon name exists, rather than showing an
             // empty sprite.
             if (string.IsNullOrEmpty(tmp) == false)
@@ -139,12 +139,12 @@ public class Menu_PartyScript : BodyMenuBase {
             // キャラクター
             case MasterData.RecipeItemKind.Character:
                 target = MasterData.UnitCharacterData[recipe.ResID];
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(true);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", target.Gid);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").GetComponent<UILabel>().text = target.getGradeName();
-                UISprite _gradeObj = this.exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").GetComponent<UISprite>();
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(true);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", target.Gid);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").GetComponent<UILabel>().text = target.getGradeName();
+                UISprite _gradeObj = exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").GetComponent<UISprite>();
                 string _iconName = MenuCommon.getGradeIconName(target);
                 if (string.IsNullOrEmpty(_iconName) == false)
                 {
@@ -159,22 +159,22 @@ public class Menu_PartyScript : BodyMenuBase {
 
             // 武具
             case MasterData.RecipeItemKind.Weapon:
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(true);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(2, recipe.ResID);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(true);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(2, recipe.ResID);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").gameObject.SetActive(false);
                 break;
 
             // アビリティ
             case MasterData.RecipeItemKind.Ability:
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(true);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").gameObject.SetActive(false);
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
-                this.exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(4, recipe.ResID);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Character").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").gameObject.SetActive(true);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/Text_CharaName").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/MemoriaGrade").gameObject.SetActive(false);
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().atlas = AssetLoader.GetItemAtlas();
+                exFusionSlotPlusObject.transform.Find("FusionAfter/ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(4, recipe.ResID);
                 break;
             }
 
@@ -196,14 +196,14 @@ public class Menu_PartyScript : BodyMenuBase {
         else
         {
             MainMenuScript.updateMaterialWindow(MenuCommon.ActivityTextDataDict[23]);
-            this.exFusionPowerUpObject.SetActive(true);
-            this.exFusionSlotPlusObject.SetActive(false);
+            exFusionPowerUpObject.SetActive(true);
+            exFusionSlotPlusObject.SetActive(false);
 
             // リミットブレイクに必要な経験値を算出
             int sumExp = 0;
             // Only character materials add experience. Item entries in MaterialBox contribute
             // nothing to the preview.
-            foreach(KeyValuePair<int, RecipeMaterial> sets in this.MaterialBox) {
+            foreach(KeyValuePair<int, RecipeMaterial> sets in MaterialBox) {
                 if(sets.Value != null && sets.Value.IsCharacter)
                 {
                     m_unit_character tmp = sets.Value.CharacterData.getUnitData();
@@ -211,7 +211,7 @@ public class Menu_PartyScript : BodyMenuBase {
                     // DivAccumExp, truncated to int. For example, BaseExp 100, Exp 500 and
                     // DivAccumExp 10 give 150.
                     int exp = tmp.BaseExp + (int)((float)sets.Value.CharacterData.Exp / MasterData.FusionDefineData.DivAccumExp);
-                    if (sets.Value.CharacterData.Cid == this.FusionTarget.Cid)
+                    if (sets.Value.CharacterData.Cid == FusionTarget.Cid)
                     {
                         // A material with the same Cid as the target is multiplied by
                         // MulSameCharacter, again truncated. For example, 150 * 1.5 = 225.
@@ -224,12 +224,12 @@ public class Menu_PartyScript : BodyMenuBase {
             // example, 225 * 1.5 = 337.
             sumExp = (int)((decimal)sumExp * MenuCommon.EventParameter.FusionExp);
             // 経験値とレベルの増加情報を算出
-            int nextExp = MenuCommon.NeedExp(this.FusionTarget.Id, this.FusionTarget.Lv);
-            int currentRestExp = MenuCommon.RestExp(this.FusionTarget.Id);
+            int nextExp = MenuCommon.NeedExp(FusionTarget.Id, FusionTarget.Lv);
+            int currentRestExp = MenuCommon.RestExp(FusionTarget.Id);
             // Experience already earned inside the current level. It is the fraction that gauge1
             // shows.
             int currentExp = nextExp - currentRestExp;
-            int tmpLv = this.FusionTarget.Lv;
+            int tmpLv = FusionTarget.Lv;
             int laterAddExp = sumExp;
             int tmpNeedExp = currentRestExp;
             // Level-up preview. Each pass spends the experience needed for the next level and
@@ -240,7 +240,7 @@ public class Menu_PartyScript : BodyMenuBase {
             {
                 tmpLv++;
                 laterAddExp -= tmpNeedExp;
-                tmpNeedExp = MenuCommon.NeedExp(this.FusionTarget.Id, tmpLv);
+                tmpNeedExp = MenuCommon.NeedExp(FusionTarget.Id, tmpLv);
                 // NeedExp returning 0 is taken as "no further level". Without this break, 0 <=
                 // laterAddExp would stay true and the loop would never end.
                 if (tmpNeedExp == 0)
@@ -249,33 +249,33 @@ public class Menu_PartyScript : BodyMenuBase {
                 }
             }
 
-            this.exFusionPowerUpObject.transform.Find("Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
-            this.exFusionPowerUpObject.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", this.FusionTarget.getGid());
-            this.exFusionPowerUpObject.transform.Find("LvInfo/Text_Lv").GetComponent<UILabel>().text = "Lv." + this.FusionTarget.Lv;
-            this.exFusionPowerUpObject.transform.Find("LvInfo/Text_Max").GetComponent<UILabel>().text = string.Format("( Max Lv.{0} )", resource.LimitLv);
+            exFusionPowerUpObject.transform.Find("Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
+            exFusionPowerUpObject.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", FusionTarget.getGid());
+            exFusionPowerUpObject.transform.Find("LvInfo/Text_Lv").GetComponent<UILabel>().text = "Lv." + FusionTarget.Lv;
+            exFusionPowerUpObject.transform.Find("LvInfo/Text_Max").GetComponent<UILabel>().text = string.Format("( Max Lv.{0} )", resource.LimitLv);
 
             // リミットブレイク必要数
-            if (this.FusionTarget.getUnitData().LimitLv <= tmpLv)
+            if (FusionTarget.getUnitData().LimitLv <= tmpLv)
             {
-                this.exFusionPowerUpObject.transform.Find("LvInfo/NextLvUp").gameObject.SetActive(false);
-                this.exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").gameObject.SetActive(false);
-                this.exFusionPowerUpObject.transform.Find("LvInfo/TextFont_EXP").gameObject.SetActive(false);
+                exFusionPowerUpObject.transform.Find("LvInfo/NextLvUp").gameObject.SetActive(false);
+                exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").gameObject.SetActive(false);
+                exFusionPowerUpObject.transform.Find("LvInfo/TextFont_EXP").gameObject.SetActive(false);
             }
             else
             {
-                this.exFusionPowerUpObject.transform.Find("LvInfo/NextLvUp").gameObject.SetActive(true);
-                this.exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").gameObject.SetActive(true);
-                this.exFusionPowerUpObject.transform.Find("LvInfo/TextFont_EXP").gameObject.SetActive(true);
+                exFusionPowerUpObject.transform.Find("LvInfo/NextLvUp").gameObject.SetActive(true);
+                exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").gameObject.SetActive(true);
+                exFusionPowerUpObject.transform.Find("LvInfo/TextFont_EXP").gameObject.SetActive(true);
                 // Experience still missing for the level after the previewed one. Using the
                 // example above, 50 - 20 = 30.
-                this.exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").GetComponent<UILabel>().text = (tmpNeedExp-laterAddExp).ToString();
+                exFusionPowerUpObject.transform.Find("LvInfo/NextLvNum").GetComponent<UILabel>().text = (tmpNeedExp-laterAddExp).ToString();
             }
 
             // 経験値ゲージ1 経験値増加分を表示
-            GameObject gauge1 = this.exFusionPowerUpObject.transform.Find("LvInfo/ExpGauge").gameObject;
+            GameObject gauge1 = exFusionPowerUpObject.transform.Find("LvInfo/ExpGauge").gameObject;
             // gauge1 shows current progress only while the preview stays at the same level. After
             // a level-up it is hidden so gauge2 alone describes the new level.
-            if (this.FusionTarget.Lv == tmpLv)
+            if (FusionTarget.Lv == tmpLv)
             {
                 gauge1.SetActive(true);
                 gauge1.GetComponent<SimpleGauge>().setGauge((float)currentExp / (float)nextExp, 0, 0);
@@ -286,8 +286,8 @@ public class Menu_PartyScript : BodyMenuBase {
             }
 
             // 経験値ゲージ2 最初のレベルの件は100％で、次のレベルのゲージのみ動かす
-            GameObject gauge2 = this.exFusionPowerUpObject.transform.Find("LvInfo/ExpGauge2").gameObject;
-            if (this.FusionTarget.Lv == tmpLv)
+            GameObject gauge2 = exFusionPowerUpObject.transform.Find("LvInfo/ExpGauge2").gameObject;
+            if (FusionTarget.Lv == tmpLv)
             {
                 // With no level-up, gauge2 starts where gauge1 ends, so the two bars read as
                 // "current + gained" on one track.
@@ -310,7 +310,7 @@ public class Menu_PartyScript : BodyMenuBase {
                 // After a level-up, gauge2 takes gauge1's place and shows the progress inside the
                 // new level. For example, 20 / 50 = 0.4, or a full bar at the level cap.
                 gauge2.transform.localPosition = new Vector3(gauge1.transform.localPosition.x, gauge1.transform.localPosition.y, gauge1.transform.localPosition.z);
-                if (tmpLv >= this.FusionTarget.getUnitData().LimitLv)
+                if (tmpLv >= FusionTarget.getUnitData().LimitLv)
                 {
                     gauge2.GetComponent<SimpleGauge>().setGauge(1, 0, 0);
                 }
@@ -321,62 +321,62 @@ public class Menu_PartyScript : BodyMenuBase {
             }
 
             // 次のレベルの表示
-            if (this.FusionTarget.getUnitData().LimitLv <= tmpLv)
+            if (FusionTarget.getUnitData().LimitLv <= tmpLv)
             {
-                this.exFusionPowerUpObject.transform.Find("LvInfo/Text_NextLv").GetComponent<UILabel>().text = "Lv.MAX";
+                exFusionPowerUpObject.transform.Find("LvInfo/Text_NextLv").GetComponent<UILabel>().text = "Lv.MAX";
             }
             else
             {
-                this.exFusionPowerUpObject.transform.Find("LvInfo/Text_NextLv").GetComponent<UILabel>().text = "Lv." + tmpLv;
+                exFusionPowerUpObject.transform.Find("LvInfo/Text_NextLv").GetComponent<UILabel>().text = "Lv." + tmpLv;
             }
 
             // MemoriaResultで使用する情報を格納
             FAResult_Script.ResultType = FAResult_Script.FAResultType.Fusion;
             // For a power-up, the current level, experience and stats of the target are stored, so
             // the result screen can show the difference.
-            FAResult_Script.ResultID = this.FusionTarget.getMasterID();
-            FAResult_Script.ResultBeforeExp = this.FusionTarget.Exp;
-            FAResult_Script.ResultBeforeLv = this.FusionTarget.Lv;
-            FAResult_Script.ResultBeforeHP = this.FusionTarget.Hp;
-            FAResult_Script.ResultBeforeStr = this.FusionTarget.Str;
-            FAResult_Script.ResultBeforeInt = this.FusionTarget.Int;
-            FAResult_Script.ResultBeforeAgi = this.FusionTarget.Agi;
-            FAResult_Script.ResultBeforeLuk = this.FusionTarget.Luk;
+            FAResult_Script.ResultID = FusionTarget.getMasterID();
+            FAResult_Script.ResultBeforeExp = FusionTarget.Exp;
+            FAResult_Script.ResultBeforeLv = FusionTarget.Lv;
+            FAResult_Script.ResultBeforeHP = FusionTarget.Hp;
+            FAResult_Script.ResultBeforeStr = FusionTarget.Str;
+            FAResult_Script.ResultBeforeInt = FusionTarget.Int;
+            FAResult_Script.ResultBeforeAgi = FusionTarget.Agi;
+            FAResult_Script.ResultBeforeLuk = FusionTarget.Luk;
             FAResult_Script.ResultBeforeDef = 0;
             FAResult_Script.ResultBeforeMdef = 0;
         }
 
         // 利用アイテム表示
-        this.exFusionItemTemplate.SetActive(true);
+        exFusionItemTemplate.SetActive(true);
         // The recipe with this id is the one handled as a plain power-up. It always shows ten free
         // slots, and no recipe materials are required.
         if (recipe.Id == 9999999)
         {
             // ギルで強化できる場合
-            this.IsNotEnoughMaterial = false;
-            this.IsNoMaterialRecipe = false;
+            IsNotEnoughMaterial = false;
+            IsNoMaterialRecipe = false;
             for (int i = 0; i < 10; i++)
             {
-                GameObject infoObj = GameObject.Instantiate(this.exFusionItemTemplate) as GameObject;
-                infoObj.transform.parent = this.exFusionItemsParent.transform;
+                GameObject infoObj = GameObject.Instantiate(exFusionItemTemplate) as GameObject;
+                infoObj.transform.parent = exFusionItemsParent.transform;
                 infoObj.name = "Material" + i;
-                Vector3 itemBasePosition = this.FusionMaterialItemBasePosition;
+                Vector3 itemBasePosition = FusionMaterialItemBasePosition;
                 // Cells are laid out five per row. For example, i = 7 goes to column 7 % 5 = 2 and
                 // row 7 / 5 = 1.
-                infoObj.transform.localPosition = new Vector3(itemBasePosition.x + this.FusionMaterialItemSetInterval.x * (i % 5), itemBasePosition.y + this.FusionMaterialItemSetInterval.y * ((int)(i / 5)), itemBasePosition.z);
+                infoObj.transform.localPosition = new Vector3(itemBasePosition.x + FusionMaterialItemSetInterval.x * (i % 5), itemBasePosition.y + FusionMaterialItemSetInterval.y * ((int)(i / 5)), itemBasePosition.z);
                 infoObj.transform.localScale = exFusionItemTemplate.transform.localScale;
                 MenuItemUtility itemCel = infoObj.GetComponent<MenuItemUtility>();
                 itemCel.id = i;
 
                 // 素材情報を表示する
-                if (this.MaterialBox[i] != null)
+                if (MaterialBox[i] != null)
                 {
                     // キャラアイコン表示
                     infoObj.transform.Find("Character").gameObject.SetActive(true);
                     infoObj.transform.Find("Character").GetComponent<UISprite>().atlas = AssetLoader.GetCharaAtlas();
-                    infoObj.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", this.MaterialBox[i].CharacterData.getGid());
+                    infoObj.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", MaterialBox[i].CharacterData.getGid());
                     infoObj.transform.Find("NonSetting").gameObject.SetActive(false);
-                    infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(1, this.MaterialBox[i].CharacterData.getMasterID());
+                    infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(1, MaterialBox[i].CharacterData.getMasterID());
                 }
                 else
                 {
@@ -391,16 +391,16 @@ public class Menu_PartyScript : BodyMenuBase {
             }
 
             // EX強化レシピを対象にしてギルの数を計算
-            this.FusionCost = (uint)(this.FusionTarget.Lv * MasterData.FusionDefineData.MulGilLevel);
-            this.exFusionGilCost.GetComponent<UILabel>().text = this.FusionCost.ToString();
+            FusionCost = (uint)(FusionTarget.Lv * MasterData.FusionDefineData.MulGilLevel);
+            exFusionGilCost.GetComponent<UILabel>().text = FusionCost.ToString();
         }
         else
         {
             // 指定素材で強化できる場合
-            this.IsNotEnoughMaterial = false;
+            IsNotEnoughMaterial = false;
             // Assumes the recipe is Gil-only until a non-Money entry is found. If it stays true,
             // the material checks further down are skipped.
-            this.IsNoMaterialRecipe = true;
+            IsNoMaterialRecipe = true;
             for (int i = 0; i < recipe.MatKind.Count; i++)
             {
                 MasterData.RecipeItemKind recipeKind = (MasterData.RecipeItemKind)(recipe.MatKind[i]);
@@ -409,13 +409,13 @@ public class Menu_PartyScript : BodyMenuBase {
                 // ギル以外が見つかれば、ギルで強化できないものあつかいにする
                 if (recipeKind != MasterData.RecipeItemKind.Money)
                 {
-                    this.IsNoMaterialRecipe = false;
+                    IsNoMaterialRecipe = false;
 
-                    GameObject infoObj = GameObject.Instantiate(this.exFusionItemTemplate) as GameObject;
-                    infoObj.transform.parent = this.exFusionItemsParent.transform;
+                    GameObject infoObj = GameObject.Instantiate(exFusionItemTemplate) as GameObject;
+                    infoObj.transform.parent = exFusionItemsParent.transform;
                     infoObj.name = "Material" + i;
-                    Vector3 itemBasePosition = this.FusionMaterialItemBasePosition;
-                    infoObj.transform.localPosition = new Vector3(itemBasePosition.x + this.FusionMaterialItemSetInterval.x * (i % 5), itemBasePosition.y + this.FusionMaterialItemSetInterval.y * ((int)(i / 5)), itemBasePosition.z);
+                    Vector3 itemBasePosition = FusionMaterialItemBasePosition;
+                    infoObj.transform.localPosition = new Vector3(itemBasePosition.x + FusionMaterialItemSetInterval.x * (i % 5), itemBasePosition.y + FusionMaterialItemSetInterval.y * ((int)(i / 5)), itemBasePosition.z);
                     infoObj.transform.localScale = exFusionItemTemplate.transform.localScale;
                     MenuItemUtility itemCel = infoObj.GetComponent<MenuItemUtility>();
                     itemCel.id = i;
@@ -435,7 +435,7 @@ public class Menu_PartyScript : BodyMenuBase {
                         infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(1, matResource.Id);
                         // Automatic selection runs only for an empty slot, so an earlier pick is
                         // never replaced. The first owned match in dictionary order is taken.
-                        if (this.MaterialBox[i] == null)
+                        if (MaterialBox[i] == null)
                         {
                             foreach (KeyValuePair<string, u_character> targetChara in MenuCommon.UserUnit.PossData)
                             {
@@ -444,7 +444,7 @@ public class Menu_PartyScript : BodyMenuBase {
                                 if (targetChara.Value.Cid == resId && targetChara.Value.Lv >= resLv)
                                 {
                                     // 使用済みでないかチェック
-                                    int possNum = this.isAlreadySelectedMaterialBox(targetChara.Value.Id, true);
+                                    int possNum = isAlreadySelectedMaterialBox(targetChara.Value.Id, true);
                                     if (possNum != -1)
                                     {
                                         continue;
@@ -454,7 +454,7 @@ public class Menu_PartyScript : BodyMenuBase {
                                     bool isContains = false;
                                     // Units in the exclusion list (the target, party members, or
                                     // favorites in EX mode) are passed over even when they match.
-                                    foreach(u_character sChara in this.NonMaterialList_Character)
+                                    foreach(u_character sChara in NonMaterialList_Character)
                                     { 
                                         if(targetChara.Value == sChara)
                                         {
@@ -472,16 +472,16 @@ public class Menu_PartyScript : BodyMenuBase {
                                     tmpMat.IsCharacter = true;
                                     tmpMat.IsItem = false;
                                     tmpMat.CharacterData = targetChara.Value;
-                                    this.MaterialBox[i] = tmpMat;
+                                    MaterialBox[i] = tmpMat;
                                     break;
                                 }
 
                             }
                             // No eligible unit was found. The cell is grayed and the recipe is
                             // flagged as short of materials.
-                            if (this.MaterialBox[i] == null)
+                            if (MaterialBox[i] == null)
                             {
-                                this.IsNotEnoughMaterial = true;
+                                IsNotEnoughMaterial = true;
                                 infoObj.transform.Find("Character").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().color = Color.gray;
@@ -503,7 +503,7 @@ public class Menu_PartyScript : BodyMenuBase {
                         infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(2, resId);
                         infoObj.transform.Find("Character").gameObject.SetActive(false);
                         infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(2, resourceWeapon.Id);
-                        if (this.MaterialBox[i] == null)
+                        if (MaterialBox[i] == null)
                         {
                             foreach (KeyValuePair<string, u_item> targetItem in MenuCommon.UserItem.PossData)
                             {
@@ -513,7 +513,7 @@ public class Menu_PartyScript : BodyMenuBase {
                                 if (string.IsNullOrEmpty(targetItem.Value.OwnerId) == true && targetItem.Value.Kind == 0 && targetItem.Value.Iid == resId)
                                 {
                                     // 使用済みでないかチェック
-                                    int possNum = this.isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
+                                    int possNum = isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
                                     if (possNum != -1)
                                     {
                                         continue;
@@ -521,7 +521,7 @@ public class Menu_PartyScript : BodyMenuBase {
 
                                     // マテリアルリストをチェックしてみる
                                     bool isContains = false;
-                                    foreach (u_item sItem in this.NonMaterialList_Item)
+                                    foreach (u_item sItem in NonMaterialList_Item)
                                     {
                                         if (targetItem.Value == sItem)
                                         {
@@ -539,14 +539,14 @@ public class Menu_PartyScript : BodyMenuBase {
                                     tmpMat.IsCharacter = false;
                                     tmpMat.IsItem = true;
                                     tmpMat.ItemData = targetItem.Value;
-                                    this.MaterialBox[i] = tmpMat;
+                                    MaterialBox[i] = tmpMat;
                                     break;
                                 }
                             }
 
-                            if (this.MaterialBox[i] == null)
+                            if (MaterialBox[i] == null)
                             {
-                                this.IsNotEnoughMaterial = true;
+                                IsNotEnoughMaterial = true;
                                 infoObj.transform.Find("Character").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().color = Color.gray;
@@ -564,7 +564,7 @@ public class Menu_PartyScript : BodyMenuBase {
                     case MasterData.RecipeItemKind.Equip:
                         // Equip entries always mark the recipe as short, so a recipe that contains
                         // one can never be started from this screen.
-                        this.IsNotEnoughMaterial = true;
+                        IsNotEnoughMaterial = true;
                         break;
 
                     // 技
@@ -575,14 +575,14 @@ public class Menu_PartyScript : BodyMenuBase {
                         infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(4, resId);
                         infoObj.transform.Find("Character").gameObject.SetActive(false);
                         infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(4, resourceAbility.Id);
-                        if (this.MaterialBox[i] == null)
+                        if (MaterialBox[i] == null)
                         {
                             foreach (KeyValuePair<string, u_item> targetItem in MenuCommon.UserItem.PossData)
                             {
                                 if (string.IsNullOrEmpty(targetItem.Value.OwnerId) == true && targetItem.Value.Kind == 2 && targetItem.Value.Iid == resId)
                                 {
                                     // 使用済みでないかチェック
-                                    int possNum = this.isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
+                                    int possNum = isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
                                     if (possNum != -1)
                                     {
                                         continue;
@@ -590,7 +590,7 @@ public class Menu_PartyScript : BodyMenuBase {
 
                                     // マテリアルリストをチェックしてみる
                                     bool isContains = false;
-                                    foreach (u_item sItem in this.NonMaterialList_Item)
+                                    foreach (u_item sItem in NonMaterialList_Item)
                                     {
                                         if (targetItem.Value == sItem)
                                         {
@@ -608,14 +608,14 @@ public class Menu_PartyScript : BodyMenuBase {
                                     tmpMat.IsCharacter = false;
                                     tmpMat.IsItem = true;
                                     tmpMat.ItemData = targetItem.Value;
-                                    this.MaterialBox[i] = tmpMat;
+                                    MaterialBox[i] = tmpMat;
                                     break;
                                 }
                             }
 
-                            if (this.MaterialBox[i] == null)
+                            if (MaterialBox[i] == null)
                             {
-                                this.IsNotEnoughMaterial = true;
+                                IsNotEnoughMaterial = true;
                                 infoObj.transform.Find("Character").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().color = Color.gray;
@@ -632,7 +632,7 @@ public class Menu_PartyScript : BodyMenuBase {
                     // ドロップアイテム
                     case MasterData.RecipeItemKind.Drop:
                         // Drop entries are treated the same way: the recipe is always blocked.
-                        this.IsNotEnoughMaterial = true;
+                        IsNotEnoughMaterial = true;
                         break;
 
                     // 素材
@@ -643,14 +643,14 @@ public class Menu_PartyScript : BodyMenuBase {
                         infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().spriteName = MenuCommon.GetIconSprName(9, resId);
                         infoObj.transform.Find("Character").gameObject.SetActive(false);
                         infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(9, resourceMaterial.Id);
-                        if (this.MaterialBox[i] == null)
+                        if (MaterialBox[i] == null)
                         {
                             foreach (KeyValuePair<string, u_item> targetItem in MenuCommon.UserItem.PossData)
                             {
                                 if (string.IsNullOrEmpty(targetItem.Value.OwnerId) == true && targetItem.Value.Kind == 3 && targetItem.Value.Iid == resId)
                                 {
                                     // 使用済みでないかチェック
-                                    int possNum = this.isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
+                                    int possNum = isAlreadySelectedMaterialBox(targetItem.Value.Id, false);
                                     if (possNum != -1)
                                     {
                                         continue;
@@ -658,7 +658,7 @@ public class Menu_PartyScript : BodyMenuBase {
 
                                     // マテリアルリストをチェックしてみる
                                     bool isContains = false;
-                                    foreach (u_item sItem in this.NonMaterialList_Item)
+                                    foreach (u_item sItem in NonMaterialList_Item)
                                     {
                                         if (targetItem.Value == sItem)
                                         {
@@ -676,14 +676,14 @@ public class Menu_PartyScript : BodyMenuBase {
                                     tmpMat.IsCharacter = false;
                                     tmpMat.IsItem = true;
                                     tmpMat.ItemData = targetItem.Value;
-                                    this.MaterialBox[i] = tmpMat;
+                                    MaterialBox[i] = tmpMat;
                                     break;
                                 }
                             }
 
-                            if (this.MaterialBox[i] == null)
+                            if (MaterialBox[i] == null)
                             {
-                                this.IsNotEnoughMaterial = true;
+                                IsNotEnoughMaterial = true;
                                 infoObj.transform.Find("Character").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().color = Color.gray;
                                 infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().color = Color.gray;
@@ -719,14 +719,14 @@ public class Menu_PartyScript : BodyMenuBase {
                             infoObj.transform.Find("Character").GetComponent<UISprite>().spriteName = string.Format("Menu_Job_{0:D3}_0", matResource.Gid);
                             infoObj.transform.Find("ItemIcon").gameObject.SetActive(false);
                             infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().spriteName = MenuCommon.GetRarityFrameSprName(1, matResource.Id);
-                            if (this.MaterialBox[i] == null)
+                            if (MaterialBox[i] == null)
                             {
                                 foreach (KeyValuePair<string, u_character> targetChara in MenuCommon.UserUnit.PossData)
                                 {
                                     if (targetChara.Value.getGid() == resId && targetChara.Value.Lv >= resLv)
                                     {
                                         // 使用済みでないかチェック
-                                        int possNum = this.isAlreadySelectedMaterialBox(targetChara.Value.Id, true);
+                                        int possNum = isAlreadySelectedMaterialBox(targetChara.Value.Id, true);
                                         if (possNum != -1)
                                         {
                                             continue;
@@ -734,7 +734,7 @@ public class Menu_PartyScript : BodyMenuBase {
 
                                         // マテリアルリストをチェックしてみる
                                         bool isContains = false;
-                                        foreach (u_character sChara in this.NonMaterialList_Character)
+                                        foreach (u_character sChara in NonMaterialList_Character)
                                         {
                                             if (targetChara.Value == sChara)
                                             {
@@ -752,14 +752,14 @@ public class Menu_PartyScript : BodyMenuBase {
                                         tmpMat.IsCharacter = true;
                                         tmpMat.IsItem = false;
                                         tmpMat.CharacterData = targetChara.Value;
-                                        this.MaterialBox[i] = tmpMat;
+                                        MaterialBox[i] = tmpMat;
                                         break;
                                     }
 
                                 }
-                                if (this.MaterialBox[i] == null)
+                                if (MaterialBox[i] == null)
                                 {
-                                    this.IsNotEnoughMaterial = true;
+                                    IsNotEnoughMaterial = true;
                                     infoObj.transform.Find("Character").GetComponent<UISprite>().color = Color.gray;
                                     infoObj.transform.Find("ItemIcon").GetComponent<UISprite>().color = Color.gray;
                                     infoObj.transform.Find("Slot_RareFrame").GetComponent<UISprite>().color = Color.gray;
@@ -778,50 +778,50 @@ public class Menu_PartyScript : BodyMenuBase {
             }
 
             // ギル必要数表示(あってもなくても指定アイテムの検査をする)
-            this.FusionCost = (uint)recipe.Cost;
-            this.exFusionGilCost.GetComponent<UILabel>().text = this.FusionCost.ToString();
+            FusionCost = (uint)recipe.Cost;
+            exFusionGilCost.GetComponent<UILabel>().text = FusionCost.ToString();
         }
         // Hides the template again once every cell has been spawned.
-        this.exFusionItemTemplate.SetActive(false);
+        exFusionItemTemplate.SetActive(false);
 
         // 条件チェック
-        if (this.IsExFusion && this.FusionTarget.Lv < resource.LimitLv)
+        if (IsExFusion && FusionTarget.Lv < resource.LimitLv)
         {
-            this.exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
-            this.exFusionErrorText.SetActive(true);
-            this.exFusionErrorText.GetComponent<UILabel>().text = "EXにはLv.MAXが必要です";
+            exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
+            exFusionErrorText.SetActive(true);
+            exFusionErrorText.GetComponent<UILabel>().text = "EXにはLv.MAXが必要です";
         }
-        else if ((long)this.FusionCost > MenuCommon.UserPoint.Gil)
+        else if ((long)FusionCost > MenuCommon.UserPoint.Gil)
         {
-            this.exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
-            this.exFusionErrorText.SetActive(true);
-            this.exFusionErrorText.GetComponent<UILabel>().text = "ギルが足りません";
+            exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
+            exFusionErrorText.SetActive(true);
+            exFusionErrorText.GetComponent<UILabel>().text = "ギルが足りません";
         }
-        else if (this.isMaterialBoxBlank()==true && this.IsNoMaterialRecipe==false)
+        else if (isMaterialBoxBlank()==true && IsNoMaterialRecipe==false)
         {
-            if (this.IsExFusion)
+            if (IsExFusion)
             {
-                this.exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
-                this.exFusionErrorText.SetActive(true);
-                this.exFusionErrorText.GetComponent<UILabel>().text = "素材が不足しています";
+                exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
+                exFusionErrorText.SetActive(true);
+                exFusionErrorText.GetComponent<UILabel>().text = "素材が不足しています";
             }
             else
             {
-                this.exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
-                this.exFusionErrorText.SetActive(true);
-                this.exFusionErrorText.GetComponent<UILabel>().text = "素材が設定されていません";
+                exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
+                exFusionErrorText.SetActive(true);
+                exFusionErrorText.GetComponent<UILabel>().text = "素材が設定されていません";
             }
         }
-        else if (this.IsNotEnoughMaterial == true && this.IsNoMaterialRecipe == false)
+        else if (IsNotEnoughMaterial == true && IsNoMaterialRecipe == false)
         {
-            this.exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
-            this.exFusionErrorText.SetActive(true);
-            this.exFusionErrorText.GetComponent<UILabel>().text = "素材が不足しています";
+            exFusionStartButton.GetComponent<UIButton>().isEnabled = false;
+            exFusionErrorText.SetActive(true);
+            exFusionErrorText.GetComponent<UILabel>().text = "素材が不足しています";
         }
         else
         {
-            this.exFusionStartButton.GetComponent<UIButton>().isEnabled = true;
-            this.exFusionErrorText.SetActive(false);
+            exFusionStartButton.GetComponent<UIButton>().isEnabled = true;
+            exFusionErrorText.SetActive(false);
         }
 
         // The scroll view is reset last, after all cells exist, so its bounds include them.
