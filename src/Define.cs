@@ -592,6 +592,13 @@ public class Define : MonoBehaviour {
 		max,
 	}
 
+	// 装備スロット(0:武器、1～:アビリティ)
+	public enum eAbility : int
+	{
+		WEAPON = 0,
+		ABILITY1,
+	}
+
 	// スキルの攻撃タイプ
 	public enum eAbilityAttackType : int
 	{

@@ -143,7 +143,7 @@ public partial class MainMenuScript : MonoBehaviour
 				GameResData.questData.questTitle = questdata.QTitle;
 				GameResData.questData.questText = MenuCommon.questOpeningText;
 				GameResData.questData.questTextEd = MenuCommon.questEndingText;
-				GameResData.questData.userExp = (UInt32)questdata.UserExp;
+				GameResData.questData.userExp = (int)questdata.UserExp;
 				GameResData.questData.picDifficulty = questdata.PicDifficulty;
 				// These casts to Byte keep only the low eight bits of larger values.
 				GameResData.questData.bgm = (Byte)questdata.Bgm;

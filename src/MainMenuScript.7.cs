@@ -758,12 +758,12 @@ public partial class MainMenuScript : MonoBehaviour {
 					obj.transform.Find("RewardDouble").gameObject.SetActive(true);
 					UISprite rewardDouble_Icon1 = obj.transform.Find("RewardDouble/Item1/Icon").GetComponent <UISprite>();
 					rewardDouble_Icon1.atlas = AssetLoader.GetItemAtlas();
-					rewardDouble_Icon1.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.ELEMENT, pictData.ElementId);
+					rewardDouble_Icon1.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.element, pictData.ElementId);
 					UILabel rewardDouble_Num1= obj.transform.Find("RewardDouble/Item1/Num").GetComponent <UILabel>();
 					rewardDouble_Num1.text = eleNum.ToString();
 					UISprite rewardDouble_Icon2 = obj.transform.Find("RewardDouble/Item2/Icon").GetComponent <UISprite>();
 					rewardDouble_Icon2.atlas = AssetLoader.GetItemAtlas();
-					rewardDouble_Icon2.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.GIL, 0);
+					rewardDouble_Icon2.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.gil, 0);
 					UILabel rewardDouble_Num2= obj.transform.Find("RewardDouble/Item2/Num").GetComponent <UILabel>();
 					rewardDouble_Num2.text = gilNum.ToString();
 				}
@@ -773,7 +773,7 @@ public partial class MainMenuScript : MonoBehaviour {
 					obj.transform.Find("RewardDouble").gameObject.SetActive(false);
 					UISprite rewardSingle_Icon = obj.transform.Find("RewardSingle/GetItem_Slot_Drop").GetComponent <UISprite>();
 					rewardSingle_Icon.atlas = AssetLoader.GetItemAtlas();
-					Define.eItemType ite = ((eleNum > 0) ? Define.eItemType.ELEMENT : Define.eItemType.GIL);
+					Define.eItemType ite = ((eleNum > 0) ? Define.eItemType.element : Define.eItemType.gil);
 					rewardSingle_Icon.spriteName = MenuCommon.GetIconSprName((int)ite, pictData.ElementId);
 					UILabel rewardSingle_Num= obj.transform.Find("RewardSingle/Text_GetItemNum").GetComponent <UILabel>();
 					rewardSingle_Num.text = ((eleNum > 0) ? eleNum : gilNum).ToString();

@@ -1352,7 +1352,7 @@ public partial class MainMenuScript : MonoBehaviour
     /// <summary>
     /// 表示するUIを設定する
     /// </summary>
-    public static void setUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    public static void setUI(MenuCommon.UI ui, MenuCommon.UI2 ui2 = MenuCommon.UI2.None)
     {
         uiData = ui;
         uiData2 = ui2;
@@ -1400,7 +1400,7 @@ public partial class MainMenuScript : MonoBehaviour
     /// <summary>
     /// 表示中のUIに追加する
     /// </summary>
-    public static void addUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    public static void addUI(MenuCommon.UI ui, MenuCommon.UI2 ui2 = MenuCommon.UI2.None)
     {
         setUI(uiData | ui, uiData2 | ui2);
     }
@@ -1408,7 +1408,7 @@ public partial class MainMenuScript : MonoBehaviour
     /// <summary>
     /// 表示中のUIから外す
     /// </summary>
-    public static void removeUI(MenuCommon.UI ui, MenuCommon.UI2 ui2)
+    public static void removeUI(MenuCommon.UI ui, MenuCommon.UI2 ui2 = MenuCommon.UI2.None)
     {
         setUI(uiData & ~ui, uiData2 & ~ui2);
     }

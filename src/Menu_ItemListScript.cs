@@ -742,4 +742,907 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		// 表示開始
 		updateListData();
 	}
+
+	#region 一覧の作成
+	// 読み込み中のコルーチン
+	private Coroutine loadRoutine;
+
+	/// <summary>
+	/// キャラクター(メモリア)の一覧か
+	/// </summary>
+	static bool isCharacterCategory(MenuCommon.ItemCatalogCategory category)
+	{
+		switch (category)
+		{
+		case MenuCommon.ItemCatalogCategory.Weapon:
+		case MenuCommon.ItemCatalogCategory.NoOwnerItem:
+		case MenuCommon.ItemCatalogCategory.ItemList:
+		case MenuCommon.ItemCatalogCategory.ItemAlchemy:
+		case MenuCommon.ItemCatalogCategory.ItemExAlchemy:
+		case MenuCommon.ItemCatalogCategory.LevelUpMaterial_alchemy:
+		case MenuCommon.ItemCatalogCategory.SkillPrismMaterial:
+		case MenuCommon.ItemCatalogCategory.AdditionalMysticWeapon:
+		case MenuCommon.ItemCatalogCategory.GilgameshPresent:
+		case MenuCommon.ItemCatalogCategory.RecycleWeapon:
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// フィルター・検索・並び替えを反映して一覧を作り直す
+	/// </summary>
+	public void updateListData()
+	{
+		if (loadRoutine != null)
+		{
+			StopCoroutine(loadRoutine);
+			loadRoutine = null;
+		}
+		clearItemCatalog();
+
+		FilterSortSet fss = MenuCommon.Sort.FilterSortSetting[(int)catalogCategory];
+		bool empty;
+		if (isCharacterCategory(catalogCategory))
+		{
+			List<SortClass_Memoria> list = makeMemoriaList(fss);
+			empty = list.Count == 0;
+			if (!empty)
+			{
+				loadRoutine = StartCoroutine(catalogCharaLoad(list));
+			}
+		}
+		else if (fss.filter == FilterType.Item_Stock && (catalogCategory == MenuCommon.ItemCatalogCategory.ItemList || catalogCategory == MenuCommon.ItemCatalogCategory.ItemAlchemy || catalogCategory == MenuCommon.ItemCatalogCategory.ItemExAlchemy))
+		{
+			List<u_stock> list = makeStockList();
+			empty = list.Count == 0;
+			if (!empty)
+			{
+				loadRoutine = StartCoroutine(catalogStockLoad(list));
+			}
+		}
+		else
+		{
+			List<SortClass_Item> list = makeItemList(fss);
+			empty = list.Count == 0;
+			if (!empty)
+			{
+				loadRoutine = StartCoroutine(catalogItemLoad(list));
+			}
+		}
+		itemListObject.transform.Find("NoItemText").gameObject.SetActive(empty);
+		scrollReset();
+	}
+
+	/// <summary>
+	/// 今のフィルターのタブ表示に合わせてから一覧を作り直す
+	/// </summary>
+	public void updateItemList()
+	{
+		setTab((int)MenuCommon.Sort.FilterSortSetting[(int)catalogCategory].filter);
+		updateListData();
+	}
+
+	/// <summary>
+	/// 一覧に並べたものをすべて消す
+	/// </summary>
+	private void clearItemCatalog()
+	{
+		foreach (GameObject obj in itemData)
+		{
+			if (obj != null)
+			{
+				Destroy(obj);
+			}
+		}
+		itemData.Clear();
+		for (int i = itemListObject.transform.childCount - 1; i >= 0; i--)
+		{
+			GameObject child = itemListObject.transform.GetChild(i).gameObject;
+			if (child.name == "sentinel")
+			{
+				Destroy(child);
+			}
+		}
+		dragSetting.disableExceptObject.Clear();
+	}
+
+	/// <summary>
+	/// 一覧を先頭に戻す
+	/// </summary>
+	private void scrollReset()
+	{
+		dragSetting.clippingReset();
+	}
+
+	/// <summary>
+	/// 検索文字列のすべての語を名前が含むか
+	/// </summary>
+	bool matchSearch(string name)
+	{
+		if (string.IsNullOrEmpty(searchText))
+		{
+			return true;
+		}
+		foreach (string word in searchText.Split(DelimiterChars, StringSplitOptions.RemoveEmptyEntries))
+		{
+			if (name == null || name.IndexOf(word, StringComparison.OrdinalIgnoreCase) < 0)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// 一覧に出すメモリアを集めて並べる
+	/// </summary>
+	List<SortClass_Memoria> makeMemoriaList(FilterSortSet fss)
+	{
+		Dictionary<string, u_character> source = catalogCategory == MenuCommon.ItemCatalogCategory.ChocoboDungeonCharacter ? MenuCommon.UserUnit.Chocobo : MenuCommon.UserUnit.PossData;
+		List<SortClass_Memoria> list = new List<SortClass_Memoria>();
+		List<SortClass_Memoria> front = new List<SortClass_Memoria>();
+		foreach (KeyValuePair<string, u_character> pair in source)
+		{
+			u_character c = pair.Value;
+			m_unit_character m = c.getUnitData();
+			// 素材の選択では強化する本人は出さない
+			switch (catalogCategory)
+			{
+			case MenuCommon.ItemCatalogCategory.LevelUpMaterial_fusion:
+			case MenuCommon.ItemCatalogCategory.SkillFusionMaterial:
+			case MenuCommon.ItemCatalogCategory.OverFusionMaterial:
+			case MenuCommon.ItemCatalogCategory.PlusUpFusionMaterial:
+				if (Menu_PartyScript.FusionTarget != null && Menu_PartyScript.FusionTarget.Id == c.Id) continue;
+				break;
+			case MenuCommon.ItemCatalogCategory.SelectPartySupport:
+				if (!c.isSupport()) continue;
+				break;
+			}
+			if (!matchFilter(c, m, fss) || !matchSearch(m.Name))
+			{
+				continue;
+			}
+			SortClass_Memoria s = new SortClass_Memoria();
+			s.Id = c.Id;
+			s.Lv = c.Lv;
+			s.No = m.DispId;
+			s.Hp = c.getStatus(u_character.Status.HP, u_character.GetArea.ALL);
+			s.Str = c.getStatus(u_character.Status.STR, u_character.GetArea.ALL);
+			s.Int = c.getStatus(u_character.Status.INT, u_character.GetArea.ALL);
+			s.Agi = c.getStatus(u_character.Status.AGI, u_character.GetArea.ALL);
+			s.Luk = c.getStatus(u_character.Status.LUK, u_character.GetArea.ALL);
+			s.Grade = m.Grade;
+			s.Kind = m.Kind;
+			s.Favorite = c.Favorite;
+			s.OverFusion = c.OverFusionNum;
+			s.OverFusionMax = m.OverFusionLimit;
+			// パーティーメンバーを先頭に出す
+			if (Menu_PartyScript.IsPartyMemberFront && c.isPartyMember())
+			{
+				front.Add(s);
+			}
+			else
+			{
+				list.Add(s);
+			}
+		}
+		Comparison<SortClass_Memoria> cmp = memoriaComparison(fss.sort);
+		front.Sort(cmp);
+		list.Sort(cmp);
+		if (fss.is_reverse)
+		{
+			front.Reverse();
+			list.Reverse();
+		}
+		front.AddRange(list);
+		return front;
+	}
+
+	/// <summary>
+	/// メモリアのフィルター(タブ)に合うか
+	/// </summary>
+	bool matchFilter(u_character c, m_unit_character m, FilterSortSet fss)
+	{
+		if (fss.filter >= FilterType.Support_Job)
+		{
+			if (!c.isSupport()) return false;
+			switch (fss.filter)
+			{
+			case FilterType.Support_Premium: return m.IsPremium;
+			case FilterType.Support_Other: return !m.IsPremium;
+			}
+			return true;
+		}
+		if (c.isSupport() && catalogCategory != MenuCommon.ItemCatalogCategory.SelectPartySupport)
+		{
+			return false;
+		}
+		switch (fss.filter)
+		{
+		case FilterType.Memoria_Weapon:
+			// 武器種で絞る(-1は全部)
+			if (c.isMaterialMemoria()) return false;
+			return fss.weapon < 0 || (m.StrWeapon != null && m.StrWeapon.Contains(fss.weapon));
+		case FilterType.Memoria_Job:
+			return !c.isMaterialMemoria() && !m.IsPremium;
+		case FilterType.Memoria_Premium:
+			return m.IsPremium;
+		case FilterType.Memoria_JobSkill:
+			if (c.SkillID == 0) return false;
+			return fss.jobskill < 0 || c.SkillID == fss.jobskill;
+		case FilterType.Memoria_Other:
+			return c.isMaterialMemoria();
+		}
+		return true;
+	}
+
+	static Comparison<SortClass_Memoria> memoriaComparison(SortType sort)
+	{
+		switch (sort)
+		{
+		case SortType.Memoria_Favorite: return MenuSort.MenuCharaSort_Favorite_Asc;
+		case SortType.Memoria_Lv: return MenuSort.MenuCharaSort_Lv_Des;
+		case SortType.Memoria_Register: return MenuSort.MenuCharaSort_RegDate_Asc;
+		case SortType.Memoria_Hp: return MenuSort.MenuCharaSort_HP_Des;
+		case SortType.Memoria_Str: return MenuSort.MenuCharaSort_Str_Des;
+		case SortType.Memoria_Int: return MenuSort.MenuCharaSort_Int_Des;
+		case SortType.Memoria_Agi: return MenuSort.MenuCharaSort_Agi_Des;
+		case SortType.Memoria_Luk: return MenuSort.MenuCharaSort_Luk_Des;
+		case SortType.Memoria_Grade: return MenuSort.MenuCharaSort_Grade_Des;
+		case SortType.Memoria_Party: return MenuSort.MenuCharaSort_Party;
+		case SortType.Memoria_OverFusion: return MenuSort.MenuCharaSort_OverFusion_Des;
+		}
+		return MenuSort.MenuCharaSort_ID_Asc;
+	}
+
+	/// <summary>
+	/// 一覧に出す装備・アイテムを集めて並べる
+	/// </summary>
+	List<SortClass_Item> makeItemList(FilterSortSet fss)
+	{
+		List<SortClass_Item> list = new List<SortClass_Item>();
+		foreach (KeyValuePair<string, u_item> pair in MenuCommon.UserItem.PossData)
+		{
+			u_item item = pair.Value;
+			MasterData.SlotItemKind kind = (MasterData.SlotItemKind)item.Kind;
+			switch (catalogCategory)
+			{
+			case MenuCommon.ItemCatalogCategory.Weapon:
+			case MenuCommon.ItemCatalogCategory.AdditionalMysticWeapon:
+			case MenuCommon.ItemCatalogCategory.RecycleWeapon:
+				if (kind != MasterData.SlotItemKind.Weapon) continue;
+				break;
+			case MenuCommon.ItemCatalogCategory.NoOwnerItem:
+				if (kind == MasterData.SlotItemKind.Weapon || kind == MasterData.SlotItemKind.MaterialObject) continue;
+				break;
+			case MenuCommon.ItemCatalogCategory.SkillPrismMaterial:
+			case MenuCommon.ItemCatalogCategory.GilgameshPresent:
+				if (kind != MasterData.SlotItemKind.MaterialObject) continue;
+				break;
+			case MenuCommon.ItemCatalogCategory.LevelUpMaterial_alchemy:
+				// 練成する本人は出さない
+				if (Menu_PartyScript.AlchemyTarget != null && Menu_PartyScript.AlchemyTarget.Id == item.Id) continue;
+				break;
+			default:
+				// 一覧ではタブで種類を絞る
+				switch (fss.filter)
+				{
+				case FilterType.Item_Weapon:
+					if (kind != MasterData.SlotItemKind.Weapon) continue;
+					break;
+				case FilterType.Item_Ability:
+					if (kind != MasterData.SlotItemKind.Ability) continue;
+					break;
+				case FilterType.Item_Accessory:
+					if (kind != MasterData.SlotItemKind.Equip) continue;
+					break;
+				case FilterType.Item_Material:
+					if (kind != MasterData.SlotItemKind.MaterialObject) continue;
+					break;
+				}
+				break;
+			}
+			// 武器種で絞る(-1は全部)
+			if (kind == MasterData.SlotItemKind.Weapon && fss.weapon >= 0 && MasterData.UnitWeaponData[item.Iid].Kind != fss.weapon)
+			{
+				continue;
+			}
+			if (!matchSearch(item.getItemName()))
+			{
+				continue;
+			}
+			list.Add(makeSortItem(item));
+		}
+		list.Sort(itemComparison(fss.sort));
+		if (fss.is_reverse)
+		{
+			list.Reverse();
+		}
+		return list;
+	}
+
+	static SortClass_Item makeSortItem(u_item item)
+	{
+		SortClass_Item s = new SortClass_Item();
+		s.Id = item.Id;
+		s.Iid = item.Iid;
+		s.Kind = item.Kind;
+		s.Lv = item.Lv;
+		s.OwnerId = item.OwnerId;
+		s.RegDate = item.RegDate;
+		s.Favorite = item.Favorite;
+		s.AlcExp = item.getAlchemyExp();
+		s.Hp = item.Hp;
+		s.Str = item.Str;
+		s.Int = item.Int;
+		s.Agi = item.Agi;
+		s.Luk = item.Luk;
+		s.Def = item.Def;
+		s.Mdef = item.Mdef;
+		s.Avoid = item.getAvoid();
+		s.Cri = item.getCritical();
+		s.Charge = item.getChargeCount();
+		s.SlotPlus = item.isSlotFree();
+		s.LimitBreak = item.getLimitBreakDamage();
+		s.Ele = new bool[] { item.Attr1 > 0, item.Attr2 > 0, item.Attr3 > 0, item.Attr4 > 0, item.Attr5 > 0, item.Attr6 > 0, item.Attr7 > 0, item.Attr8 > 0 };
+		switch ((MasterData.SlotItemKind)item.Kind)
+		{
+		case MasterData.SlotItemKind.Weapon:
+			m_unit_weapon w = MasterData.UnitWeaponData[item.Iid];
+			s.DispId = w.DispId;
+			s.Rare = w.Rare;
+			s.Fly = w.AttrFly > 0 || item.AttrFly > 0;
+			int[] attr = { w.Attr1, w.Attr2, w.Attr3, w.Attr4, w.Attr5, w.Attr6, w.Attr7, w.Attr8 };
+			for (int i = 0; i < 8; i++)
+			{
+				s.Ele[i] = s.Ele[i] || attr[i] > 0;
+			}
+			break;
+		case MasterData.SlotItemKind.Ability:
+			m_unit_ability a = MasterData.UnitAbilityData[item.Iid];
+			s.DispId = a.DispId;
+			s.Rare = a.Rare;
+			s.AbiType = a.SorceryType;
+			s.Fly = a.AttrFly > 0;
+			break;
+		case MasterData.SlotItemKind.MaterialObject:
+			m_unit_material mat = MasterData.UnitMaterialData[item.Iid];
+			s.DispId = mat.DispId;
+			s.Rare = mat.Rare;
+			break;
+		}
+		return s;
+	}
+
+	static Comparison<SortClass_Item> itemComparison(SortType sort)
+	{
+		switch (sort)
+		{
+		case SortType.Item_Favorite: return MenuSort.MenuItemSort_Favorite_Asc;
+		case SortType.Item_Lv: return MenuSort.MenuItemSort_Lv_Des;
+		case SortType.Item_Register: return MenuSort.MenuItemSort_RegDate_Asc;
+		case SortType.Item_Equip: return MenuSort.MenuItemSort_Owned_Asc;
+		case SortType.Item_Rare: return MenuSort.MenuItemSort_Rare_Des;
+		case SortType.Item_Exp: return MenuSort.MenuItemSort_AlchemyExp_Des;
+		case SortType.Item_Hp: return MenuSort.MenuItemSort_HP_Des;
+		case SortType.Item_Str: return MenuSort.MenuItemSort_Str_Des;
+		case SortType.Item_Int: return MenuSort.MenuItemSort_Int_Des;
+		case SortType.Item_Agi: return MenuSort.MenuItemSort_Agi_Des;
+		case SortType.Item_Luk: return MenuSort.MenuItemSort_Luk_Des;
+		case SortType.Item_Def: return MenuSort.MenuItemSort_Def_Des;
+		case SortType.Item_Mdef: return MenuSort.MenuItemSort_Mdef_Des;
+		case SortType.Item_Avoid: return MenuSort.MenuItemSort_Avoid_Des;
+		case SortType.Item_Critical: return MenuSort.MenuItemSort_Critical_Des;
+		case SortType.Item_Element: return MenuSort.MenuItemSort_Element;
+		case SortType.Item_Charge: return MenuSort.MenuItemSort_Charge_Asc;
+		case SortType.Item_SlotPlus: return MenuSort.MenuItemSort_SlotPlus;
+		case SortType.Item_LimitBreak: return MenuSort.MenuItemSort_LimitBreak_Des;
+		case SortType.Item_Special: return MenuSort.MenuItemSort_Special;
+		}
+		return MenuSort.MenuItemSort_Type_Asc;
+	}
+
+	/// <summary>
+	/// 一覧に出すストック品
+	/// </summary>
+	List<u_stock> makeStockList()
+	{
+		List<u_stock> list = new List<u_stock>();
+		foreach (KeyValuePair<string, u_stock> pair in MenuCommon.UserItem.Stock)
+		{
+			if (pair.Value.Num > 0 && matchSearch(pair.Value.getStockData().Name))
+			{
+				list.Add(pair.Value);
+			}
+		}
+		list.Sort(MenuSort.MenuScripSort_DispID_Asc);
+		return list;
+	}
+
+	/// <summary>
+	/// ストック品の読込
+	/// </summary>
+	private void loadStock(u_stock stock_data, int count)
+	{
+		GameObject temp = Instantiate(stockTemplate) as GameObject;
+		temp.transform.parent = itemListObject.transform;
+		temp.name = "CatalogItem" + count;
+		int set_count = count % CatalogItemEquipSetSideNum;
+		int height_count = count / CatalogItemEquipSetSideNum;
+		temp.transform.localPosition = new Vector3(
+			CatalogItemBasePosition.x + CatalogItemEquipSetOffsetWidth * set_count,
+			CatalogItemBasePosition.y + CatalogItemEquipSetOffsetHeight * height_count,
+			CatalogItemBasePosition.z
+		);
+		temp.transform.localScale = stockTemplate.transform.localScale;
+
+		temp.GetComponent<MenuItemUtility>().id = count;
+		temp.GetComponent<CatalogItemOption>().StockData = stock_data;
+		UISprite icon = temp.transform.Find("Icon").GetComponent<UISprite>();
+		icon.atlas = AssetLoader.GetItemAtlas();
+		icon.spriteName = MenuCommon.GetIconSprName((int)Define.eItemType.stock, stock_data.Iid);
+		temp.transform.Find("Name").GetComponent<UILabel>().text = stock_data.getStockData().Name;
+		temp.transform.Find("Num").GetComponent<UILabel>().text = string.Format("×{0}", stock_data.Num);
+
+		itemData.Add(temp);
+		temp.SetActive(true);
+		if (count == 0)
+		{
+			dragSetting.disableExceptObject.Add(temp);
+		}
+	}
+	#endregion
+
+	#region タブ・並び替え
+	private void pushTab0()
+	{
+		if (MenuCommon.Sort.FilterSortSetting[(int)catalogCategory].filter != Menu_ItemListScript.FilterType.Memoria_Weapon)
+		{
+			SoundDrv.PlaySe("se1001");
+			setTab(0);
+			dragSetting.saveScroll("catalog" + (int)catalogCategory, 0);
+			updateListData();
+		}
+	}
+
+	private void pushTab1()
+	{
+		if (MenuCommon.Sort.FilterSortSetting[(int)catalogCategory].filter != Menu_ItemListScript.FilterType.Memoria_Job)
+		{
+			SoundDrv.PlaySe("se1001");
+			setTab(1);
+			if (isDispWeaponFilter || isDispJobSkillFilter)
+			{
+				MainMenuScript.removeUI(MenuCommon.UI.WeaponFilter, MenuCommon.UI2.JobSkillFilter);
+				isDispWeaponFilter = false;
+				isDispJobSkillFilter = false;
+			}
+			dragSetting.saveScroll("catalog" + (int)catalogCategory, 0);
+			updateListData();
+		}
+	}
+
+	/// <summary>
+	/// 並び替えウィンドウを開く
+	/// </summary>
+	private void pushFilerSortButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		bool is_character = isCharacterCategory(catalogCategory);
+		string[] names = is_character ? MemoriaSortName : ItemSortName;
+		GameObject window = MainMenuScript.dispFilterSortWindow();
+		if (window == null)
+		{
+			return;
+		}
+		SortType now = MenuCommon.Sort.FilterSortSetting[(int)catalogCategory].sort;
+		for (int i = 0; i < MainMenuScript.SortTypeNum; i++)
+		{
+			GameObject button = window.transform.Find("Sort_" + i).gameObject;
+			bool use = i < names.Length;
+			button.SetActive(use);
+			if (!use)
+			{
+				continue;
+			}
+			button.transform.Find("Label").GetComponent<UILabel>().text = names[i];
+			button.transform.Find("Select").gameObject.SetActive((int)now == i);
+			UIButtonMessage message = button.GetComponent<UIButtonMessage>();
+			message.target = this.gameObject;
+			message.functionName = "selectSortType";
+		}
+	}
+
+	// 並び替えの名前(SortTypeの順)
+	private static readonly string[] MemoriaSortName = { "お気に入り", "レベル", "入手順", "図鑑番号", "HP", "攻撃力", "魔力", "素早さ", "運", "グレード", "パーティー", "オーバーフュージョン" };
+	private static readonly string[] ItemSortName = { "お気に入り", "レベル", "入手順", "装備中", "種類", "レア度", "錬金経験値", "HP", "攻撃力", "魔力", "素早さ", "運", "防御力", "魔法防御", "回避", "クリティカル", "属性", "チャージ", "スロット", "限界突破", "特効" };
+
+	/// <summary>
+	/// 並び替えを選んだ(ボタン名 Sort_番号)
+	/// </summary>
+	private void selectSortType(GameObject button)
+	{
+		SoundDrv.PlaySe("se1001");
+		int index = int.Parse(button.name.Substring("Sort_".Length));
+		MenuCommon.Sort.FilterSortSetting[(int)catalogCategory].sort = (SortType)index;
+		MenuCommon.SaveSort();
+		MainMenuScript.closeFilterSortWindow();
+		dragSetting.saveScroll("catalog" + (int)catalogCategory, 0);
+		updateListData();
+	}
+
+	/// <summary>
+	/// 昇順・降順を入れ替える
+	/// </summary>
+	private void pushOrderButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		FilterSortSet fss = MenuCommon.Sort.FilterSortSetting[(int)catalogCategory];
+		fss.is_reverse = !fss.is_reverse;
+		MenuCommon.SaveSort();
+		updateListData();
+	}
+	#endregion
+
+	#region 売却
+	/// <summary>
+	/// 売却モードの切り替え
+	/// </summary>
+	private void pushSellModeButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		if (isSellMode)
+		{
+			selectSellCancelbutton();
+			return;
+		}
+		isSellMode = true;
+		sellIDList = new List<string>();
+		MainMenuScript.SellModeButtonObject.transform.Find("ButtonText").GetComponent<UILabel>().text = "やめる";
+		GameObject window = MainMenuScript.SellWindowObject;
+		window.SetActive(true);
+		window.transform.Find("OKButton").GetComponent<UIButtonMessage>().target = this.gameObject;
+		window.transform.Find("OKButton").GetComponent<UIButtonMessage>().functionName = "selectSellOKbutton";
+		window.transform.Find("CancelButton").GetComponent<UIButtonMessage>().target = this.gameObject;
+		window.transform.Find("CancelButton").GetComponent<UIButtonMessage>().functionName = "selectSellCancelbutton";
+		checkSellItemList();
+		updateListData();
+	}
+
+	/// <summary>
+	/// 売却モードをやめる
+	/// </summary>
+	public void selectSellCancelbutton()
+	{
+		isSellMode = false;
+		sellIDList = null;
+		MainMenuScript.SellModeButtonObject.transform.Find("ButtonText").GetComponent<UILabel>().text = "返喚";
+		MainMenuScript.SellWindowObject.SetActive(false);
+		updateListData();
+	}
+
+	/// <summary>
+	/// 一覧のindex番目を売却に選ぶ/外す(remove_only:外すだけ)
+	/// </summary>
+	public void setSellMark(int index, bool is_character, bool remove_only)
+	{
+		if (index < 0 || index >= itemData.Count || sellIDList == null)
+		{
+			return;
+		}
+		GameObject obj = itemData[index];
+		CatalogItemOption option = obj.GetComponent<CatalogItemOption>();
+		string id = is_character ? option.CharacterStatus.Id : option.ItemData.Id;
+		if (sellIDList.Contains(id))
+		{
+			sellIDList.Remove(id);
+			obj.transform.Find("SellMark").gameObject.SetActive(false);
+		}
+		else if (!remove_only)
+		{
+			sellIDList.Add(id);
+			obj.transform.Find("SellMark").gameObject.SetActive(true);
+		}
+		checkSellItemList();
+	}
+
+	/// <summary>
+	/// 売却に選んだものから売れないもの(お気に入りになったもの)を外し、件数と金額を表示する
+	/// </summary>
+	public void checkSellItemList()
+	{
+		if (sellIDList == null)
+		{
+			return;
+		}
+		int price = 0;
+		for (int i = sellIDList.Count - 1; i >= 0; i--)
+		{
+			string id = sellIDList[i];
+			if (MenuCommon.UserItem.PossData.ContainsKey(id))
+			{
+				u_item item = MenuCommon.UserItem.PossData[id];
+				if (item.Favorite)
+				{
+					sellIDList.RemoveAt(i);
+					continue;
+				}
+				price += MenuCommon.CalcSellPrice_Item(item);
+			}
+			else if (MenuCommon.UserUnit.PossData.ContainsKey(id))
+			{
+				u_character chara = MenuCommon.UserUnit.PossData[id];
+				if (chara.Favorite)
+				{
+					sellIDList.RemoveAt(i);
+					continue;
+				}
+				price += MenuCommon.CalcSellPrice_Character(chara);
+			}
+		}
+		GameObject window = MainMenuScript.SellWindowObject;
+		window.transform.Find("Num").GetComponent<UILabel>().text = sellIDList.Count.ToString();
+		window.transform.Find("Price").GetComponent<UILabel>().text = price.ToString();
+		window.transform.Find("OKButton").GetComponent<ItemTemplateEnabledManager>().setEnabled(sellIDList.Count > 0);
+		window.transform.Find("OKButton").GetComponent<Collider>().enabled = sellIDList.Count > 0;
+	}
+
+	/// <summary>
+	/// 選んだものを売却するか確認する
+	/// </summary>
+	private void selectSellOKbutton()
+	{
+		if (sellIDList == null || sellIDList.Count == 0)
+		{
+			return;
+		}
+		SoundDrv.PlaySe("se1001");
+		string method = catalogCategory == MenuCommon.ItemCatalogCategory.CharacterList ? "execCharacterSell" : "execItemSell";
+		MainMenuScript.dispMenuWindow(MenuCommon.WindowType.YES_NO, string.Format("{0}件を返喚します。\nよろしいですか？", sellIDList.Count), Vector2.zero, this.gameObject, method, "はい", null, null, "いいえ");
+	}
+
+	/// <summary>
+	/// メモリアを返喚(売却)する
+	/// </summary>
+	public void execCharacterSell()
+	{
+		startSell(DefineURL.Character_sell, "character_id");
+	}
+
+	/// <summary>
+	/// アイテムを返喚(売却)する
+	/// </summary>
+	public void execItemSell()
+	{
+		startSell(DefineURL.Item_sell, "item_id");
+	}
+
+	void startSell(string url, string key)
+	{
+		MainMenuScript.closeMenuWindow();
+		MainMenuScript.dispMenuInputMask();
+		Dictionary<string, object> post = new Dictionary<string, object>();
+		post.Add(key, string.Join(",", sellIDList.ToArray()));
+		API_Access access = gameObject.AddComponent<API_Access>();
+		access.StartAccess(url, post, sellSuccess, sellFailure, false, false);
+	}
+
+	void sellSuccess(Dictionary<string, object> ret_data)
+	{
+		Destroy(GetComponent<API_Access>());
+		MainMenuScript.closeMenuInputMask();
+		foreach (string id in sellIDList)
+		{
+			MenuCommon.UserItem.PossData.Remove(id);
+			MenuCommon.UserUnit.PossData.Remove(id);
+		}
+		if (ret_data.ContainsKey("gil"))
+		{
+			MenuCommon.UserPoint.Gil = Convert.ToInt32(ret_data["gil"]);
+		}
+		MainMenuScript.MenuUINumUpdate = true;
+		if (isSellMode)
+		{
+			sellIDList = new List<string>();
+			checkSellItemList();
+			updateListData();
+		}
+		else
+		{
+			sellIDList = null;
+			updateListData();
+		}
+	}
+
+	void sellFailure(Dictionary<string, object> ret_data)
+	{
+		Destroy(GetComponent<API_Access>());
+		MainMenuScript.closeMenuInputMask();
+		MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero);
+	}
+	#endregion
+
+	#region 素材選択
+	/// <summary>
+	/// 一覧のindex番目を素材に選ぶ/外す(remove_only:外すだけ)
+	/// </summary>
+	public void setSelectMaterialMark(int index, bool is_character, bool remove_only)
+	{
+		if (index < 0 || index >= itemData.Count)
+		{
+			return;
+		}
+		GameObject obj = itemData[index];
+		CatalogItemOption option = obj.GetComponent<CatalogItemOption>();
+		string id = is_character ? option.CharacterStatus.Id : option.ItemData.Id;
+		int selected = -1;
+		int blank = -1;
+		for (int i = 0; i < 10; i++)
+		{
+			RecipeMaterial mat = Menu_PartyScript.TempMaterialBox[i];
+			if (mat == null || (mat.CharacterData == null && mat.ItemData == null))
+			{
+				if (blank < 0) blank = i;
+				continue;
+			}
+			string mat_id = mat.IsCharacter ? mat.CharacterData.Id : mat.ItemData.Id;
+			if (mat_id == id)
+			{
+				selected = i;
+			}
+		}
+		if (selected >= 0)
+		{
+			Menu_PartyScript.TempMaterialBox[selected] = null;
+			obj.transform.Find("SelectMatMark").gameObject.SetActive(false);
+		}
+		else if (!remove_only && blank >= 0)
+		{
+			RecipeMaterial mat = new RecipeMaterial();
+			mat.IsCharacter = is_character;
+			mat.IsItem = !is_character;
+			mat.CharacterData = is_character ? option.CharacterStatus : null;
+			mat.ItemData = is_character ? null : option.ItemData;
+			Menu_PartyScript.TempMaterialBox[blank] = mat;
+			obj.transform.Find("SelectMatMark").gameObject.SetActive(true);
+		}
+		checkEnableItemInList();
+	}
+
+	/// <summary>
+	/// 素材の選択数を表示し、枠がいっぱいなら選んでいないものを選べなくする
+	/// </summary>
+	public void checkEnableItemInList()
+	{
+		if (Menu_PartyScript.TempMaterialBox == null)
+		{
+			return;
+		}
+		switch (catalogCategory)
+		{
+		case MenuCommon.ItemCatalogCategory.LevelUpMaterial_fusion:
+		case MenuCommon.ItemCatalogCategory.LevelUpMaterial_alchemy:
+		case MenuCommon.ItemCatalogCategory.PlusUpFusionMaterial:
+		case MenuCommon.ItemCatalogCategory.GilgameshPresent:
+			break;
+		default:
+			return;
+		}
+		List<string> selected = new List<string>();
+		for (int i = 0; i < 10; i++)
+		{
+			RecipeMaterial mat = Menu_PartyScript.TempMaterialBox[i];
+			if (mat != null && mat.CharacterData != null) selected.Add(mat.CharacterData.Id);
+			else if (mat != null && mat.ItemData != null) selected.Add(mat.ItemData.Id);
+		}
+		bool full = selected.Count >= 10;
+		foreach (GameObject obj in itemData)
+		{
+			CatalogItemOption option = obj.GetComponent<CatalogItemOption>();
+			string id = option.CharacterStatus != null ? option.CharacterStatus.Id : option.ItemData != null ? option.ItemData.Id : null;
+			bool is_selected = id != null && selected.Contains(id);
+			obj.transform.Find("SelectMatMark").gameObject.SetActive(is_selected);
+			if (!obj.GetComponent<DisableDisplayLabel>().isEnabled)
+			{
+				obj.GetComponent<ItemTemplateEnabledManager>().setEnabled(is_selected || !full);
+				obj.GetComponent<Collider>().enabled = is_selected || !full;
+			}
+		}
+		GameObject window = MainMenuScript.SelectMaterialObject;
+		window.transform.Find("Num").GetComponent<UILabel>().text = string.Format("{0} / {1}", selected.Count, 10);
+	}
+
+	/// <summary>
+	/// 素材の選択をすべて外す
+	/// </summary>
+	private void selectMaterialClearButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		for (int i = 0; i < 10; i++)
+		{
+			Menu_PartyScript.TempMaterialBox[i] = null;
+		}
+		checkEnableItemInList();
+	}
+
+	/// <summary>
+	/// 選んだ素材で決定して戻る
+	/// </summary>
+	private void selectMaterialOKButton()
+	{
+		for (int i = 0; i < 10; i++)
+		{
+			Menu_PartyScript.MaterialBox[i] = Menu_PartyScript.TempMaterialBox[i];
+		}
+		Menu_PartyScript.MatInitFlag = true;
+		mainMenuScript.pushBackButton();
+	}
+	#endregion
+
+	#region 拡張・外す
+	/// <summary>
+	/// 所持枠の拡張
+	/// </summary>
+	private void pushExtensionButton()
+	{
+		SoundDrv.PlaySe("se1001");
+		bool is_character = catalogCategory == MenuCommon.ItemCatalogCategory.CharacterList;
+		int text = is_character ? 51 : 52;
+		Define.eUseGemDefine use = is_character ? Define.eUseGemDefine.MEMORIA_EXTEND : Define.eUseGemDefine.ITEM_EXTEND;
+		MainMenuScript.dispMenuWindow(MenuCommon.WindowType.YES_NO, string.Format(MenuCommon.WindowTextDataDict[text], Define.getUseGemNum(use)), Vector2.zero, this.gameObject, "execExtension", "はい", null, null, "いいえ");
+	}
+
+	private void execExtension()
+	{
+		SoundDrv.PlaySe("se1001");
+		MainMenuScript.closeMenuWindow();
+		if (MenuCommon.UserPoint.Gem <= 0)
+		{
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[14], Vector2.zero);
+			return;
+		}
+		MainMenuScript.dispMenuInputMask();
+		if (catalogCategory == MenuCommon.ItemCatalogCategory.CharacterList)
+		{
+			new GameObject("character_expandinventory_apiobj").AddComponent<Character_expandinventory>().startSet(MenuCommon.UserUnit.InventoryNum);
+		}
+		else
+		{
+			new GameObject("item_expandinventory_apiobj").AddComponent<Item_expandinventory>().startSet(MenuCommon.UserItem.InventoryNum);
+		}
+	}
+
+	/// <summary>
+	/// 外すボタン:パーティー枠・装備・サポート枠を空にする
+	/// </summary>
+	private void pushRemoveButton()
+	{
+		if (Menu_PartyScript.IsSetRemoveButtonBlack)
+		{
+			return;
+		}
+		SoundDrv.PlaySe("se1001");
+		switch (catalogCategory)
+		{
+		case MenuCommon.ItemCatalogCategory.SelectPartyCharacter:
+			GameResData.player[selectCharacterIndex].enable = false;
+			new GameObject("party_setcharacter_apiobj").AddComponent<Party_setcharacter>().startSet(null, MenuCommon.UserUnit.CurrentPartyNo, selectCharacterIndex);
+			break;
+		case MenuCommon.ItemCatalogCategory.Weapon:
+		case MenuCommon.ItemCatalogCategory.NoOwnerItem:
+			Menu_PartyScript.SelectItemID = string.Empty;
+			Menu_PartyScript.pushSlotItemEquip();
+			break;
+		case MenuCommon.ItemCatalogCategory.SelectPartySupport:
+			GameResData.support[selectSupportIndex].enable = false;
+			new GameObject("party_setsupport_apiobj").AddComponent<Party_setsupport>().startSet(null, MenuCommon.UserUnit.CurrentPartyNo, selectSupportIndex);
+			break;
+		case MenuCommon.ItemCatalogCategory.ChocoboDungeonCharacter:
+			Menu_ChocoboParty.ChocoboEdit.TempParty[Menu_ChocoboParty.ChocoboEdit.TempPartySelectIndex] = string.Empty;
+			mainMenuScript.pushBackButton();
+			break;
+		}
+	}
+	#endregion
 }

@@ -1031,4 +1031,581 @@ public partial class Menu_QuestScript : BodyMenuBase {
 			MenuCommon.SetMenuTutorial(TutorialCommon.eMenuTuto.gilquest);
 		}
 	}
+
+	#region 画面の部品と状態
+	// マップ一覧の配置
+	private static readonly Vector3 MapItemBasePosition = new Vector3(0f, 280f, -10f);
+	private static readonly float MenuQuest_ItemInterval = 130f;
+	// クエスト詳細の元素アイコン配置
+	private static readonly Vector3 QuestInfoElementBasePosition = new Vector3(-40f, 0f, 0f);
+	private static readonly float QuestInfo_ItemInterval = 40f;
+	// クエスト詳細の報酬・ドロップアイコン配置
+	private static readonly Vector3 QuestRewardBasePosition = new Vector3(-210f, 40f, 0f);
+	private static readonly Vector3 QuestDropBasePosition = new Vector3(-210f, 40f, 0f);
+	private static readonly float QuestRewardItemIntervalWidth = 140f;
+	private static readonly float QuestRewardItemIntervalHeight = -120f;
+	private static readonly int QuestRewardItemSetSideNum = 4;
+
+	// 自身のオブジェクト
+	private static GameObject menuQuestScriptObject;
+	public static GameObject MenuQuestScriptObject { get { return menuQuestScriptObject; } }
+
+	/// <summary>
+	/// クエスト一覧(マップ選択後)を表示中か
+	/// </summary>
+	public static bool IsQuestSelect { get; set; }
+	/// <summary>
+	/// マルチクエストを選択中か
+	/// </summary>
+	public static bool IsMultiSelect { get; set; }
+
+	// 画面を切り替える部品(シーン共通)
+	private static GameObject questInfoWindow;
+	private static GameObject questDragPanel;
+	private static GameObject overItemInventory;
+	private static GameObject overCharacterInventory;
+
+	public GameObject mapItemTemplate;
+	public GameObject gilMapItemTemplate;
+	public GameObject questItemTemplate;
+	public GameObject listItemSentinel;
+	public GameObject CollaborationItemTemplate;
+	public GameObject QuestRewardTemplate;
+	public GameObject itemListObject;
+	public GameObject multiplayPlate;
+	public GameObject endlessPlate;
+	public GameObject oldEndlessPlate;
+	public GameObject exabattliaPlate;
+	public GameObject oldExabattliaPlate;
+	public GameObject chocoboPlate;
+	public GameObject dailyQuestPlate;
+	public GameObject yakataPlate;
+	public UIAtlas questBannerAtlas;
+	public BodyCommonDraggableSetting dragSetting;
+	public GameObject dailyMissionList;
+	public DailyMissionBanner[] dailyMissionBanners = new DailyMissionBanner[5];
+
+	// クエスト毎のスタミナ消費倍率(key:グループID)
+	private Dictionary<int, decimal> questStaminaRatio = new Dictionary<int, decimal>();
+	// 戻ってきたときにスクロールを復元するか
+	private bool saveScroll;
+	// スクロール保存の種類
+	private MenuCommon.QuestType scrollSaveType;
+	// デイリーミッションのお知らせを出すか
+	private bool dailyNewsMission;
+	// チュートリアルのカーソル表示待ち
+	private bool tutorialCursorCheckFlag;
+	private GameObject tutorialCursorObject;
+	// 詳細のタブ
+	private InfoTabMode tabMode = InfoTabMode.None;
+
+	// 詳細の表示位置の初期値
+	private Vector3 questRewardPos;
+	private Vector4 questRewardClip;
+	private Vector3 questDropPos;
+	private Vector4 questDropClip;
+	private Vector3 questStoryPos;
+	private Vector4 questStoryClip;
+
+	private QuestInfomaton infoData;
+	private int bgNumber;
+
+	/// <summary>
+	/// 表示するクエスト詳細
+	/// </summary>
+	public QuestInfomaton InfoData { get { return infoData; } set { infoData = value; } }
+	/// <summary>
+	/// クエストの背景番号
+	/// </summary>
+	public int BgNumber { get { return bgNumber; } set { bgNumber = value; } }
+	/// <summary>
+	/// マップ内のボスのいるクエスト(レベル)
+	/// </summary>
+	public List<int> BossArea { get; set; }
+	/// <summary>
+	/// クリアボーナスの進み具合
+	/// </summary>
+	public List<QuestClearBonus> QuestClearBonusData { get; set; }
+	#endregion
+
+	void Awake()
+	{
+		menuQuestScriptObject = this.gameObject;
+		questInfoWindow = transform.Find("QuestInfoWindow").gameObject;
+		questDragPanel = transform.Find("QuestDragPanel").gameObject;
+		overItemInventory = transform.Find("OverItemInventory").gameObject;
+		overCharacterInventory = transform.Find("OverCharacterInventory").gameObject;
+		if (QuestClearBonusData == null)
+		{
+			QuestClearBonusData = new List<QuestClearBonus>();
+		}
+		BossArea = new List<int>();
+	}
+
+	public override GameObject Initialize()
+	{
+		// 詳細の各スクロールの初期位置を覚えておく
+		questRewardPos = questInfoWindow.transform.Find("RewardInfo/ClearReward").localPosition;
+		questRewardClip = questInfoWindow.transform.Find("RewardInfo/ClearReward").GetComponent<UIPanel>().clipRange;
+		questDropPos = questInfoWindow.transform.Find("RewardInfo/MonsterDrop").localPosition;
+		questDropClip = questInfoWindow.transform.Find("RewardInfo/MonsterDrop").GetComponent<UIPanel>().clipRange;
+		questStoryPos = questInfoWindow.transform.Find("StoryWindow/TextField").localPosition;
+		questStoryClip = questInfoWindow.transform.Find("StoryWindow/TextField").GetComponent<UIPanel>().clipRange;
+
+		// テンプレートは複製元なので隠す
+		mapItemTemplate.SetActive(false);
+		gilMapItemTemplate.SetActive(false);
+		questItemTemplate.SetActive(false);
+		listItemSentinel.SetActive(false);
+		CollaborationItemTemplate.SetActive(false);
+		QuestRewardTemplate.SetActive(false);
+		allHide();
+		return this.gameObject;
+	}
+
+	void Update()
+	{
+		// チュートリアルのメッセージが終わってからカーソルを出す
+		if (tutorialCursorCheckFlag && TutorialCommon.IsMsgEnd())
+		{
+			tutorialCursorCheckFlag = false;
+			if (tutorialCursorObject != null)
+			{
+				tutorialCursorObject.SetActive(true);
+				tutorialCursorObject = null;
+			}
+		}
+		// 一覧表示中はスクロール位置を保存する
+		if (saveScroll && questDragPanel.activeSelf && !dragSetting.IsScrollLoadWaiting && !MainMenuScript.BodySceneChangeFlag)
+		{
+			dragSetting.saveScroll(scrollKey());
+		}
+	}
+
+	string scrollKey()
+	{
+		if (IsQuestSelect)
+		{
+			return "quest_" + SelectMapID;
+		}
+		switch (scrollSaveType)
+		{
+		case MenuCommon.QuestType.Special: return "map_special";
+		case MenuCommon.QuestType.Gil: return "map_gil";
+		}
+		return "map_normal";
+	}
+
+	/// <summary>
+	/// 画面の部品をすべて隠す
+	/// </summary>
+	void allHide()
+	{
+		questInfoWindow.SetActive(false);
+		questDragPanel.SetActive(false);
+		overItemInventory.SetActive(false);
+		overCharacterInventory.SetActive(false);
+		dailyMissionList.SetActive(false);
+	}
+
+	/// <summary>
+	/// 一覧の中身を消す(テンプレートは残す)
+	/// </summary>
+	void clearList()
+	{
+		for (int i = itemListObject.transform.childCount - 1; i >= 0; i--)
+		{
+			GameObject child = itemListObject.transform.GetChild(i).gameObject;
+			if (child == mapItemTemplate || child == gilMapItemTemplate || child == questItemTemplate || child == listItemSentinel || child == CollaborationItemTemplate
+				|| child == multiplayPlate || child == endlessPlate || child == oldEndlessPlate || child == exabattliaPlate || child == oldExabattliaPlate
+				|| child == chocoboPlate || child == dailyQuestPlate || child == yakataPlate)
+			{
+				continue;
+			}
+			Destroy(child);
+		}
+	}
+
+	/// <summary>
+	/// 一覧を先頭に戻す
+	/// </summary>
+	void scrollReset()
+	{
+		dragSetting.clippingReset();
+	}
+
+	/// <summary>
+	/// マップ(エリア)一覧の画面
+	/// </summary>
+	void genMapItem()
+	{
+		IsQuestSelect = false;
+		IsMultiSelect = false;
+		Menu_PartyScript.IsExabattlia = false;
+		Menu_PartyScript.IsEndless = false;
+
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeQuestCategory(MenuCommon.nowQuestCategorie);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		MainMenuScript.setSubCategoryName(string.Empty, false);
+		MainMenuScript.hideQuestBG();
+
+		allHide();
+		clearList();
+		questDragPanel.SetActive(true);
+		questDragPanel.transform.localPosition = Vector3.zero;
+		MainMenuScript.setScrollBarLength(dragSetting);
+
+		// 進行状態からマップを作り直す
+		updateQuestProgress();
+
+		// ギルクエストは受注状況を取り直してから
+		if (MenuCommon.nowQuestCategorie == MenuCommon.QuestType.Gil)
+		{
+			GameObject obj = new GameObject("quest_getgilquest_apiobj");
+			obj.AddComponent<Quest_getgilquest>().startGet(this);
+		}
+		else
+		{
+			setQuestInit2();
+		}
+	}
+
+	/// <summary>
+	/// デイリーミッションの状態を確認してマップを並べる
+	/// </summary>
+	public void setQuestInit2()
+	{
+		MainMenuScript.dispMenuInputMask();
+		API_Access access = gameObject.AddComponent<API_Access>();
+		access.StartAccess(DefineURL.DAILYMISSION_CHECK, new Dictionary<string, object>(), dailyMissionCheckSuccess, dailyMissionCheckFailure, false, false);
+	}
+
+	void dailyMissionCheckSuccess(Dictionary<string, object> ret_data)
+	{
+		MainMenuScript.closeMenuInputMask();
+		Destroy(GetComponent<API_Access>());
+		if (ret_data.ContainsKey("mission"))
+		{
+			MenuCommon.DailyMissionData.Clear();
+			foreach (Dictionary<string, object> d in (Dictionary<string, object>[])ret_data["mission"])
+			{
+				u_daily_mission mission = new u_daily_mission(d);
+				if (d.ContainsKey("reward"))
+				{
+					mission.Reward = new m_daily_mission_reward((Dictionary<string, object>)d["reward"]);
+				}
+				MenuCommon.DailyMissionData[mission.Difficulty] = mission;
+			}
+		}
+		bool issue = flag(ret_data, "issue");
+		bool first_play = flag(ret_data, "first_play");
+		bool yakata_evo = flag(ret_data, "yakata_evo");
+		bool new_yakata = flag(ret_data, "new_yakata");
+		bool yakata_notif = flag(ret_data, "yakata_notif");
+
+		GameObject obj = new GameObject("collaboration_check_apiobj");
+		obj.AddComponent<Collaboration_check>().startCheck(this, issue, first_play, yakata_evo, new_yakata, yakata_notif);
+	}
+
+	static bool flag(Dictionary<string, object> data, string key)
+	{
+		return data.ContainsKey(key) && Convert.ToInt32(data[key]) == 1;
+	}
+
+	void dailyMissionCheckFailure(Dictionary<string, object> ret_data)
+	{
+		MainMenuScript.closeMenuInputMask();
+		Destroy(GetComponent<API_Access>());
+		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "retryQuestInit", "リトライ", null, null, "いいえ", false, "プレミアムメモリアを返喚する", true);
+	}
+
+	void retryQuestInit()
+	{
+		SoundDrv.PlaySe("se1001");
+		Utility.HideUtilityWindow();
+		setQuestInit2();
+	}
+
+	/// <summary>
+	/// 初回プレイ時:ショップの案内に進む
+	/// </summary>
+	void setShopInitialize()
+	{
+		MainMenuScript.closeMenuWindow();
+		SoundDrv.PlaySe("se1001");
+		dailyNewsMission = true;
+		dispDailyNews();
+	}
+
+	/// <summary>
+	/// デイリーニュース(届いたデイリーミッション)を表示する
+	/// </summary>
+	void dispDailyNews()
+	{
+		List<string> news = new List<string>();
+		if (dailyNewsMission)
+		{
+			foreach (KeyValuePair<int, u_daily_mission> pair in MenuCommon.DailyMissionData)
+			{
+				if (pair.Value.State == u_daily_mission.Status.Issue && !string.IsNullOrEmpty(pair.Value.Text1))
+				{
+					news.Add(pair.Value.Text1);
+				}
+			}
+		}
+		MainMenuScript script = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+		if (news.Count > 0)
+		{
+			script.dailyNewsWindow.Initialize(news);
+		}
+	}
+
+	/// <summary>
+	/// 選んだマップのクエスト一覧
+	/// </summary>
+	void genQuestItem()
+	{
+		IsQuestSelect = true;
+
+		MainMenuScript.changeCategory(MenuCommon.MenuType.Quest);
+		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
+		MainMenuScript.dispQuestBG(bgNumber);
+
+		allHide();
+		clearList();
+		multiplayPlate.SetActive(false);
+		endlessPlate.SetActive(false);
+		oldEndlessPlate.SetActive(false);
+		exabattliaPlate.SetActive(false);
+		oldExabattliaPlate.SetActive(false);
+		chocoboPlate.SetActive(false);
+		dailyQuestPlate.SetActive(false);
+		yakataPlate.SetActive(false);
+		questDragPanel.SetActive(true);
+		questDragPanel.transform.localPosition = Vector3.zero;
+		MainMenuScript.setScrollBarLength(dragSetting);
+
+		MapData map = getMapData(SelectMapID);
+		if (map == null)
+		{
+			return;
+		}
+		MainMenuScript.setSubCategoryName(map.MapName, false);
+
+		// 上から高いレベル順に並べる
+		int num = 0;
+		foreach (KeyValuePair<int, QuestStageData> pair in map.QuestList.Reverse())
+		{
+			if (!pair.Value.questEnabled)
+			{
+				continue;
+			}
+			GameObject questItem = (GameObject)Instantiate(questItemTemplate);
+			questItem.SetActive(true);
+			questItem.transform.parent = itemListObject.transform;
+			questItem.name = "QuestItem" + num;
+			questItem.transform.localPosition = new Vector3(MapItemBasePosition.x, MapItemBasePosition.y - MenuQuest_ItemInterval * num, MapItemBasePosition.z);
+			questItem.transform.localScale = questItemTemplate.transform.localScale;
+			questItem.GetComponent<MenuItemUtility>().id = pair.Key;
+			questItem.transform.Find("Place").GetComponent<AutoScaleLabel>().setString(pair.Value.QuestName);
+			// スタミナはイベントの倍率を反映
+			decimal ratio = questStaminaRatio.ContainsKey(SelectMapID) ? questStaminaRatio[SelectMapID] : 1.0m;
+			questItem.transform.Find("Stamina").GetComponent<UILabel>().text = ((int)(pair.Value.UseStamina * ratio)).ToString();
+			questItem.transform.Find("NEW").gameObject.SetActive(pair.Value.IsNew);
+			questItem.transform.Find("Menu_Clear").gameObject.SetActive(pair.Value.IsCleared);
+			questItem.transform.Find("Boss").gameObject.SetActive(BossArea != null && BossArea.Contains(pair.Key));
+			questItem.transform.Find("Questlevel").GetComponent<UISprite>().spriteName = "Menu_Questlevel_" + pair.Value.QuestDifficulty;
+			num++;
+		}
+		scrollReset();
+		dragSetting.loadScrollLater(scrollKey(), 2);
+	}
+
+	/// <summary>
+	/// 今の種類のマップを探す
+	/// </summary>
+	static MapData getMapData(int gid)
+	{
+		foreach (Dictionary<int, MapData> dict in new[] { MenuCommon.MapDataDict_Normal, MenuCommon.MapDataDict_Special, MenuCommon.MapDataDict_Gil })
+		{
+			if (dict.ContainsKey(gid))
+			{
+				return dict[gid];
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// マスターとクエストの進行からマップ一覧(通常・特別・ギル)を作り直す
+	/// </summary>
+	public static void updateQuestProgress()
+	{
+		MenuCommon.MapDataDict_Normal.Clear();
+		MenuCommon.MapDataDict_Special.Clear();
+		MenuCommon.MapDataDict_Gil.Clear();
+		if (MasterData.QuestRData == null || MasterData.QuestSData == null)
+		{
+			return;
+		}
+		List<m_quest> normal = new List<m_quest>(MasterData.QuestRData.Values);
+		List<m_quest> special = new List<m_quest>();
+		List<m_quest> gil = new List<m_quest>();
+		foreach (m_quest q in MasterData.QuestSData.Values)
+		{
+			// ギルの設定があるものはギルクエスト
+			if (q.Gil > 0)
+			{
+				gil.Add(q);
+			}
+			else
+			{
+				special.Add(q);
+			}
+		}
+		addMaps(MenuCommon.MapDataDict_Normal, normal);
+		addMaps(MenuCommon.MapDataDict_Special, special);
+		addMaps(MenuCommon.MapDataDict_Gil, gil);
+	}
+
+	static void addMaps(Dictionary<int, MapData> dict, List<m_quest> quests)
+	{
+		quests.Sort(m_quest.QuestSort);
+		foreach (m_quest q in quests)
+		{
+			MapData map;
+			if (!dict.TryGetValue(q.Gid, out map))
+			{
+				map = new MapData();
+				map.MapName = q.GTitle;
+				map.CollaboID = q.CollaboID;
+				map.BannerID = q.BannerID;
+				map.Gil = q.Gil;
+				map.Minutes = q.Minutes;
+				map.GilRank = q.GilRank;
+				map.GilEnabled = MenuCommon.UserCore.Rank >= q.GilRank;
+				map.MultiPlayerNum = q.MultiPlayerNum;
+				map.IsClear = u_quest_progress.cleardGroup(q.Gid);
+				map.AllMissionComplete = u_quest_progress.cleardGroupMission(q.Gid);
+				dict.Add(q.Gid, map);
+			}
+
+			u_quest_progress progress = u_quest_progress.findQuestProgress(q.Gid, q.Lv);
+			QuestStageData stage = new QuestStageData();
+			stage.QuestName = q.QTitle;
+			stage.UseStamina = q.Stamina;
+			stage.IsCleared = progress != null && progress.ClearNum > 0;
+			stage.ControlScript = q.Script;
+			stage.GetExp = q.UserExp;
+			stage.PicDifficulty = q.PicDifficulty;
+			stage.Bgm = q.Bgm;
+			stage.ItemType = q.ItemType;
+			stage.ItemId = q.ItemId;
+			stage.QuestDifficulty = q.Difficulty;
+			stage.LimitedType = q.LimitedType;
+			stage.LimitedStart = q.LimitedStart;
+			stage.LimitedEnd = q.LimitedEnd;
+			stage.QuestInformation = q.DetailText;
+			stage.LowerRankLimit = q.LowerLimitRank;
+			stage.UpperRankLimit = q.UpperLimitRank;
+			stage.BoostedEnd = boostedEnd(q.Gid);
+			stage.DetailBannerID = q.DetailBannerID;
+			stage.questEnabled = isQuestOpen(q, progress);
+			// 解放されていて一度も遊んでいないものが新規
+			stage.IsNew = stage.questEnabled && progress == null;
+			map.QuestList[q.Lv] = stage;
+			if (stage.IsNew)
+			{
+				map.IsNew = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// クエストが遊べる状態か(公開期間・解放条件・終了条件・クリア回数)
+	/// </summary>
+	static bool isQuestOpen(m_quest q, u_quest_progress progress)
+	{
+		DateTime now = DateTime.Now;
+		// 終了日を過ぎたもの
+		if (q.LimitedEnd != null && q.LimitedEnd.Value < now)
+		{
+			return false;
+		}
+		// 終了条件
+		if (q.QuestCloseAND.Count > 0 && q.QuestCloseAND.All(isCleared))
+		{
+			return false;
+		}
+		if (q.QuestCloseOR.Count > 0 && q.QuestCloseOR.Any(isCleared))
+		{
+			return false;
+		}
+		// クリア回数の上限
+		int clearNum = progress != null ? progress.ClearNum : 0;
+		if (q.ClearNumLimit > 0 && clearNum >= q.ClearNumLimit)
+		{
+			return false;
+		}
+		// 1日1回のクエストは今日クリアしていたら終わり
+		if (q.OneDayQuest && progress != null && progress.ClearNum > 0 && progress.UpdDate.Date == DateTime.Today)
+		{
+			return false;
+		}
+		if (q.FullOpen == 1)
+		{
+			return true;
+		}
+		// 解放条件
+		if (q.QuestOpenAND.Count > 0 && !q.QuestOpenAND.All(isCleared))
+		{
+			return false;
+		}
+		if (q.QuestOpenOR.Count > 0 && !q.QuestOpenOR.Any(isCleared))
+		{
+			return false;
+		}
+		// 条件のないものは一つ前のレベルをクリアしたら解放
+		if (q.QuestOpenAND.Count == 0 && q.QuestOpenOR.Count == 0 && q.Lv > 1)
+		{
+			u_quest_progress before = u_quest_progress.findQuestProgress(q.Gid, q.Lv - 1);
+			return before != null && before.ClearNum > 0;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// クエストIDのクエストをクリアしているか
+	/// </summary>
+	static bool isCleared(int qid)
+	{
+		foreach (Dictionary<int, m_quest> table in new[] { MasterData.QuestRData, MasterData.QuestSData })
+		{
+			foreach (m_quest q in table.Values)
+			{
+				if (q.Qid == qid)
+				{
+					u_quest_progress p = u_quest_progress.findQuestProgress(q.Gid, q.Lv);
+					return p != null && p.ClearNum > 0;
+				}
+			}
+		}
+		return false;
+	}
+
+	static DateTime? boostedEnd(int gid)
+	{
+		if (MasterData.ExclusiveEventData != null)
+		{
+			foreach (m_exclusive m in MasterData.ExclusiveEventData)
+			{
+				if (m.GroupID == gid && m.BoostedEnd != null)
+				{
+					return m.BoostedEnd;
+				}
+			}
+		}
+		return null;
+	}
 }
