@@ -440,9 +440,9 @@ public class Menu_Mystic : BodyMenuBase
             // The frame is pushed outward by mapSideSpace on each side, so its size adds twice
             // that margin to the node span.
             Vector3 pos = new Vector3(blankTopLeft.Value.x - this.mapSideSpace.x, blankTopLeft.Value.y + this.mapSideSpace.y, 0);
-            Vector3 size = new Vector3(Mathf.Abs(blankTopLeft.Value.x - blankBottomRight.Value.x) + this.mapSideSpace.x * 2, Mathf.Abs(blankTopLeft.Value.y - blankBottomRight.Value.y) + this.mapSideSpace.y * 2, 0);
+            Vector3 frameSize = new Vector3(Mathf.Abs(blankTopLeft.Value.x - blankBottomRight.Value.x) + this.mapSideSpace.x * 2, Mathf.Abs(blankTopLeft.Value.y - blankBottomRight.Value.y) + this.mapSideSpace.y * 2, 0);
             this.baseWindow.transform.localPosition = pos;
-            this.baseWindow.transform.localScale = size;
+            this.baseWindow.transform.localScale = frameSize;
             this.baseWindow.gameObject.SetActive(true);
         }
         else
