@@ -434,6 +434,22 @@ public class Define : MonoBehaviour {
 		last,
 	}
 
+	// エクサバトリアの状態
+	public enum EXSTATE : int
+	{
+		CLOSE = 0,		// 終了
+		OPEN,			// 戦闘期間
+		FESTA,			// 祝祭
+	}
+
+	// エクサバトリアのエラーコード
+	public enum EXERROR : int
+	{
+		WAIT_TO_OPEN = 200,	// 祝祭になった
+		CLOSE = 210,		// 終了した
+		NOT_ENTRY = 512,	// 参加できない
+	}
+
 	public enum eUseGemDefine : int
 	{
 		/// <summary>

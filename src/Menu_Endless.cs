@@ -236,6 +236,7 @@ public class Menu_Endless : BodyMenuBase {
 	public static int rrListID;
 	public static int rrRankListID;
 	public static bool isFirst;
+	public static bool isRankingConfrimation;	// ランキング報酬を確認済みか
 	public static int entryEp;
 	public static string backEpMess;
 	public static float statusUpRate;

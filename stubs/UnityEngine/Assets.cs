@@ -45,6 +45,19 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+		/// <summary>The block of blockWidth x blockHeight pixels from (x, y), row by row from the bottom.</summary>
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
+			return block;
+		}
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		{
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+		}
 		public void Apply() { }
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
@@ -375,6 +388,7 @@ namespace UnityEngine
 			{
 				GameObject prefab = new GameObject(name, true);
 				prefab.isAsset = true;
+				if (path != null && EngineLoop.Prefabs.TryGetValue(path, out string[] entries)) EngineLoop.BuildPrefab(prefab, entries);
 				return prefab;
 			}
 			if (typeof(Component).IsAssignableFrom(type))

@@ -25,6 +25,10 @@ namespace UnityEngine
 
 		/// <summary>Scene name to its root objects: "path=Type,Type" (object path and the scripts it holds) or "Type".</summary>
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
+		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
+		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
+		/// message that sends Function to the nearest object at or above it whose scripts define it.</summary>
+		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
 		/// <summary>Exceptions that scripts threw inside a message, a coroutine or an invoke (each is printed too).</summary>
@@ -432,7 +436,7 @@ namespace UnityEngine
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
 				if (IsScript(ft))
 				{
-					Object existing = FindActive(ft).FirstOrDefault();
+					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
 					if (existing != null) return existing;
 				}
 				GameObject child = MakePlaceholder(name, owner);
@@ -636,8 +640,11 @@ namespace UnityEngine
 			}
 			List<GameObject> made = new List<GameObject>();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
 			foreach (string entry in entries)
 			{
+				int gt = entry.IndexOf('>');
+				if (gt >= 0) { buttons.Add(new KeyValuePair<GameObject, string>(ScenePath(entry.Substring(0, gt), made), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -652,8 +659,55 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
+			foreach (var b in buttons) AddButton(b.Key, b.Value);
 			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
 			SceneLoaded?.Invoke(name);
+		}
+
+		/// <summary>Gives a placeholder prefab (an asset) the scripts and button messages that the prefab table names.</summary>
+		internal static void BuildPrefab(GameObject root, string[] entries)
+		{
+			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
+			foreach (string entry in entries)
+			{
+				int gt = entry.IndexOf('>'), eq = entry.IndexOf('=');
+				string path = gt >= 0 ? entry.Substring(0, gt) : eq < 0 ? string.Empty : entry.Substring(0, eq);
+				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
+				if (gt >= 0) { buttons.Add(new KeyValuePair<GameObject, string>(go, entry.Substring(gt + 1))); continue; }
+				foreach (string tn in entry.Substring(eq + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Type t = FindType(tn.Trim());
+					if (t == null) { Debug.LogWarning("Prefab '" + root.name + "': script " + tn + " is not in the build"); continue; }
+					Component c = Construct(t, go);
+					go.components.Add(c);
+					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
+				}
+			}
+			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
+			foreach (var b in buttons) AddButton(b.Key, b.Value);
+		}
+
+		/// <summary>The button message that a prefab or a scene would give the object: its target is the nearest object at or
+		/// above it whose scripts define the function.</summary>
+		static void AddButton(GameObject button, string function)
+		{
+			Type bm = FindType("UIButtonMessage");
+			if (bm == null) return;
+			GameObject target = null;
+			for (Transform t = button.tr; t != null && target == null; t = t.parent)
+				if (t.gameObject.components.Any(c => c is MonoBehaviour && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
+					target = t.gameObject;
+			Component msg = button.components.FirstOrDefault(c => bm.IsInstanceOfType(c)) ?? AddComponent(button, bm, false);
+			bm.GetField("target").SetValue(msg, target);
+			bm.GetField("functionName").SetValue(msg, function);
+		}
+
+		static Component InTree(GameObject root, Type type)
+		{
+			foreach (GameObject go in Descendants(root))
+				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
 		}
 
 		static GameObject ScenePath(string path, List<GameObject> made)
