@@ -439,6 +439,14 @@ namespace UnityEngine
 					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
 					if (existing != null) return existing;
 				}
+				// A child that the table made under the field's name is the object the reference stands for.
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				if (named != null)
+				{
+					if (ft == typeof(GameObject)) return named.gameObject;
+					if (ft == typeof(Transform)) return named;
+					return named.gameObject.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(named.gameObject, ft, true);
+				}
 				GameObject child = MakePlaceholder(name, owner);
 				child.fieldPlaceholder = true;
 				if (ft == typeof(GameObject)) return child;
