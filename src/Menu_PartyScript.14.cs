@@ -88,7 +88,7 @@ public partial class Menu_PartyScript : BodyMenuBase
         SoundDrv.PlaySe("se1001");
         // The YES callback is looked up by the name "execMysticRecycle" on this object, so
         // renaming that method breaks confirmation.
-        MainMenuScript.dispMenuWindow(MenuCommon.WindowType.YES_NO, string.Format(MenuCommon.WindowTextDataDict[114], AlchemyTarget.getItemName(), MenuCommon.GetItemName(9, Define.IID_RECYCLE)), Vector2.zero, base.gameObject, "execMysticRecycle", "はい", null, null, "いいえ", isCrystalCost: true, "レアアイテムを消費する");
+        MainMenuScript.dispMenuWindow(MenuCommon.WindowType.YES_NO, string.Format(MenuCommon.WindowTextDataDict[114], AlchemyTarget.getItemName(), MenuCommon.GetItemName(9, Define.IID_RECYCLE)), Vector2.zero, base.gameObject, "execMysticRecycle", "はい", null, null, "いいえ", true, "レアアイテムを消費する");
     }
 
     private void execMysticRecycle()
@@ -103,7 +103,7 @@ public partial class Menu_PartyScript : BodyMenuBase
     public void finishMysticRecycle()
     {
         MainMenuScript.hideQuestBG();
-        // Pops back to the party top menu without animation.
-        MainMenuScript.changeBodyMenu("Menu_Party", MenuPartyScriptObject, "setPartyTopMenu", null, is_pop: true, is_skip_anim: true);
+        // Returns to the party top menu, with the back stack reset to it.
+        MainMenuScript.changeBodyMenu("Menu_Party", MenuPartyScriptObject, "setPartyTopMenu", null, true, true);
     }
 }

@@ -27,7 +27,8 @@ namespace UnityEngine
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
-		/// message that sends Function to the nearest object at or above it whose scripts define it.</summary>
+		/// message that sends Function to the nearest object at or above it whose scripts define it, and
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold.</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
@@ -649,8 +650,11 @@ namespace UnityEngine
 			List<GameObject> made = new List<GameObject>();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
+			List<KeyValuePair<GameObject, string>> values = new List<KeyValuePair<GameObject, string>>();
 			foreach (string entry in entries)
 			{
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<GameObject, string>(ScenePath(entry.Substring(0, at), made), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<GameObject, string>(ScenePath(entry.Substring(0, gt), made), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
@@ -668,6 +672,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			foreach (var b in buttons) AddButton(b.Key, b.Value);
+			foreach (var v in values) SetValue(v.Key, v.Value);
 			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
 			SceneLoaded?.Invoke(name);
 		}
@@ -677,8 +682,11 @@ namespace UnityEngine
 		{
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
+			List<KeyValuePair<GameObject, string>> values = new List<KeyValuePair<GameObject, string>>();
 			foreach (string entry in entries)
 			{
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<GameObject, string>(at == 0 ? root : root.tr.Find(entry.Substring(0, at)).gameObject, entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>'), eq = entry.IndexOf('=');
 				string path = gt >= 0 ? entry.Substring(0, gt) : eq < 0 ? string.Empty : entry.Substring(0, eq);
 				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
@@ -694,6 +702,23 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			foreach (var b in buttons) AddButton(b.Key, b.Value);
+			foreach (var v in values) SetValue(v.Key, v.Value);
+		}
+
+		/// <summary>A value that a scene or a prefab would give a script's field ("Type.field=Value": a number, true/false, an
+		/// enum name or a text); the object gets the script when it lacks it.</summary>
+		static void SetValue(GameObject go, string assignment)
+		{
+			int dot = assignment.IndexOf('.'), eq = assignment.IndexOf('=');
+			Type t = FindType(assignment.Substring(0, dot));
+			if (t == null) { Debug.LogWarning("Value for " + go.name + ": script " + assignment.Substring(0, dot) + " is not in the build"); return; }
+			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
+			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			string text = assignment.Substring(eq + 1);
+			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+				: f.FieldType == typeof(string) ? text
+				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+			f.SetValue(c, value);
 		}
 
 		/// <summary>The button message that a prefab or a scene would give the object: its target is the nearest object at or
