@@ -16,19 +16,92 @@ public static class Scenes
 		{ "MainMenu", new[] { "Main Menu=MainMenuScript" } },
 		{ "Opening", new[] { "Opening=TitleOPScript" } },
 		{ "QuestMain", new[] { "QuestMain=QuestMain" } },
-		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript" } },
-		{ "Exa_Success", new[] { "Exa_Success=Menu_ExaSuccess" } },
-		{ "Endless_End", new[] { "Endless_End=Menu_EndlessEnd" } },
+		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
+			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
+		{ "Exa_Success", new[] { "Exa_Success=Menu_ExaSuccess", "Exa_Success/ConfirmButton>pushConfirmButton",
+			"Exa_Success/achieveWindow=Menu_ExaSuccessAchivement", "Exa_Success/achieveWindow/ScrollOriginalObj=Menu_ExaSuccessAchiveDragContents",
+			"Exa_Success/achieveWindow/NextButton>ClickAchiveNext" } },
+		{ "Endless_End", new[] { "Endless_End=Menu_EndlessEnd", "Endless_End/goResultWindow/OKButton>ClickView",
+			"Endless_End/achieveWindow=Menu_EndlessAchivement", "Endless_End/achieveWindow/ScrollOriginalObj=Menu_EndlessAchiveDragContents",
+			"Endless_End/achieveWindow/OKButton>ClickAchiveNext" } },
+		{ "Menu_Endless", new[] { "Menu_Endless=Menu_Endless", "Menu_Endless/menuRoot=Menu_Root", "Menu_Endless/apiAcs=API_Access" } },
+		{ "Menu_ExaBattlia", new[] { "Menu_ExaBattlia=Menu_ExaBattlia", "Menu_ExaBattlia/jalvodexRoot=Menu_Root", "Menu_ExaBattlia/apiAcs=API_Access" } },
 		{ "ChocoboResult", new[] { "ChocoboResult=ChocoboResult" } },
-		{ "EndleseTest", new[] { "EndleseTest=Endless_Test" } },
+		{ "EndleseTest", new[] { "EndleseTest=Endless_Test", "EndleseTest/NextButton>Click_Next", "EndleseTest/RetireButton>Click_Retire",
+			"EndleseTest/FaildButton>Click_Faild" } },
 		{ "Seq_Maintenance", new string[0] },
 		{ "Seq_VersionErr", new string[0] },
 	};
 
-	/// <summary>Gives the engine stand-in the table and the project's resources folder (src/Resources).</summary>
+	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
+	/// (as in the scene table, with paths from the prefab's root).</summary>
+	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+	{
+		// エンドレス
+		{ "Prefab/Endless_Entrance", new[] { "=Menu_EndlessEntrance", "titlePict=Menu_EndlessTitlePict", "entryBtn>ClickEntry", "eventInfoBtn>ClickEventInfo",
+			"rankingBtn>ClickRanking", "rightBtn>ClickRightBtn", "leftBtn>ClickLeftBtn", "webBtn>ClickWebInfo" } },
+		{ "Prefab/Endless_CheckPoint", new[] { "=Menu_EndlessCheckPoint", "goItem[3]", "ulItemPrice[3]", "ulItemName[3]", "usEffectNum[3]", "usItemFrame[3]",
+			"goItem0>ClickItem_0", "goItem1>ClickItem_1", "goItem2>ClickItem_2", "goEnterBtn>Click_BattleStart", "goReturnBtn>ClickReturn",
+			"goEventInfoBtn>ClickEventInfo", "goRewardBtn>ClickReward", "BuyEpButton>ClickBuyEp", "RankingButton>ClickRanking", "WebInfoButton>ClickWebInfo",
+			"goNextRewardWindow=Menu_EndlessNextRewardItemWindow", "goNextRewardWindow/ScrollOriginalObj=Menu_EndlessNextRewardItem",
+			"goNextRewardWindow/OKButton>ClickOK" } },
+		{ "Prefab/Endless_EventInfo", new[] { "=Menu_EndlessEventInfo", "ScrollOriginalObj=Menu_EndlessEventInfoDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Endless_RankingList", new[] { "=Menu_EndlessRankingList", "ScrollOriginalObj=Menu_EndlessRankingListDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Endless_RankingMain", new[] { "=Menu_EndlessRankingMain", "goTop/RankingDragContents=Menu_EndlessRankingTopData", "charaDat[5]",
+			"goNormal/RankingDragContents=Menu_EndlessRankingDragContents", "buttonSet/TopButton>TopRanking", "self_btn>SelfRanking",
+			"goSlider>OnSliderBtnRelease" } },
+		{ "Prefab/Endless_MissionList", new[] { "=Menu_EndlessMissionList", "ScrollOriginalObj=Menu_EndlessMissionListDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Endless_MissionRankingList", new[] { "=Menu_EndlessMissionRankingList", "ScrollOriginalObj=Menu_EndlessMissionRankingListDragContents",
+			"ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Endless_MissionRankingRankList", new[] { "=Menu_EndlessMissionRankingRankList", "ScrollOriginalObj=Menu_EndlessMissionRankingRankListDragContents",
+			"ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Endless_MissionData", new[] { "=Menu_EndlessMissionData", "originalObj=Menu_EndlessMissionDataDragContents", "originalObj>ClickListItem" } },
+		{ "Prefab/Endless_Debug", new[] { "=Menu_EndlessDebug", "edScrollContent=Menu_EndlessDebugScrollContents", "edScrollContent>Click_ScrollContents",
+			"SideButton>EditWindow_Click_Side", "BlockButton>EditWindow_Click_Block", "OKButton>EditWindow_Click_OK" } },
+		{ "Prefab/Endless_NextBattle", new[] { "=Menu_EndlessNextBattle", "apiAcs=API_Access", "goItem[3]", "ulItemName[3]", "usEffectNum[3]",
+			"goEnterBtn>ClickNextBattle", "goEntryUI/ReturnButton>ClickReturn", "goEntryUI/BuyEpButton>ClickBuyEp",
+			"scrollFloorMap=Menu_EndlessScrollFloorMap", "scrollFloorMap/goOriginalCheckPoint=Menu_EndlessFloorMapCheckPoint",
+			"scrollFloorMap/goOriginalCheckPoint#floorMap=scrollFloorMap", "scrollFloorMap/goOriginalCheckPoint>ClickCheckPoint",
+			"scrollFloorMap/goOriginalFriendPanel=Menu_EndlessFloorMapFriendPanel", "scrollFloorMap/achieveWindow=Menu_EndlessFloorMapAchivement",
+			"scrollFloorMap/achieveWindow/ScrollOriginalObj=Menu_EndlessAchiveDragContents", "scrollFloorMap/achieveWindow/OKButton>ClickAchiveOK" } },
+		// エクサバトリア
+		{ "Prefab/Exa_Top", new[] { "=Menu_ExaTop", "entryButton>TapEntry", "rankingButton>TapRanking", "rewardButton>TapQuestMedal", "buyEpButton>ClickBuyEp",
+			"webInfoButton>ClickWebInfo", "sp_infoBtn>TapInfomation", "infoAnchor/LeftButton>ClickLeftBtn", "infoAnchor/RightButton>ClickRightBtn",
+			"MonsterListButton>MonsterList", "BreakRewardButton>BreakReward" } },
+		{ "Prefab/Exa_HugePlate", new[] { "=Menu_ExaHugePlate" } },
+		{ "Prefab/Exa_MedalList", new[] { "=Menu_ExaMedalList", "ScrollOriginalObj=Menu_ExaMedalListDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Exa_QuestMedal", new[] { "=Menu_ExaMedal", "originalObj=Menu_ExaMedalDragContents", "originalObj>ClickListItem" } },
+		{ "Prefab/Exa_ParsonalRewardTurnList", new[] { "=Menu_ExaTurnList", "ScrollOriginalObj=Menu_ExaTurnDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Exa_RankingRewardList", new[] { "=Menu_ExaRankingRewardList", "ScrollOriginalObj=Menu_ExaRankingRewardListDragContents",
+			"ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Exa_RankingRewardRankList", new[] { "=Menu_ExaRankingRewardRankList", "ScrollOriginalObj=Menu_ExaRankingRewardRankListDragContents",
+			"ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Exa_RankingList", new[] { "=Menu_ExaRankingList", "ScrollOriginalObj=Menu_ExaRankingListDragContents", "ScrollOriginalObj>ClickListItem" } },
+		{ "Prefab/Exa_RankingMain", new[] { "=Menu_ExaRankingMain", "goTop/RankingDragContents=Menu_ExaRankingTopData", "charaDat[5]",
+			"goNormal/RankingDragContents=Menu_ExaRankingDragContents", "buttonSet/TopButton>TopRanking", "self_btn>SelfRanking",
+			"goSlider>OnSliderBtnRelease" } },
+		{ "Prefab/Exa_ChangeMonster", new[] { "=Menu_ExaChangeMonster", "ScrollOriginalObj=Menu_ExaChangeMonsterDragContents", "ScrollOriginalObj#parent=",
+			"ScrollOriginalObj>ClickItem" } },
+		{ "Prefab/Exa_BreakReward", new[] { "=Menu_ExaBreakReward", "ScrollOriginalObj=Menu_ExaBreakRewardDragContents", "ScrollOriginalObj#parent=",
+			"ScrollOriginalObj>ClickItem" } },
+		{ "Prefab/Exa_Entry_Root", new[] { "=Menu_ExaEntryRoot" } },
+		{ "Prefab/Exa_Entry", new[] { "=Menu_ExaEntry", "api=API_Access", "fIcon[5]", "goItemBtn[4]", "ulItemName[4]", "ulItemPrice[4]", "usItemFrame[4]",
+			"usItemIcon[4]", "goItemIcon[4]", "goItemBtn0>ClickElixir", "goItemBtn1>ClickGravide", "goItemBtn2>ClickTextbook", "goItemBtn3>ClickStrong",
+			"goEntryBtn>ClickBattle", "goAssistMonsterBtn>ClickAssistMonster", "goMonsterBtnL>ClickMonsterL", "goMonsterBtnR>ClickMonsterR",
+			"goPartyEdit>ClickPartyEdhit", "goBattleEnd>ClickBattleEnd", "BuyEpButton>ClickBuyEp",
+			"goAssistMonsterWindow=Menu_ExaAssistMonsterWindow", "goAssistMonsterWindow/ScrollOriginalObj>ClickMonster",
+			"goAssistMonsterWindow/HoldButton>ClickHold", "goAssistMonsterWindow/PageLButton>ClickPageL", "goAssistMonsterWindow/PageRButton>ClickPageR",
+			"goAssistMonsterWindow/CloseButton>ClickClose" } },
+		{ "Prefab/MEnu_ExaEpWindow", new[] { "=MEnu_ExaEpWindow", "apiAcs=API_Access", "#ScrollGrid=windowParent/ScrollGrid",
+			"windowParent/ScrollOriginalObj=Menu_ExaEpShopDragContents", "#ScrollOriginalObj=windowParent/ScrollOriginalObj",
+			"windowParent/ScrollOriginalObj>OnButton", "windowParent/CloseButton>ClickClose" } },
+	};
+
+	/// <summary>Gives the engine stand-in the tables and the project's resources folder (src/Resources).</summary>
 	public static void Install()
 	{
 		EngineLoop.Scenes = Table;
+		EngineLoop.Prefabs = Prefabs;
 		if (string.IsNullOrEmpty(Resources.Root))
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)

@@ -27,8 +27,12 @@ namespace UnityEngine
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
-		/// message that sends Function to the nearest object at or above it whose scripts define it.</summary>
+		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one), and
+		/// "field[N]" gives the array fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
+		/// table "path#field=target" sets a reference field of the scripts at path to the object at target (empty: the root).</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
+		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array fields of its scripts.</summary>
+		static Dictionary<string, int> buildArrays;
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
 		/// <summary>Exceptions that scripts threw inside a message, a coroutine or an invoke (each is printed too).</summary>
@@ -429,11 +433,20 @@ namespace UnityEngine
 		static object Blank(Type ft, string name, Transform owner, int depth)
 		{
 			if (ft == typeof(string)) return string.Empty;
-			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+			if (ft.IsArray)
+			{
+				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
+				Array a = Array.CreateInstance(ft.GetElementType(), n);
+				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
+				return a;
+			}
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				if (named != null)
+					return ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.gameObject.GetComponent(ft);
 				if (IsScript(ft))
 				{
 					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
@@ -640,11 +653,13 @@ namespace UnityEngine
 			}
 			List<GameObject> made = new List<GameObject>();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
+			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
+			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
+				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
 				int gt = entry.IndexOf('>');
-				if (gt >= 0) { buttons.Add(new KeyValuePair<GameObject, string>(ScenePath(entry.Substring(0, gt), made), entry.Substring(gt + 1))); continue; }
+				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -659,7 +674,8 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
-			foreach (var b in buttons) AddButton(b.Key, b.Value);
+			buildArrays = null;
+			foreach (var b in buttons) AddButton(ScenePath(b.Key, made), b.Value);
 			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
 			SceneLoaded?.Invoke(name);
 		}
@@ -668,13 +684,17 @@ namespace UnityEngine
 		internal static void BuildPrefab(GameObject root, string[] entries)
 		{
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
+			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
+			List<string> links = new List<string>();
+			Dictionary<string, int> arrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
+				if (entry.EndsWith("]") && arrays.ContainsKey(entry.TrimEnd(']').Split('[')[0])) continue;
 				int gt = entry.IndexOf('>'), eq = entry.IndexOf('=');
-				string path = gt >= 0 ? entry.Substring(0, gt) : eq < 0 ? string.Empty : entry.Substring(0, eq);
+				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
+				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
+				string path = eq < 0 ? string.Empty : entry.Substring(0, eq);
 				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
-				if (gt >= 0) { buttons.Add(new KeyValuePair<GameObject, string>(go, entry.Substring(gt + 1))); continue; }
 				foreach (string tn in entry.Substring(eq + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					Type t = FindType(tn.Trim());
@@ -684,20 +704,46 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
 				}
 			}
+			foreach (string link in links)
+			{
+				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
+				Transform at = hash == 0 ? root.tr : root.tr.Find(link.Substring(0, hash)), to = eq == link.Length - 1 ? root.tr : root.tr.Find(link.Substring(eq + 1));
+				foreach (MonoBehaviour mb in at.gameObject.components.OfType<MonoBehaviour>())
+				{
+					FieldInfo f = mb.GetType().GetField(link.Substring(hash + 1, eq - hash - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to.gameObject : f.FieldType == typeof(Transform) ? (object)to : to.gameObject.GetComponent(f.FieldType));
+				}
+			}
+			Dictionary<string, int> outer = buildArrays;
+			buildArrays = arrays;
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
-			foreach (var b in buttons) AddButton(b.Key, b.Value);
+			buildArrays = outer;
+			foreach (var b in buttons) AddButton(b.Key.Length == 0 ? root : root.tr.Find(b.Key).gameObject, b.Value);
+		}
+
+		static Dictionary<string, int> ArraySizes(string[] entries)
+		{
+			Dictionary<string, int> sizes = new Dictionary<string, int>();
+			foreach (string entry in entries)
+			{
+				int open = entry.IndexOf('[');
+				if (open > 0 && entry.EndsWith("]") && entry.IndexOfAny(new[] { '=', '>', '/' }) < 0 && int.TryParse(entry.Substring(open + 1, entry.Length - open - 2), out int n))
+					sizes[entry.Substring(0, open)] = n;
+			}
+			return sizes;
 		}
 
 		/// <summary>The button message that a prefab or a scene would give the object: its target is the nearest object at or
-		/// above it whose scripts define the function.</summary>
+		/// above it whose scripts define the function, else an active object whose scripts define it.</summary>
 		static void AddButton(GameObject button, string function)
 		{
 			Type bm = FindType("UIButtonMessage");
 			if (bm == null) return;
+			Func<Component, bool> defines = c => c is MonoBehaviour && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
 			GameObject target = null;
 			for (Transform t = button.tr; t != null && target == null; t = t.parent)
-				if (t.gameObject.components.Any(c => c is MonoBehaviour && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
-					target = t.gameObject;
+				if (t.gameObject.components.Any(defines)) target = t.gameObject;
+			if (target == null) target = (FindActive(typeof(MonoBehaviour)).Cast<Component>().FirstOrDefault(defines))?.gameObject;
 			Component msg = button.components.FirstOrDefault(c => bm.IsInstanceOfType(c)) ?? AddComponent(button, bm, false);
 			bm.GetField("target").SetValue(msg, target);
 			bm.GetField("functionName").SetValue(msg, function);
