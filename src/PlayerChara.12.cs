@@ -244,7 +244,7 @@ public partial class PlayerChara : MonoBehaviour
                     // per-quest use checks are all skipped.
                     if (AbilityStateController.IsActiveState(true, Define.eAbilityEffectType.blowOfAkatsuki) == false)
                     {
-                        if (QuestResData.memento.type != eMementoType.normal)
+                        if (QuestResData.memento.type != Define.eMemento.power)
                         {
                             return;
                         }
@@ -641,7 +641,7 @@ public partial class PlayerChara : MonoBehaviour
                     {
                         // 順番が大切
                         trgStatus.isSkillElement = true;
-                        trgStatus.skillAttribute[0] = (int)Define.eElement.thunder;
+                        trgStatus.skillAttribute[0] = (int)Define.eCharaAttr.thunder;
                     }
                     // 基本形態のみ飛行属性付与
                     else
