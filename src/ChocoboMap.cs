@@ -125,7 +125,7 @@ public class ChocoboMap : ChocoboBase
     private int assetCommonVer = 0;
 
     ChipThemeData ctd;
-    protected MapData mapData;
+    protected MapFormat.MapData mapData;
     UIAtlas chipAtlas;
 
     private Dictionary<string, GameObject> dicGoChip;
@@ -228,7 +228,7 @@ public class ChocoboMap : ChocoboBase
 
         dicGoMapObj = new Dictionary<string, GameObject>();
         dicChipAnimCtrl = new Dictionary<string, ChipAnimControll>();
-        mapData = new MapData();
+        mapData = new MapFormat.MapData();
         mapData.dicMapObj = new Dictionary<string, MapObject>();
 
         dicMapObjectMat = new Dictionary<string, Material>();

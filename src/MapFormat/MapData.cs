@@ -164,4 +164,92 @@ namespace MapFormat
 		public bool					isExist;	//!< 他のオブジェクトに上書きされてないかどうか(killタイプ)
 		public bool					isInvalid;	//!< 不正もの（表示は可能・利用不可）
 	}
+
+	/// <summary>
+	/// 1フロア分のマップ情報
+	/// チップ配列は1チップ1バイト、横並びの行を上から順に並べたもの（index = width * y + x）
+	/// </summary>
+	public class MapData
+	{
+		public string				map_data_base64;	//!< チップ配列(base64)
+		public int					width;				//!< 横チップ数
+		public int					height;				//!< 縦チップ数
+		public int					init_x;				//!< 開始横位置
+		public int					init_y;				//!< 開始縦位置
+		public int					floor;				//!< 階層
+		public bool					is_mini_map_all_open;	//!< ミニマップ全開放
+		public ChipThemeData		chipTheme;			//!< チップ情報
+		public Dictionary<string, MapObject> dicMapObj;	//!< "x_y" : 設置オブジェクト
+
+		private byte[] chips = new byte[0];
+
+		/// <summary>
+		/// base64のチップ配列を展開
+		/// </summary>
+		public void Cnv64ToByte()
+		{
+			chips = string.IsNullOrEmpty(map_data_base64) ? new byte[0] : System.Convert.FromBase64String(map_data_base64);
+		}
+
+		/// <summary>
+		/// チップID（マップ外は0）
+		/// </summary>
+		public int GetChipID(int x, int y)
+		{
+			if (x < 0 || y < 0 || x >= width || y >= height) return 0;
+			int index = width * y + x;
+			if (index >= chips.Length) return 0;
+			return chips[index];
+		}
+
+		/// <summary>
+		/// 地上通行可能なチップか
+		/// </summary>
+		public bool IsPassageChip(int x, int y)
+		{
+			if (chipTheme == null || chipTheme.dicMapChip == null) return false;
+			ChipData cd;
+			if (!chipTheme.dicMapChip.TryGetValue(GetChipID(x, y).ToString(), out cd) || cd.attr == null) return false;
+			return cd.attr.passable;
+		}
+
+		public MapObject GetMapObj(int x, int y)
+		{
+			MapObject obj;
+			if (dicMapObj == null || !dicMapObj.TryGetValue(x + "_" + y, out obj)) return null;
+			return obj;
+		}
+
+		/// <summary>
+		/// 置かれているオブジェクトの種類（無いもの、消えたものはnon）
+		/// </summary>
+		public MapObjectType GetObjType(int x, int y)
+		{
+			MapObject obj = GetMapObj(x, y);
+			if (obj == null || !obj.isExist) return MapObjectType.non;
+			return obj.type;
+		}
+
+		/// <summary>
+		/// 置かれているオブジェクトのID（無いものは-1）
+		/// </summary>
+		public int GetObjID(int x, int y)
+		{
+			MapObject obj = GetMapObj(x, y);
+			if (obj == null || !obj.isExist) return -1;
+			return obj.objId;
+		}
+
+		public void SetMapObjExist(int x, int y, bool exist)
+		{
+			MapObject obj = GetMapObj(x, y);
+			if (obj != null) obj.isExist = exist;
+		}
+
+		public void SetMapObjInvalid(int x, int y, bool invalid)
+		{
+			MapObject obj = GetMapObj(x, y);
+			if (obj != null) obj.isInvalid = invalid;
+		}
+	}
 }
