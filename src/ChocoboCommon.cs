@@ -4,6 +4,14 @@ using System;
 
 public class ChocoboCommon {
 
+	/// <summary>
+	/// chocoboStatusUpdate の更新種別（0 はクエスト開始時の作り直し）
+	/// </summary>
+	public enum ChocoboSelectType {
+		eStart = 0,		// クエスト開始：アビリティも作り直す
+		eParty,			// パーティの能力値だけ更新
+	}
+
 	private static u_chocobo_party_member[] partyData = new u_chocobo_party_member[ 5 ];
 	public static u_chocobo_party_member[] PartyData
 	{

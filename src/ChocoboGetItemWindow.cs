@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Define;
+using static Define;
 
 /// <summary>
 /// One pickup popup: it scales in, waits a few frames, then flies its icon to the bag and destroys

@@ -17,6 +17,7 @@ public class Define : MonoBehaviour {
 	public const int AtkAdditionMax = 5;
 	public const int GilQuestRank = 30;
 	public const int ChocoboBoxMax = 24;
+	public const int EQUIP_WEAPON_SLOT_MAX = 5;
 	public static readonly string APP_VERSION = "1.8.3";
 	public static readonly string GALBELIA_PLUGIN_PACAGE = "jp.jupiter.unitysqmkplugins";
 	public static readonly int OLD_TUTORIAL_GID = 1;

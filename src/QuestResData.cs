@@ -113,7 +113,7 @@ public class QuestResData
 	{
 		public int gil;
 		public int exp;
-		public float[] element = new float[6];
+		public Define.eElement[] element = new Define.eElement[6];
 		public float[] drop = new float[8];
 		public int[] bonusExp = new int[4];
 		public List<DropItem> dropItem = new List<DropItem>();
@@ -122,7 +122,7 @@ public class QuestResData
 		{
 			gil = 0;
 			exp = 0;
-			element = new float[6];
+			element = new Define.eElement[6];
 			drop = new float[8];
 			bonusExp = new int[4];
 			dropItem = new List<DropItem>();

@@ -304,6 +304,18 @@ public class u_character
 		return null;
 	}
 
+	// このキャラクターの、メメント memento(0～3) で発動するプレミアムスキル
+	public m_unit_premium_skill getPremiumSkillData( int memento )
+	{
+		foreach( m_unit_premium_skill skill in MasterData.UnitPremiumSkill.Values )
+		{
+			if( skill.Cid == this.Cid && skill.Memento != null && memento >= 0 && memento < skill.Memento.Length && skill.Memento[memento] > 0 ) {
+				return skill;
+			}
+		}
+		return null;
+	}
+
 	// このキャラクターの n 番目のプレミアムスキル
 	public m_unit_premium_skill getPremiumSkillDataWithSkillID( int skill_id )
 	{
