@@ -10,7 +10,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Scenes.Install();
-		EngineLoop.Start("Menu_MakerLogo");
+		EngineLoop.Start(args.Length > 0 ? args[0] : "Menu_MakerLogo");
 		EngineLoop.RunFrames(1);
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)

@@ -20,15 +20,41 @@ public static class Scenes
 		{ "Exa_Success", new[] { "Exa_Success=Menu_ExaSuccess" } },
 		{ "Endless_End", new[] { "Endless_End=Menu_EndlessEnd" } },
 		{ "ChocoboResult", new[] { "ChocoboResult=ChocoboResult" } },
+		{ "ChocoboMapTest", new[] { "ChocoboMapTest=ChocoboMapTest,WebApiTest" } },
+		{ "Menu_ChocoboEntrance", new[] { "Menu_ChocoboEntrance=ChocoboEntrance", "Menu_ChocoboEntrance/StartButton>pushStart",
+			"Menu_ChocoboEntrance/MissionButton>pushMission", "Menu_ChocoboEntrance/cancelButton>pushCancel", "Menu_ChocoboEntrance/openingWindow>closeOpening" } },
+		{ "Menu_ChocoboParty", new[] { "Menu_ChocoboParty=Menu_ChocoboParty", "Menu_ChocoboParty/chocoboPartyEditObj/StartButton>selectChocoboPartyStart",
+			"Menu_ChocoboParty/chocoboParty=ChocoboParty", "Menu_ChocoboParty/chocoboParty/memberItem0=ChocoboPartyEditItem", "Menu_ChocoboParty/chocoboParty/memberItem0>selectItem" } },
+		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
+		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
+		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
 		{ "EndleseTest", new[] { "EndleseTest=Endless_Test" } },
 		{ "Seq_Maintenance", new string[0] },
 		{ "Seq_VersionErr", new string[0] },
+	};
+
+	/// <summary>What the prefabs that scripts load by resource path hold ("path=Script", "path>Function"; paths from the root).</summary>
+	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+	{
+		{ "Prefab/ChocoboMap", new[] { "MapRoot=ChocoboMap",
+			"UI=ChocoboUI", "UI/itemBoxButton=ItemBoxButton", "UI/itemBoxButton>pushBoxButton", "UI/optionButton>pushOptionButton",
+			"UI/backButton>pushBackButton", "UI/closeButton>pushCloseButton", "UI/removeButton>pushRemoveButton",
+			"UI/cancelButton>pushCancelButton", "UI/overlayBackMask>selectOverlayBackMask",
+			"UI/itemDetail/YesButton>itemDetailYes", "UI/itemDetail/NoButton>itemDetailNo",
+			"UI/itemBox=ItemBoxTop", "UI/itemBox/itemTemplate=ItemBoxItemTemplate", "UI/itemBox/itemTemplate>selectItem",
+			"UI/itemShortcut=ChocoboItemShortcut", "UI/itemShortcut/itemTemplate=ShortcutItemTemplate", "UI/itemShortcut/itemTemplate>selectItem",
+			"UI/party=ChocoboParty", "UI/party/memberItem0=ChocoboPartyItem", "UI/party/memberItem0>selectItem",
+			"UI/memoriaStatus=ChocoboMemoriaStatus", "UI/memoriaStatus/slotSetting0=SlotSet", "UI/memoriaStatus/slotSetting0>selectSlot",
+			"UI/option=ChocoboOption", "UI/option/BgmButton>selectBGM", "UI/option/SeButton>selectSE", "UI/option/SuspendButton>selectSuspend" } },
+		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView" } },
+		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
 	};
 
 	/// <summary>Gives the engine stand-in the table and the project's resources folder (src/Resources).</summary>
 	public static void Install()
 	{
 		EngineLoop.Scenes = Table;
+		EngineLoop.Prefabs = Prefabs;
 		if (string.IsNullOrEmpty(Resources.Root))
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)

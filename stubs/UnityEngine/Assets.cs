@@ -447,18 +447,51 @@ namespace UnityEngine
 		public AssetBundleRequest() { Complete(); }
 	}
 
-	/// <summary>A downloaded bundle; no art is shipped, so each asset in it is a blank placeholder of the asked type.</summary>
+	/// <summary>A downloaded bundle; no art is shipped, so each asset in it is a blank placeholder of the asked type. A bundle
+	/// whose download is a zip archive lists its entries as its assets, and a text asset asked for by an entry's name
+	/// (with or without extension) holds that entry's bytes.</summary>
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public AssetBundle() { }
+		internal AssetBundle(byte[] download)
+		{
+			if (download == null || download.Length < 4 || download[0] != 'P' || download[1] != 'K') return;
+			try
+			{
+				using (var zip = new System.IO.Compression.ZipArchive(new MemoryStream(download)))
+					foreach (var e in zip.Entries)
+					{
+						if (e.FullName.EndsWith("/")) continue;
+						using (var ms = new MemoryStream()) { e.Open().CopyTo(ms); files[e.FullName.ToLowerInvariant()] = ms.ToArray(); }
+					}
+			}
+			catch (InvalidDataException) { files.Clear(); }
+		}
 		public Object mainAsset { get { return LoadAsset(name, typeof(GameObject)); } }
 		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(GameObject)); }
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
 		public Object LoadAsset(string assetName, Type type)
 		{
 			string key = assetName + "|" + type;
-			if (!assets.TryGetValue(key, out Object o) || !o) assets[key] = o = Resources.Blank(type, assetName);
+			if (!assets.TryGetValue(key, out Object o) || !o)
+			{
+				byte[] data = type == typeof(TextAsset) ? File(assetName) : null;
+				o = data != null ? new TextAsset(data) { name = Path.GetFileNameWithoutExtension(assetName) } : Resources.Blank(type, assetName);
+				assets[key] = o;
+			}
 			return o;
+		}
+		byte[] File(string assetName)
+		{
+			string want = assetName.ToLowerInvariant();
+			foreach (var f in files)
+			{
+				string file = Path.GetFileName(f.Key);
+				if (f.Key == want || file == want || Path.GetFileNameWithoutExtension(file) == want) return f.Value;
+			}
+			return null;
 		}
 		public AssetBundleRequest LoadAssetAsync(string assetName) { return new AssetBundleRequest { asset = LoadAsset(assetName) }; }
 		public AssetBundleRequest LoadAssetAsync<T>(string assetName) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(assetName) }; }
@@ -466,8 +499,8 @@ namespace UnityEngine
 		public Object Load(string assetName) { return LoadAsset(assetName); }
 		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
 		public bool Contains(string assetName) { return true; }
-		/// <summary>No art is shipped: a blank bundle lists no assets.</summary>
-		public string[] GetAllAssetNames() { return new string[0]; }
+		/// <summary>The entries of the downloaded archive; a blank bundle lists no assets.</summary>
+		public string[] GetAllAssetNames() { return files.Keys.ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 

@@ -420,10 +420,35 @@ namespace UnityEngine
 			if (depth > 6 || (target is MonoBehaviour && !IsScript(target.GetType()))) return;
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.GetValue(target) is Array arr && IsObjectRef(arr.GetType().GetElementType()))
+				{
+					// an array sized by the script: each empty slot gets its own placeholder child
+					for (int i = 0; i < arr.Length; i++)
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				object v = Blank(f.FieldType, f.Name, owner, depth);
 				if (v != null) f.SetValue(target, v);
 			}
+		}
+
+		static bool IsObjectRef(Type t)
+		{
+			return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface);
+		}
+
+		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
+		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner)
+		{
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
+			child.fieldPlaceholder = true;
+			if (ft == typeof(GameObject)) return child;
+			if (ft == typeof(Transform)) return child.tr;
+			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
 		}
 
 		static object Blank(Type ft, string name, Transform owner, int depth)
@@ -439,11 +464,7 @@ namespace UnityEngine
 					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
 					if (existing != null) return existing;
 				}
-				GameObject child = MakePlaceholder(name, owner);
-				child.fieldPlaceholder = true;
-				if (ft == typeof(GameObject)) return child;
-				if (ft == typeof(Transform)) return child.tr;
-				return AddComponent(child, ft, true);
+				return PlaceholderRef(ft, name, owner);
 			}
 			if (typeof(Object).IsAssignableFrom(ft))
 				return ft.IsAbstract ? null : Activator.CreateInstance(ft, true);

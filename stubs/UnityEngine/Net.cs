@@ -151,7 +151,7 @@ namespace UnityEngine
 			get
 			{
 				if (!isDone || failure != null) return null;
-				return bundle ?? (bundle = new AssetBundle { name = Path.GetFileName(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url) });
+				return bundle ?? (bundle = new AssetBundle(body) { name = Path.GetFileName(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url) });
 			}
 		}
 
