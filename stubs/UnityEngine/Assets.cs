@@ -151,27 +151,39 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	/// <summary>The legacy animation player. No clips are shipped, so an animation ends as soon as it is played.</summary>
+	/// <summary>The legacy animation player. No clips are shipped: an animation plays for its clip's length, or for
+	/// BlankLength seconds when it has no clip, and a looping one plays until stopped.</summary>
 	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
+		public const float BlankLength = 0.5f;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		public bool isPlaying { get { return false; } }
-		public bool IsPlaying(string name) { return false; }
+		string playing;
+		float endTime = -1f;
+		bool looping;
+		public bool isPlaying { get { return playing != null && (looping || Time.time < endTime); } }
+		public bool IsPlaying(string name) { return isPlaying && playing == name; }
 		public AnimationState this[string name]
 		{
 			get { if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name }; return s; }
 		}
-		public bool Play() { return true; }
-		public bool Play(string name) { return true; }
-		public bool Play(PlayMode mode) { return true; }
-		public bool Play(string name, PlayMode mode) { return true; }
-		public void CrossFade(string name) { }
-		public void CrossFade(string name, float fadeLength) { }
-		public void Stop() { }
-		public void Stop(string name) { }
+		public bool Play() { return Play(clip != null ? clip.name : string.Empty); }
+		public bool Play(string name)
+		{
+			AnimationClip c = states.TryGetValue(name, out AnimationState s) && s.clip != null ? s.clip : clip;
+			playing = name ?? string.Empty;
+			looping = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
+			endTime = Time.time + (c != null && c.length > 0f ? c.length : BlankLength);
+			return true;
+		}
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string name, PlayMode mode) { return Play(name); }
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void Stop() { playing = null; }
+		public void Stop(string name) { if (playing == name) playing = null; }
 		public void Rewind() { }
 		public void Rewind(string name) { }
 		public void Sample() { }
