@@ -630,7 +630,7 @@ public class DetailItemData : MonoBehaviour
 			if (disp_favorite) {
 				Favorite.Initialize (itemData, item_obj);
 			} else {
-				Favorite.Initialize (null);
+				Favorite.Initialize (null, null);
 			}
 			// Status + Detail非表示
 			if (dispStatus == false) {
@@ -801,7 +801,7 @@ public class DetailItemData : MonoBehaviour
 			Window.transform.localScale = new Vector3 (Window.transform.localScale.x, windowheight, Window.transform.localScale.z);
 			DetailWindow.transform.localScale = new Vector3 (DetailWindow.transform.localScale.x, detailwindowheight, DetailWindow.transform.localScale.z);
 
-			Favorite.Initialize (null);
+			Favorite.Initialize (null, null);
 
 			// Status + Detail非表示
 			if (dispStatus == false) {
@@ -1206,7 +1206,7 @@ public class DetailItemData : MonoBehaviour
 			Button_No.transform.localPosition = new Vector3 (Button_No.transform.localPosition.x, edit + ButtonBottomHeight, Button_No.transform.localPosition.z);
 		}
 
-		Favorite.Initialize (null);
+		Favorite.Initialize (null, null);
 
 		// Status + Detail非表示
 		if (dispStatus == false) {

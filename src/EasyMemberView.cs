@@ -55,7 +55,7 @@ public class EasyMemberView : MonoBehaviour
         isDispLeaderSkill = false;
         if (data != null)
         {
-            u_character memoria = data.Memoria.getUnitData();
+            m_unit_character memoria = data.Memoria.getUnitData();
             MemoriaIcon.atlas = AssetLoader.GetCharaAtlas();
             MemoriaIcon.spriteName = MenuCommon.GetIconSprName((int)AtlasManager.MenuBgAtlasType.CharaAtlas, memoria.Id);
             MemoriaIcon.gameObject.SetActive(true);

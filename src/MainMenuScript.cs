@@ -1927,4 +1927,122 @@ public partial class MainMenuScript : MonoBehaviour
         mysticElementAnimationObject = null;
     }
     #endregion
+
+    #region フィルター・並び替え
+    /// <summary>
+    /// 武器種フィルターの帯を作る(全部と武器種ごと。端がつながった輪にする)
+    /// </summary>
+    public static void setWeaponFilter()
+    {
+        List<int> kinds = new List<int> { -1 };
+        foreach (m_unit_weapon weapon in MasterData.UnitWeaponData.Values)
+        {
+            if (!kinds.Contains(weapon.Kind)) kinds.Add(weapon.Kind);
+        }
+        kinds.Sort();
+        GameObject panel = weaponFilterObject.transform.Find("Panel").gameObject;
+        FilterSortWeaponCategoryDaisyChain.DraggablePanelObject = panel;
+        FilterSortWeaponCategoryDaisyChain.StartChain = buildChain<FilterSortWeaponCategoryDaisyChain>(panel, kinds, "Menu_ArmsIcon_{0:00}", (node, id) =>
+        {
+            node.WeaponCategory = id;
+            node.FilterCategory = FilterSortWeaponCategoryDaisyChain.Category.Weapon;
+        }, (a, b) => { a.NextChain = b; b.BeforeChain = a; });
+    }
+
+    /// <summary>
+    /// ジョブスキルフィルターの帯を作る(全部とジョブスキルごと)
+    /// </summary>
+    public static void setJobSkillFilter()
+    {
+        List<int> skills = new List<int> { -1 };
+        foreach (int id in MasterData.UnitJobSkillData.Keys)
+        {
+            skills.Add(id);
+        }
+        skills.Sort();
+        GameObject panel = jobSkillFilterObject.transform.Find("Panel").gameObject;
+        JobSkillFilterDaisyChain.DraggablePanelObject = panel;
+        JobSkillFilterDaisyChain.StartChain = buildChain<JobSkillFilterDaisyChain>(panel, skills, "Menu_JobSkillIcon_{0:000}", (node, id) =>
+        {
+            node.JobSkillId = id;
+        }, (a, b) => { a.NextChain = b; b.BeforeChain = a; });
+    }
+
+    /// <summary>
+    /// 帯の項目をテンプレートから並べ、輪につないで先頭を返す
+    /// </summary>
+    static T buildChain<T>(GameObject panel, List<int> ids, string sprite_format, Action<T, int> setup, Action<T, T> link) where T : MonoBehaviour
+    {
+        GameObject template = panel.transform.Find("Template").gameObject;
+        template.SetActive(false);
+        for (int i = panel.transform.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = panel.transform.GetChild(i).gameObject;
+            if (child != template) Destroy(child);
+        }
+        List<T> nodes = new List<T>();
+        for (int i = 0; i < ids.Count; i++)
+        {
+            GameObject obj = (GameObject)Instantiate(template);
+            obj.name = "Category" + ids[i];
+            obj.transform.parent = panel.transform;
+            obj.transform.localPosition = new Vector3(FilterSortWeaponInterval * i, 0f, 0f);
+            obj.transform.localScale = template.transform.localScale;
+            obj.GetComponent<UISprite>().spriteName = ids[i] < 0 ? "Menu_FilterAll" : string.Format(sprite_format, ids[i]);
+            UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
+            message.target = obj;
+            message.functionName = "pushCategory";
+            obj.SetActive(true);
+            T node = obj.AddComponent<T>();
+            setup(node, ids[i]);
+            nodes.Add(node);
+        }
+        for (int i = 0; i < nodes.Count; i++)
+        {
+            link(nodes[i], nodes[(i + 1) % nodes.Count]);
+        }
+        return nodes[0];
+    }
+
+    /// <summary>
+    /// 並び替えウィンドウを開く(ボタンの押し先は一覧が設定する)
+    /// </summary>
+    public static GameObject dispFilterSortWindow()
+    {
+        if (isMenuWindowDisplay)
+        {
+            return null;
+        }
+        isMenuWindowDisplay = true;
+        filterSortWindow.transform.localPosition = new Vector3(0f, 0f, -200f);
+        filterSortWindow.SetActive(true);
+        UIButtonMessage close = filterSortWindow.transform.Find("CloseButton").GetComponent<UIButtonMessage>();
+        close.target = mainMenuScriptObject;
+        close.functionName = "defaultCloseFilterSortWindow";
+        return filterSortWindow;
+    }
+    #endregion
+
+    #region クエスト・リーダー
+    /// <summary>
+    /// クエスト詳細の「次へ」:出発確認(パーティー選択)へ
+    /// </summary>
+    void pushQuestNextButton()
+    {
+        SoundDrv.PlaySe("se1001");
+        setQuestNextButtonTutorial(false);
+        changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setStartingQuestMenu", null, false, true);
+    }
+
+    /// <summary>
+    /// リーダー設定ウィンドウの「選ぶ」:リーダーにするメモリアの一覧へ
+    /// </summary>
+    void pushLeaderSelectButton()
+    {
+        SoundDrv.PlaySe("se1001");
+        closeLeaderSettingWindow(true);
+        Menu_PartyScript.SkipLeaderReopen = true;
+        changeBodyMenu("Menu_ItemList", Menu_ItemListScript.MenuItemListScriptObject, "setItemList", new Menu_ItemListScript.ItemListCategoryIndexSet(MenuCommon.ItemCatalogCategory.SelectLeader), false, true);
+    }
+    #endregion
 }

@@ -460,6 +460,21 @@ public class MenuCommon
 		addPlateBonus.Clear();
 	}
 
+	/// <summary>
+	/// メニューの初回説明:まだ見ていなければ記録して表示する
+	/// </summary>
+	public static void SetMenuTutorial(TutorialCommon.eMenuTuto menu)
+	{
+		if (Tutorial2.MenuList[(int)menu])
+		{
+			return;
+		}
+		Tutorial2.MenuList[(int)menu] = true;
+		SaveTutorial();
+		TutorialCommon.Create(TutorialCommon.eTutoType.infoMenu);
+		TutorialCommon.SetStart((int)menu);
+	}
+
 	public static void SaveTutorial()
 	{
 		SaveLoadUtility.SaveBinary<UserData.Tutorial2>(UserData.Tutorial2DataFileName, Tutorial2, UserData.SaveDataCryptoKey);

@@ -947,4 +947,274 @@ public partial class Menu_PartyScript : BodyMenuBase
 		}
     }
     #endregion
+
+    #region 追加(画面の状態・遷移)
+    /// <summary>
+    /// ステータス画面のタブ
+    /// </summary>
+    public enum StatusTabType
+    {
+        None = -1,
+        Status,
+        Skill,
+        Leader,
+        PremiumSkill,
+        Support,
+        SupportBook,
+        EQUIP,
+        EQUIP_WEAPON,
+    }
+
+    /// <summary>
+    /// 固定パーティー(エンドレス・屋形船)から通常のパーティーに戻し、キャラクターを読み直す
+    /// </summary>
+    public static void ReturnFixParty()
+    {
+        IsEndless = false;
+        IsEndlessReEntry = false;
+        IsYakata = false;
+        UseFixParty = false;
+        InitFixParty();
+        MainMenuScript.QuestPartyUpdate(true);
+        for (int i = 0; i < GameResData.player.Length; i++)
+        {
+            if (GameResData.player[i] != null && GameResData.player[i].enable)
+            {
+                CharacterLoader.LoadRequestAll(i);
+            }
+        }
+    }
+
+    /// <summary>
+    /// クエストへ出発:メニューを止めてバトルのシーンを読み込む
+    /// </summary>
+    public static void gotoQuest()
+    {
+        MainMenuScript.dispMenuInputMaskAlpha();
+        SoundDrv.StopBgm();
+        AssetLoader.Unload();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("QuestMain");
+    }
+
+    /// <summary>
+    /// パーティープリセットのタブを今のパーティーに合わせる
+    /// </summary>
+    private void tabInitialize()
+    {
+        int now = MenuCommon.UserUnit.CurrentPartyNo;
+        for (int i = 0; i < 5; i++)
+        {
+            MainMenuScript.PartyPresetTabObject.transform.Find("ListTab_" + i + "/LINE").gameObject.SetActive(i == now);
+            MainMenuScript.PartyPresetTabObject.transform.Find("ListTab_" + i + "/ON").gameObject.SetActive(true);
+            MainMenuScript.PartyPresetTabObject.transform.Find("ListTab_" + i + "/OFF").gameObject.SetActive(false);
+        }
+        MainMenuScript.PartyPresetTabObject.transform.Find("LeaderSet/LINE").gameObject.SetActive(IsLeaderSelect);
+    }
+
+    private void pushTab0() { pushPartyTab(0); }
+    private void pushTab1() { pushPartyTab(1); }
+    private void pushTab2() { pushPartyTab(2); }
+    private void pushTab3() { pushPartyTab(3); }
+    private void pushTab4() { pushPartyTab(4); }
+
+    /// <summary>
+    /// パーティープリセットの切り替え
+    /// </summary>
+    private void pushPartyTab(int party_no)
+    {
+        if (party_no == MenuCommon.UserUnit.CurrentPartyNo && !IsLeaderSelect)
+        {
+            return;
+        }
+        SoundDrv.PlaySe("se1001");
+        IsLeaderSelect = false;
+        GameObject apiObj = new GameObject("party_switchparty_apiobj");
+        apiObj.AddComponent<Party_switchparty>().startSwitch(party_no, this, false, null);
+    }
+
+    /// <summary>
+    /// プリセットの切り替えが終わった:表示中の編成画面を作り直す
+    /// </summary>
+    public void finishSwitchParty()
+    {
+        tabInitialize();
+        if (startingQuestObject.activeSelf)
+        {
+            setStartingQuestMenu();
+        }
+        else
+        {
+            setPartyOrganizeRootMenu();
+        }
+    }
+
+    /// <summary>
+    /// リーダー設定(ウィンドウは次のフレームのUpdateで開く)
+    /// </summary>
+    private void pushLeaderSet()
+    {
+        SoundDrv.PlaySe("se1001");
+        IsLeaderSelect = true;
+        SkipLeaderReopen = false;
+        tabInitialize();
+    }
+
+    /// <summary>
+    /// 編成画面のリーダーの詳細(2ページ目)の表示切り替え
+    /// </summary>
+    private void setDispEditLeader(bool disp)
+    {
+        int leader = MenuCommon.UserUnit.getCurrentParty().LeaderIndex;
+        GameObject plate = partyOrganizeRootObject.transform.Find("Plate_" + leader).gameObject;
+        plate.transform.Find("Page1").gameObject.SetActive(!disp);
+        plate.transform.Find("Page2").gameObject.SetActive(disp);
+    }
+
+    /// <summary>
+    /// 出発確認のリーダーの詳細の表示切り替え
+    /// </summary>
+    private void setDispStartLeader(bool disp)
+    {
+        int leader = MenuCommon.UserUnit.getCurrentParty().LeaderIndex;
+        GameObject plate = startingQuestObject.transform.Find("Plate_" + leader).gameObject;
+        plate.transform.Find("Page1").gameObject.SetActive(!disp);
+        plate.transform.Find("Page2").gameObject.SetActive(disp);
+    }
+
+    /// <summary>
+    /// 出発確認のゲストの詳細の表示切り替え
+    /// </summary>
+    private void setDispStartFriend(bool disp)
+    {
+        GameObject plate = startingQuestObject.transform.Find("Plate_Guest").gameObject;
+        plate.transform.Find("Page1").gameObject.SetActive(!disp);
+        plate.transform.Find("Page2").gameObject.SetActive(disp);
+    }
+    #endregion
+
+    #region 強化・錬金の演出
+    /// <summary>
+    /// 演出を用意して再生する(初回は複製して名前を付け、以後は使い回す)
+    /// </summary>
+    private static GameObject playEffect(GameObject effect_root, GameObject prefab, string effect_name)
+    {
+        effect_root.transform.localPosition = Vector3.zero;
+        effect_root.SetActive(false);
+        Transform found = effect_root.transform.Find(effect_name);
+        GameObject effect;
+        if (found == null)
+        {
+            effect = (GameObject)Instantiate(prefab);
+            effect.layer = effect_root.layer;
+            effect.transform.parent = effect_root.transform;
+            effect.transform.localPosition = new Vector3(0f, 0f, -1000f);
+            effect.transform.localScale = Vector3.one;
+            effect.name = effect_name;
+        }
+        else
+        {
+            effect = found.gameObject;
+        }
+        foreach (Script_SpriteStudio_Root root in effect.GetComponentsInChildren<Script_SpriteStudio_Root>())
+        {
+            root.AnimationPlay(-1, 1, -1, 0.0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
+        }
+        return effect;
+    }
+
+    /// <summary>
+    /// 立ち絵の読み込みを待ってから演出を表示する
+    /// </summary>
+    private System.Collections.IEnumerator showEffectAfterLoad(GameObject effect_root, int gid)
+    {
+        while (!AssetLoader.IsLoadEnd())
+        {
+            yield return 0;
+        }
+        Transform illust = effect_root.transform.Find("Illust");
+        if (illust != null && gid > 0)
+        {
+            UISprite sprite = illust.GetComponent<UISprite>();
+            sprite.atlas = AssetLoader.GetCharaIllustAtlas(gid);
+            sprite.spriteName = string.Format("Illust_Job_{0:D3}", gid);
+        }
+        effect_root.SetActive(true);
+    }
+
+    private System.Collections.IEnumerator loadTexture_Fusion()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        playEffect(MainMenuScript.FusionEffect, mainMenu.fusionEffectPrefab, "enshutu_fusion");
+        AssetLoader.LoadIllust(FusionTarget.getGid());
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.FusionEffect, FusionTarget.getGid()));
+        isWaitingFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_ExFusion()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        playEffect(MainMenuScript.ExFusionEffect, mainMenu.exFusionEffectPrefab, "enshutu_EXfusion");
+        AssetLoader.LoadIllust(FusionTarget.getGid());
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.ExFusionEffect, FusionTarget.getGid()));
+        isWaitingFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_Alchemy()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        playEffect(MainMenuScript.AlchemyEffect, mainMenu.alchemyEffectPrefab, "enshutu_renkin");
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.AlchemyEffect, 0));
+        isWaitingAlchemyEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_ExAlchemy()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        playEffect(MainMenuScript.SpAlchemyEffect, mainMenu.exAlchemyEffectPrefab, "enshutu_SPrenkin");
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.SpAlchemyEffect, 0));
+        isWaitingAlchemyEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_SkillFusion()
+    {
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.SkillFusionEffect, FusionTarget.getGid()));
+        isWaitingSkillFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_OverFusion()
+    {
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.OverFusionEffect, FusionTarget.getGid()));
+        isWaitingOverFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_PremiumSkillFusion()
+    {
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.PremiumSkillFusionEffect, FusionTarget.getGid()));
+        isWaitingPremiumSkillFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_PlusFusion()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        if (MainMenuScript.PlusFusionEffect.transform.Find("enshutu_fusion") == null)
+        {
+            playEffect(MainMenuScript.PlusFusionEffect, mainMenu.plusFusionEffectPrefab, "enshutu_fusion");
+        }
+        AssetLoader.LoadIllust(FusionTarget.getGid());
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.PlusFusionEffect, FusionTarget.getGid()));
+        isWaitingPlusFusionEffect = true;
+    }
+
+    private System.Collections.IEnumerator loadTexture_PlusFusionOverLimit()
+    {
+        MainMenuScript mainMenu = MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>();
+        if (MainMenuScript.PlusFusionOverLimitEffect.transform.Find("enshutu_fusion") == null)
+        {
+            playEffect(MainMenuScript.PlusFusionOverLimitEffect, mainMenu.plusFusionOverLimitEffectPrefab, "enshutu_fusion");
+        }
+        AssetLoader.LoadIllust(FusionTarget.getGid());
+        yield return StartCoroutine(showEffectAfterLoad(MainMenuScript.PlusFusionOverLimitEffect, FusionTarget.getGid()));
+        isWaitingPlusFusionOverLimitEffect = true;
+    }
+    #endregion
 }

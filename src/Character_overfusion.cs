@@ -1,0 +1,79 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// オーバーフュージョン(限界突破):同じメモリアを素材にして突破段階を上げる
+/// </summary>
+public class Character_overfusion : API_ActionBase
+{
+	private API_Access apiAccessor;
+	private Dictionary<string, object> postData;
+	private string targetId;
+	private string materialId;
+	private List<string> materialItemIds;
+	private Menu_PartyScript partyScript;
+
+	public void startFusion(string target_id, string material_id, List<string> material_item_ids, Menu_PartyScript party_script)
+	{
+		targetId = target_id;
+		materialId = material_id;
+		materialItemIds = material_item_ids;
+		partyScript = party_script;
+		postData = new Dictionary<string, object>();
+		postData.Add("character_id", target_id);
+		postData.Add("material_id", material_id);
+		postData.Add("material_item_id", string.Join(",", material_item_ids.ToArray()));
+		postData.Add("over_fusion_num", Menu_PartyScript.OverFusionExecNum);
+		send();
+	}
+
+	private void send()
+	{
+		startIndicator();
+		MainMenuScript.dispMenuInputMask();
+		apiAccessor = gameObject.AddComponent<API_Access>();
+		apiAccessor.StartAccess(DefineURL.Character_overfusion, postData, setSccess, setFailure);
+	}
+
+	private void setSccess(Dictionary<string, object> ret_data)
+	{
+		Destroy(apiAccessor);
+		if (ret_data.ContainsKey("errorCode"))
+		{
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[64], Vector2.zero);
+			Menu_PartyScript.failureFusionServer();
+			cleanup();
+			return;
+		}
+		u_character target = MenuCommon.UserUnit.PossData[targetId];
+		target.OverFusionNum = Mathf.Min(Menu_PartyScript.OverFusionExecNum, target.OverFusionLimit);
+		MenuCommon.UserUnit.PossData.Remove(materialId);
+		foreach (string id in materialItemIds) MenuCommon.UserItem.PossData.Remove(id);
+		Menu_PartyScript.FusionTarget = target;
+		MainMenuScript.MenuUINumUpdate = true;
+		cleanup();
+		partyScript.finishOverFusionServer();
+	}
+
+	private void setFailure(Dictionary<string, object> ret_data)
+	{
+		Destroy(apiAccessor);
+		endIndicator();
+		MainMenuScript.closeMenuInputMask();
+		Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "retry", "リトライ", null, null, "いいえ", false, "プレミアムメモリアを返喚する", true);
+	}
+
+	private void retry()
+	{
+		Utility.HideUtilityWindow();
+		send();
+	}
+
+	private void cleanup()
+	{
+		endIndicator();
+		MainMenuScript.closeMenuInputMask();
+		Destroy(gameObject);
+	}
+}
