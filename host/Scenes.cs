@@ -52,6 +52,14 @@ public static class Scenes
 		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor" } },
+		{ "ChocoboMapTest", new[] { "ChocoboMapTest=ChocoboMapTest,WebApiTest" } },
+		{ "Menu_ChocoboEntrance", new[] { "Menu_ChocoboEntrance=ChocoboEntrance", "Menu_ChocoboEntrance/StartButton>pushStart",
+			"Menu_ChocoboEntrance/MissionButton>pushMission", "Menu_ChocoboEntrance/cancelButton>pushCancel", "Menu_ChocoboEntrance/openingWindow>closeOpening" } },
+		{ "Menu_ChocoboParty", new[] { "Menu_ChocoboParty=Menu_ChocoboParty", "Menu_ChocoboParty/chocoboPartyEditObj/StartButton>selectChocoboPartyStart",
+			"Menu_ChocoboParty/chocoboParty=ChocoboParty", "Menu_ChocoboParty/chocoboParty/memberItem0=ChocoboPartyEditItem", "Menu_ChocoboParty/chocoboParty/memberItem0>selectItem" } },
+		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
+		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
+		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
 		{ "Seq_Maintenance", new string[0] },
 		{ "Seq_VersionErr", new string[0] },
 	};
@@ -139,6 +147,19 @@ public static class Scenes
 		{ "Prefab/Shop_Gem", new[] { "=ShopScript", "itemTemplate=ShopItem,BoxCollider", "itemTemplate>OnClickShopList" } },
 		{ "Prefab/Shop_AgeWindow", new[] { "=Shop_AgeWindow", "scrollTemplate=Shop_AgeScrollContents,BoxCollider", "scrollTemplate>Click_ScrollContents",
 			"okButton>EditWindow_Click_OK", "EditWindow/CancelButton>EditWindow_Click_Cancel", "CheckWindow/CloseButton>CheckWindow_Click_Close" } },
+		// chocobo, multi-play
+		{ "Prefab/ChocoboMap", new[] { "MapRoot=ChocoboMap",
+			"UI=ChocoboUI", "UI/itemBoxButton=ItemBoxButton", "UI/itemBoxButton>pushBoxButton", "UI/optionButton>pushOptionButton",
+			"UI/backButton>pushBackButton", "UI/closeButton>pushCloseButton", "UI/removeButton>pushRemoveButton",
+			"UI/cancelButton>pushCancelButton", "UI/overlayBackMask>selectOverlayBackMask",
+			"UI/itemDetail/YesButton>itemDetailYes", "UI/itemDetail/NoButton>itemDetailNo",
+			"UI/itemBox=ItemBoxTop", "UI/itemBox/itemTemplate=ItemBoxItemTemplate", "UI/itemBox/itemTemplate>selectItem",
+			"UI/itemShortcut=ChocoboItemShortcut", "UI/itemShortcut/itemTemplate=ShortcutItemTemplate", "UI/itemShortcut/itemTemplate>selectItem",
+			"UI/party=ChocoboParty", "UI/party/memberItem0=ChocoboPartyItem", "UI/party/memberItem0>selectItem",
+			"UI/memoriaStatus=ChocoboMemoriaStatus", "UI/memoriaStatus/slotSetting0=SlotSet", "UI/memoriaStatus/slotSetting0>selectSlot",
+			"UI/option=ChocoboOption", "UI/option/BgmButton>selectBGM", "UI/option/SeButton>selectSE", "UI/option/SuspendButton>selectSuspend" } },
+		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView" } },
+		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
 	};
 
 	/// <summary>Gives the engine stand-in the tables and the project's resources folder (src/Resources).</summary>

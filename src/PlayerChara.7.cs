@@ -553,7 +553,7 @@ public partial class PlayerChara:MonoBehaviour {
 	/// <summary>
 	/// ターゲットセット
 	/// </summary>
-	private bool SetTarget (GameObject target, bool random = false)
+	private bool SetTarget (GameObject target = null, bool random = false)
 	{
 		gobjTargetObject = target;
 
@@ -604,7 +604,7 @@ public partial class PlayerChara:MonoBehaviour {
 	/// ダメージ
 	/// </summary>
 	/// <param name="damage">ダメージ値</param>
-	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject, int abiId)
+	public void SetDamage(int damage, DamageController.eDamageResultType damageResultType, Define.eDamageType damageType, GameObject counterObject, int abiId = -1)
 	{
 		mGuardTargetId = -1;
 		if (damageResultType == DamageController.eDamageResultType.reflection)
@@ -773,7 +773,7 @@ public partial class PlayerChara:MonoBehaviour {
 		//光の盾があったら開放に差し替える.
 		bool isOurea = gobjDebuffController.GetComponent<PlayerCharaDebuffController>().IsSetBuff(Define.eStateEffectId.shieldOfLight);
 
-		if(damageType == Define.eDamageType.damage)
+		if(damageType == Define.eDamageType.normal)
 		{
 			if(isOurea)
 			{

@@ -172,7 +172,7 @@ public partial class PlayerChara : MonoBehaviour {
 	public EAnim mAnimStat { get; private set; }
 	public bool IsStand()
 	{
-		if( mAnimStat <= EAnim.Ready ) return true;
+		if( mAnimStat <= EAnim.Stand ) return true;
 		return false;
 	}
 	public bool IsDown() { return mIsDown; }
@@ -233,7 +233,7 @@ public partial class PlayerChara : MonoBehaviour {
 			// Only the first 8 attribute entries are looked at.
 			for( int i = 0; i < 8; i++ )
 			{
-				if( GameResData.player[ mId ].abilityData[ id ].data.attackType != Define.eAttackType.buki ) break;
+				if( GameResData.player[ mId ].abilityData[ id ].data.attackType != Define.eAbilityAttackType.attack ) break;
 
 				int attr = GameResData.player[ mId ].abilityData[ id ].data.attr[ i ];
 				if( attr > 0 )

@@ -27,8 +27,8 @@ namespace UnityEngine
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
-		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one), and
-		/// "field[N]" gives the array fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
+		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one),
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
 		/// table "path#field=target" sets a reference field of the scripts at path to the object at target (empty: the root).</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
 		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array fields of its scripts.</summary>
@@ -424,10 +424,35 @@ namespace UnityEngine
 			if (depth > 6 || (target is MonoBehaviour && !IsScript(target.GetType()))) return;
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.GetValue(target) is Array arr && IsObjectRef(arr.GetType().GetElementType()))
+				{
+					// an array sized by the script: each empty slot gets its own placeholder child
+					for (int i = 0; i < arr.Length; i++)
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				object v = Blank(f.FieldType, f.Name, owner, depth);
 				if (v != null) f.SetValue(target, v);
 			}
+		}
+
+		static bool IsObjectRef(Type t)
+		{
+			return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface);
+		}
+
+		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
+		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner)
+		{
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
+			child.fieldPlaceholder = true;
+			if (ft == typeof(GameObject)) return child;
+			if (ft == typeof(Transform)) return child.tr;
+			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
 		}
 
 		static object Blank(Type ft, string name, Transform owner, int depth)
@@ -452,11 +477,7 @@ namespace UnityEngine
 					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
 					if (existing != null) return existing;
 				}
-				GameObject child = MakePlaceholder(name, owner);
-				child.fieldPlaceholder = true;
-				if (ft == typeof(GameObject)) return child;
-				if (ft == typeof(Transform)) return child.tr;
-				return AddComponent(child, ft, true);
+				return PlaceholderRef(ft, name, owner);
 			}
 			if (typeof(Object).IsAssignableFrom(ft))
 				return ft.IsAbstract ? null : Activator.CreateInstance(ft, true);
@@ -654,10 +675,13 @@ namespace UnityEngine
 			List<GameObject> made = new List<GameObject>();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
+			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
@@ -676,6 +700,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			buildArrays = null;
 			foreach (var b in buttons) AddButton(ScenePath(b.Key, made), b.Value);
+			foreach (var v in values) SetValue(ScenePath(v.Key, made), v.Value);
 			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
 			SceneLoaded?.Invoke(name);
 		}
@@ -686,10 +711,13 @@ namespace UnityEngine
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<string> links = new List<string>();
+			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			Dictionary<string, int> arrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (entry.EndsWith("]") && arrays.ContainsKey(entry.TrimEnd(']').Split('[')[0])) continue;
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>'), eq = entry.IndexOf('=');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
 				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
@@ -719,6 +747,23 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			buildArrays = outer;
 			foreach (var b in buttons) AddButton(b.Key.Length == 0 ? root : root.tr.Find(b.Key).gameObject, b.Value);
+			foreach (var v in values) SetValue(v.Key.Length == 0 ? root : root.tr.Find(v.Key).gameObject, v.Value);
+		}
+
+		/// <summary>A value that a scene or a prefab would give a script's field ("Type.field=Value": a number, true/false, an
+		/// enum name or a text); the object gets the script when it lacks it.</summary>
+		static void SetValue(GameObject go, string assignment)
+		{
+			int dot = assignment.IndexOf('.'), eq = assignment.IndexOf('=');
+			Type t = FindType(assignment.Substring(0, dot));
+			if (t == null) { Debug.LogWarning("Value for " + go.name + ": script " + assignment.Substring(0, dot) + " is not in the build"); return; }
+			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
+			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			string text = assignment.Substring(eq + 1);
+			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+				: f.FieldType == typeof(string) ? text
+				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+			f.SetValue(c, value);
 		}
 
 		static Dictionary<string, int> ArraySizes(string[] entries)
