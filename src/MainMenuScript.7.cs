@@ -329,7 +329,7 @@ public partial class MainMenuScript : MonoBehaviour {
 	public static bool dispMenuWindow(
 		MenuCommon.WindowType type, 
 		string message, 
-		Vector2 offset, 
+		Vector2 offset = default(Vector2), 
 		GameObject event_receiver1 = null, 
 		string event_method1 = null, 
 		string button_label1 = "はい", 
