@@ -49,6 +49,8 @@ public class SocialApi
 	readonly HashSet<string> requested = new HashSet<string>();
 
 	public int FriendMax = 50;
+	/// <summary>The end of the gem sale on now, or empty when there is none.</summary>
+	public string SaleLimit = "";
 	public int FreeGem;
 	public int PayGem;
 	public int Age = -1;
@@ -280,7 +282,10 @@ public class SocialApi
 			}
 			// ---------------------------------------------------------------- shop
 			case "shop/index/get-sale-event":
+				// no sale answers an error (code 0) that still carries the scrip categories
 				reply["scrip"] = scripCategories.ToArray();
+				if (string.IsNullOrEmpty(SaleLimit)) reply["returnCode"] = 0;
+				else reply["salelimit"] = SaleLimit;
 				return reply;
 			case "shop/index/get-shop-item":
 				reply["age_set"] = Age >= 0 ? 1 : 0;
