@@ -44,7 +44,8 @@ public static class Scenes
 			"Menu_Others/Anchor/Others_Option/gobjFps60Btn>OnFps60", "Menu_Others/Anchor/Others_Option/gobjFps30Btn>OnFps30",
 			"Menu_Others/Anchor/Others_NameChange/OKButton>pushNameChangeOKButton",
 			"Menu_Others/Anchor/Others_GemCheck/OKButton>pushGemRemainOK" } },
-		{ "Menu_GuestSelect", new[] { "Menu_GuestSelect=Menu_GuestSelectScript", "Menu_GuestSelect/Anchor=UIAnchor" } },
+		{ "Menu_GuestSelect", new[] { "Menu_GuestSelect=Menu_GuestSelectScript", "Menu_GuestSelect/Anchor=UIAnchor",
+			"Menu_GuestSelect/plateTemplate=Guest_GuestDragContents,BoxCollider", "Menu_GuestSelect/plateTemplate>guestClick" } },
 		{ "Menu_Mystic", new[] { "Menu_Mystic=Menu_Mystic", "Menu_Mystic/Anchor=UIAnchor" } },
 		{ "Menu_DailyQuest", new[] { "Menu_DailyQuest=Menu_DailyMission", "Menu_DailyQuest/Anchor=UIAnchor",
 			"Menu_DailyQuest/acceptButton>pushAccept", "Menu_DailyQuest/rewardButton>pushReward" } },
@@ -145,6 +146,7 @@ public static class Scenes
 		{ "Prefab/Shop_Top", new[] { "=Shop_Top,UIDraggablePanel,BodyCommonDraggableSetting", "scripItemTemplate=ScripShop_Category,BoxCollider",
 			"GemShopButton>ClickGemShop" } },
 		{ "Prefab/Shop_Gem", new[] { "=ShopScript", "itemTemplate=ShopItem,BoxCollider", "itemTemplate>OnClickShopList" } },
+		{ "Prefab/Menu_Funds", new[] { "=Menu_Funds" } },
 		{ "Prefab/Shop_AgeWindow", new[] { "=Shop_AgeWindow", "scrollTemplate=Shop_AgeScrollContents,BoxCollider", "scrollTemplate>Click_ScrollContents",
 			"okButton>EditWindow_Click_OK", "EditWindow/CancelButton>EditWindow_Click_Cancel", "CheckWindow/CloseButton>CheckWindow_Click_Close" } },
 		// chocobo, multi-play
