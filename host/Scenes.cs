@@ -33,7 +33,10 @@ public static class Scenes
 		{ "Menu_Friend", new[] { "Menu_Friend=Friend_Main", "Menu_Friend/Anchor=UIAnchor" } },
 		{ "Menu_Shop", new[] { "Menu_Shop=Shop_Main", "Menu_Shop/Anchor=UIAnchor" } },
 		{ "Menu_ScripShop", new[] { "Menu_ScripShop=Menu_ScripShop", "Menu_ScripShop/Anchor=UIAnchor" } },
-		{ "Menu_Plate", new[] { "Menu_Plate=Menu_PlateScript", "Menu_Plate/Anchor=UIAnchor", "Menu_Plate/bannerLoader=PlateBannerLoader" } },
+		{ "Menu_Plate", new[] { "Menu_Plate=Menu_PlateScript", "Menu_Plate/Anchor=UIAnchor", "Menu_Plate/bannerLoader=PlateBannerLoader",
+			"Menu_Plate/Anchor/Plate Menu/SearchOnOwn>confirmSerchOnSelf", "Menu_Plate/Anchor/Plate Menu/SearchOnMoogle>confirmCheckOnMoogle",
+			"Menu_Plate/Anchor/Plate Menu/SearchOnMoogleChain>confirmCheckOnMoogleChain", "Menu_Plate/Anchor/Plate Menu/SearchUseMogNut>confirmSearchUseMogNut",
+			"Menu_Plate/Anchor/Plate Menu/Plate Deposit>setDepositMenu" } },
 		{ "Menu_Others", new[] {
 			"Menu_Others=Menu_OthersScript", "Menu_Others/Anchor=UIAnchor",
 			"Menu_Others/Anchor/Others_Option=Menu_OthersOption",
