@@ -33,7 +33,10 @@ public static class Scenes
 		{ "Menu_Friend", new[] { "Menu_Friend=Friend_Main", "Menu_Friend/Anchor=UIAnchor" } },
 		{ "Menu_Shop", new[] { "Menu_Shop=Shop_Main", "Menu_Shop/Anchor=UIAnchor" } },
 		{ "Menu_ScripShop", new[] { "Menu_ScripShop=Menu_ScripShop", "Menu_ScripShop/Anchor=UIAnchor" } },
-		{ "Menu_Plate", new[] { "Menu_Plate=Menu_PlateScript", "Menu_Plate/Anchor=UIAnchor", "Menu_Plate/bannerLoader=PlateBannerLoader" } },
+		{ "Menu_Plate", new[] { "Menu_Plate=Menu_PlateScript", "Menu_Plate/Anchor=UIAnchor", "Menu_Plate/bannerLoader=PlateBannerLoader",
+			"Menu_Plate/Anchor/Plate Menu/SearchOnOwn>confirmSerchOnSelf", "Menu_Plate/Anchor/Plate Menu/SearchOnMoogle>confirmCheckOnMoogle",
+			"Menu_Plate/Anchor/Plate Menu/SearchOnMoogleChain>confirmCheckOnMoogleChain", "Menu_Plate/Anchor/Plate Menu/SearchUseMogNut>confirmSearchUseMogNut",
+			"Menu_Plate/Anchor/Plate Menu/Plate Deposit>setDepositMenu" } },
 		{ "Menu_Others", new[] {
 			"Menu_Others=Menu_OthersScript", "Menu_Others/Anchor=UIAnchor",
 			"Menu_Others/Anchor/Others_Option=Menu_OthersOption",
@@ -44,7 +47,8 @@ public static class Scenes
 			"Menu_Others/Anchor/Others_Option/gobjFps60Btn>OnFps60", "Menu_Others/Anchor/Others_Option/gobjFps30Btn>OnFps30",
 			"Menu_Others/Anchor/Others_NameChange/OKButton>pushNameChangeOKButton",
 			"Menu_Others/Anchor/Others_GemCheck/OKButton>pushGemRemainOK" } },
-		{ "Menu_GuestSelect", new[] { "Menu_GuestSelect=Menu_GuestSelectScript", "Menu_GuestSelect/Anchor=UIAnchor" } },
+		{ "Menu_GuestSelect", new[] { "Menu_GuestSelect=Menu_GuestSelectScript", "Menu_GuestSelect/Anchor=UIAnchor",
+			"Menu_GuestSelect/plateTemplate=Guest_GuestDragContents,BoxCollider", "Menu_GuestSelect/plateTemplate>guestClick" } },
 		{ "Menu_Mystic", new[] { "Menu_Mystic=Menu_Mystic", "Menu_Mystic/Anchor=UIAnchor" } },
 		{ "Menu_DailyQuest", new[] { "Menu_DailyQuest=Menu_DailyMission", "Menu_DailyQuest/Anchor=UIAnchor",
 			"Menu_DailyQuest/acceptButton>pushAccept", "Menu_DailyQuest/rewardButton>pushReward" } },
@@ -145,14 +149,10 @@ public static class Scenes
 		{ "Prefab/Shop_Top", new[] { "=Shop_Top,UIDraggablePanel,BodyCommonDraggableSetting", "scripItemTemplate=ScripShop_Category,BoxCollider",
 			"GemShopButton>ClickGemShop" } },
 		{ "Prefab/Shop_Gem", new[] { "=ShopScript", "itemTemplate=ShopItem,BoxCollider", "itemTemplate>OnClickShopList" } },
+		{ "Prefab/Menu_Funds", new[] { "=Menu_Funds" } },
 		{ "Prefab/Shop_AgeWindow", new[] { "=Shop_AgeWindow", "scrollTemplate=Shop_AgeScrollContents,BoxCollider", "scrollTemplate>Click_ScrollContents",
 			"okButton>EditWindow_Click_OK", "EditWindow/CancelButton>EditWindow_Click_Cancel", "CheckWindow/CloseButton>CheckWindow_Click_Close" } },
-	};
-
-	/// <summary>Gives the engine stand-in the tables and the project's resources folder (src/Resources).</summary>
-	/// <summary>What the prefabs that scripts load by resource path hold ("path=Script", "path>Function"; paths from the root).</summary>
-	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
-	{
+		// chocobo, multi-play
 		{ "Prefab/ChocoboMap", new[] { "MapRoot=ChocoboMap",
 			"UI=ChocoboUI", "UI/itemBoxButton=ItemBoxButton", "UI/itemBoxButton>pushBoxButton", "UI/optionButton>pushOptionButton",
 			"UI/backButton>pushBackButton", "UI/closeButton>pushCloseButton", "UI/removeButton>pushRemoveButton",
@@ -167,7 +167,7 @@ public static class Scenes
 		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
 	};
 
-	/// <summary>Gives the engine stand-in the table and the project's resources folder (src/Resources).</summary>
+	/// <summary>Gives the engine stand-in the tables and the project's resources folder (src/Resources).</summary>
 	public static void Install()
 	{
 		EngineLoop.Scenes = Table;
