@@ -1895,6 +1895,14 @@ public partial class MainMenuScript : MonoBehaviour
     }
 
     /// <summary>
+    /// URLの確認が終わった:届いたものを反映するためヘッダーの数値を更新する
+    /// </summary>
+    public void finishUrlCheck()
+    {
+        MenuUINumUpdate = true;
+    }
+
+    /// <summary>
     /// パーティー未編成時:ロゴからやり直す
     /// </summary>
     void returnToLogo()

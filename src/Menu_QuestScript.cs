@@ -1037,14 +1037,14 @@ public partial class Menu_QuestScript : BodyMenuBase {
 	private static readonly Vector3 MapItemBasePosition = new Vector3(0f, 280f, -10f);
 	private static readonly float MenuQuest_ItemInterval = 130f;
 	// クエスト詳細の元素アイコン配置
-	private static readonly Vector3 QuestInfoElementBasePosition = new Vector3(-40f, 0f, 0f);
-	private static readonly float QuestInfo_ItemInterval = 40f;
+	public static readonly Vector3 QuestInfoElementBasePosition = new Vector3(-40f, 0f, 0f);
+	public static readonly float QuestInfo_ItemInterval = 40f;
 	// クエスト詳細の報酬・ドロップアイコン配置
-	private static readonly Vector3 QuestRewardBasePosition = new Vector3(-210f, 40f, 0f);
-	private static readonly Vector3 QuestDropBasePosition = new Vector3(-210f, 40f, 0f);
-	private static readonly float QuestRewardItemIntervalWidth = 140f;
-	private static readonly float QuestRewardItemIntervalHeight = -120f;
-	private static readonly int QuestRewardItemSetSideNum = 4;
+	public static readonly Vector3 QuestRewardBasePosition = new Vector3(-210f, 40f, 0f);
+	public static readonly Vector3 QuestDropBasePosition = new Vector3(-210f, 40f, 0f);
+	public static readonly float QuestRewardItemIntervalWidth = 140f;
+	public static readonly float QuestRewardItemIntervalHeight = -120f;
+	public static readonly int QuestRewardItemSetSideNum = 4;
 
 	// 自身のオブジェクト
 	private static GameObject menuQuestScriptObject;
