@@ -10,10 +10,17 @@ public class Character_expandinventory : API_ActionBase
 	private API_Access apiAccessor;
 	private Dictionary<string, object> postData;
 
+	// 1回で広がる枠の数
+	public const int ExtendNum = 5;
+
+	/// <summary>
+	/// 今の枠数から広げる(広げた枠数と払った後のジェムを送り、サーバーに保存させる)
+	/// </summary>
 	public void startSet(int inventory_num)
 	{
 		postData = new Dictionary<string, object>();
-		postData.Add("inventory_num", inventory_num);
+		postData.Add("inventory_num", inventory_num + ExtendNum);
+		postData.Add("gem", MenuCommon.UserPoint.Gem - Define.getUseGemNum(Define.eUseGemDefine.MEMORIA_EXTEND));
 		send();
 	}
 
@@ -34,8 +41,9 @@ public class Character_expandinventory : API_ActionBase
 			cleanup();
 			return;
 		}
-		MenuCommon.UserUnit.InventoryNum = Convert.ToInt32(ret_data["inventory_num"]);
-		MenuCommon.getNumForLocal(ret_data);
+		MenuCommon.UserUnit.InventoryNum = Convert.ToInt32(postData["inventory_num"]);
+		MenuCommon.UserPoint.Gem = Convert.ToInt32(postData["gem"]);
+		MainMenuScript.MenuUINumUpdate = true;
 		cleanup();
 		Menu_QuestScript.finishExpand();
 	}

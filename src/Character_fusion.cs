@@ -26,6 +26,15 @@ public class Character_fusion : API_ActionBase
 		postData.Add("material_id", string.Join(",", material_ids.ToArray()));
 		postData.Add("exp", exp);
 		postData.Add("lv", lv);
+		// 育ったステータスも送って保存させる
+		u_character grown = MenuCommon.calcMemoriaStatus(target.getMasterID(), lv);
+		postData.Add("hp", grown.Hp);
+		postData.Add("str", grown.Str);
+		postData.Add("agi", grown.Agi);
+		postData.Add("int", grown.Int);
+		postData.Add("luk", grown.Luk);
+		postData.Add("def", grown.Def);
+		postData.Add("mdef", grown.Mdef);
 		postData.Add("gil", MenuCommon.UserPoint.Gil - cost);
 		send();
 	}
@@ -65,16 +74,15 @@ public class Character_fusion : API_ActionBase
 		u_character target = MenuCommon.UserUnit.PossData[targetId];
 		int exp = Convert.ToInt32(postData["exp"]);
 		int lv = Convert.ToInt32(postData["lv"]);
-		u_character grown = MenuCommon.calcMemoriaStatus(target.getMasterID(), lv);
 		target.Exp = exp;
 		target.Lv = lv;
-		target.Hp = grown.Hp;
-		target.Str = grown.Str;
-		target.Agi = grown.Agi;
-		target.Int = grown.Int;
-		target.Luk = grown.Luk;
-		target.Def = grown.Def;
-		target.Mdef = grown.Mdef;
+		target.Hp = Convert.ToInt32(postData["hp"]);
+		target.Str = Convert.ToInt32(postData["str"]);
+		target.Agi = Convert.ToInt32(postData["agi"]);
+		target.Int = Convert.ToInt32(postData["int"]);
+		target.Luk = Convert.ToInt32(postData["luk"]);
+		target.Def = Convert.ToInt32(postData["def"]);
+		target.Mdef = Convert.ToInt32(postData["mdef"]);
 		foreach (string id in materialIds)
 		{
 			MenuCommon.UserUnit.PossData.Remove(id);

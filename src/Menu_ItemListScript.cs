@@ -1422,8 +1422,15 @@ public partial class Menu_ItemListScript : BodyMenuBase
 	{
 		MainMenuScript.closeMenuWindow();
 		MainMenuScript.dispMenuInputMask();
+		int price = 0;
+		foreach (string id in sellIDList)
+		{
+			price += MenuCommon.UserItem.PossData.ContainsKey(id) ? MenuCommon.CalcSellPrice_Item(MenuCommon.UserItem.PossData[id]) : MenuCommon.CalcSellPrice_Character(MenuCommon.UserUnit.PossData[id]);
+		}
+		// 売った後の所持ギルも送ってサーバーに保存させる
 		Dictionary<string, object> post = new Dictionary<string, object>();
 		post.Add(key, string.Join(",", sellIDList.ToArray()));
+		post.Add("gil", MenuCommon.UserPoint.Gil + price);
 		API_Access access = gameObject.AddComponent<API_Access>();
 		access.StartAccess(url, post, sellSuccess, sellFailure, false, false);
 	}

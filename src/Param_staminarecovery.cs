@@ -23,6 +23,7 @@ public class Param_staminarecovery : API_ActionBase
 		postData.Add("group", group_id);
 		postData.Add("lv", lv);
 		postData.Add("stamina", MenuCommon.UserCore.StaminaMax);
+		postData.Add("gem", MenuCommon.UserPoint.Gem - Define.getUseGemNum(Define.eUseGemDefine.STAMINA_RECOVERY));
 		send();
 	}
 
@@ -43,11 +44,9 @@ public class Param_staminarecovery : API_ActionBase
 			cleanup();
 			return;
 		}
-		MenuCommon.getNumForLocal(ret_data);
-		if (MenuCommon.UserCore.Stamina >= MenuCommon.UserCore.StaminaMax)
-		{
-			MenuCommon.UserCore.StaminaUseTime = null;
-		}
+		MenuCommon.UserCore.Stamina = Convert.ToInt32(postData["stamina"]);
+		MenuCommon.UserPoint.Gem = Convert.ToInt32(postData["gem"]);
+		MenuCommon.UserCore.StaminaUseTime = null;
 		MainMenuScript.MenuUINumUpdate = true;
 		cleanup();
 	}
