@@ -1541,7 +1541,7 @@ public partial class MainMenuScript : MonoBehaviour
     {
         deleteWindowObject.transform.Find("Num").GetComponent<UILabel>().text = num.ToString();
         deleteWindowObject.transform.Find("DeleteButton").GetComponent<ItemTemplateEnabledManager>().setEnabled(num > 0);
-        deleteWindowObject.transform.Find("DeleteButton").GetComponent<Collider>().enabled = num > 0;
+        deleteWindowObject.transform.Find("DeleteButton").GetComponent<BoxCollider>().enabled = num > 0;
     }
 
     /// <summary>
@@ -1577,7 +1577,7 @@ public partial class MainMenuScript : MonoBehaviour
         {
             return;
         }
-        footerObject.transform.Find("FooterButton" + index).GetComponent<Collider>().enabled = enable;
+        footerObject.transform.Find("FooterButton" + index).GetComponent<BoxCollider>().enabled = enable;
     }
 
     static int footerIndexOf(MenuCommon.MenuType type)
@@ -1634,7 +1634,7 @@ public partial class MainMenuScript : MonoBehaviour
         isFooterMaskDisplay = true;
         for (int i = 0; i < 6; i++)
         {
-            footerObject.transform.Find("FooterButton" + i).GetComponent<Collider>().enabled = false;
+            footerObject.transform.Find("FooterButton" + i).GetComponent<BoxCollider>().enabled = false;
         }
     }
 
@@ -1644,7 +1644,7 @@ public partial class MainMenuScript : MonoBehaviour
         isFooterMaskDisplay = false;
         for (int i = 0; i < 6; i++)
         {
-            footerObject.transform.Find("FooterButton" + i).GetComponent<Collider>().enabled = true;
+            footerObject.transform.Find("FooterButton" + i).GetComponent<BoxCollider>().enabled = true;
         }
     }
     #endregion

@@ -1385,7 +1385,7 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		window.transform.Find("Num").GetComponent<UILabel>().text = sellIDList.Count.ToString();
 		window.transform.Find("Price").GetComponent<UILabel>().text = price.ToString();
 		window.transform.Find("OKButton").GetComponent<ItemTemplateEnabledManager>().setEnabled(sellIDList.Count > 0);
-		window.transform.Find("OKButton").GetComponent<Collider>().enabled = sellIDList.Count > 0;
+		window.transform.Find("OKButton").GetComponent<BoxCollider>().enabled = sellIDList.Count > 0;
 	}
 
 	/// <summary>
@@ -1553,7 +1553,7 @@ public partial class Menu_ItemListScript : BodyMenuBase
 			if (!obj.GetComponent<DisableDisplayLabel>().isEnabled)
 			{
 				obj.GetComponent<ItemTemplateEnabledManager>().setEnabled(is_selected || !full);
-				obj.GetComponent<Collider>().enabled = is_selected || !full;
+				obj.GetComponent<BoxCollider>().enabled = is_selected || !full;
 			}
 		}
 		GameObject window = MainMenuScript.SelectMaterialObject;

@@ -28,10 +28,10 @@ namespace UnityEngine
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
 		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one),
-		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
 		/// table "path#field=target" sets a reference field of the scripts at path to the object at target (empty: the root).</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
-		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array fields of its scripts.</summary>
+		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array and list fields of its scripts.</summary>
 		static Dictionary<string, int> buildArrays;
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
@@ -465,7 +465,13 @@ namespace UnityEngine
 				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
 				return a;
 			}
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(ft);
+				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
+				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth));
+				return list;
+			}
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
