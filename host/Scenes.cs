@@ -280,7 +280,8 @@ public static class Scenes
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton=MenuItemUtility,BoxCollider",
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton@MenuItemUtility.type=FusionDetail",
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton@MenuItemUtility.id=-1",
-			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton>selectMenuItem" } },
+			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton>selectMenuItem",
+			"Menu_Party/weaponMasteryMaterial=WeaponMasteryMaterial", "Menu_Party/weaponMasteryMaterial/okButton>pushOKButton" } },
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",
@@ -292,6 +293,7 @@ public static class Scenes
 			"Menu_ItemList/stockTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/stockTemplate>selectMenuItem" } },
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
+		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
 		{ "Seq_Maintenance", new string[0] },
 		{ "Seq_VersionErr", new string[0] },
 	};

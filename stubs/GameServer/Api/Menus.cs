@@ -294,6 +294,28 @@ public partial class GameServer
 
 	// ---------------------------------------------------------------- selling, inventory, stamina
 
+	// The weapon mastery (learning rate, then mastery points) of a memoria for a weapon kind; the weapons given are
+	// used up.
+	[Api("Character_gilgameshweaponlerning")]
+	Reply CharacterGilgameshWeaponLerning(Request req) { return SetMastery(req); }
+
+	[Api("Character_gilgameshweaponskill")]
+	Reply CharacterGilgameshWeaponSkill(Request req) { return SetMastery(req); }
+
+	Reply SetMastery(Request req)
+	{
+		string id = req.Get("character_id");
+		if (FindById(req.Player.Data["unit"], id) == null) return new Reply().Set("errorCode", 1);
+		JsonArray list = req.Player.Data["gilgamesh"] as JsonArray;
+		if (list == null) { list = new JsonArray(); req.Player.Data["gilgamesh"] = list; }
+		int weapon = Int(req.Get("weapon"));
+		JsonObject m = list.OfType<JsonObject>().FirstOrDefault(o => (string)o["id"] == id && (int)o["weapon"] == weapon);
+		if (m == null) { m = new JsonObject { ["id"] = id, ["weapon"] = weapon }; list.Add(m); }
+		foreach (string key in new[] { "lerning", "skill", "exp" }) m[key] = Int(req.Get(key));
+		RemoveIds(req.Player.Data["item"], req.Get("material_id"));
+		return new Reply();
+	}
+
 	[Api("Character_sell")]
 	Reply CharacterSell(Request req)
 	{
