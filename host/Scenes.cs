@@ -12,11 +12,11 @@ public static class Scenes
 	{
 		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript" } },
 		{ "Title", new[] { "Title=TitleScript" } },
-		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
+		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
-			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body", "Menu Body Scene Cache",
-			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter",
+			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
+			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0>pushFooterButton",

@@ -34,6 +34,7 @@ public class TitleScript : MonoBehaviour {
 			MenuCommon.LoadOption();					// オプション読み込み
 			MenuCommon.LoadSort();						// ソート状態読み込み
 			QuestSave.Load(false);
+			PictResData.resumeData = SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName);
 		}
 		else
 		{
@@ -42,6 +43,7 @@ public class TitleScript : MonoBehaviour {
 			// 各セーブデータ確認/作成(初回起動)
 			ResumeData.PictResume			resumePict	= new ResumeData.PictResume();				// コンティニュー用ピクットデータ読み込み
 			SaveLoadUtility.SaveFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName, resumePict);
+			PictResData.resumeData = resumePict;
 
 			ResumeData.PictSystemData		sysData		= new ResumeData.PictSystemData();			// システムデータ(前回FBをチェック)読み込み
 			SaveLoadUtility.SaveFile<ResumeData.PictSystemData>(ResumeData.PictSystemDataFileName, sysData);

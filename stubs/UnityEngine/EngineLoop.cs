@@ -696,7 +696,7 @@ namespace UnityEngine
 				GameObject go = ScenePath(path, made);
 				foreach (string tn in types)
 				{
-					Type t = FindType(tn.Trim());
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
 					if (t == null) { Debug.LogWarning("Scene '" + name + "': script " + tn + " is not in the build"); continue; }
 					Component c = Construct(t, go);
 					go.components.Add(c);
@@ -707,7 +707,10 @@ namespace UnityEngine
 			buildArrays = null;
 			foreach (var b in buttons) AddButton(ScenePath(b.Key, made), b.Value);
 			foreach (var v in values) SetValue(ScenePath(v.Key, made), v.Value);
-			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
+			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
+			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
+			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
 		}
 
@@ -731,7 +734,7 @@ namespace UnityEngine
 				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
 				foreach (string tn in entry.Substring(eq + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Type t = FindType(tn.Trim());
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
 					if (t == null) { Debug.LogWarning("Prefab '" + root.name + "': script " + tn + " is not in the build"); continue; }
 					Component c = Construct(t, go);
 					go.components.Add(c);
