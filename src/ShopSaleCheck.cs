@@ -1,17 +1,33 @@
+using UnityEngine;
+
 /// <summary>
-/// ショップのお知らせ(限定ジェムの販売、スクリップ交換の通知)の状態
+/// ショップのセール表示:限定セールかスクリップ交換の新着があればアイコンを出す。ショップを開くと既読になる
 /// </summary>
-public static class ShopSaleCheck
+public class ShopSaleCheck : MonoBehaviour
 {
-	/// <summary>限定販売中のジェム商品のID(無ければ-1)</summary>
-	public static int limitedID = -1;
+	public static int limitedID = -1;					// 限定セールのID(-1:なし)
+	public static bool findScripTradeNotification;		// スクリップ交換の新着
+	private static int seenLimitedID = -1;				// ショップで見た限定セール
 
-	/// <summary>スクリップ交換に新しい通知がある</summary>
-	public static bool findScripTradeNotification = false;
+	public GameObject icon;
 
-	/// <summary>ショップを開いたらお知らせを消す</summary>
+	// ショップを開いた:今のセールと新着は見たことにする
 	public static void IconOff()
 	{
+		seenLimitedID = limitedID;
 		findScripTradeNotification = false;
+	}
+
+	public static bool IsIconOn()
+	{
+		return (limitedID != -1 && limitedID != seenLimitedID) || findScripTradeNotification;
+	}
+
+	void Update()
+	{
+		if (icon.activeSelf != IsIconOn())
+		{
+			icon.SetActive(IsIconOn());
+		}
 	}
 }
