@@ -119,6 +119,11 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
+			// the endless tower's and the Exa battle's parts: the start after the opening, the time limit and its result
+			"Initialize=QuestInitialize", "Anchor/Picross=QuestEndlessProc", "ExaTimer=ExaTimer",
+			"ExaContinueWindow=ExaContinueWindow", "ExaContinueWindow#gobjGameMain=Anchor/Picross",
+			"ExaContinueWindow/gobjBtnRetry>OnResultRetry", "ExaContinueWindow/gobjBtnEnd>OnResultEnd",
+			"ExaContinueWindow/gobjCursorL>OnCursorL", "ExaContinueWindow/gobjCursorR>OnCursorR", "ExaContinueWindow/gobjShopWindow>OnGameOverBuy",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
 			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },

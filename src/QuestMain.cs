@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 //=============================================================================
 // クエストの進行（パズルと戦闘の切り替え、勝敗、コンティニュー、中断）
@@ -33,6 +34,8 @@ public class QuestMain : MonoBehaviour
 		giveUpWait,
 		clear,
 		end,
+		exaWait,		// [EXA]時間切れ・結果の送信後
+		endlessWait,	// [ENDLESS]戦闘結果の送信後
 	}
 	private eState				mState = eState.init;
 	private PrsEditor.Prs_Play	mPrs;
@@ -52,6 +55,7 @@ public class QuestMain : MonoBehaviour
 
 	void Update()
 	{
+		if( GameResData.questData.isExa ) UpdateExa();
 		switch( mState ){
 		case eState.init:
 			InitQuest();
@@ -120,6 +124,10 @@ public class QuestMain : MonoBehaviour
 			break;
 
 		case eState.clear:
+			break;
+
+		case eState.endlessWait:
+			UpdateEndless();
 			break;
 		}
 	}
@@ -306,10 +314,38 @@ public class QuestMain : MonoBehaviour
 		mState = eState.question;
 	}
 
-	// 無限ダンジョンの次のバトル
+	// 無限ダンジョンの次のバトル：戦闘結果を送って、次の階へ進むかを選んでもらう
 	public void EndlessNextBattle()
 	{
-		gobjBattleMain.GetComponent<BattleMain>().SetNextBattle();
+		SceneEnable( false );
+		Menu_EndlessNextBattle.GetInstance().GetComponent<Menu_EndlessNextBattle>().startBattleEnd( 3, QuestResData.exaTurnList );
+		mState = eState.endlessWait;
+	}
+
+	// [ENDLESS]選んだ結果で進む
+	private void UpdateEndless()
+	{
+		QuestEndlessProc proc = gameObject.GetComponent<QuestEndlessProc>();
+		switch( proc.GetState() ){
+		case Menu_EndlessNextBattle.eNextStatus.NEXT_BATTLE:
+			proc.InitStatus();
+			gobjBattleMain.GetComponent<BattleMain>().SetNextBattle();
+			mState = eState.battleNext;
+			break;
+		case Menu_EndlessNextBattle.eNextStatus.RETRY:
+			// 今のバトルを最初からやり直す
+			proc.InitStatus();
+			HpController.SetHp( HpController.GetMaxHp() );
+			gobjEnemyController.GetComponent<EnemyController>().InitCharacter( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
+			mState = eState.question;
+			break;
+		case Menu_EndlessNextBattle.eNextStatus.BLOCK_CLEAR:
+		case Menu_EndlessNextBattle.eNextStatus.RETIRE:
+			proc.InitStatus();
+			mState = eState.end;
+			SeqList.Endless_End.EntryLoading();
+			break;
+		}
 	}
 
 	// チョコボダンジョンの次のバトル
@@ -330,6 +366,21 @@ public class QuestMain : MonoBehaviour
 	public void SetQuestClear()
 	{
 		if( mState == eState.clear ) return;
+		if( GameResData.questData.isExa ){
+			// [EXA]撃破：結果を送る
+			SceneEnable( false );
+			JalvodexUtility.setBattleResult( ExaApi(), ExaDamage(), false, QuestResData.exaTurnList );
+			mState = eState.exaWait;
+			return;
+		}
+		if( Menu_PartyScript.IsEndless ){
+			// [ENDLESS]区画の最後のバトル：結果を送る
+			if( mState == eState.endlessWait ) return;
+			SceneEnable( false );
+			Menu_EndlessNextBattle.GetInstance().GetComponent<Menu_EndlessNextBattle>().startBattleEnd( 3, QuestResData.exaTurnList );
+			mState = eState.endlessWait;
+			return;
+		}
 		mIsClear = true;
 		QuestResData.resumeBattle.State = 2;
 		SaveResume();
@@ -344,6 +395,15 @@ public class QuestMain : MonoBehaviour
 	public void PlayerLose()
 	{
 		if( mState == eState.continueWait || mState == eState.giveUpWait || mState == eState.end ) return;
+		if( Menu_PartyScript.IsEndless ){
+			// [ENDLESS]敗北を送る（ePでのリトライか帰還を選ぶ）
+			if( mState == eState.endlessWait ) return;
+			SceneEnable( false );
+			gobjBattleMain.GetComponent<BattleController>().ResetStack();
+			Menu_EndlessNextBattle.GetInstance().GetComponent<Menu_EndlessNextBattle>().startBattleEnd( 1, QuestResData.exaTurnList );
+			mState = eState.endlessWait;
+			return;
+		}
 		SceneEnable( false );
 		gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
 		gobjBattleMain.GetComponent<BattleController>().ResetStack();
@@ -416,20 +476,54 @@ public class QuestMain : MonoBehaviour
 	public void ExaRestart()
 	{
 		mIsEndFast = false;
+		if( ExaTimer.thisObj != null ) ExaTimer.thisObj.GetComponent<ExaTimer>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
 		mState = eState.question;
 	}
 
-	// [EXA]結果
-	public void SetExaResult( bool isEnd, bool isWin )
+	// [EXA]時間切れの結果：再挑戦するか、終えるかを送る
+	public void SetExaResult( bool isRetry, bool isEnd )
 	{
 		SceneEnable( false );
-		if( isWin ){
-			SetQuestClear();
-			return;
+		if( isRetry || isEnd ){
+			JalvodexUtility.setBattleResult( ExaApi(), ExaDamage(), isRetry, QuestResData.exaTurnList );
 		}
-		if( isEnd ) SetGiveUp();
+		mState = eState.exaWait;
+	}
+
+	// [EXA]時間切れで結果画面を出す。撃破の後の次のバトルが決まったら始める
+	private void UpdateExa()
+	{
+		if( mState == eState.question || mState == eState.puzzle || mState == eState.battle ){
+			if( ExaTimer.thisObj != null && ExaTimer.thisObj.GetComponent<ExaTimer>().IsTimeUp() ){
+				SceneEnable( false );
+				gobjBattleMain.GetComponent<BattleController>().ResetStack();
+				ExaContinueWindow.GetGameObject().SetActive( true );
+				ExaContinueWindow.GetGameObject().GetComponent<ExaContinueWindow>().SetTimeUp();
+				mState = eState.exaWait;
+			}
+		}
+		if( JalvodexUtility.getResultStat() == 103 ){
+			JalvodexUtility.setResultStat( -2 );
+			ExaRestart();
+		}
+	}
+
+	private API_Access ExaApi()
+	{
+		API_Access api = gameObject.GetComponent<API_Access>();
+		return api != null ? api : gameObject.AddComponent<API_Access>();
+	}
+
+	// このバトルで各モンスターに与えたダメージ
+	private List<int> ExaDamage()
+	{
+		List<int> damage = new List<int>();
+		for( int i = 0; i < Menu_ExaBattlia.matMonster.monList.Count; i++ ){
+			damage.Add( (int)( Menu_ExaBattlia.matMonster.monList[i].hp - GameResData.enemy[i].hp ) );
+		}
+		return damage;
 	}
 
 	//------------------------------------------------------------------------

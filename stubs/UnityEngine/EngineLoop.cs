@@ -28,8 +28,8 @@ namespace UnityEngine
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
 		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one),
-		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
-		/// table "path#field=target" sets a reference field of the scripts at path to the object at target (empty: the root).</summary>
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none, and
+		/// "path#field=target" sets a reference field of the scripts at path to the object at target (in a prefab, empty: the root).</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
 		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array and list fields of its scripts.</summary>
 		static Dictionary<string, int> buildArrays;
@@ -682,6 +682,7 @@ namespace UnityEngine
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+			List<string> links = new List<string>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
@@ -690,6 +691,7 @@ namespace UnityEngine
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
+				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
 				int eq = entry.IndexOf('=');
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -702,6 +704,11 @@ namespace UnityEngine
 					go.components.Add(c);
 					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
 				}
+			}
+			foreach (string link in links)
+			{
+				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
+				Link(ScenePath(link.Substring(0, hash), made), link.Substring(hash + 1, eq - hash - 1), ScenePath(link.Substring(eq + 1), made));
 			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			buildArrays = null;
@@ -742,11 +749,7 @@ namespace UnityEngine
 			{
 				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
 				Transform at = hash == 0 ? root.tr : root.tr.Find(link.Substring(0, hash)), to = eq == link.Length - 1 ? root.tr : root.tr.Find(link.Substring(eq + 1));
-				foreach (MonoBehaviour mb in at.gameObject.components.OfType<MonoBehaviour>())
-				{
-					FieldInfo f = mb.GetType().GetField(link.Substring(hash + 1, eq - hash - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to.gameObject : f.FieldType == typeof(Transform) ? (object)to : to.gameObject.GetComponent(f.FieldType));
-				}
+				Link(at.gameObject, link.Substring(hash + 1, eq - hash - 1), to.gameObject);
 			}
 			Dictionary<string, int> outer = buildArrays;
 			buildArrays = arrays;
@@ -770,6 +773,16 @@ namespace UnityEngine
 				: f.FieldType == typeof(string) ? text
 				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
 			f.SetValue(c, value);
+		}
+
+		/// <summary>Points the reference field of that name of the object's scripts at another object (or its component).</summary>
+		static void Link(GameObject at, string field, GameObject to)
+		{
+			foreach (MonoBehaviour mb in at.components.OfType<MonoBehaviour>())
+			{
+				FieldInfo f = mb.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to : f.FieldType == typeof(Transform) ? (object)to.tr : to.GetComponent(f.FieldType));
+			}
 		}
 
 		static Dictionary<string, int> ArraySizes(string[] entries)
