@@ -10,7 +10,7 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
 		{ "Title", new[] { "Title=TitleScript" } },
 		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
@@ -119,6 +119,11 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
+			// the endless tower's and the Exa battle's parts: the start after the opening, the time limit and its result
+			"Initialize=QuestInitialize", "Anchor/Picross=QuestEndlessProc", "ExaTimer=ExaTimer",
+			"ExaContinueWindow=ExaContinueWindow", "ExaContinueWindow#gobjGameMain=Anchor/Picross",
+			"ExaContinueWindow/gobjBtnRetry>OnResultRetry", "ExaContinueWindow/gobjBtnEnd>OnResultEnd",
+			"ExaContinueWindow/gobjCursorL>OnCursorL", "ExaContinueWindow/gobjCursorR>OnCursorR", "ExaContinueWindow/gobjShopWindow>OnGameOverBuy",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
 			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
@@ -294,8 +299,8 @@ public static class Scenes
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
-		{ "Seq_Maintenance", new string[0] },
-		{ "Seq_VersionErr", new string[0] },
+		{ "Seq_Maintenance", new[] { "Maintenance" } },
+		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
 
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
@@ -397,11 +402,49 @@ public static class Scenes
 		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
 	};
 
+	/// <summary>The buttons a scene's UIButtonMessage components hold: scene, button path, target path, method.</summary>
+	public static readonly string[][] Buttons =
+	{
+		new[] { "Title", "Title/StartButton", "Title", "pushGameStartButton" },
+		new[] { "Title", "Title/RecoveryButton", "Title", "OnRecovery" },
+		new[] { "Title", "Title/gobjRecoveryWindow/SystemDataButton", "Title", "OnSystemDataBtn" },
+		new[] { "Title", "Title/gobjRecoveryWindow/AssetBundleButton", "Title", "OnAssetBundleBtn" },
+		new[] { "Title", "Title/gobjRecoveryWindow/CloseButton", "Title", "OnRecoveryClose" },
+		new[] { "Menu_DownLoading", "DownLoading/nameInputWindow/OkButton", "DownLoading", "OnNameDecide" },
+		new[] { "Menu_DownLoading", "DownLoading/continueLoginWindow/YesButton", "DownLoading", "OnContinueLoginYes" },
+		new[] { "Menu_DownLoading", "DownLoading/continueLoginWindow/NoButton", "DownLoading", "OnContinueLoginNo" },
+		new[] { "Menu_MakerLogo", "AssetLoader/AssetLoadWindow/gobjOkBtn", "AssetLoader/AssetLoadWindow", "OnLoadOk" },
+	};
+
+	static void WireButtons(string scene)
+	{
+		foreach (string[] b in Buttons)
+		{
+			if (b[0] != scene) continue;
+			Transform button = Node(b[1]), target = Node(b[2]);
+			if (button == null || target == null) continue;
+			UIButtonMessage m = button.gameObject.AddComponent<UIButtonMessage>();
+			m.target = target.gameObject;
+			m.functionName = b[3];
+		}
+	}
+
+	// A scene object by path (its missing children are made, as on a scene placeholder).
+	static Transform Node(string path)
+	{
+		int slash = path.IndexOf('/');
+		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+		if (root == null) return null;
+		return slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+	}
+
 	/// <summary>Gives the engine stand-in the tables and the project's resources folder (src/Resources).</summary>
 	public static void Install()
 	{
 		EngineLoop.Scenes = Table;
 		EngineLoop.Prefabs = Prefabs;
+		EngineLoop.SceneLoaded -= WireButtons;
+		EngineLoop.SceneLoaded += WireButtons;
 		if (string.IsNullOrEmpty(Resources.Root))
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
