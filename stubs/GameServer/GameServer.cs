@@ -186,8 +186,9 @@ public partial class GameServer
 		lock (Lock) Calls.Add(path);
 		if (path.StartsWith(new Uri(DefineURL.AssetBundleURL).AbsolutePath))
 		{
-			// An asset bundle: no art is shipped, any bytes stand for it.
-			return Encoding.ASCII.GetBytes("UnityFS placeholder " + path);
+			// An asset bundle: no art is shipped, any bytes stand for it; one whose text assets are shipped
+			// (data/bundles/<name>/) comes as a zip archive of them.
+			return Bundle(Path.GetFileNameWithoutExtension(path)) ?? Encoding.ASCII.GetBytes("UnityFS placeholder " + path);
 		}
 		if (!handlers.TryGetValue(path, out MethodInfo handler))
 		{
@@ -299,6 +300,20 @@ public partial class GameServer
 	{
 		string dir = Path.Combine(AppContext.BaseDirectory, "GameServerData");
 		return JsonNode.Parse(File.ReadAllText(Path.Combine(dir, name)));
+	}
+
+	/// <summary>The zip archive of data/bundles/name/, null when there is none.</summary>
+	public static byte[] Bundle(string name)
+	{
+		string dir = Path.Combine(AppContext.BaseDirectory, "GameServerData", "bundles", name);
+		if (!Directory.Exists(dir)) return null;
+		using (MemoryStream ms = new MemoryStream())
+		{
+			using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
+				foreach (string f in Directory.GetFiles(dir))
+					using (Stream e = zip.CreateEntry(Path.GetFileName(f)).Open()) { byte[] b = File.ReadAllBytes(f); e.Write(b, 0, b.Length); }
+			return ms.ToArray();
+		}
 	}
 
 	public Player NewPlayer(string uuid)
