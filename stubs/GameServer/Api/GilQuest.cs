@@ -70,6 +70,7 @@ public partial class GameServer
 				["stamina"] = (int)q["stamina"], ["battle_num"] = q["round"] != null ? (int)q["round"] : 1,
 				["element"] = new JsonArray(0, 0, 0, 0, 0, 0), ["gil_min"] = (int)q["gil"] / 10, ["gil_max"] = (int)q["gil"] / 2,
 				["text_op"] = q["detail_text"] != null ? (string)q["detail_text"] : string.Empty, ["text_ed"] = string.Empty, ["clear_num"] = 0,
+				["clear_reward"] = new JsonArray(), ["drop_item"] = new JsonArray(),
 			});
 		}
 		if (info.Count == 0) return Reply.Error(0);
