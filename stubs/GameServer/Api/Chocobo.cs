@@ -384,7 +384,8 @@ public partial class GameServer
 		return r;
 	}
 
-	/// <summary>The map test scene: the floors one after another, with the items of the dungeon.</summary>
+	/// <summary>The map test scene: the floors one after another, each a run of its own (no party) so that the
+	/// pickups on it are taken, with the items of the dungeon.</summary>
 	[Api("CHOCOBO_MAP_TEST")]
 	Reply ChocoboMapTest(Request req)
 	{
@@ -393,9 +394,10 @@ public partial class GameServer
 		int floors = d["floors"].AsArray().Count;
 		int floor = run.TestFloor % floors + 1;
 		run.TestFloor++;
-		ChocoboRun test = new ChocoboRun { TryNum = run.TestFloor };
-		EnterFloor(test, d, floor);
-		JsonObject map = MapData(test, d, floor, false);
+		run.Playing = true;
+		run.TryNum = run.TestFloor;
+		EnterFloor(run, d, floor);
+		JsonObject map = MapData(run, d, floor, false);
 		JsonObject ev = d["m_chocobo"].DeepClone().AsObject();
 		JsonArray items = new JsonArray();
 		foreach (JsonNode i in d["m_chocobo_item"].AsArray())
