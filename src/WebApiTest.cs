@@ -32,6 +32,14 @@ public class WebApiTest : MonoBehaviour
 
 	private void createSuccess(Dictionary<string, object> ret_data)
 	{
+		if (ret_data.ContainsKey("nativeUserId"))
+		{
+			MenuCommon.UserCore.NativeUserID = Convert.ToUInt32(ret_data["nativeUserId"]);
+		}
+		if (ret_data.ContainsKey("session_id"))
+		{
+			MenuCommon.UserCore.SessionID = Convert.ToString(ret_data["session_id"]);
+		}
 		if (finishCallback != null)
 		{
 			finishCallback();
