@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The chocobo map, multi-play, the mansion and gil quests (part modes-chocobo-multi).</summary>
+public class ChocoboMultiTests : IDisposable
+{
+	readonly GameServer server = Game.StartServer();
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	const string Grid = "ChocoboMap(Clone)/MapRoot/goGrid/";
+
+	// The map test scene with a player whose save is on the device: it logs in and loads the first floor.
+	ChocoboMap StartMapTest(out GameServer.Player player)
+	{
+		Game.Start("ChocoboMapTest");		// no save on the device yet: the scene waits
+		player = server.NewPlayer("chocobo-tester");
+		MenuCommon.InitUserData(true);
+		MenuCommon.UserSave.Uuid = player.Uuid;
+		SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
+		Game.Start("ChocoboMapTest", keepData: true);
+		ChocoboMap map = null;
+		Assert.True(EngineLoop.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<ChocoboMap>()) != null && map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 600));
+		EngineLoop.RunFrames(2);
+		return map;
+	}
+
+	static bool Arrived(ChocoboMap map, int x, int y)
+	{
+		return map.NowChipX == x && map.NowChipY == y && !map.isChocoboMove;
+	}
+
+	[Fact]
+	public void TheMapWalksToATappedChipAndTheItemPickedUpOnTheWayGoesToTheServer()
+	{
+		GameServer.Player player;
+		ChocoboMap map = StartMapTest(out player);
+		Assert.Equal(1, map.NowChipX);
+		Assert.Equal(1, map.NowChipY);
+		Assert.Equal("1", map.miniMap.ulFloorNum.text);
+		Assert.NotNull(GameObject.Find(Grid + "MapObj_3_1"));
+
+		Assert.True(EngineLoop.Tap(Grid + "Chip4_1"));
+		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 4, 1), 300));
+		Assert.True(EngineLoop.RunUntil(() => server.Chocobo[player.Uuid].Bag.Count == 1, 120));
+
+		// The potion at (3,1) was picked up on the way: gone from the map, in the bag on the server.
+		Assert.Null(GameObject.Find(Grid + "MapObj_3_1"));
+		Assert.Equal(2, (int)server.Chocobo[player.Uuid].Bag[0]["iid"]);
+		Assert.Contains("3_1", server.Chocobo[player.Uuid].Taken);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AWallIsNotWalkedToAndAnExitAsksFirstThenLeadsToTheNextFloor()
+	{
+		GameServer.Player player;
+		ChocoboMap map = StartMapTest(out player);
+
+		// A wall: the red marker, no move.
+		Assert.True(EngineLoop.Tap(Grid + "Chip5_1"));
+		EngineLoop.RunFrames(2);
+		Assert.True(map.goDNSelect.activeSelf);
+		Assert.Equal(1, map.NowChipX);
+
+		// The exit at (3,5): the walk stops beside it and asks.
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UtilityWindow/Camera/Anchor/Window_YESNO") != null, 600));
+		Assert.Equal(1, Math.Abs(map.NowChipX - 3) + Math.Abs(map.NowChipY - 5));
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+
+		// On it: the teleport, the fade, and the test scene loads the next floor.
+		Assert.True(EngineLoop.RunUntil(() => map.miniMap.ulFloorNum.text == "2", 900));
+		Assert.True(EngineLoop.RunUntil(() => map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 600));
+		Assert.Equal(2, server.Chocobo[player.Uuid].Floor);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void MapDataReadsTheChipsRowByRowAndHidesTakenObjects()
+	{
+		MapFormat.MapData map = new MapFormat.MapData();
+		map.width = 3;
+		map.height = 2;
+		map.map_data_base64 = Convert.ToBase64String(new byte[] { 0, 1, 2, 3, 4, 5 });
+		map.Cnv64ToByte();
+		map.dicMapObj = new Dictionary<string, MapFormat.MapObject>
+		{
+			{ "1_1", new MapFormat.MapObject { type = MapFormat.MapObjectType.item, x = 1, y = 1, objId = 7, isExist = true } },
+		};
+
+		Assert.Equal(5, map.GetChipID(2, 1));
+		Assert.Equal(1, map.GetChipID(1, 0));
+		Assert.Equal(0, map.GetChipID(3, 0));		// off the map: the wall chip
+		Assert.Equal(0, map.GetChipID(-1, 1));
+		Assert.Equal(MapFormat.MapObjectType.item, map.GetObjType(1, 1));
+		Assert.Equal(7, map.GetObjID(1, 1));
+
+		map.SetMapObjExist(1, 1, false);
+		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(1, 1));
+		Assert.Equal(-1, map.GetObjID(1, 1));
+		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(0, 0));
+	}
+}
