@@ -561,6 +561,8 @@ public class Define : MonoBehaviour {
 		guidingLight,
 		aerialPulse,
 		aerialHeal,
+		enlightenment,
+		heal_for_received_damage,
 		/// <summary>
 		/// stateStart is 2, the same value as atk, so the two compare equal.
 		/// </summary>
@@ -607,6 +609,13 @@ public class Define : MonoBehaviour {
 		eventAct,	// EVENT_ACT
 
 		max,
+	}
+
+	// 装備スロット(0:武器、1～:アビリティ)
+	public enum eAbility : int
+	{
+		WEAPON = 0,
+		ABILITY1,
 	}
 
 	// スキルの攻撃タイプ
@@ -696,6 +705,8 @@ public class Define : MonoBehaviour {
 		receiveDamageUp,		//被ダメージ増加
 		debuffErase,
 		lymmentOverDamage,		// リメントダメージアップ専用
+		LymmentDown,			// リメントゲージダウン
+		shootoverlaid,			// 撃ち抜かれ
 	
 		max,
 	}
@@ -988,5 +999,34 @@ public class Define : MonoBehaviour {
 		s048_Meikyo = 48,
 		s049_Encouraged = 49,
 		max,
+	}
+
+	// 入力演出の状態
+	public static class State
+	{
+		public const int Init = 0;
+		public const int Main = 1;
+		public const int Next = 2;
+	}
+
+	// パーティの並び（フレンドはゲスト枠）
+	public enum ePartyEnemy : int
+	{
+		Friend = GuestPartyId,
+		TotalNum = PartyMax,
+	}
+
+	public enum eJobId : int
+	{
+		Ninja = 106,
+		Samurai = 110,
+	}
+
+	// デバッグ無敵の対象
+	public enum eInvincibleMode : int
+	{
+		none = 0,
+		player,
+		enemy,
 	}
 }
