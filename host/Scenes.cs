@@ -173,6 +173,8 @@ public static class Scenes
 		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
 		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
 		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
+		{ "Seq_Maintenance", new[] { "Maintenance" } },
+		{ "Seq_VersionErr", new[] { "VersionErr" } },
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
@@ -299,8 +301,6 @@ public static class Scenes
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
 
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
