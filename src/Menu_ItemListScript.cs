@@ -1385,7 +1385,7 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		window.transform.Find("Num").GetComponent<UILabel>().text = sellIDList.Count.ToString();
 		window.transform.Find("Price").GetComponent<UILabel>().text = price.ToString();
 		window.transform.Find("OKButton").GetComponent<ItemTemplateEnabledManager>().setEnabled(sellIDList.Count > 0);
-		window.transform.Find("OKButton").GetComponent<Collider>().enabled = sellIDList.Count > 0;
+		window.transform.Find("OKButton").GetComponent<BoxCollider>().enabled = sellIDList.Count > 0;
 	}
 
 	/// <summary>
@@ -1422,8 +1422,15 @@ public partial class Menu_ItemListScript : BodyMenuBase
 	{
 		MainMenuScript.closeMenuWindow();
 		MainMenuScript.dispMenuInputMask();
+		int price = 0;
+		foreach (string id in sellIDList)
+		{
+			price += MenuCommon.UserItem.PossData.ContainsKey(id) ? MenuCommon.CalcSellPrice_Item(MenuCommon.UserItem.PossData[id]) : MenuCommon.CalcSellPrice_Character(MenuCommon.UserUnit.PossData[id]);
+		}
+		// 売った後の所持ギルも送ってサーバーに保存させる
 		Dictionary<string, object> post = new Dictionary<string, object>();
 		post.Add(key, string.Join(",", sellIDList.ToArray()));
+		post.Add("gil", MenuCommon.UserPoint.Gil + price);
 		API_Access access = gameObject.AddComponent<API_Access>();
 		access.StartAccess(url, post, sellSuccess, sellFailure, false, false);
 	}
@@ -1546,7 +1553,7 @@ public partial class Menu_ItemListScript : BodyMenuBase
 			if (!obj.GetComponent<DisableDisplayLabel>().isEnabled)
 			{
 				obj.GetComponent<ItemTemplateEnabledManager>().setEnabled(is_selected || !full);
-				obj.GetComponent<Collider>().enabled = is_selected || !full;
+				obj.GetComponent<BoxCollider>().enabled = is_selected || !full;
 			}
 		}
 		GameObject window = MainMenuScript.SelectMaterialObject;
