@@ -95,3 +95,87 @@ public partial class GameServer
 		return new Reply().Set("char_data", new JsonArray(chara)).Set("item_data", new JsonArray(weapon));
 	}
 }
+
+public partial class GameServer
+{
+	// ---------------------------------------------------------------- collaboration, daily missions, announcements
+
+	// No collaboration banner on the quest map: the list is not sent.
+	[Api("COLLABORATION_CHECK")]
+	Reply CollaborationCheck(Request req) { return new Reply(); }
+
+	// The reward screen of the collaboration on now (errorCode 1 for another event id).
+	[Api("COLLABORATION_INFO")]
+	Reply CollaborationInfo(Request req)
+	{
+		JsonObject c = SocialOf(req.Player).Source["collaboration"].AsObject();
+		if (DataInt(req, "event_id", -1) != (int)c["event_id"]) return new Reply().Set("errorCode", (int)Collaboration_information.CollaboErrorCode.NoEvent);
+		Reply r = new Reply();
+		foreach (string key in new[] { "category", "footer", "title", "sub_title", "info", "info2", "trade_date", "tab1", "tab2", "button2_text", "url", "play_store", "app_store" })
+			r.Set(key, (string)c[key]);
+		bool cleared = c["mission"].AsArray().Any(m => (int)m["clear"] == 1);
+		return r.Set("mission", c["mission"].DeepClone()).Set("target_mission", c["target_mission"].DeepClone())
+			.Set("asset_id", (int)c["asset_id"]).Set("accept", cleared ? 1 : 0);
+	}
+
+	// Accepting: the page to take the reward on and the message for it.
+	[Api("COLLABORATION_ACCEPT_REWARD")]
+	Reply CollaborationAccept(Request req)
+	{
+		JsonObject c = SocialOf(req.Player).Source["collaboration"].AsObject();
+		if (DataInt(req, "event_id", -1) != (int)c["event_id"]) return new Reply().Set("errorCode", (int)Collaboration_information.CollaboErrorCode.NoEvent);
+		return new Reply().Set("url", (string)c["reward_url"]).Set("message", (string)c["reward_message"]);
+	}
+
+	JsonObject DailyMission(Player p, int difficulty)
+	{
+		return SocialOf(p).Source["daily_mission"].AsArray().Select(n => n.AsObject()).FirstOrDefault(m => (int)m["difficulty"] == difficulty);
+	}
+
+	[Api("DAILYMISSION_CHECK")]
+	Reply DailyMissionCheck(Request req)
+	{
+		return new Reply().Set("mission", SocialOf(req.Player).Source["daily_mission"].DeepClone());
+	}
+
+	// Only a mission on offer (state 1) can be accepted.
+	[Api("DAILYMISSION_ACCEPT")]
+	Reply DailyMissionAccept(Request req)
+	{
+		JsonObject m = DailyMission(req.Player, DataInt(req, "difficulty", -1));
+		if (m == null || (int)m["state"] != (int)u_daily_mission.Status.Issue) return Reply.Error(0);
+		m["state"] = (int)u_daily_mission.Status.Accept;
+		return new Reply();
+	}
+
+	// Only a cleared mission (state 3) gives its reward; then it is done.
+	[Api("DAILYMISSION_REWARD")]
+	Reply DailyMissionReward(Request req)
+	{
+		Player p = req.Player;
+		JsonObject m = DailyMission(p, DataInt(req, "difficulty", -1));
+		if (m == null || (int)m["state"] != (int)u_daily_mission.Status.Clear) return Reply.Error(0);
+		m["state"] = (int)u_daily_mission.Status.Done;
+		JsonObject reward = m["reward"].AsObject();
+		JsonArray items = new JsonArray();
+		p.Data["point"]["gil"] = (int)p.Data["point"]["gil"] + (int)reward["gil"];
+		for (int i = 0; reward["item" + i + "_type"] != null; i++)
+			Give(p, SocialOf(p), new JsonObject { ["c"] = (int)reward["item" + i + "_type"], ["i"] = (int)reward["item" + i + "_id"], ["q"] = (int)reward["item" + i + "_amount"] }, items);
+		return WithPoint(new Reply().Set("item_data", items), p);
+	}
+
+	[Api("EVENT_ANNOUNCE_GET")]
+	Reply EventAnnounceGet(Request req)
+	{
+		return new Reply().Set("returnData", SocialOf(req.Player).Source["announce"].DeepClone());
+	}
+
+	// The plate and plate-puzzle notices and the scrip trade notice.
+	[Api("Info_platenotification")]
+	Reply PlateNotification(Request req)
+	{
+		SocialState s = SocialOf(req.Player);
+		bool scrip = s.Source["scrip_categories"].AsArray().Any(c => (int)c["notification"] == 1);
+		return new Reply().Set("plate", 0).Set("pictlogica", 0).Set("scrip_trade", scrip ? 1 : 0);
+	}
+}
