@@ -1249,6 +1249,11 @@ public partial class Menu_QuestScript : BodyMenuBase {
 		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ScrollActivity | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
 		MainMenuScript.setSubCategoryName(string.Empty, false);
 		MainMenuScript.hideQuestBG();
+		// 最初のお知らせなどから来たとき、チュートリアル以外はフッタを使えるようにする
+		if (!MainMenuScript.IsTutorial)
+		{
+			MainMenuScript.closeFooterInputMask();
+		}
 
 		allHide();
 		clearList();

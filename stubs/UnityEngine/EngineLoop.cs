@@ -811,6 +811,8 @@ namespace UnityEngine
 			for (Transform t = button.tr; t != null && target == null; t = t.parent)
 				if (t.gameObject.components.Any(defines)) target = t.gameObject;
 			if (target == null) target = (FindActive(typeof(MonoBehaviour)).Cast<Component>().FirstOrDefault(defines))?.gameObject;
+			// a script of the scene being built (not active yet)
+			if (target == null) target = objects.Where(g => !g.destroyed).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && defines(c))?.gameObject;
 			Component msg = button.components.FirstOrDefault(c => bm.IsInstanceOfType(c)) ?? AddComponent(button, bm, false);
 			bm.GetField("target").SetValue(msg, target);
 			bm.GetField("functionName").SetValue(msg, function);

@@ -52,14 +52,18 @@ public partial class GameServer
 		return new Reply().Set("session_id", req.Player.Session);
 	}
 
+	// The new player's name, or (from the options) a name change with the title: a name of more than 10 characters
+	// is refused (errorCode 1); an empty one leaves the name as it is (and without a title it is an error).
 	[Api("Info_setname", MasterCheck = false)]
 	Reply SetName(Request req)
 	{
-		string name = req.Get("name");
-		if (string.IsNullOrEmpty(name)) return Reply.Error(0);
-		req.Player.Name = name;
-		req.Player.Data["core"]["name"] = name;
-		return new Reply().Set("name", name);
+		string name = req.Get("name") ?? string.Empty;
+		string title = req.Get("title");
+		if (name.Length > 10) return new Reply().Set("errorCode", 1);
+		if (name.Length == 0 && title == null) return Reply.Error(0);
+		if (name.Length > 0) { req.Player.Name = name; req.Player.Data["core"]["name"] = name; }
+		if (title != null) req.Player.Data["core"]["now_title"] = DataInt(req, "title");
+		return new Reply().Set("name", req.Player.Name);
 	}
 
 	// The version, maintenance and master data checks that every API makes are all this one asks for.

@@ -61,21 +61,6 @@ public partial class GameServer
 		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
 	}
 
-	// The daily missions the player holds (none are issued here).
-	[Api("DAILYMISSION_CHECK")]
-	Reply DailyMissionCheck(Request req)
-	{
-		JsonArray missions = req.Player.Data["daily_mission"] as JsonArray ?? new JsonArray();
-		return new Reply().Set("mission", missions.DeepClone());
-	}
-
-	// No collaboration is running: the quest map is made without banners.
-	[Api("COLLABORATION_CHECK")]
-	Reply CollaborationCheck(Request req)
-	{
-		return new Reply();
-	}
-
 	// The area's background and its boss quests (the last level of the area).
 	[Api("Quest_getbgid")]
 	Reply QuestGetBgId(Request req)
