@@ -1,12 +1,11 @@
 /// <summary>
-/// 名前付きのテキストID
+/// テキストテーブル(MenuCommon.ActivityTextDataDict)の名前付きID
 /// </summary>
-public class TextID
+public static class TextID
 {
-	// 説明文(MenuCommon.ActivityTextDataDict)
 	public enum TERM_ID
 	{
-		POWER_UP = 23,	// 強化素材表示
-		ALCHEMY = 29,	// 錬金素材表示
+		ALCHEMY = 29,		// 錬金の素材
+		POWER_UP = 58,		// 強化の素材
 	}
 }
