@@ -622,6 +622,7 @@ public class Define : MonoBehaviour {
 	public enum eAbilityAttackType : int
 	{
 		attack = 0,
+		physical = attack,
 		heal,
 		summon,
 		skillBlack,

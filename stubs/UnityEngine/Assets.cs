@@ -309,7 +309,7 @@ namespace UnityEngine
 		}
 	}
 	public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; public bool freezeRotation; public Vector3 velocity; }
-	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } }
+	public class Collision { public Collider collider; public GameObject gameObject { get { return collider?.gameObject; } } public Transform transform { get { return collider?.transform; } } }
 
 	public struct Ray
 	{
