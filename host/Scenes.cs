@@ -12,11 +12,11 @@ public static class Scenes
 	{
 		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
 		{ "Title", new[] { "Title=TitleScript" } },
-		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
+		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
-			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body", "Menu Body Scene Cache",
-			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter",
+			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
+			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0>pushFooterButton",
@@ -119,6 +119,11 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
+			// the endless tower's and the Exa battle's parts: the start after the opening, the time limit and its result
+			"Initialize=QuestInitialize", "Anchor/Picross=QuestEndlessProc", "ExaTimer=ExaTimer",
+			"ExaContinueWindow=ExaContinueWindow", "ExaContinueWindow#gobjGameMain=Anchor/Picross",
+			"ExaContinueWindow/gobjBtnRetry>OnResultRetry", "ExaContinueWindow/gobjBtnEnd>OnResultEnd",
+			"ExaContinueWindow/gobjCursorL>OnCursorL", "ExaContinueWindow/gobjCursorR>OnCursorR", "ExaContinueWindow/gobjShopWindow>OnGameOverBuy",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
 			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
@@ -168,6 +173,8 @@ public static class Scenes
 		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
 		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
 		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
+		{ "Seq_Maintenance", new[] { "Maintenance" } },
+		{ "Seq_VersionErr", new[] { "VersionErr" } },
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
@@ -280,7 +287,8 @@ public static class Scenes
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton=MenuItemUtility,BoxCollider",
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton@MenuItemUtility.type=FusionDetail",
 			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton@MenuItemUtility.id=-1",
-			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton>selectMenuItem" } },
+			"Menu_Party/Anchor/FusionConfirm_Ex/FusionButton>selectMenuItem",
+			"Menu_Party/weaponMasteryMaterial=WeaponMasteryMaterial", "Menu_Party/weaponMasteryMaterial/okButton>pushOKButton" } },
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",
@@ -292,6 +300,7 @@ public static class Scenes
 			"Menu_ItemList/stockTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/stockTemplate>selectMenuItem" } },
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
+		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
 		{ "Seq_Maintenance", new[] { "Maintenance" } },
 		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
