@@ -301,8 +301,6 @@ public static class Scenes
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
 
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
