@@ -17,6 +17,7 @@ public class Define : MonoBehaviour {
 	public const int AtkAdditionMax = 5;
 	public const int GilQuestRank = 30;
 	public const int ChocoboBoxMax = 24;
+	public const int EQUIP_WEAPON_SLOT_MAX = 5;
 	public static readonly string APP_VERSION = "1.8.3";
 	public static readonly string GALBELIA_PLUGIN_PACAGE = "jp.jupiter.unitysqmkplugins";
 	public static readonly int OLD_TUTORIAL_GID = 1;
@@ -434,6 +435,22 @@ public class Define : MonoBehaviour {
 		last,
 	}
 
+	// エクサバトリアの状態
+	public enum EXSTATE : int
+	{
+		CLOSE = 0,		// 終了
+		OPEN,			// 戦闘期間
+		FESTA,			// 祝祭
+	}
+
+	// エクサバトリアのエラーコード
+	public enum EXERROR : int
+	{
+		WAIT_TO_OPEN = 200,	// 祝祭になった
+		CLOSE = 210,		// 終了した
+		NOT_ENTRY = 512,	// 参加できない
+	}
+
 	public enum eUseGemDefine : int
 	{
 		/// <summary>
@@ -592,6 +609,13 @@ public class Define : MonoBehaviour {
 		eventAct,	// EVENT_ACT
 
 		max,
+	}
+
+	// 装備スロット(0:武器、1～:アビリティ)
+	public enum eAbility : int
+	{
+		WEAPON = 0,
+		ABILITY1,
 	}
 
 	// スキルの攻撃タイプ

@@ -45,6 +45,19 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+		/// <summary>The block of blockWidth x blockHeight pixels from (x, y), row by row from the bottom.</summary>
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
+			return block;
+		}
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		{
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+		}
 		public void Apply() { }
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
@@ -138,27 +151,39 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	/// <summary>The legacy animation player. No clips are shipped, so an animation ends as soon as it is played.</summary>
+	/// <summary>The legacy animation player. No clips are shipped: an animation plays for its clip's length, or for
+	/// BlankLength seconds when it has no clip, and a looping one plays until stopped.</summary>
 	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
+		public const float BlankLength = 0.5f;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		public bool isPlaying { get { return false; } }
-		public bool IsPlaying(string name) { return false; }
+		string playing;
+		float endTime = -1f;
+		bool looping;
+		public bool isPlaying { get { return playing != null && (looping || Time.time < endTime); } }
+		public bool IsPlaying(string name) { return isPlaying && playing == name; }
 		public AnimationState this[string name]
 		{
 			get { if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name }; return s; }
 		}
-		public bool Play() { return true; }
-		public bool Play(string name) { return true; }
-		public bool Play(PlayMode mode) { return true; }
-		public bool Play(string name, PlayMode mode) { return true; }
-		public void CrossFade(string name) { }
-		public void CrossFade(string name, float fadeLength) { }
-		public void Stop() { }
-		public void Stop(string name) { }
+		public bool Play() { return Play(clip != null ? clip.name : string.Empty); }
+		public bool Play(string name)
+		{
+			AnimationClip c = states.TryGetValue(name, out AnimationState s) && s.clip != null ? s.clip : clip;
+			playing = name ?? string.Empty;
+			looping = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
+			endTime = Time.time + (c != null && c.length > 0f ? c.length : BlankLength);
+			return true;
+		}
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string name, PlayMode mode) { return Play(name); }
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void Stop() { playing = null; }
+		public void Stop(string name) { if (playing == name) playing = null; }
 		public void Rewind() { }
 		public void Rewind(string name) { }
 		public void Sample() { }
@@ -407,6 +432,7 @@ namespace UnityEngine
 			{
 				GameObject prefab = new GameObject(name, true);
 				prefab.isAsset = true;
+				if (path != null && EngineLoop.Prefabs.TryGetValue(path, out string[] entries)) EngineLoop.BuildPrefab(prefab, entries);
 				return prefab;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
@@ -434,18 +460,51 @@ namespace UnityEngine
 		public AssetBundleRequest() { Complete(); }
 	}
 
-	/// <summary>A downloaded bundle; no art is shipped, so each asset in it is a blank placeholder of the asked type.</summary>
+	/// <summary>A downloaded bundle; no art is shipped, so each asset in it is a blank placeholder of the asked type. A bundle
+	/// whose download is a zip archive lists its entries as its assets, and a text asset asked for by an entry's name
+	/// (with or without extension) holds that entry's bytes.</summary>
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public AssetBundle() { }
+		internal AssetBundle(byte[] download)
+		{
+			if (download == null || download.Length < 4 || download[0] != 'P' || download[1] != 'K') return;
+			try
+			{
+				using (var zip = new System.IO.Compression.ZipArchive(new MemoryStream(download)))
+					foreach (var e in zip.Entries)
+					{
+						if (e.FullName.EndsWith("/")) continue;
+						using (var ms = new MemoryStream()) { e.Open().CopyTo(ms); files[e.FullName.ToLowerInvariant()] = ms.ToArray(); }
+					}
+			}
+			catch (InvalidDataException) { files.Clear(); }
+		}
 		public Object mainAsset { get { return LoadAsset(name, typeof(GameObject)); } }
 		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(GameObject)); }
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
 		public Object LoadAsset(string assetName, Type type)
 		{
 			string key = assetName + "|" + type;
-			if (!assets.TryGetValue(key, out Object o) || !o) assets[key] = o = Resources.Blank(type, assetName);
+			if (!assets.TryGetValue(key, out Object o) || !o)
+			{
+				byte[] data = type == typeof(TextAsset) ? File(assetName) : null;
+				o = data != null ? new TextAsset(data) { name = Path.GetFileNameWithoutExtension(assetName) } : Resources.Blank(type, assetName);
+				assets[key] = o;
+			}
 			return o;
+		}
+		byte[] File(string assetName)
+		{
+			string want = assetName.ToLowerInvariant();
+			foreach (var f in files)
+			{
+				string file = Path.GetFileName(f.Key);
+				if (f.Key == want || file == want || Path.GetFileNameWithoutExtension(file) == want) return f.Value;
+			}
+			return null;
 		}
 		public AssetBundleRequest LoadAssetAsync(string assetName) { return new AssetBundleRequest { asset = LoadAsset(assetName) }; }
 		public AssetBundleRequest LoadAssetAsync<T>(string assetName) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(assetName) }; }
@@ -453,8 +512,8 @@ namespace UnityEngine
 		public Object Load(string assetName) { return LoadAsset(assetName); }
 		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
 		public bool Contains(string assetName) { return true; }
-		/// <summary>No art is shipped: a blank bundle lists no assets.</summary>
-		public string[] GetAllAssetNames() { return new string[0]; }
+		/// <summary>The entries of the downloaded archive; a blank bundle lists no assets.</summary>
+		public string[] GetAllAssetNames() { return files.Keys.ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 

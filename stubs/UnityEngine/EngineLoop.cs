@@ -25,6 +25,14 @@ namespace UnityEngine
 
 		/// <summary>Scene name to its root objects: "path=Type,Type" (object path and the scripts it holds; "path#Tag" gives it a tag) or "Type".</summary>
 		public static Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
+		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
+		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
+		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one),
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none, and
+		/// "path#field=target" sets a reference field of the scripts at path to the object at target (in a prefab, empty: the root).</summary>
+		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
+		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array and list fields of its scripts.</summary>
+		static Dictionary<string, int> buildArrays;
 		/// <summary>Assemblies whose scripts get blank placeholders for their unset scene references.</summary>
 		public static HashSet<string> ScriptAssemblies = new HashSet<string> { "Game" };
 		/// <summary>Exceptions that scripts threw inside a message, a coroutine or an invoke (each is printed too).</summary>
@@ -416,30 +424,66 @@ namespace UnityEngine
 			if (depth > 6 || (target is MonoBehaviour && !IsScript(target.GetType()))) return;
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				if (f.GetValue(target) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (f.GetValue(target) is Array arr && IsObjectRef(arr.GetType().GetElementType()))
+				{
+					// an array sized by the script: each empty slot gets its own placeholder child
+					for (int i = 0; i < arr.Length; i++)
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				object v = Blank(f.FieldType, f.Name, owner, depth);
 				if (v != null) f.SetValue(target, v);
 			}
 		}
 
+		static bool IsObjectRef(Type t)
+		{
+			return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface);
+		}
+
+		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
+		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner)
+		{
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
+			child.fieldPlaceholder = true;
+			if (ft == typeof(GameObject)) return child;
+			if (ft == typeof(Transform)) return child.tr;
+			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
+		}
+
 		static object Blank(Type ft, string name, Transform owner, int depth)
 		{
 			if (ft == typeof(string)) return string.Empty;
-			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft.IsArray)
+			{
+				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
+				Array a = Array.CreateInstance(ft.GetElementType(), n);
+				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
+				return a;
+			}
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(ft);
+				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
+				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth));
+				return list;
+			}
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				if (named != null)
+					return ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.gameObject.GetComponent(ft);
 				if (IsScript(ft))
 				{
-					Object existing = FindActive(ft).FirstOrDefault();
+					Object existing = (Object)InTree(owner.root.gameObject, ft) ?? FindActive(ft).FirstOrDefault();
 					if (existing != null) return existing;
 				}
-				GameObject child = MakePlaceholder(name, owner);
-				child.fieldPlaceholder = true;
-				if (ft == typeof(GameObject)) return child;
-				if (ft == typeof(Transform)) return child.tr;
-				return AddComponent(child, ft, true);
+				return PlaceholderRef(ft, name, owner);
 			}
 			if (typeof(Object).IsAssignableFrom(ft))
 				return ft.IsAbstract ? null : Activator.CreateInstance(ft, true);
@@ -636,8 +680,18 @@ namespace UnityEngine
 			}
 			List<GameObject> made = new List<GameObject>();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
+			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+			List<string> links = new List<string>();
+			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
+				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
+				int gt = entry.IndexOf('>');
+				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
+				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
 				int eq = entry.IndexOf('=');
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -646,16 +700,131 @@ namespace UnityEngine
 				if (hash >= 0) go.tag = path.Substring(hash + 1);
 				foreach (string tn in types)
 				{
-					Type t = FindType(tn.Trim());
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
 					if (t == null) { Debug.LogWarning("Scene '" + name + "': script " + tn + " is not in the build"); continue; }
 					Component c = Construct(t, go);
 					go.components.Add(c);
 					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
 				}
 			}
+			foreach (string link in links)
+			{
+				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
+				Link(ScenePath(link.Substring(0, hash), made), link.Substring(hash + 1, eq - hash - 1), ScenePath(link.Substring(eq + 1), made));
+			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
-			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
+			buildArrays = null;
+			foreach (var b in buttons) AddButton(ScenePath(b.Key, made), b.Value);
+			foreach (var v in values) SetValue(ScenePath(v.Key, made), v.Value);
+			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
+			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
+			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
+		}
+
+		/// <summary>Gives a placeholder prefab (an asset) the scripts and button messages that the prefab table names.</summary>
+		internal static void BuildPrefab(GameObject root, string[] entries)
+		{
+			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
+			List<string> links = new List<string>();
+			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+			Dictionary<string, int> arrays = ArraySizes(entries);
+			foreach (string entry in entries)
+			{
+				if (entry.EndsWith("]") && arrays.ContainsKey(entry.TrimEnd(']').Split('[')[0])) continue;
+				int at = entry.IndexOf('@');
+				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
+				int gt = entry.IndexOf('>'), eq = entry.IndexOf('=');
+				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
+				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
+				string path = eq < 0 ? string.Empty : entry.Substring(0, eq);
+				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
+				foreach (string tn in entry.Substring(eq + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
+					if (t == null) { Debug.LogWarning("Prefab '" + root.name + "': script " + tn + " is not in the build"); continue; }
+					Component c = Construct(t, go);
+					go.components.Add(c);
+					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
+				}
+			}
+			foreach (string link in links)
+			{
+				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
+				Transform at = hash == 0 ? root.tr : root.tr.Find(link.Substring(0, hash)), to = eq == link.Length - 1 ? root.tr : root.tr.Find(link.Substring(eq + 1));
+				Link(at.gameObject, link.Substring(hash + 1, eq - hash - 1), to.gameObject);
+			}
+			Dictionary<string, int> outer = buildArrays;
+			buildArrays = arrays;
+			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
+			buildArrays = outer;
+			foreach (var b in buttons) AddButton(b.Key.Length == 0 ? root : root.tr.Find(b.Key).gameObject, b.Value);
+			foreach (var v in values) SetValue(v.Key.Length == 0 ? root : root.tr.Find(v.Key).gameObject, v.Value);
+		}
+
+		/// <summary>A value that a scene or a prefab would give a script's field ("Type.field=Value": a number, true/false, an
+		/// enum name or a text); the object gets the script when it lacks it.</summary>
+		static void SetValue(GameObject go, string assignment)
+		{
+			int dot = assignment.IndexOf('.'), eq = assignment.IndexOf('=');
+			Type t = FindType(assignment.Substring(0, dot));
+			if (t == null) { Debug.LogWarning("Value for " + go.name + ": script " + assignment.Substring(0, dot) + " is not in the build"); return; }
+			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
+			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			string text = assignment.Substring(eq + 1);
+			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+				: f.FieldType == typeof(string) ? text
+				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+			f.SetValue(c, value);
+		}
+
+		/// <summary>Points the reference field of that name of the object's scripts at another object (or its component).</summary>
+		static void Link(GameObject at, string field, GameObject to)
+		{
+			foreach (MonoBehaviour mb in at.components.OfType<MonoBehaviour>())
+			{
+				FieldInfo f = mb.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to : f.FieldType == typeof(Transform) ? (object)to.tr : to.GetComponent(f.FieldType));
+			}
+		}
+
+		static Dictionary<string, int> ArraySizes(string[] entries)
+		{
+			Dictionary<string, int> sizes = new Dictionary<string, int>();
+			foreach (string entry in entries)
+			{
+				int open = entry.IndexOf('[');
+				if (open > 0 && entry.EndsWith("]") && entry.IndexOfAny(new[] { '=', '>', '/' }) < 0 && int.TryParse(entry.Substring(open + 1, entry.Length - open - 2), out int n))
+					sizes[entry.Substring(0, open)] = n;
+			}
+			return sizes;
+		}
+
+		/// <summary>The button message that a prefab or a scene would give the object: its target is the nearest object at or
+		/// above it whose scripts define the function, else an active object whose scripts define it.</summary>
+		static void AddButton(GameObject button, string function)
+		{
+			Type bm = FindType("UIButtonMessage");
+			if (bm == null) return;
+			Func<Component, bool> defines = c => c is MonoBehaviour && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+			GameObject target = null;
+			for (Transform t = button.tr; t != null && target == null; t = t.parent)
+				if (t.gameObject.components.Any(defines)) target = t.gameObject;
+			if (target == null) target = (FindActive(typeof(MonoBehaviour)).Cast<Component>().FirstOrDefault(defines))?.gameObject;
+			// a script of the scene being built (not active yet)
+			if (target == null) target = objects.Where(g => !g.destroyed).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && defines(c))?.gameObject;
+			Component msg = button.components.FirstOrDefault(c => bm.IsInstanceOfType(c)) ?? AddComponent(button, bm, false);
+			bm.GetField("target").SetValue(msg, target);
+			bm.GetField("functionName").SetValue(msg, function);
+		}
+
+		static Component InTree(GameObject root, Type type)
+		{
+			foreach (GameObject go in Descendants(root))
+				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
 		}
 
 		static GameObject ScenePath(string path, List<GameObject> made)
