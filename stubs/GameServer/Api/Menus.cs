@@ -54,11 +54,11 @@ public partial class GameServer
 
 	// ---------------------------------------------------------------- the menu's start and the quest map
 
-	// No Exa battle, endless tower or chocobo event is open on this server.
+	// The Exa battle and the endless tower are open (their top answers the festival); no chocobo event.
 	[Api("EXABATTLIA_CHECK_OPEN")]
 	Reply ExabattliaCheckOpen(Request req)
 	{
-		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
+		return new Reply().Set("exa_stat", 1).Set("mystic_stat", 1).Set("chocobo_stat", 0);
 	}
 
 	// The daily missions the player holds (none are issued here).
