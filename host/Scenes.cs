@@ -12,11 +12,11 @@ public static class Scenes
 	{
 		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
 		{ "Title", new[] { "Title=TitleScript" } },
-		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript" } },
+		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
-			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body", "Menu Body Scene Cache",
-			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter",
+			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
+			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0>pushFooterButton",
@@ -36,6 +36,7 @@ public static class Scenes
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton5@FooterMenuScript.itemType=Other",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton5>pushFooterButton",
 			"Header Footer Camera/Anchor_BottomLeft/Menu Back Button>pushBackButton",
+			"Header Footer Camera/Anchor_BottomLeft/WebView Close Button>pushWebViewCloseButton",
 			"Header Footer Camera/Anchor_BottomRight/QuestNextButton>pushQuestNextButton",
 			"Header Footer Camera/Anchor/LeaderSetting/SelectButton>pushLeaderSelectButton",
 			"Main Menu/QuickMenuObject=QuickMenu", "QuickMenuItem[15]",
@@ -155,7 +156,10 @@ public static class Scenes
 			"Menu_Others/Anchor/Others_Option/gobjPushOnBtn>OnPushOn", "Menu_Others/Anchor/Others_Option/gobjPushOffBtn>OnPushOff",
 			"Menu_Others/Anchor/Others_Option/gobjFps60Btn>OnFps60", "Menu_Others/Anchor/Others_Option/gobjFps30Btn>OnFps30",
 			"Menu_Others/Anchor/Others_NameChange/OKButton>pushNameChangeOKButton",
-			"Menu_Others/Anchor/Others_GemCheck/OKButton>pushGemRemainOK" } },
+			"Menu_Others/Anchor/Others_GemCheck/OKButton>pushGemRemainOK",
+			"Menu_Others/Anchor/Others_Information/OKButton=MenuItemUtility,BoxCollider",
+			"Menu_Others/Anchor/Others_Information/OKButton@MenuItemUtility.type=Information",
+			"Menu_Others/Anchor/Others_Information/OKButton>selectMenuItem" } },
 		{ "Menu_GuestSelect", new[] { "Menu_GuestSelect=Menu_GuestSelectScript", "Menu_GuestSelect/Anchor=UIAnchor",
 			"Menu_GuestSelect/plateTemplate=Guest_GuestDragContents,BoxCollider", "Menu_GuestSelect/plateTemplate>guestClick" } },
 		{ "Menu_Mystic", new[] { "Menu_Mystic=Menu_Mystic", "Menu_Mystic/Anchor=UIAnchor" } },
@@ -173,6 +177,8 @@ public static class Scenes
 		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
 		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
 		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
+		{ "Seq_Maintenance", new[] { "Maintenance" } },
+		{ "Seq_VersionErr", new[] { "VersionErr" } },
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
@@ -299,8 +305,6 @@ public static class Scenes
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
 	};
 
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays

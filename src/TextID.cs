@@ -6,7 +6,7 @@ public class TextID
 	// 説明文(MenuCommon.ActivityTextDataDict)
 	public enum TERM_ID
 	{
-		POWER_UP = 23,	// 強化素材表示
+		POWER_UP = 58,	// 強化素材表示
 		ALCHEMY = 29,	// 錬金素材表示
 	}
 }
