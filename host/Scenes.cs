@@ -177,8 +177,8 @@ public static class Scenes
 		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
 		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
 		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
+		{ "Seq_Maintenance", new[] { "Maintenance=" } },
+		{ "Seq_VersionErr", new[] { "VersionErr=" } },
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
