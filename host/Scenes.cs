@@ -24,7 +24,7 @@ public static class Scenes
 			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController,RecoveryController",
 			"BattleMain/gobjDamageNum=DamageNum", "BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
-			"BattleMain/PlayerChara=PlayerCharaController",
+			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,BoxCollider",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjAttackEffect=AttackEffectController",
@@ -43,7 +43,7 @@ public static class Scenes
 			"BattleMain/EnemyController/gobjCopyObject/Enemy/gobjHate=EnemyHate",
 			"BattleMain/EnemyController/gobjCopyObject/Enemy/gobjStateHitEffect=StateHitEffectController",
 			"BattleMain/EnemyController/gobjTargetLock=TargetLock",
-			"gobjAnimList[3]", "gobjDamageNum[5]",
+			"gobjAnimList[3]", "gobjDamageNum[5]", "gobjIconSet[6]", "gobjElements[6]", "gobjHpNumber[6]",
 			// the portraits beside the puzzle, the optima button, the gauges
 			"GameObj/AttributeChara=AttrCharaController", "gobjChara[5]", "gobjHideFilter[5]",
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",

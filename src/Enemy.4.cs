@@ -43,6 +43,7 @@ public partial class Enemy : MonoBehaviour
 	// パラメータ初期化
 	private void InitParam()
 	{
+		mIsInit				= true;
 		mIsLive				= true;
 		mIsLiveFast			= true;
 		mIsEnd				= false;

@@ -22,6 +22,8 @@ public class Memento : MonoBehaviour
 	private eBtnStat			mBtnStat = eBtnStat.In;
 	private bool				mIsActive = true;
 	private bool				mIsPremiumEnable;
+	private bool				mIsRollLock;		// 切り替え固定（チュートリアル）
+	private int					mTutoRollCnt = -1;	// チュートリアル中の切り替え回数
 
 	void Start()
 	{
@@ -74,7 +76,7 @@ public class Memento : MonoBehaviour
 	// オプティマの切り替え（力→知恵→祈り→守り）
 	private void OnOptimaChangeBtn()
 	{
-		if( !mIsActive ) return;
+		if( !mIsActive || mIsRollLock ) return;
 		int type = ( (int)QuestResData.memento.type + 1 ) % (int)Define.eMemento.max;
 		if( QuestResData.mementoData != null && type < QuestResData.mementoData.Length && QuestResData.mementoData[type] != null ){
 			QuestResData.memento = QuestResData.mementoData[type];
@@ -86,6 +88,33 @@ public class Memento : MonoBehaviour
 		gobjBattleMain.GetComponent<BattleMain>().SetMemento();
 		UpdatePremiumBtnContinue();
 		UpdateLabel();
+		if( mTutoRollCnt >= 0 ) mTutoRollCnt++;
+	}
+
+	// チュートリアル：ここからの切り替えを数える
+	public void TutorialSet()
+	{
+		mTutoRollCnt = 0;
+		mIsRollLock = false;
+		mIsActive = true;
+	}
+
+	// チュートリアル：切り替えを固定する
+	public void RollLock( bool isLock )
+	{
+		mIsRollLock = isLock;
+	}
+
+	// チュートリアル：1回切り替えたか
+	public bool IsTutoRollOnce()
+	{
+		return mTutoRollCnt >= 1;
+	}
+
+	// チュートリアル：一周（4つ）切り替えたか
+	public bool IsTutoRollEnd()
+	{
+		return mTutoRollCnt >= (int)Define.eMemento.max;
 	}
 
 	private void UpdateLabel()

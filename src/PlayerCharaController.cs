@@ -163,15 +163,17 @@ public class PlayerCharaController : MonoBehaviour
 		UpdateAttrAll();
 	}
 
-	// コマンドアビリティのポイント設定（使用後のリセット）
-	public void SetCommandAbilityPoint( int id, bool isReady, int abilityId = -1, bool isUpdate = true, int equipNo = -1 )
+	// コマンドアビリティのポイント設定（使用後のリセット、チュートリアルでのアビリティ設定）
+	//	type		アビリティの系統（none 以外はその系統のアビリティの時だけ）
+	public void SetCommandAbilityPoint( int id, bool isReady, int abilityId = -1, bool isUpdate = true, Define.eSorceryType type = Define.eSorceryType.none )
 	{
-		int memento = equipNo >= 0 ? equipNo : (int)QuestResData.memento.type;
+		int memento = (int)QuestResData.memento.type;
 		GameResData.CharaAbilityData data = GameResData.player[id].abilityData[memento];
 		if( abilityId >= 0 && MasterData.UnitAbilityData.ContainsKey( abilityId ) ){
 			data.Import( MasterData.UnitAbilityData[abilityId] );
 			data.isSet = true;
 		}
+		if( type != Define.eSorceryType.none && data.data.sorceryType != type ) return;
 		data.isReady = isReady;
 		GameResData.player[id].abilityCnt[memento] = isReady ? data.invocSet : 0;
 		if( isUpdate ) UpdateAttrAll();
