@@ -22,11 +22,16 @@ public static class Scenes
 			"Anchor/Picross/gobjLineEffectController=LineEffectController", "Anchor/Picross/gobjAnswerScore=AnswerSpeed",
 			// the battle: the flow, the action queue, damage numbers, messages
 			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController,RecoveryController",
-			"BattleMain/gobjDamageNum=DamageNum", "BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleBg=BattleBgController",
+			"BattleMain/gobjDamageNum=DamageNum", 
+			// the damage number's digits, each a sprite that plays its pop animation
+			"BattleMain/gobjDamageNum/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum4/Num=UISprite,UnityEngine.Animation", 
+			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
 			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon",
-			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,BoxCollider",
+			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,UnityEngine.BoxCollider",
+			// the character's animation objects, each holding its SpriteStudio root as the prefabs do
+			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList0/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList1/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList2/Root=Script_SpriteStudio_Root",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjAttackEffect=AttackEffectController",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjJobSkill=JobSkillController",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjPremiumSkill=JobSkillController",
@@ -34,7 +39,7 @@ public static class Scenes
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjStateHitEffect=StateHitEffectController",
 			// the enemies: one template, copied for the six
 			"BattleMain/EnemyController=EnemyController",
-			"BattleMain/EnemyController/gobjCopyObject/Enemy=Enemy,BattleCharaCommon,EnemySub,BoxCollider",
+			"BattleMain/EnemyController/gobjCopyObject/Enemy=Enemy,BattleCharaCommon,EnemySub,UnityEngine.BoxCollider",
 			"BattleMain/EnemyController/gobjCopyObject/Enemy/gobjEnemy=CharaMgr",
 			"BattleMain/EnemyController/gobjCopyObject/Enemy/gobjHpGauge=CharaHpGauge",
 			"BattleMain/EnemyController/gobjCopyObject/Enemy/gobjTurnGauge=EnemyTurnGauge",
@@ -49,10 +54,13 @@ public static class Scenes
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",
+			"gobjSkillIconAnime[2]",
+			"GameObj/AttributeChara/gobjChara0/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara0/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara1/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara1/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara2/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara2/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara3/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara3/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara4/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara4/gobjSkillIconAnime1=UnityEngine.Animation",
 			"GameObj/AttributeChara/gobjAbilityPanel=AbilityPanelController",
 			"GameObj/Memento=Memento,MementoMultiInput", "GameObj/Memento/gobjChangeBtn>OnOptimaChangeBtn",
 			"Gauge/BreakGauge=BreakGauge", "Gauge/Hp=HpController",
-			"MsgWindow=MsgWindow", "AbilityState=AbilityStateController",
+			"MsgWindow=MsgWindow", "MsgWindow/gobjMessage=UILabel", "gobjIcon[6]", "MsgWindow/gobjIcon0=UISprite", "MsgWindow/gobjIcon1=UISprite", "MsgWindow/gobjIcon2=UISprite", "MsgWindow/gobjIcon3=UISprite", "MsgWindow/gobjIcon4=UISprite", "MsgWindow/gobjIcon5=UISprite", 
+			"AbilityState=AbilityStateController",
 			// defeat and victory
 			"Anchor/Picross/gobjContinueWindow/Yes>OnContinueYes", "Anchor/Picross/gobjContinueWindow/No>OnContinueNo",
 			"Anchor/Picross/gobjQuestClear=QuestClearMain",

@@ -185,18 +185,33 @@ public class BattleController : MonoBehaviour
 
 	public void ResetPlayerAction()
 	{
-		mActionList.RemoveAll( a => a.actor != null && a.actor.GetComponent<PlayerChara>() != null );
+		mActionList.RemoveAll( a => IsPlayerActor( a.actor ) );
 	}
 
 	private bool IsActorMatch( ActionData a, bool isPlayer, int id )
 	{
 		if( a.actor == null ) return false;
 		if( isPlayer ){
-			PlayerChara chara = a.actor.GetComponent<PlayerChara>();
-			return chara != null && ( id == -1 || chara.GetId() == id );
+			if( !IsPlayerActor( a.actor ) ) return false;
+			return id == -1 || a.actor.GetComponent<PlayerChara>().GetId() == id;
 		}
-		Enemy enemy = a.actor.GetComponent<Enemy>();
-		return enemy != null && ( id == -1 || enemy.GetId() == id );
+		if( !IsEnemyActor( a.actor ) ) return false;
+		return id == -1 || a.actor.GetComponent<Enemy>().GetId() == id;
+	}
+
+	// 味方か敵かは BattleCharaCommon の種別で見る（どちらのスクリプトを持つかでは見ない）
+	private static bool IsPlayerActor( GameObject actor )
+	{
+		if( actor == null ) return false;
+		BattleCharaCommon common = actor.GetComponent<BattleCharaCommon>();
+		return common != null && common.IsPlayer();
+	}
+
+	private static bool IsEnemyActor( GameObject actor )
+	{
+		if( actor == null ) return false;
+		BattleCharaCommon common = actor.GetComponent<BattleCharaCommon>();
+		return common != null && !common.IsPlayer();
 	}
 
 	// 実行中か登録されているアクションがあるか
@@ -356,8 +371,8 @@ public class BattleController : MonoBehaviour
 		if( data.actor == null ) return false;
 		BattleCharaCommon common = data.actor.GetComponent<BattleCharaCommon>();
 		if( common == null ) return false;
-		PlayerChara chara = data.actor.GetComponent<PlayerChara>();
-		Enemy enemy = data.actor.GetComponent<Enemy>();
+		PlayerChara chara = common.IsPlayer() ? data.actor.GetComponent<PlayerChara>() : null;
+		Enemy enemy = common.IsPlayer() ? null : data.actor.GetComponent<Enemy>();
 
 		if( chara != null ){
 			if( !data.isForce && data.type != ActionType.eventAction && data.type != ActionType.premium ){

@@ -114,7 +114,10 @@ public class DamageController : MonoBehaviour
 		// 運10で1%、装備と会心率の加算
 		float rate = luck / 10f + status.critical + status.mementoParam.critical;
 		rate += status.criticalBonus * 100f;
-		rate += GameResData.leaderSkill == null ? 0f : LeaderSkill.GetRate( Define.eLeaderSkillOut.lo029_Critical ) - 1f;
+		// リーダースキルの会心アップは0から加算される（GameResData.LeaderSkillBonus.Initialize）
+		if( GameResData.leaderSkill != null ){
+			rate += LeaderSkill.GetRate( Define.eLeaderSkillOut.lo029_Critical ) + LeaderSkill.GetNum( Define.eLeaderSkillOut.lo029_Critical );
+		}
 		if( isPremium ){
 			rate += status.luckPremBonus;
 		}
@@ -392,7 +395,8 @@ public class DamageController : MonoBehaviour
 		float agi = status.agility + status.mementoParam.agi;
 		agi = LeaderSkill.GetCalcParam( Define.eLeaderSkillOut.lo004_AgiUp, agi );
 		float rate = agi / 20f + status.avoid + status.mementoParam.evasion;
-		rate += LeaderSkill.GetRate( Define.eLeaderSkillOut.lo028_Evasion ) - 1f;
+		// 回避アップは1.0から加算される
+		rate += LeaderSkill.GetRate( Define.eLeaderSkillOut.lo028_Evasion ) - 1f + LeaderSkill.GetNum( Define.eLeaderSkillOut.lo028_Evasion );
 		if( rate <= 0f ) return false;
 		return Random.Range( 0f, 100f ) < rate;
 	}

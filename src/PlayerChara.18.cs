@@ -1,10 +1,14 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// プレイヤーキャラクター（毎フレームの更新、移動、通常攻撃エフェクト）
 /// </summary>
 public partial class PlayerChara : MonoBehaviour
 {
+	// この行動でダメージ（AnimCallBack の damage）を入れたか。SetBaseAnim で行動ごとに戻す
+	private bool mIsAttackDamageSent;
+
 	/// <summary>
 	/// 毎フレームの更新。アニメーションの終了で攻撃や登場を終える
 	/// </summary>
@@ -15,8 +19,23 @@ public partial class PlayerChara : MonoBehaviour
 		UpdateSkill();
 		UpdateMove();
 
-		if( !mIsAnimDefault ) return;
 		CharaMgr chara = gobjCharaPosition.GetComponent<CharaMgr>();
+		if( mIsAttack && !mIsAnimDefault && ( mAnimStat == EAnim.Attack || mAnimStat == EAnim.SpAttack ) ){
+			// 通常攻撃（SetAttack）はアニメの終わりで行動を終える。ダメージはアニメのユーザーデータ「Damage」で
+			// 入るので、それが来ないまま終わったアニメ（アニメデータが無いとき）は終わりにダメージを入れる
+			if( chara.IsPlaying() || mMoveData.isActive ) return;
+			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
+			if( !mIsAttackDamageSent ){
+				AttackEffectController.ReceiveData data = new AttackEffectController.ReceiveData();
+				data.str = "Damage";
+				data.num = 0;
+				data.masterAbiId = -1;
+				ReceiveMessage( data );
+			}
+			SetBaseAnim();
+			return;
+		}
+		if( !mIsAnimDefault ) return;
 		if( chara.IsPlaying() ) return;
 		if( mMoveData.isActive ) return;
 
@@ -187,5 +206,48 @@ public partial class PlayerChara : MonoBehaviour
 		mIsResetPosition = true;
 		SetStealMove();
 		EndPremiumEventState();
+	}
+
+	/// <summary>
+	/// プレミアムスキルの演出をつなぐ（Initialize の手順3から StartCoroutine で呼ばれる）。
+	/// クエスト開始時に受け取ったアセットのバージョン（premiumData.assetversion）でバンドルを落とし、
+	/// 演出のプレハブを gobjPremiumSkill の下に置いてから JobSkillController を初期化する。
+	/// 落とせなかったときも演出なしで戦闘を続けられるように読み込み終了にする。
+	/// </summary>
+	IEnumerator JoinPremiumSkill( CharacterLoader.CharaData data )
+	{
+		GameResData.PremiumSkillData prem = GameResData.player[mId].premiumData;
+		MenuCommon.PremiumAssetVer ver = prem != null ? prem.assetversion : null;
+		if( prem != null && prem.enable && ver != null && !string.IsNullOrEmpty( ver.Directory ) && gobjPremiumSkill != null )
+		{
+			while( Caching.ready == false ){
+				yield return null;
+			}
+			WWW www = WWW.LoadFromCacheOrDownload( DefineURL.AssetBundleURL + ver.Directory + ".unity3d", ver.Version );
+			yield return www;
+			if( www.error == null && www.assetBundle != null )
+			{
+				GameObject prefab = www.assetBundle.mainAsset as GameObject;
+				if( prefab != null )
+				{
+					GameObject insObj = GameObject.Instantiate( prefab );
+					insObj.transform.parent = gobjPremiumSkill.transform;
+					insObj.transform.localScale = Vector3.one;
+					insObj.transform.localPosition = Vector3.zero;
+					insObj.SetActive( false );
+				}
+				www.assetBundle.Unload( false );
+			}
+			else
+			{
+				Utility.Log( "Premium skill download error:" + www.error );
+			}
+		}
+		if( gobjPremiumSkill != null )
+		{
+			gobjPremiumSkill.GetComponent<JobSkillController>().Initialize( this.gameObject,
+				data != null ? data.baseMaterial : null, data != null ? data.weaponMaterial : null, matWeaponEffect );
+		}
+		mIsFinishLoadPrmeium = true;
 	}
 }

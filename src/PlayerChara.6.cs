@@ -314,6 +314,7 @@ public partial class PlayerChara : MonoBehaviour
         mAnimStat = EAnim.Stand;
         mIsAttack = false;
         mPlayCaInterrupt = true;
+        mIsAttackDamageSent = false;
         // This callback always ends the action, whether or not the character is on the field.
         gameObject.GetComponent<BattleCharaCommon>().ActionEnd();
 
@@ -599,6 +600,7 @@ public partial class PlayerChara : MonoBehaviour
             break;
         
         case CharaMgr.eStatus.damage:       /// ダメージ
+            mIsAttackDamageSent = true;
             bool isCritical = false;
             mIsSplitAttack = false;
             float breakGaugeParam = 0.0f;

@@ -74,6 +74,11 @@ public class PlayerCharaController : MonoBehaviour
 				gobjPlayer[i] = obj.GetComponentInChildren<PlayerChara>().gameObject;
 			}
 			mIsInitialize = true;
+			// パーティ全体にかかる効果（アビリティ状態アイコンの枠ごと）。敵側と同じ9枠で、最初の初期化でだけ作る
+			GameResData.playerPartyEffect = new GameResData.StateEffect[9];
+			for( int i = 0; i < GameResData.playerPartyEffect.Length; i++ ){
+				GameResData.playerPartyEffect[i] = new GameResData.StateEffect();
+			}
 		}
 		for( int i = 0; i < Define.PartyMax; i++ ){
 			GameObject obj = gobjPlayer[i];
@@ -546,7 +551,8 @@ public class PlayerCharaController : MonoBehaviour
 	public void SetRevenge( GameObject counterObject, bool isAbility, bool isReflection )
 	{
 		if( counterObject == null || isReflection ) return;
-		if( counterObject.GetComponent<Enemy>() == null ) return;
+		BattleCharaCommon common = counterObject.GetComponent<BattleCharaCommon>();
+		if( common == null || common.IsPlayer() ) return;
 		foreach( PlayerChara chara in Members() ){
 			if( chara.IsDownOrDownState() ) continue;
 			chara.SetShadowFang( counterObject );

@@ -17,6 +17,7 @@ public class QuestMain : MonoBehaviour
 	public GameObject			gobjFeverBg;		// ブレイク中の背景
 	public GameObject			gobjContinueWindow;	// コンティニュー確認
 	public GameObject			gobjQuestClear;		// クリア画面
+	public GameObject			gobjMsgWindow;		// バトルのメッセージ
 	public UILabel				textContinue;		// コンティニュー確認の文言
 
 	private enum eState
@@ -160,6 +161,8 @@ public class QuestMain : MonoBehaviour
 		HpController.SetPlayerHp( totalHp, totalInt );
 		LeaderSkill.CalcUpdate();
 
+		// メッセージ窓（MsgWindow.SetMessage などの静的な窓口が使う）
+		gobjMsgWindow.GetComponent<MsgWindow>().Initialize();
 		gobjBreakGauge.GetComponent<BreakGauge>().Initialize();
 		gobjAttrChara.GetComponent<AttrCharaController>().Initialize();
 		gobjPlayerController.GetComponent<PlayerCharaController>().Initialize();

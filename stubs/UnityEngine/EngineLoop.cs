@@ -560,6 +560,9 @@ namespace UnityEngine
 				Type t = a.GetType(name, false);
 				if (t != null) return t;
 			}
+			// GetComponent("Animation") and the scene table name the engine's own components
+			// without their namespace, as Unity does.
+			if (name.IndexOf('.') < 0) return typeof(GameObject).Assembly.GetType("UnityEngine." + name, false);
 			return null;
 		}
 
