@@ -691,8 +691,10 @@ namespace UnityEngine
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
-				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
 				int eq = entry.IndexOf('=');
+				// "path#Tag=Scripts" (only scripts after '=') is a tagged object, "path#field=path" a link
+				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => FindType(tn.Trim()) != null)))
+				{ links.Add(entry); continue; }
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				int hash = path.IndexOf('#');		// "path#Tag": the object's tag

@@ -61,6 +61,14 @@ public partial class GameServer
 		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
 	}
 
+	// The footer's check of the link the app was opened with: it is never opened through a link, so no collaboration
+	// reward comes with it.
+	[Api("EventParam_checkurl")]
+	Reply EventParamCheckUrl(Request req)
+	{
+		return new Reply();
+	}
+
 	// The area's background and its boss quests (the last level of the area).
 	[Api("Quest_getbgid")]
 	Reply QuestGetBgId(Request req)
