@@ -1,5 +1,5 @@
 // The scene table: each scene the game loads, with the root objects it holds and their scripts
-// ("object path=Script,Script", "path#Tag" for a tagged object). Scenes are not written as files; a script that is not in the build yet
+// ("object path=Script,Script", "path#Tag" for a tagged object, "!path" for an object saved inactive). Scenes are not written as files; a script that is not in the build yet
 // leaves its object empty.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,9 @@ public static class Scenes
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
 			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
+			"Main Menu/HelpView=MenuHelpView", "!Main Menu/HelpView", "Main Menu/GilQuestBuyWindow=GilQuestWindow",
+			"!Main Menu/GilQuestBuyWindow", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
+			"!Header Footer Camera/Anchor_Bottom/SellWindow",
 			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",

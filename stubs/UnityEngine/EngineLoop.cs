@@ -683,10 +683,12 @@ namespace UnityEngine
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			List<string> links = new List<string>();
+			List<GameObject> inactive = new List<GameObject>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				if (entry.StartsWith("!")) { inactive.Add(ScenePath(entry.Substring(1), made)); continue; }	// "!path": saved inactive
 				int at = entry.IndexOf('@');
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
@@ -721,6 +723,7 @@ namespace UnityEngine
 			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
 			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
 			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in inactive) go.activeSelfFlag = false;
 			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
 		}
