@@ -22,10 +22,13 @@ public partial class GameServer
 		return DataFile("master.json")[special ? "QuestSData" : "QuestRData"].AsArray();
 	}
 
+	// A quest is found by its group and level, as the client finds it (Utility.getQuestStageData: the flag's table
+	// first, then the other); the menu sends special=1 for every category but events.
 	static JsonObject FindQuest(bool special, int group, int lv)
 	{
-		foreach (JsonNode q in QuestTable(special))
-			if ((int)q["gid"] == group && (int)q["lv"] == lv) return q.AsObject();
+		foreach (bool table in new[] { special, !special })
+			foreach (JsonNode q in QuestTable(table))
+				if ((int)q["gid"] == group && (int)q["lv"] == lv) return q.AsObject();
 		return null;
 	}
 
@@ -94,7 +97,7 @@ public partial class GameServer
 				int dropId = monster == null ? 0 : Int(monster["drop_id"]);
 				int rate = monster == null ? 0 : Int(monster["drop_rate"]);
 				bool drop = dropId > 0 && rnd.Next(100) < rate;
-				battleDrops.Add(new JsonObject { ["drop_item_id"] = dropId, ["drop_item_type"] = (int)Define.eItemType.material, ["drop_item_num"] = 1, ["drop_drop"] = drop });
+				battleDrops.Add(new JsonObject { ["drop_item_id"] = dropId, ["drop_item_type"] = (int)(dropId > 0 ? Define.eItemType.material : Define.eItemType.none), ["drop_item_num"] = 1, ["drop_drop"] = drop });
 			}
 			drops.Add(battleDrops);
 			gil.Add(Int(battle["get_gil"]));
