@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | tap [PATH] | key NAME | type TEXT | show | quit";
+	const string Help = "commands: frames N | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit";
 
 	public static int Main(string[] args)
 	{
@@ -22,6 +22,7 @@ public static class Program
 				case "": break;
 				case "frames": EngineLoop.RunFrames(int.TryParse(arg, out int n) ? n : 1); break;
 				case "tap": if (!EngineLoop.Tap(arg)) Console.WriteLine("no active object: " + arg); break;
+				case "hold": if (!EngineLoop.Hold(arg, 40)) Console.WriteLine("no active object: " + arg); break;
 				case "key":
 					if (!Enum.TryParse(arg, true, out KeyCode key)) { Console.WriteLine("no key: " + arg); break; }
 					Input.PressKey(key);

@@ -299,11 +299,14 @@ public static class Scenes
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",
-			"Menu_ItemList/characterTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/characterTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/characterTemplate@LongtapButton.target=null", "Menu_ItemList/characterTemplate#catalogItem=Menu_ItemList/characterTemplate",
 			"Menu_ItemList/characterTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/characterTemplate>selectMenuItem",
-			"Menu_ItemList/itemTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/itemTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/itemTemplate@LongtapButton.target=null", "Menu_ItemList/itemTemplate#catalogItem=Menu_ItemList/itemTemplate",
 			"Menu_ItemList/itemTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/itemTemplate>selectMenuItem",
-			"Menu_ItemList/stockTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/stockTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/stockTemplate@LongtapButton.target=null", "Menu_ItemList/stockTemplate#catalogItem=Menu_ItemList/stockTemplate",
 			"Menu_ItemList/stockTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/stockTemplate>selectMenuItem" } },
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },

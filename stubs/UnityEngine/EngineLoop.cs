@@ -779,7 +779,8 @@ namespace UnityEngine
 			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
 			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			string text = assignment.Substring(eq + 1);
-			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+			object value = text == "null" && !f.FieldType.IsValueType ? null	// a reference left empty (None)
+				: f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
 				: f.FieldType == typeof(string) ? text
 				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
 			f.SetValue(c, value);
@@ -864,6 +865,16 @@ namespace UnityEngine
 			Input.QueueTap(target);
 			RunFrame();
 			RunFrame();
+			return true;
+		}
+
+		/// <summary>A long press on the object at path: pressed, held for the given frames, then released.</summary>
+		public static bool Hold(string path, int frames)
+		{
+			GameObject target = FindByPath(path);
+			if (target == null) return false;
+			Input.QueueTap(target, frames);
+			RunFrames(frames + 2);
 			return true;
 		}
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
 		static bool tapQueued, tapReleasePending;
+		static int holdFrames;
 		static GameObject tapTarget;
 		static readonly List<Touch> touchList = new List<Touch>();
 		static string nextText = string.Empty;
@@ -55,7 +56,7 @@ namespace UnityEngine
 		/// <summary>Types text on the keyboard: it is the next frame's inputString.</summary>
 		public static void TypeText(string text) { nextText += text; }
 
-		internal static void QueueTap(GameObject target) { tapQueued = true; tapTarget = target; }
+		internal static void QueueTap(GameObject target, int hold = 0) { tapQueued = true; tapTarget = target; holdFrames = hold; }
 
 		internal static void BeginFrame()
 		{
@@ -69,7 +70,14 @@ namespace UnityEngine
 
 		internal static void DeliverTap()
 		{
-			if (tapReleasePending)
+			if (tapReleasePending && holdFrames > 0)
+			{
+				// a long press: still held
+				holdFrames--;
+				up.Remove(KeyCode.Mouse0); held.Add(KeyCode.Mouse0);
+				touchList.Add(new Touch { position = mousePosition, phase = TouchPhase.Stationary, tapCount = 1 });
+			}
+			else if (tapReleasePending)
 			{
 				tapReleasePending = false;
 				held.Remove(KeyCode.Mouse0); up.Add(KeyCode.Mouse0);

@@ -69,6 +69,13 @@ public partial class GameServer
 		return new Reply();
 	}
 
+	// The member list's call for the memoria achievements; the client reads nothing from the reply.
+	[Api("Info_memoriaachieve")]
+	Reply MemoriaAchieve(Request req)
+	{
+		return new Reply();
+	}
+
 	// The area's background and its boss quests (the last level of the area).
 	[Api("Quest_getbgid")]
 	Reply QuestGetBgId(Request req)
