@@ -25,7 +25,20 @@ public class Character_overfusion : API_ActionBase
 		postData.Add("material_id", material_id);
 		postData.Add("material_item_id", string.Join(",", material_item_ids.ToArray()));
 		postData.Add("over_fusion_num", Menu_PartyScript.OverFusionExecNum);
+		postData.Add("gil", MenuCommon.UserPoint.Gil - calcGil(material_id));
 		send();
+	}
+
+	/// <summary>
+	/// 必要なギル(素材の突破数加算があるときはいらない)
+	/// </summary>
+	public static int calcGil(string material_id)
+	{
+		if (MenuCommon.UserUnit.PossData[material_id].getUnitData().PlusOverFusion > 0)
+		{
+			return 0;
+		}
+		return MasterData.UnitOverFusionData[Menu_PartyScript.OverFusionExecNum - 1].Gil;
 	}
 
 	private void send()
@@ -47,7 +60,17 @@ public class Character_overfusion : API_ActionBase
 			return;
 		}
 		u_character target = MenuCommon.UserUnit.PossData[targetId];
+		// 結果画面の「前」
+		FAResult_Script.ResultBeforeLv = target.OverFusionNum;
+		FAResult_Script.ResultBeforeHP = target.getStatus(u_character.Status.HP, u_character.GetArea.ALL);
+		FAResult_Script.ResultBeforeStr = target.getStatus(u_character.Status.STR, u_character.GetArea.ALL);
+		FAResult_Script.ResultBeforeInt = target.getStatus(u_character.Status.INT, u_character.GetArea.ALL);
+		FAResult_Script.ResultBeforeAgi = target.getStatus(u_character.Status.AGI, u_character.GetArea.ALL);
+		FAResult_Script.ResultBeforeLuk = target.getStatus(u_character.Status.LUK, u_character.GetArea.ALL);
+		FAResult_Script.ResultBeforeDef = target.Def;
+		FAResult_Script.ResultBeforeMdef = target.Mdef;
 		target.OverFusionNum = Mathf.Min(Menu_PartyScript.OverFusionExecNum, target.OverFusionLimit);
+		MenuCommon.UserPoint.Gil = Convert.ToInt32(postData["gil"]);
 		MenuCommon.UserUnit.PossData.Remove(materialId);
 		foreach (string id in materialItemIds) MenuCommon.UserItem.PossData.Remove(id);
 		Menu_PartyScript.FusionTarget = target;

@@ -69,7 +69,8 @@ public class FAResult_Script : MonoBehaviour
 	void dispCharacter(u_character chara)
 	{
 		setName(chara.getUnitData().Name);
-		setLine("Lv", ResultBeforeLv, chara.Lv);
+		// オーバーフュージョンは突破段階
+		setLine("Lv", ResultBeforeLv, ResultType == FAResultType.OverFusion ? chara.OverFusionNum : chara.Lv);
 		setLine("HP", ResultBeforeHP, chara.getStatus(u_character.Status.HP, u_character.GetArea.ALL));
 		setLine("Str", ResultBeforeStr, chara.getStatus(u_character.Status.STR, u_character.GetArea.ALL));
 		setLine("Int", ResultBeforeInt, chara.getStatus(u_character.Status.INT, u_character.GetArea.ALL));

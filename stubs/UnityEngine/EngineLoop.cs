@@ -429,7 +429,7 @@ namespace UnityEngine
 				{
 					// an array sized by the script: each empty slot gets its own placeholder child
 					for (int i = 0; i < arr.Length; i++)
-						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner, true), i);
 					continue;
 				}
 				if (f.GetValue(target) != null) continue;
@@ -444,10 +444,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
-		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
-		static object PlaceholderRef(Type ft, string name, Transform owner)
+		/// one (for an array's element, also one deeper down), else a new placeholder child; with the asked component
+		/// (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner, bool deep = false)
 		{
-			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed)
+				?? (deep ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => c.name == name && !c.destroyed) : null);
 			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
 			child.fieldPlaceholder = true;
 			if (ft == typeof(GameObject)) return child;
@@ -455,27 +457,29 @@ namespace UnityEngine
 			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
 		}
 
-		static object Blank(Type ft, string name, Transform owner, int depth)
+		static object Blank(Type ft, string name, Transform owner, int depth, bool element = false)
 		{
 			if (ft == typeof(string)) return string.Empty;
 			if (ft.IsArray)
 			{
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
 				Array a = Array.CreateInstance(ft.GetElementType(), n);
-				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
+				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth, true), i);
 				return a;
 			}
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(ft);
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
-				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth));
+				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth, true));
 				return list;
 			}
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
-				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				// an element of an array or list may be made deeper down (e.g. grouped under a set)
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name)
+					?? (element ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => !c.destroyed && c.name == name) : null);
 				if (named != null)
 					return ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.gameObject.GetComponent(ft);
 				if (IsScript(ft))

@@ -219,6 +219,7 @@ public partial class GameServer
 		c["over_fusion_num"] = Int(req.Get("over_fusion_num"));
 		RemoveIds(req.Player.Data["unit"], req.Get("material_id"));
 		RemoveIds(req.Player.Data["item"], req.Get("material_item_id"));
+		req.Player.Data["point"]["gil"] = Int(req.Get("gil"));
 		return new Reply();
 	}
 
