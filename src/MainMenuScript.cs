@@ -1690,7 +1690,7 @@ public partial class MainMenuScript : MonoBehaviour
         isMenuWindowDisplay = true;
         itemDetailWindow.transform.localPosition = new Vector3(0f, 0f, -200f);
         itemDetailWindow.SetActive(true);
-        DetailItemData detail = itemDetailWindow.GetComponent<DetailItemData>();
+        DetailItemData detail = itemDetailWindow.transform.Find("Detail").GetComponent<DetailItemData>();
         detail.Button_OK.target = mainMenuScriptObject;
         detail.Button_OK.functionName = "defaultCloseItemDetailWindow";
         return detail;
