@@ -429,7 +429,7 @@ namespace UnityEngine
 				{
 					// an array sized by the script: each empty slot gets its own placeholder child
 					for (int i = 0; i < arr.Length; i++)
-						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner, true), i);
 					continue;
 				}
 				if (f.GetValue(target) != null) continue;
@@ -444,10 +444,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
-		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
-		static object PlaceholderRef(Type ft, string name, Transform owner)
+		/// one (for an array's element, also one deeper down), else a new placeholder child; with the asked component
+		/// (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner, bool deep = false)
 		{
-			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed)
+				?? (deep ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => c.name == name && !c.destroyed) : null);
 			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
 			child.fieldPlaceholder = true;
 			if (ft == typeof(GameObject)) return child;
@@ -455,27 +457,29 @@ namespace UnityEngine
 			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
 		}
 
-		static object Blank(Type ft, string name, Transform owner, int depth)
+		static object Blank(Type ft, string name, Transform owner, int depth, bool element = false)
 		{
 			if (ft == typeof(string)) return string.Empty;
 			if (ft.IsArray)
 			{
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
 				Array a = Array.CreateInstance(ft.GetElementType(), n);
-				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
+				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth, true), i);
 				return a;
 			}
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(ft);
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
-				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth));
+				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth, true));
 				return list;
 			}
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
-				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				// an element of an array or list may be made deeper down (e.g. grouped under a set)
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name)
+					?? (element ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => !c.destroyed && c.name == name) : null);
 				if (named != null)
 					return ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.gameObject.GetComponent(ft);
 				if (IsScript(ft))
@@ -686,16 +690,20 @@ namespace UnityEngine
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			List<string> links = new List<string>();
+			List<GameObject> inactive = new List<GameObject>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				if (entry.StartsWith("!")) { inactive.Add(ScenePath(entry.Substring(1), made)); continue; }	// "!path": saved inactive
 				int at = entry.IndexOf('@');
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
-				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
 				int eq = entry.IndexOf('=');
+				// "path#Tag=Scripts" (only scripts after '=') is a tagged object, "path#field=path" a link
+				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => FindType(tn.Trim()) != null)))
+				{ links.Add(entry); continue; }
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				int hash = path.IndexOf('#');		// "path#Tag": the object's tag
@@ -722,6 +730,7 @@ namespace UnityEngine
 			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
 			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
 			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in inactive) go.activeSelfFlag = false;
 			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
 		}
@@ -777,7 +786,8 @@ namespace UnityEngine
 			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
 			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			string text = assignment.Substring(eq + 1);
-			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+			object value = text == "null" && !f.FieldType.IsValueType ? null	// a reference left empty (None)
+				: f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
 				: f.FieldType == typeof(string) ? text
 				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
 			f.SetValue(c, value);
@@ -862,6 +872,16 @@ namespace UnityEngine
 			Input.QueueTap(target);
 			RunFrame();
 			RunFrame();
+			return true;
+		}
+
+		/// <summary>A long press on the object at path: pressed, held for the given frames, then released.</summary>
+		public static bool Hold(string path, int frames)
+		{
+			GameObject target = FindByPath(path);
+			if (target == null) return false;
+			Input.QueueTap(target, frames);
+			RunFrames(frames + 2);
 			return true;
 		}
 
