@@ -56,10 +56,17 @@ public partial class GameServer
 	Reply SetName(Request req)
 	{
 		string name = req.Get("name");
-		if (string.IsNullOrEmpty(name)) return Reply.Error(0);
-		req.Player.Name = name;
-		req.Player.Data["core"]["name"] = name;
-		return new Reply().Set("name", name);
+		string title = req.Get("title");
+		// the name-and-title change (others menu) may send the title alone; more than 10 characters are refused
+		if (string.IsNullOrEmpty(name) && title == null) return Reply.Error(0);
+		if (!string.IsNullOrEmpty(name) && name.Length > 10) return new Reply().Set("errorCode", 1);
+		if (!string.IsNullOrEmpty(name))
+		{
+			req.Player.Name = name;
+			req.Player.Data["core"]["name"] = name;
+		}
+		if (title != null) req.Player.Data["core"]["now_title"] = DataInt(req, "title");
+		return new Reply().Set("name", req.Player.Name);
 	}
 
 	// The version, maintenance and master data checks that every API makes are all this one asks for.

@@ -391,17 +391,6 @@ public partial class GameServer
 	[Api("MenuOther_link")]
 	Reply OtherLink(Request req) { return new Reply().Set("link", SocialOf(req.Player).Source["links"].DeepClone()); }
 
-	// A name of more than 10 characters is refused (errorCode 1); an empty one leaves the name as it is.
-	[Api("Info_setname")]
-	Reply SetName(Request req)
-	{
-		string name = req.Get("name") ?? string.Empty;
-		if (name.Length > 10) return new Reply().Set("errorCode", 1);
-		if (name.Length > 0) { req.Player.Name = name; req.Player.Data["core"]["name"] = name; }
-		req.Player.Data["core"]["now_title"] = DataInt(req, "title");
-		return new Reply();
-	}
-
 	[Api("RoonkieBonus_fetch")]
 	Reply RookieBonusFetch(Request req) { return new Reply().Set("rookie_bonus", SocialOf(req.Player).Source["rookie_bonus"].DeepClone()); }
 }

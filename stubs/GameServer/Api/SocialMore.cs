@@ -100,10 +100,6 @@ public partial class GameServer
 {
 	// ---------------------------------------------------------------- collaboration, daily missions, announcements
 
-	// No collaboration banner on the quest map: the list is not sent.
-	[Api("COLLABORATION_CHECK")]
-	Reply CollaborationCheck(Request req) { return new Reply(); }
-
 	// The reward screen of the collaboration on now (errorCode 1 for another event id).
 	[Api("COLLABORATION_INFO")]
 	Reply CollaborationInfo(Request req)
@@ -127,15 +123,11 @@ public partial class GameServer
 		return new Reply().Set("url", (string)c["reward_url"]).Set("message", (string)c["reward_message"]);
 	}
 
-	JsonObject DailyMission(Player p, int difficulty)
+	// The player's daily missions (the ones DAILYMISSION_CHECK hands out).
+	static JsonObject DailyMission(Player p, int difficulty)
 	{
-		return SocialOf(p).Source["daily_mission"].AsArray().Select(n => n.AsObject()).FirstOrDefault(m => (int)m["difficulty"] == difficulty);
-	}
-
-	[Api("DAILYMISSION_CHECK")]
-	Reply DailyMissionCheck(Request req)
-	{
-		return new Reply().Set("mission", SocialOf(req.Player).Source["daily_mission"].DeepClone());
+		JsonArray missions = p.Data["daily_mission"] as JsonArray ?? new JsonArray();
+		return missions.Select(n => n.AsObject()).FirstOrDefault(m => (int)m["difficulty"] == difficulty);
 	}
 
 	// Only a mission on offer (state 1) can be accepted.
