@@ -8,7 +8,8 @@ public class UISprite : UIWidget
 	[SerializeField] string mSpriteName = string.Empty;
 	[SerializeField] float mFillAmount = 1f;
 
-	public UIAtlas atlas { get { return mAtlas; } set { if (mAtlas != value) { mAtlas = value; mChanged = true; } } }
+	// A sprite of a scene or prefab always has its atlas; where none was given it stands for art not shipped: a blank atlas asset.
+	public UIAtlas atlas { get { if (mAtlas == null) mAtlas = Resources.Load<UIAtlas>("Atlas/NotShipped"); return mAtlas; } set { if (mAtlas != value) { mAtlas = value; mChanged = true; } } }
 	public string spriteName { get { return mSpriteName; } set { if (mSpriteName != value) { mSpriteName = value ?? string.Empty; mChanged = true; } } }
 	public float fillAmount { get { return mFillAmount; } set { float v = Mathf.Clamp01(value); if (mFillAmount != v) { mFillAmount = v; mChanged = true; } } }
 
