@@ -1,5 +1,5 @@
 // The scene table: each scene the game loads, with the root objects it holds and their scripts
-// ("object path=Script,Script"). Scenes are not written as files; a script that is not in the build yet
+// ("object path=Script,Script", "path#Tag" for a tagged object). Scenes are not written as files; a script that is not in the build yet
 // leaves its object empty.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
 		{ "Title", new[] { "Title=TitleScript" } },
 		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
@@ -173,8 +173,8 @@ public static class Scenes
 		{ "Menu_Yakata", new[] { "Menu_Yakata=Menu_Yakata", "Menu_Yakata/itemTemplate=MenuItemUtility", "Menu_Yakata/itemTemplate>selectMenuItem" } },
 		{ "Menu_YakataQuest", new[] { "Menu_YakataQuest=Menu_YakataQuest" } },
 		{ "Menu_Multi", new[] { "Menu_Multi=MultiPlayMenu.Menu_Multi", "Menu_Multi/menuRoot=Menu_Root" } },
-		{ "Seq_Maintenance", new[] { "Maintenance" } },
-		{ "Seq_VersionErr", new[] { "VersionErr" } },
+		{ "Seq_Maintenance", new[] { "Maintenance=" } },
+		{ "Seq_VersionErr", new[] { "VersionErr=" } },
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
