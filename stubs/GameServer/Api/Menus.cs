@@ -54,26 +54,11 @@ public partial class GameServer
 
 	// ---------------------------------------------------------------- the menu's start and the quest map
 
-	// No Exa battle, endless tower or chocobo event is open on this server.
+	// The Exa battle and the endless tower are open (their top answers the festival); no chocobo event.
 	[Api("EXABATTLIA_CHECK_OPEN")]
 	Reply ExabattliaCheckOpen(Request req)
 	{
-		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
-	}
-
-	// The daily missions the player holds (none are issued here).
-	[Api("DAILYMISSION_CHECK")]
-	Reply DailyMissionCheck(Request req)
-	{
-		JsonArray missions = req.Player.Data["daily_mission"] as JsonArray ?? new JsonArray();
-		return new Reply().Set("mission", missions.DeepClone());
-	}
-
-	// No collaboration is running: the quest map is made without banners.
-	[Api("COLLABORATION_CHECK")]
-	Reply CollaborationCheck(Request req)
-	{
-		return new Reply();
+		return new Reply().Set("exa_stat", 1).Set("mystic_stat", 1).Set("chocobo_stat", 0);
 	}
 
 	// The area's background and its boss quests (the last level of the area).
