@@ -1,5 +1,5 @@
-// The game server's stand-in: plates (the moogle search). A search costs what its type asks (gil, gems, moogle
-// points, tickets or a mog nut, from data/social.json "plate"), gives a character drawn from the master's characters
+// The game server's stand-in: plates (the moogle search). A search costs what its type asks (gems as the master's
+// gem table says; gil, moogle points, tickets or a mog nut from data/social.json "plate"), gives a character drawn from the master's characters
 // with a plate (pictlogica) from the master's plates, and answers with the player's new totals. Type 10 only checks:
 // it answers code 50 (gems enough) or 51 (not enough) with the gems needed. A chain gives ten.
 using System;
@@ -48,13 +48,19 @@ public partial class GameServer
 		return new JsonObject { ["character"] = chara, ["pictlogica"] = new JsonObject { ["pid"] = (int)pict["id"], ["clear"] = 0 } };
 	}
 
+	// The gems a moogle search (or chain) costs, as the master's gem table tells the client.
+	static int GemCost(bool chain)
+	{
+		return (int)DataFile("master.json")["UseGemDefineData"][chain ? "plate_moogle_chain" : "plate_moogle_search"];
+	}
+
 	// What a search of this type costs: the point key and the amount; null when the type costs nothing.
 	static KeyValuePair<string, int>? PlateCost(JsonObject plate, int type, bool chain)
 	{
 		switch (type)
 		{
 			case 0: return new KeyValuePair<string, int>("gil", chain ? (int)plate["gil_chain_cost"] : 0);
-			case 1: return new KeyValuePair<string, int>("gem", chain ? (int)plate["chain_gem_cost"] : (int)plate["gem_cost"]);
+			case 1: return new KeyValuePair<string, int>("gem", GemCost(chain));
 			case 2: return new KeyValuePair<string, int>("mog_point", (int)plate["mog_point_cost"]);
 			case 3: return new KeyValuePair<string, int>("mog_gold_ticket", 1);
 			case 4: return new KeyValuePair<string, int>("mog_silver_ticket", 1);
@@ -85,7 +91,7 @@ public partial class GameServer
 		// the moogle check: how many gems the search needs, and whether the player has them
 		if (type == 10)
 		{
-			int need = chain ? (int)plate["chain_gem_cost"] : (int)plate["gem_cost"];
+			int need = GemCost(chain);
 			return Reply.Error(Point(p, "gem") >= need ? (int)Plate_get.eResult.checkGemOk : (int)Plate_get.eResult.checkGemNg)
 				.Set("needGem", need).Set("getMog", (int)plate["get_mog"]).Set("getMogID", 0);
 		}
