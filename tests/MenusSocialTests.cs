@@ -131,4 +131,103 @@ public class MenusSocialTests : IDisposable
 		Assert.Same(Plate_get.getCharData, MenuCommon.UserUnit.PossData[Plate_get.getCharData.Id]);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void AFriendRequestIsAgreedAndAMailsGiftsAreTaken()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Friend);
+		Tap("Friend_Top(Clone)/RequestListButton");
+		Tap("RequestItem0");
+		Tap("Friend_Agree(Clone)/AgreeButton");
+		Tap(Yes);
+		Assert.Contains(20002, server.SocialOf(player).Friends);
+		Tap(Ok);
+
+		MainMenuScript.changeBodyMenu("Menu_Friend", Friend_Main.GobjMyself, "setTopList");
+		Settle();
+		Tap("Friend_Top(Clone)/MailListButton");
+		Tap("MailItem0");
+		Assert.Equal("ジェムをお送りします", Friend_Main.selectMailDat.body);
+		Tap("Friend_MailWindow(Clone)/dlBtn");
+		Tap("Friend_MailItemListWindow(Clone)/getButton");
+		Tap(Ok);
+
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+		Assert.Contains(MenuCommon.UserItem.PossData.Values, i => i.Iid == 1 && i.Id.StartsWith("g"));
+		Assert.Equal(0, Friend_Main.selectMailDat.gift_num);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AGuestIsChosenForAQuestFriendsFirst()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_GuestSelect", Menu_GuestSelectScript.MenuGuestSelectScriptObject, "dispGuestSelect", null, false, true);
+		Settle();
+		Assert.Contains("Cid", EngineLoop.Show());
+		Tap("GuestItem0");
+
+		Assert.Equal("Cid", Menu_GuestSelectScript.GuestName);
+		Assert.Equal(20001u, Menu_GuestSelectScript.GuestUserID);
+		Assert.Equal(1, Menu_GuestSelectScript.GuestCharacterData.Cid);
+		Assert.True(Menu_GuestSelectScript.IsGuestFriend);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheNameIsChangedAndALongOneIsRefused()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Input.TypeText("Wakka");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.Equal("Wakka", MenuCommon.UserCore.UserName);
+
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Input.TypeText("AVeryLongName");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.NotNull(GameObject.Find("NGWarning"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ACollaborationRewardShowsItsMissionsAndHandsTheRewardPage()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_EventRewardWindow", Menu_EventRewardWindow.MenuEventRewardWindowScriptObject, "checkCollaboration", 1, false, true);
+		Settle();
+		Assert.Contains("コラボイベント", EngineLoop.Show());
+		Assert.Contains("ランク5に到達", EngineLoop.Show());
+		Tap("Menu_EventRewardWindow/AcceptButton");
+		Assert.Contains("報酬を受け取ってください", EngineLoop.Show());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ADailyMissionGivesItsRewardOnceCleared()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Quest);
+		player.Data["daily_mission"] = System.Text.Json.Nodes.JsonNode.Parse(
+			"[{\"difficulty\":1,\"state\":3,\"gid\":1,\"lv\":2,\"text1\":\"ボスを倒す\",\"reward\":{\"gil\":1000,\"ep\":0,\"ele0\":0,\"ele1\":0,\"ele2\":0,\"ele3\":0,\"ele4\":0,\"ele5\":0}}]");
+		int gil = (int)player.Data["point"]["gil"];
+		Menu_DailyMission.displayMissionDifficulty = 1;
+		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck");
+		Settle();
+		Assert.Contains("報酬受取可能", EngineLoop.Show());
+		Tap("Menu_DailyQuest/rewardButton");
+
+		Assert.Equal(gil + 1000, (int)player.Data["point"]["gil"]);
+		Assert.Equal(gil + 1000, MenuCommon.UserPoint.Gil);
+		Assert.Equal(u_daily_mission.Status.Done, MenuCommon.DailyMissionData[1].State);
+		// a done mission gives nothing more
+		Assert.False(GameObject.Find("Menu_DailyQuest").transform.Find("rewardButton").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
