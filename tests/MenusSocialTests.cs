@@ -39,8 +39,18 @@ public class MenusSocialTests : IDisposable
 	// Frames until no request is under way and the body menu stands still.
 	static void Settle(int frames = 30)
 	{
-		EngineLoop.RunUntil(() => !API_Access.AccessSemaphore && MainMenuScript.AsyncChangeAnimationObject == null, 600);
+		for (int i = 0; i < 60; i++)
+		{
+			EngineLoop.RunFrames(10);
+			if (!API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null) break;
+		}
 		EngineLoop.RunFrames(frames);
+	}
+
+	static void Type(string text)
+	{
+		Input.TypeText(text);
+		EngineLoop.RunFrames(2);
 	}
 
 	static void Tap(string path)
@@ -67,9 +77,9 @@ public class MenusSocialTests : IDisposable
 
 		Tap("FriendItem0/MailButton");
 		Tap("TitleInput");
-		Input.TypeText("Hello");
+		Type("Hello");
 		Tap("BodyInput");
-		Input.TypeText("See you");
+		Type("See you");
 		Tap("SendButton");
 		Tap(Yes);
 
@@ -182,7 +192,7 @@ public class MenusSocialTests : IDisposable
 		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
 		Settle();
 		Tap("Others_NameChange/NameInputWindow");
-		Input.TypeText("Wakka");
+		Type("Wakka");
 		Tap("Others_NameChange/OKButton");
 		Assert.Equal("Wakka", player.Name);
 		Assert.Equal("Wakka", MenuCommon.UserCore.UserName);
@@ -190,7 +200,7 @@ public class MenusSocialTests : IDisposable
 		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
 		Settle();
 		Tap("Others_NameChange/NameInputWindow");
-		Input.TypeText("AVeryLongName");
+		Type("AVeryLongName");
 		Tap("Others_NameChange/OKButton");
 		Assert.Equal("Wakka", player.Name);
 		Assert.NotNull(GameObject.Find("NGWarning"));
