@@ -170,6 +170,9 @@ public static class Scenes
 		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor" } },
+		// the plate's performance shown over the menu after a search (its script is not in the first commit)
+		{ "Enshutu_Plate", new[] { "Enshutu_Plate=" } },
+		{ "Enshutu_PlateChain", new[] { "Enshutu_PlateChain=" } },
 		{ "ChocoboMapTest", new[] { "ChocoboMapTest=ChocoboMapTest,WebApiTest" } },
 		{ "Menu_ChocoboEntrance", new[] { "Menu_ChocoboEntrance=ChocoboEntrance", "Menu_ChocoboEntrance/StartButton>pushStart",
 			"Menu_ChocoboEntrance/MissionButton>pushMission", "Menu_ChocoboEntrance/cancelButton>pushCancel", "Menu_ChocoboEntrance/openingWindow>closeOpening" } },
