@@ -123,6 +123,18 @@ public partial class GameServer
 		return new Reply().Set("url", (string)c["reward_url"]).Set("message", (string)c["reward_message"]);
 	}
 
+	// No collaboration banner on the quest map: the list is not sent.
+	[Api("COLLABORATION_CHECK")]
+	Reply CollaborationCheck(Request req) { return new Reply(); }
+
+	// The daily missions the player holds (none are issued unless the player's data has some).
+	[Api("DAILYMISSION_CHECK")]
+	Reply DailyMissionCheck(Request req)
+	{
+		JsonArray missions = req.Player.Data["daily_mission"] as JsonArray ?? new JsonArray();
+		return new Reply().Set("mission", missions.DeepClone());
+	}
+
 	// The player's daily missions (the ones DAILYMISSION_CHECK hands out).
 	static JsonObject DailyMission(Player p, int difficulty)
 	{
