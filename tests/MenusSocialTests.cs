@@ -240,4 +240,56 @@ public class MenusSocialTests : IDisposable
 		Assert.False(GameObject.Find("Menu_DailyQuest").transform.Find("rewardButton").GetComponent<UIButton>().isEnabled);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	// ---------------------------------------------------------------- rules and error paths
+
+	[Fact]
+	public void APaidPurchaseCountsItsGemsAndTheMonthsLimitRefusesTheNext()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		server.SocialOf(player).Age = 15;
+		Tap("Shop_Top(Clone)/GemShopButton");
+		StoreBilling.SetPaidForTest("gem_50");
+		Tap("ShopItem1");
+		Assert.Contains("ジェム50個を購入しました", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Equal(50, MenuCommon.UserPoint.Gem);
+		Assert.Equal(1000, server.SocialOf(player).MonthSpent);
+		Tap(Ok);
+
+		// 1,000 yen spent of a 5,000 yen month: a 9,800 yen pack is refused before any transaction
+		StoreBilling.SetPaidForTest("gem_500");
+		Tap("ShopItem2");
+		Assert.Contains("今月の購入上限(5000円)を超えるため", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Empty(server.SocialOf(player).Transactions);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// A gem pack may be bought only while this month's spending plus its price stays within the age limit
+	// (a limit of 0 or less is no limit).
+	[Theory]
+	[InlineData(0, 100000, 10000, true)]
+	[InlineData(5000, 4000, 1000, true)]
+	[InlineData(5000, 4001, 1000, false)]
+	[InlineData(20000, 0, 24000, false)]
+	public void APurchaseStaysWithinTheMonthlyLimit(int limit, int spent, int price, bool allowed)
+	{
+		Assert.Equal(allowed, ShopScript.IsInLimit(limit, spent, price));
+	}
+
+	// A scrip trade needs enough of its material, a trade left in its limit, and an end date not passed.
+	[Fact]
+	public void AScripTradeNeedsMaterialTradesLeftAndTime()
+	{
+		m_scrip_trade trade = new m_scrip_trade { MatAmount = 10, TradeLimit = 2, UserTradedNum = 1 };
+		Assert.True(Menu_ScripShop.CanTrade(trade, 10));
+		Assert.False(Menu_ScripShop.CanTrade(trade, 9));
+		trade.UserTradedNum = 2;
+		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
+		trade.TradeLimit = 0;
+		Assert.True(Menu_ScripShop.CanTrade(trade, 50));
+		trade.LimitedEnd = DateTime.Now.AddDays(-1);
+		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
+	}
 }
