@@ -1,5 +1,5 @@
 // The scene table: each scene the game loads, with the root objects it holds and their scripts
-// ("object path=Script,Script", "path#Tag" for a tagged object). Scenes are not written as files; a script that is not in the build yet
+// ("object path=Script,Script", "path#Tag" for a tagged object, "!path" for an object saved inactive). Scenes are not written as files; a script that is not in the build yet
 // leaves its object empty.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,9 @@ public static class Scenes
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
 			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
+			"Main Menu/HelpView=MenuHelpView", "!Main Menu/HelpView", "Main Menu/GilQuestBuyWindow=GilQuestWindow",
+			"!Main Menu/GilQuestBuyWindow", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
+			"!Header Footer Camera/Anchor_Bottom/SellWindow",
 			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
@@ -296,11 +299,14 @@ public static class Scenes
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",
-			"Menu_ItemList/characterTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/characterTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/characterTemplate@LongtapButton.target=null", "Menu_ItemList/characterTemplate#catalogItem=Menu_ItemList/characterTemplate",
 			"Menu_ItemList/characterTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/characterTemplate>selectMenuItem",
-			"Menu_ItemList/itemTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/itemTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/itemTemplate@LongtapButton.target=null", "Menu_ItemList/itemTemplate#catalogItem=Menu_ItemList/itemTemplate",
 			"Menu_ItemList/itemTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/itemTemplate>selectMenuItem",
-			"Menu_ItemList/stockTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel",
+			"Menu_ItemList/stockTemplate=MenuItemUtility,BoxCollider,CatalogItemOption,ItemTemplateEnabledManager,DisableDisplayLabel,LongtapButton",
+			"Menu_ItemList/stockTemplate@LongtapButton.target=null", "Menu_ItemList/stockTemplate#catalogItem=Menu_ItemList/stockTemplate",
 			"Menu_ItemList/stockTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/stockTemplate>selectMenuItem" } },
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },

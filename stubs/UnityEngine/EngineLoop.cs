@@ -683,16 +683,20 @@ namespace UnityEngine
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			List<string> links = new List<string>();
+			List<GameObject> inactive = new List<GameObject>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				if (entry.StartsWith("!")) { inactive.Add(ScenePath(entry.Substring(1), made)); continue; }	// "!path": saved inactive
 				int at = entry.IndexOf('@');
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
-				if (entry.IndexOf('#') >= 0) { links.Add(entry); continue; }
 				int eq = entry.IndexOf('=');
+				// "path#Tag=Scripts" (only scripts after '=') is a tagged object, "path#field=path" a link
+				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => FindType(tn.Trim()) != null)))
+				{ links.Add(entry); continue; }
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				int hash = path.IndexOf('#');		// "path#Tag": the object's tag
@@ -719,6 +723,7 @@ namespace UnityEngine
 			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
 			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
 			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in inactive) go.activeSelfFlag = false;
 			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
 		}
@@ -774,7 +779,8 @@ namespace UnityEngine
 			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
 			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			string text = assignment.Substring(eq + 1);
-			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
+			object value = text == "null" && !f.FieldType.IsValueType ? null	// a reference left empty (None)
+				: f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
 				: f.FieldType == typeof(string) ? text
 				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
 			f.SetValue(c, value);
@@ -859,6 +865,16 @@ namespace UnityEngine
 			Input.QueueTap(target);
 			RunFrame();
 			RunFrame();
+			return true;
+		}
+
+		/// <summary>A long press on the object at path: pressed, held for the given frames, then released.</summary>
+		public static bool Hold(string path, int frames)
+		{
+			GameObject target = FindByPath(path);
+			if (target == null) return false;
+			Input.QueueTap(target, frames);
+			RunFrames(frames + 2);
 			return true;
 		}
 
