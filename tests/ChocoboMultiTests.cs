@@ -46,11 +46,12 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal("1", map.miniMap.ulFloorNum.text);
 		Assert.NotNull(GameObject.Find(Grid + "MapObj_3_1"));
 
-		Assert.True(EngineLoop.Tap(Grid + "Chip4_1"));
-		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 4, 1), 300));
+		// The map shows the chips two around the chocobo (the screen of the stand-in): it walks there.
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_1"));
+		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 3, 1), 300));
 		Assert.True(EngineLoop.RunUntil(() => server.Chocobo[player.Uuid].Bag.Count == 1, 120));
 
-		// The potion at (3,1) was picked up on the way: gone from the map, in the bag on the server.
+		// The potion at (3,1) was picked up: gone from the map, in the bag on the server.
 		Assert.Null(GameObject.Find(Grid + "MapObj_3_1"));
 		Assert.Equal(2, (int)server.Chocobo[player.Uuid].Bag[0]["iid"]);
 		Assert.Contains("3_1", server.Chocobo[player.Uuid].Taken);
@@ -64,12 +65,18 @@ public class ChocoboMultiTests : IDisposable
 		ChocoboMap map = StartMapTest(out player);
 
 		// A wall: the red marker, no move.
-		Assert.True(EngineLoop.Tap(Grid + "Chip5_1"));
+		Assert.True(EngineLoop.Tap(Grid + "Chip2_2"));
 		EngineLoop.RunFrames(2);
 		Assert.True(map.goDNSelect.activeSelf);
 		Assert.Equal(1, map.NowChipX);
 
-		// The exit at (3,5): the walk stops beside it and asks.
+		// The exit at (3,5), down the left corridor: the walk stops beside it and asks.
+		Assert.True(EngineLoop.Tap(Grid + "Chip1_3"));
+		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 1, 3), 300));
+		Assert.True(EngineLoop.Tap(Grid + "Chip1_4"));
+		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 1, 4), 300));
+		Assert.True(EngineLoop.Tap(Grid + "Chip2_5"));
+		Assert.True(EngineLoop.RunUntil(() => Arrived(map, 2, 5), 300));
 		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UtilityWindow/Camera/Anchor/Window_YESNO") != null, 600));
 		Assert.Equal(1, Math.Abs(map.NowChipX - 3) + Math.Abs(map.NowChipY - 5));

@@ -258,7 +258,10 @@ namespace UnityEngine
 		{
 			MethodInfo[] ms = Methods(target.GetType(), name);
 			if (ms.Length == 0) return null;
-			MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue ? 1 : 0)) ?? ms[0];
+			// as Unity: the overload that takes the value, else the one without parameters
+			MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasValue ? 1 : 0)
+					&& (!hasValue || value == null ? !x.GetParameters().Any(p => p.ParameterType.IsValueType) : x.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+				?? ms.FirstOrDefault(x => x.GetParameters().Length == 0) ?? ms[0];
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { hasValue ? value : null };
 			try { return m.Invoke(target, args); }
 			catch (TargetInvocationException e) { Report(e.InnerException); }
@@ -792,7 +795,7 @@ namespace UnityEngine
 		{
 			Type bm = FindType("UIButtonMessage");
 			if (bm == null) return;
-			Func<Component, bool> defines = c => c is MonoBehaviour && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+			Func<Component, bool> defines = c => c is MonoBehaviour && Methods(c.GetType(), function).Length > 0;
 			GameObject target = null;
 			for (Transform t = button.tr; t != null && target == null; t = t.parent)
 				if (t.gameObject.components.Any(defines)) target = t.gameObject;
