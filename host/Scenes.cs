@@ -119,6 +119,9 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
+			// the chocobo dungeon: the experience after a battle, the escape button
+			"Anchor/Picross/gobjChocoboLvUp=ChocoboLvUpController", "gobjLvUpObjects[5]",
+			"BattleMain/ChocoboEscapeButton>ChocoboEscape",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
 			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections.Generic;
+using JsonFx.Json;
 
 //=============================================================================
 // クエストの進行（パズルと戦闘の切り替え、勝敗、コンティニュー、中断）
@@ -18,6 +20,7 @@ public class QuestMain : MonoBehaviour
 	public GameObject			gobjContinueWindow;	// コンティニュー確認
 	public GameObject			gobjQuestClear;		// クリア画面
 	public UILabel				textContinue;		// コンティニュー確認の文言
+	public GameObject			gobjChocoboLvUp;	// チョコボダンジョンの経験値とレベルアップ
 
 	private enum eState
 	{
@@ -33,6 +36,10 @@ public class QuestMain : MonoBehaviour
 		giveUpWait,
 		clear,
 		end,
+		chocoboMap,			// チョコボダンジョン：マップを歩いている
+		chocoboBattleStart,	// チョコボダンジョン：戦闘開始の通信待ち
+		chocoboBattleEnd,	// チョコボダンジョン：戦闘終了の通信待ち
+		chocoboLvUp,		// チョコボダンジョン：経験値の演出
 	}
 	private eState				mState = eState.init;
 	private PrsEditor.Prs_Play	mPrs;
@@ -54,8 +61,27 @@ public class QuestMain : MonoBehaviour
 	{
 		switch( mState ){
 		case eState.init:
+			if( GameResData.questData.isChocoboDungeon ){
+				ChocoboStart();
+				mState = eState.chocoboMap;
+				break;
+			}
 			InitQuest();
 			mState = eState.load;
+			break;
+
+		case eState.chocoboBattleStart:
+			UpdateChocoboBattleStart();
+			break;
+
+		case eState.chocoboBattleEnd:
+			UpdateChocoboBattleEnd();
+			break;
+
+		case eState.chocoboLvUp:
+			if( gobjChocoboLvUp.GetComponent<ChocoboLvUpController>().IsActiveUpdate() ) return;
+			gobjChocoboLvUp.SetActive( false );
+			ChocoboReturnMap();
 			break;
 
 		case eState.load:
@@ -312,18 +338,17 @@ public class QuestMain : MonoBehaviour
 		gobjBattleMain.GetComponent<BattleMain>().SetNextBattle();
 	}
 
-	// チョコボダンジョンの次のバトル
+	// チョコボダンジョンの戦闘に勝った：戦闘の終わりを送ってマップへ戻る
 	public void ChocoboNextBattle()
 	{
-		gobjBattleMain.GetComponent<BattleMain>().SetNextBattle( true );
-		gobjBattleMain.GetComponent<BattleMain>().SetChocoboNextBattle();
-		SetNextBattle( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
+		ChocoboBattleEnd( Dungeon_battleend.eStat.eEnd, ChocoboMap.eBattleEndStat.clear );
 	}
 
 	// チョコボダンジョンで逃走
 	public void ChocoboEscape()
 	{
-		SetGiveUp();
+		if( mState != eState.question && mState != eState.puzzle ) return;
+		ChocoboBattleEnd( Dungeon_battleend.eStat.eEscape, ChocoboMap.eBattleEndStat.escape );
 	}
 
 	// クエストクリア：クリア画面へ
@@ -344,6 +369,15 @@ public class QuestMain : MonoBehaviour
 	public void PlayerLose()
 	{
 		if( mState == eState.continueWait || mState == eState.giveUpWait || mState == eState.end ) return;
+		if( GameResData.questData.isChocoboDungeon ){
+			// ダンジョンでは全滅でダンジョンが終わる
+			if( mState == eState.chocoboBattleEnd ) return;
+			SceneEnable( false );
+			gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
+			gobjBattleMain.GetComponent<BattleController>().ResetStack();
+			ChocoboBattleEnd( Dungeon_battleend.eStat.eGameOver, ChocoboMap.eBattleEndStat.dead );
+			return;
+		}
 		SceneEnable( false );
 		gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
 		gobjBattleMain.GetComponent<BattleController>().ResetStack();
@@ -433,10 +467,202 @@ public class QuestMain : MonoBehaviour
 	}
 
 	//------------------------------------------------------------------------
+	// チョコボダンジョン：マップを歩き、モンスターを選ぶと戦闘、戦闘が終わるとマップへ戻る
+	private ChocoboMap			mChocoboMap;
+	private Vector4				mChocoboPos;
+	private bool				mChocoboBattled;		// 一度戦闘を始めたか（2戦目からは次のバトルとして始める）
+	private ChocoboMap.eBattleEndStat mChocoboEnd;
+	private GameObject			mChocoboApiObj;
+
+	private void ChocoboStart()
+	{
+		if( GameResData.chocoboData == null ) GameResData.chocoboData = new GameResData.ChocoboData();
+		SceneEnable( false );
+		gobjChocoboLvUp.SetActive( false );
+		ChocoboBase.evEnemyBattleTap += OnChocoboBattleTap;
+		ChocoboBase.evBattlePosition += OnChocoboBattlePosition;
+		ChocoboBase.evMapClear += OnChocoboMapClear;
+		ChocoboBase.evAfterBattleAnimEnd += OnChocoboAfterBattle;
+		Dungeon_use.evItemUse += OnChocoboItemUse;
+		ChocoboFloorStart( false );
+	}
+
+	void OnDestroy()
+	{
+		ChocoboBase.evEnemyBattleTap -= OnChocoboBattleTap;
+		ChocoboBase.evBattlePosition -= OnChocoboBattlePosition;
+		ChocoboBase.evMapClear -= OnChocoboMapClear;
+		ChocoboBase.evAfterBattleAnimEnd -= OnChocoboAfterBattle;
+		Dungeon_use.evItemUse -= OnChocoboItemUse;
+	}
+
+	// 階層の開始（初めはパーティを送る、next で次の層）
+	private void ChocoboFloorStart( bool next )
+	{
+		Dictionary<string, object> post = new Dictionary<string, object>();
+		if( next ){
+			post.Add( "next", 1 );
+		}
+		else{
+			post.Add( "party", JsonWriter.Serialize( Menu_ChocoboParty.beforeParty ) );
+			post.Add( "leader", Menu_ChocoboParty.beforeLeader );
+		}
+		if( mChocoboApiObj == null ) mChocoboApiObj = new GameObject( "dungeon_floorstart_apiobj" );
+		API_Access api = mChocoboApiObj.GetComponent<API_Access>() ?? mChocoboApiObj.AddComponent<API_Access>();
+		Menu_DownloadingScript.startIndicator();
+		api.StartAccess( DefineURL.DUNGEON_FLOOR_START, post, SuccessChocoboFloor, FailureChocoboFloor, false, false );
+	}
+
+	private void SuccessChocoboFloor( Dictionary<string, object> ret_data )
+	{
+		Menu_DownloadingScript.endIndicator();
+		if( ret_data.ContainsKey( "battle_master" ) ){
+			// ダンジョンのモンスターと戦闘（位置のマスターは無いときだけ）
+			Dictionary<string, object> master = new Dictionary<string, object>( (Dictionary<string, object>)ret_data["battle_master"] );
+			if( MasterData.BattleMonsterPositionData != null ) master.Remove( "BattleMonsterPositionData" );
+			MasterData.setMaster( master );
+		}
+		if( ret_data.ContainsKey( "chocobo_user_data" ) ){
+			ChocoboCommon.updateChocoboUserData( (Dictionary<string, object>)ret_data["chocobo_user_data"] );
+		}
+		ChocoboCommon.LeaderIndex = Menu_ChocoboParty.beforeLeader;
+		if( !mChocoboBattled ){
+			ChocoboCommon.chocoboPartyInit();
+			ChocoboCommon.chocoboStatusUpdate( (int)ChocoboCommon.ChocoboSelectType.eStart );
+		}
+		Dictionary<string, object> map = (Dictionary<string, object>)ret_data["map_data"];
+		GameResData.chocoboData.nowFloor = System.Convert.ToInt32( ((Dictionary<string, object>)map["u_map"])["floor"] );
+
+		mChocoboMap = ChocoboMap.GetInstance();
+		ChocoboMap.SetActive( true );
+		mChocoboMap.SetMapUpperPos( mChocoboMap.goAncTL.transform );
+		mChocoboMap.InitChocoboMap( OnChocoboMapReady, ret_data );
+	}
+
+	private void FailureChocoboFloor( Dictionary<string, object> ret_data )
+	{
+		Menu_DownloadingScript.endIndicator();
+		Utility.dispUtilityWindow( MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "ChocoboFloorRetry", "リトライ" );
+	}
+
+	private void ChocoboFloorRetry()
+	{
+		Utility.HideUtilityWindow();
+		ChocoboFloorStart( GameResData.chocoboData.nowFloor > 0 );
+	}
+
+	// マップの準備ができた：下の操作を出す
+	private void OnChocoboMapReady()
+	{
+		ChocoboUI.Instance.setUI( ChocoboUI.UIType.Shortcut | ChocoboUI.UIType.BoxButton | ChocoboUI.UIType.OptionButton );
+		ChocoboUI.Instance.updateShortcut();
+		ChocoboUI.Instance.updateBagIcon();
+		ChocoboUI.Instance.updateParty();
+		mState = eState.chocoboMap;
+	}
+
+	private void OnChocoboBattlePosition( Vector4 pos )
+	{
+		mChocoboPos = pos;
+	}
+
+	// モンスターとの戦闘を選んだ：敵を用意して戦闘開始を送る
+	private void OnChocoboBattleTap( int battleId )
+	{
+		if( mState != eState.chocoboMap ) return;
+		mChocoboMap.MapOperationDisable();
+		GameResData.chocoboData.bid = battleId;
+		GameResData.chocoboData.chocoboPos = new Vector2( mChocoboPos.x, mChocoboPos.y );
+		GameResData.chocoboData.targetPos = new Vector2( mChocoboPos.z, mChocoboPos.w );
+		ChocoboInitialize init = gameObject.GetComponent<ChocoboInitialize>() ?? gameObject.AddComponent<ChocoboInitialize>();
+		init.SetChocoboMonster( battleId );
+		GameObject api = new GameObject( "dungeon_battlestart_apiobj" );
+		api.AddComponent<Dungeon_battlestart>().start();
+		mState = eState.chocoboBattleStart;
+	}
+
+	private void UpdateChocoboBattleStart()
+	{
+		if( Dungeon_battlestart.result != 1 ) return;
+		ChocoboMap.SetActive( false );
+		if( !mChocoboBattled ){
+			mChocoboBattled = true;
+			InitQuest();
+			gobjChocoboLvUp.GetComponent<ChocoboLvUpController>().Initialize();
+			mState = eState.load;
+			return;
+		}
+		BattleMain battle = gobjBattleMain.GetComponent<BattleMain>();
+		battle.SetNextBattle( true );
+		battle.SetChocoboNextBattle();
+		SetNextBattle( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
+	}
+
+	// 戦闘の終わり（勝ち・全滅・逃走）を送る
+	private void ChocoboBattleEnd( Dungeon_battleend.eStat stat, ChocoboMap.eBattleEndStat endStat )
+	{
+		SceneEnable( false );
+		mChocoboEnd = endStat;
+		GameObject api = new GameObject( "dungeon_battleend_apiobj" );
+		api.AddComponent<Dungeon_battleend>().start( stat );
+		mState = eState.chocoboBattleEnd;
+	}
+
+	private void UpdateChocoboBattleEnd()
+	{
+		if( Dungeon_battleend.result == 0 ) return;
+		if( Dungeon_battleend.result == 2 ){
+			// ダンジョンが終わった
+			mChocoboEnd = ChocoboMap.eBattleEndStat.dead;
+		}
+		if( mChocoboEnd == ChocoboMap.eBattleEndStat.clear ){
+			// 経験値とレベルアップを見せてからマップへ
+			gobjChocoboLvUp.SetActive( true );
+			gobjChocoboLvUp.GetComponent<ChocoboLvUpController>().SetBaseData();
+			mState = eState.chocoboLvUp;
+			return;
+		}
+		ChocoboReturnMap();
+	}
+
+	private void ChocoboReturnMap()
+	{
+		ChocoboMap.SetActive( true );
+		ChocoboUI.Instance.updateParty();
+		mChocoboMap.BattleEnd( (int)mChocoboEnd );
+		mState = eState.chocoboMap;
+	}
+
+	// 戦闘後のマップの演出が終わった：全滅ならダンジョンの終わりへ
+	private void OnChocoboAfterBattle( int stat )
+	{
+		if( (ChocoboMap.eBattleEndStat)stat == ChocoboMap.eBattleEndStat.dead ){
+			mState = eState.end;
+			SeqList.ChocoboResult.EntryLoading();
+			return;
+		}
+		if( (ChocoboMap.eBattleEndStat)stat == ChocoboMap.eBattleEndStat.revive ){
+			mChocoboMap.MapOperationEnable();
+		}
+	}
+
+	// 階段を降りた：次の層
+	private void OnChocoboMapClear()
+	{
+		ChocoboFloorStart( true );
+	}
+
+	// アイテムで回復した
+	private void OnChocoboItemUse( int hp, float breakGauge, int remedy )
+	{
+		HpController.SetHp( hp );
+	}
+
+	//------------------------------------------------------------------------
 	// 中断データの保存
 	private void SaveResume()
 	{
-		if( GameResData.questData.isExa || GameResData.questData.isMulti ) return;
+		if( GameResData.questData.isExa || GameResData.questData.isMulti || GameResData.questData.isChocoboDungeon ) return;
 		QuestResData.resumeBattle.IsPlaying = true;
 		QuestResData.resumeBattle.BattleNum = gobjBattleMain.GetComponent<BattleController>().GetNowBattleId();
 		QuestResData.resumeBattle.battleTurn = QuestResData.battleTurn;

@@ -100,7 +100,8 @@ public partial class GameServer
 			if (run.Floor >= d["floors"].AsArray().Count) return Reply.Error(0).Set("error", 2);
 			EnterFloor(run, d, run.Floor + 1);
 		}
-		return new Reply().Set("map_data", MapData(run, d, run.Floor, true)).Set("chocobo_user_data", UserData(run));
+		return new Reply().Set("map_data", MapData(run, d, run.Floor, true)).Set("chocobo_user_data", UserData(run))
+			.Set("battle_master", d["battle_master"].DeepClone());
 	}
 
 	void StartRun(Player p, ChocoboRun run, JsonObject d, string[] party, int leader)
