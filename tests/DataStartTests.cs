@@ -44,7 +44,7 @@ public class DataStartTests : IDisposable
 		GameServer.Player player = server.Players.Values.Single();
 		Assert.Equal("Tester", player.Name);
 		Assert.Equal(player.NativeUserId, MenuCommon.UserCore.NativeUserID);
-		Assert.Equal(4, MasterData.UnitCharacterData.Count);
+		Assert.Equal(5, MasterData.UnitCharacterData.Count);
 		Assert.Equal(3, MasterData.AssetData.Count);
 		Assert.Equal(2, MenuCommon.UserUnit.PossData.Count);
 		Assert.Equal(player.Uuid, SaveLoadUtility.LoadBinary<UserData.Save>(UserData.SaveDataFileName, UserData.SaveDataCryptoKey).Uuid);
@@ -63,7 +63,7 @@ public class DataStartTests : IDisposable
 		Assert.Contains(GameServer.PathOf("Login_updatecheck"), server.Calls);
 		Assert.DoesNotContain(GameServer.PathOf("Bridge_people_create"), server.Calls);
 		// The master data came from the copy kept on the device: the server sent no table this time.
-		Assert.Equal(4, MasterData.UnitCharacterData.Count);
+		Assert.Equal(5, MasterData.UnitCharacterData.Count);
 	}
 
 	[Fact]
