@@ -61,7 +61,7 @@ public class QuestMain : MonoBehaviour
 	{
 		switch( mState ){
 		case eState.init:
-			if( GameResData.questData.isChocoboDungeon ){
+			if( Menu_PartyScript.IsChocoboDungeon ){
 				ChocoboStart();
 				mState = eState.chocoboMap;
 				break;
