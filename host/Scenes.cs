@@ -128,6 +128,9 @@ public static class Scenes
 			"ExaContinueWindow=ExaContinueWindow", "ExaContinueWindow#gobjGameMain=Anchor/Picross",
 			"ExaContinueWindow/gobjBtnRetry>OnResultRetry", "ExaContinueWindow/gobjBtnEnd>OnResultEnd",
 			"ExaContinueWindow/gobjCursorL>OnCursorL", "ExaContinueWindow/gobjCursorR>OnCursorR", "ExaContinueWindow/gobjShopWindow>OnGameOverBuy",
+			// the chocobo dungeon: the experience after a battle, the escape button
+			"Anchor/Picross/gobjChocoboLvUp=ChocoboLvUpController", "gobjLvUpObjects[5]",
+			"BattleMain/ChocoboEscapeButton>ChocoboEscape",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
 			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
