@@ -133,7 +133,7 @@ public static class Scenes
 			"BattleMain/ChocoboEscapeButton>ChocoboEscape",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
-			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
+			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjEnemy=CharaMgr", "gobjAnimList[3]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
 		{ "Exa_Success", new[] { "Exa_Success=Menu_ExaSuccess", "Exa_Success/ConfirmButton>pushConfirmButton",
 			"Exa_Success/achieveWindow=Menu_ExaSuccessAchivement", "Exa_Success/achieveWindow/ScrollOriginalObj=Menu_ExaSuccessAchiveDragContents",
 			"Exa_Success/achieveWindow/NextButton>ClickAchiveNext" } },
@@ -316,6 +316,14 @@ public static class Scenes
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
 	};
 
+	/// <summary>The assets the game loads untyped that are not prefabs (by resource path, or a downloaded bundle's main asset by
+	/// the bundle's name).</summary>
+	public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>
+	{
+		{ "Texture/Menu_HugePlate_Mask", typeof(Texture2D) }, { "Texture/Menu_HugePlate_Mask_Battle", typeof(Texture2D) },
+		{ "hugeplate_001", typeof(Texture2D) }, { "endless_title_a", typeof(Texture2D) }, { "endless_title_b", typeof(Texture2D) },
+	};
+
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
 	/// (as in the scene table, with paths from the prefab's root).</summary>
 	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
@@ -368,7 +376,7 @@ public static class Scenes
 		{ "Prefab/Exa_BreakReward", new[] { "=Menu_ExaBreakReward", "ScrollOriginalObj=Menu_ExaBreakRewardDragContents", "ScrollOriginalObj#parent=",
 			"ScrollOriginalObj>ClickItem" } },
 		{ "Prefab/Exa_Entry_Root", new[] { "=Menu_ExaEntryRoot" } },
-		{ "Prefab/Exa_Entry", new[] { "=Menu_ExaEntry", "api=API_Access", "fIcon[5]", "goItemBtn[4]", "ulItemName[4]", "ulItemPrice[4]", "usItemFrame[4]",
+		{ "Prefab/Exa_Entry", new[] { "=Menu_ExaEntry", "api=API_Access", "goMonster=CharaMgr", "gobjAnimList[3]", "fIcon[5]", "goItemBtn[4]", "ulItemName[4]", "ulItemPrice[4]", "usItemFrame[4]",
 			"usItemIcon[4]", "goItemIcon[4]", "goItemBtn0>ClickElixir", "goItemBtn1>ClickGravide", "goItemBtn2>ClickTextbook", "goItemBtn3>ClickStrong",
 			"goEntryBtn>ClickBattle", "goAssistMonsterBtn>ClickAssistMonster", "goMonsterBtnL>ClickMonsterL", "goMonsterBtnR>ClickMonsterR",
 			"goPartyEdit>ClickPartyEdhit", "goBattleEnd>ClickBattleEnd", "BuyEpButton>ClickBuyEp",
@@ -457,6 +465,7 @@ public static class Scenes
 	{
 		EngineLoop.Scenes = Table;
 		EngineLoop.Prefabs = Prefabs;
+		foreach (var asset in AssetTypes) Resources.AssetTypes[asset.Key] = asset.Value;
 		EngineLoop.SceneLoaded -= WireButtons;
 		EngineLoop.SceneLoaded += WireButtons;
 		if (string.IsNullOrEmpty(Resources.Root))

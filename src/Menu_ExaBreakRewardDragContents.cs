@@ -17,8 +17,8 @@ public class Menu_ExaBreakRewardDragContents : MonoBehaviour
 		monsterName.text = "[ffd200]"+breakreward.monDat.name+" "+breakreward.No;
 		battleTime.text = "撃破日時 " + breakreward.breakDate.ToString(2);
 		
-		// The sprite uses the gid of Menu_ExaBattlia.matMonster, not this row's monster.
-		Material mat1 = AssetLoader.GetMonsterMaterial(Menu_ExaBattlia.matMonster.monDat.gid);
+		// The sprite uses the gid of this row's monster.
+		Material mat1 = AssetLoader.GetMonsterMaterial(breakreward.monDat.gid);
 		// A copy per row, so rows do not share one material instance.
 		Material mat2 = (Material)Instantiate(mat1);
 		

@@ -19,8 +19,8 @@ public class Menu_ExaChangeMonsterDragContents : MonoBehaviour
 		// Seconds are padded to two digits, e.g. 3 min 5 s shows as 3分05秒.
 		battleTime.text = "[ff0000]バトル時間 " + m_monster.limitTime.minute.ToString()+"分"+m_monster.limitTime.second.ToString("00")+"秒";
 		
-		// The material comes from matMonster's gid, the same for every row.
-		Material mat1 = AssetLoader.GetMonsterMaterial(Menu_ExaBattlia.matMonster.monDat.gid);
+		// The material comes from this row's monster's gid.
+		Material mat1 = AssetLoader.GetMonsterMaterial(m_monster.monDat.gid);
 		// Each row gets its own material copy.
 		Material mat2 = (Material)Instantiate(mat1);
 		

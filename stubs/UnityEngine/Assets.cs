@@ -393,11 +393,14 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		public static string Root = Environment.GetEnvironmentVariable("GAME_RESOURCES");
+		/// <summary>The type of an asset that is not a prefab (a texture, a material…), which an untyped load hands back.</summary>
+		public static Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
+			if (type == null && path != null && AssetTypes.TryGetValue(path, out Type assetType)) type = assetType;
 			string key = path + "|" + type;
 			if (loaded.TryGetValue(key, out Object o) && o) return o;
 			string file = FindFile(path);
@@ -482,7 +485,7 @@ namespace UnityEngine
 			}
 			catch (InvalidDataException) { files.Clear(); }
 		}
-		public Object mainAsset { get { return LoadAsset(name, typeof(GameObject)); } }
+		public Object mainAsset { get { return LoadAsset(name, name != null && Resources.AssetTypes.TryGetValue(name, out Type t) ? t : typeof(GameObject)); } }
 		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(GameObject)); }
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
 		public Object LoadAsset(string assetName, Type type)

@@ -2,8 +2,7 @@
 // (part modes-endless-exa). It keeps the player's eP and gems, the tower run (side, block, floor, what was reached) and
 // the Exa match (the monster fought, its HP, the support items, helpers and their tokens, breaks and their rewards) in
 // memory; the event, items, monsters, missions and rankings come from data/endless_exa.json. It holds no battle rules:
-// it takes the results the client sends. eP and gems are the player's ("point": friend_point, gem); the first visit
-// gives the event's eP.
+// it takes the results the client sends. eP and gems are the player's ("point": friend_point, gem).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,8 +66,6 @@ public partial class GameServer
 				Dictionary<string, object> root = ToDict(doc.RootElement);
 				endless = (Dictionary<string, object>)root["endless"];
 				exa = (Dictionary<string, object>)root["exa"];
-				// はじめてのイベントで配るeP
-				Ep += (int)root["ep"];
 			}
 			blockFloor = (int)endless["block_floor"];
 			entryEp = (int)endless["entry_ep"];
@@ -206,8 +203,8 @@ public partial class GameServer
 						r["next_reward_open"] = 0;
 						r["next_reward_condition_text"] = next[0]["conditions_text"];
 					}
-					r["quest_bonus_kind_a"] = endless["quest_bonus_kind_a"];
-					r["quest_bonus_kind_b"] = endless["quest_bonus_kind_b"];
+					r["quest_bonus_kind_a"] = Strs((object[])endless["quest_bonus_kind_a"]);
+					r["quest_bonus_kind_b"] = Strs((object[])endless["quest_bonus_kind_b"]);
 					return Ok(r);
 				}
 				case "get-event-info":
@@ -383,6 +380,9 @@ public partial class GameServer
 			MatchStat = 0; Times = 0; gravide = 0; textbook = 0; strong = 0; assist = 0;
 			Hp = BaseHp(0);
 		}
+
+		/// <summary>A list of numbers as the client casts it (an array of texts, as the server sends them).</summary>
+		static string[] Strs(IEnumerable<object> list) { return list.Select(o => Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
 
 		static string Join(IEnumerable<object> list) { return string.Join(",", list.Select(o => Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture))); }
 
@@ -585,7 +585,7 @@ public partial class GameServer
 						Ep -= cost;
 						Times++;
 						r["monster"] = MonsterDict(); r["match"] = MatchDict(); r["monsterDats"] = List(Monster, "dat");
-						r["gem"] = Gem; r["fp"] = Ep; r["fever"] = exa["fever"];
+						r["gem"] = Gem; r["fp"] = Ep; r["fever"] = Strs((object[])exa["fever"]);
 						return Ok(r);
 					}
 					r["break"] = 0; r["bp"] = 0; r["add_ep"] = 0; r["fp"] = Ep;
@@ -615,12 +615,12 @@ public partial class GameServer
 			r["monsterDats"] = dats;
 			r["matchArray"] = Enumerable.Range(0, 3).Select(k => new Dictionary<string, object>
 			{
-				{ "lv", (int)m["lv"] + 5 * k }, { "lv_max", 0 }, { "plate", (int)m["plate"] * (1 + k) }, { "mon_id", dats.Select(x => x["id"]).ToArray() },
-				{ "hp", (MatchStat == 1 ? Hp : BaseHp(k)).Cast<object>().ToArray() }, { "pos_id", m["pos"] }, { "size", m["size"] },
+				{ "lv", (int)m["lv"] + 5 * k }, { "lv_max", 0 }, { "plate", (int)m["plate"] * (1 + k) }, { "mon_id", Strs(dats.Select(x => x["id"])) },
+				{ "hp", Strs((MatchStat == 1 ? Hp : BaseHp(k)).Cast<object>()) }, { "pos_id", Strs((object[])m["pos"]) }, { "size", Strs((object[])m["size"]) },
 			}).ToArray();
 			r["gem"] = Gem;
 			r["remTime"] = exa["rem_time"];
-			r["fever"] = exa["fever"];
+			r["fever"] = Strs((object[])exa["fever"]);
 			r["buy_ep"] = exa["buy_ep"];
 			r["ep_def"] = useEp.Select((n, i) => new Dictionary<string, object> { { "id", i }, { "ep_num", n } }).ToArray();
 			r["plate"] = PlateList();
