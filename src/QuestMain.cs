@@ -576,6 +576,11 @@ public class QuestMain : MonoBehaviour
 		GameResData.chocoboData.targetPos = new Vector2( mChocoboPos.z, mChocoboPos.w );
 		ChocoboInitialize init = gameObject.GetComponent<ChocoboInitialize>() ?? gameObject.AddComponent<ChocoboInitialize>();
 		init.SetChocoboMonster( battleId );
+		if( !mChocoboBattled ){
+			// 初めての戦闘：戦闘の準備（HPやゲージ）をしてから戦闘の状態を送る
+			InitQuest();
+			gobjChocoboLvUp.GetComponent<ChocoboLvUpController>().Initialize();
+		}
 		GameObject api = new GameObject( "dungeon_battlestart_apiobj" );
 		api.AddComponent<Dungeon_battlestart>().start();
 		mState = eState.chocoboBattleStart;
@@ -587,8 +592,6 @@ public class QuestMain : MonoBehaviour
 		ChocoboMap.SetActive( false );
 		if( !mChocoboBattled ){
 			mChocoboBattled = true;
-			InitQuest();
-			gobjChocoboLvUp.GetComponent<ChocoboLvUpController>().Initialize();
 			mState = eState.load;
 			return;
 		}

@@ -761,20 +761,27 @@ namespace UnityEngine
 			foreach (var v in values) SetValue(v.Key.Length == 0 ? root : root.tr.Find(v.Key).gameObject, v.Value);
 		}
 
-		/// <summary>A value that a scene or a prefab would give a script's field ("Type.field=Value": a number, true/false, an
-		/// enum name or a text); the object gets the script when it lacks it.</summary>
+		/// <summary>A value that a scene or a prefab would give a script's field or property ("Type.field=Value": a number,
+		/// true/false, an enum name, a text, or x,y,z for a vector, e.g. UnityEngine.Transform.localPosition); the object gets
+		/// the script when it lacks it.</summary>
 		static void SetValue(GameObject go, string assignment)
 		{
-			int dot = assignment.IndexOf('.'), eq = assignment.IndexOf('=');
+			int eq = assignment.IndexOf('='), dot = assignment.LastIndexOf('.', eq);
 			Type t = FindType(assignment.Substring(0, dot));
 			if (t == null) { Debug.LogWarning("Value for " + go.name + ": script " + assignment.Substring(0, dot) + " is not in the build"); return; }
-			Component c = go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
-			FieldInfo f = t.GetField(assignment.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Component c = t == typeof(Transform) ? go.tr : go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
+			string member = assignment.Substring(dot + 1, eq - dot - 1);
+			FieldInfo f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo p = f == null ? t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public) : null;
+			Type mt = f != null ? f.FieldType : p.PropertyType;
 			string text = assignment.Substring(eq + 1);
-			object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text)
-				: f.FieldType == typeof(string) ? text
-				: Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
-			f.SetValue(c, value);
+			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+			float[] xyz = mt == typeof(Vector3) ? text.Split(',').Select(x => float.Parse(x, inv)).ToArray() : null;
+			object value = xyz != null ? new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f)
+				: mt.IsEnum ? Enum.Parse(mt, text)
+				: mt == typeof(string) ? text
+				: Convert.ChangeType(text, mt, inv);
+			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
 		}
 
 		static Dictionary<string, int> ArraySizes(string[] entries)
