@@ -74,6 +74,9 @@ public class PlayerCharaController : MonoBehaviour
 				gobjPlayer[i] = obj.GetComponentInChildren<PlayerChara>().gameObject;
 			}
 			mIsInitialize = true;
+			// パーティにかかる状態（敵側は EnemyController が作る）
+			GameResData.playerPartyEffect = new GameResData.StateEffect[Define.PartyStateEffectMax];
+			for( int i = 0; i < GameResData.playerPartyEffect.Length; i++ ) GameResData.playerPartyEffect[i] = new GameResData.StateEffect();
 		}
 		for( int i = 0; i < Define.PartyMax; i++ ){
 			GameObject obj = gobjPlayer[i];
