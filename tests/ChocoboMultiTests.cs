@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using MultiPlayMenu;
 using Xunit;
 
 /// <summary>The chocobo map, multi-play, the mansion and gil quests (part modes-chocobo-multi).</summary>
@@ -113,5 +114,66 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(1, 1));
 		Assert.Equal(-1, map.GetObjID(1, 1));
 		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(0, 0));
+	}
+
+	// Two players in a Photon room: this client (player 0) and one played over the stand-in (player 1).
+	static PffMultiPlay.PffmpManager JoinRoomWithAnotherPlayer(out PhotonPlayer other)
+	{
+		Game.Start("Multi");
+		PhotonNetwork.autoJoinLobby = false;
+		Assert.True(PhotonNetwork.ConnectToMaster("photon-master.example", 5055, "app", Define.APP_VERSION));
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.connected, 10));
+		Assert.True(PhotonNetwork.JoinOrCreateRoom("room1", new RoomOptions { MaxPlayers = 2 }, TypedLobby.Default));
+		Assert.True(EngineLoop.RunUntil(() => PhotonNetwork.inRoom, 10));
+		other = PhotonCloud.JoinRemote("room1");
+		PffMultiPlay.PffmpDefine.PlayerIDs = new Dictionary<string, int> { { PhotonNetwork.player.ID.ToString(), 0 }, { other.ID.ToString(), 1 } };
+		PffMultiPlay.PffmpManager.GetInstance();
+		EngineLoop.RunFrames(2);
+		return PffMultiPlay.PffmpManager.GetPffmpManager();
+	}
+
+	[Fact]
+	public void TheMultiPlayManagerKeepsBothPlayersActionsPhasesAndHateInStep()
+	{
+		PhotonPlayer other;
+		PffMultiPlay.PffmpManager mp = JoinRoomWithAnotherPlayer(out other);
+		Assert.Equal(0, mp.myPlayerID);
+		Assert.True(mp.isMasterClient);
+
+		// Both enter the battle: each one's "init" reaches every client.
+		Menu_Multi.dicHate = null;
+		mp.InitBattleStart();
+		PhotonCloud.RemoteRPC(other, 1, "RPC_InitBattleStart", PhotonTargets.AllBuffered, 1);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(PffMultiPlay.ePffmpPhase.Init, mp.GetPhase(0));
+		Assert.Equal(PffMultiPlay.ePffmpPhase.Init, mp.GetPhase(1));
+
+		// Actions through the server arrive in the same order on every client.
+		int mine = mp.AddQueuePlayerA(2, PffMultiPlay.ePffmpAction.Normal);
+		PhotonCloud.RemoteRPC(other, 1, "RPC_AddQueuePlayerA", PhotonTargets.AllViaServer, 11, 1, 3, (int)PffMultiPlay.ePffmpAction.Ability);
+		Assert.Equal(0, mp.CountLocalQueuePlayerA);
+		EngineLoop.RunFrames(2);
+		Assert.Equal(2, mp.CountLocalQueuePlayerA);
+		Assert.Equal(mine, mp.FetchQueuePlayerA().Id);
+		Assert.Equal(11, mp.SearchQueuePlayerA(1, 3));
+		mp.DeleteOwnerQueuePlayerA(0);
+		Assert.Equal(1, mp.FetchQueuePlayerA().Owner);
+
+		// The phases move on together; the hate decides the enemies' target.
+		mp.SetPhaseNextAll();
+		Assert.Equal(PffMultiPlay.ePffmpPhase.MementSelect, mp.GetPhase(0));
+		Assert.Equal(PffMultiPlay.ePffmpPhase.MementSelect, mp.GetPhase(1));
+		mp.AddHateDamage(0, new[] { 5000 });								// 30 + 2 x 2
+		PhotonCloud.RemoteRPC(other, 1, "RPC_AddHatePS", PhotonTargets.AllViaServer, 1);		// 50
+		EngineLoop.RunFrames(2);
+		Assert.Equal(34, mp.hateManager.GetHate(0));
+		Assert.Equal(0, mp.hateManager.GetHateRank(1));
+		Assert.Equal(1, mp.hateManager.GetHateRank(0));
+
+		// The other player leaves: it is out of the battle.
+		PhotonCloud.LeaveRemote(other);
+		EngineLoop.RunFrames(3);
+		Assert.Equal(PffMultiPlay.ePffmpPhase.Disconnect, mp.GetPhase(1));
+		Assert.Empty(EngineLoop.Errors);
 	}
 }

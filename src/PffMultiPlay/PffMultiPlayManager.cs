@@ -226,13 +226,13 @@ namespace PffMultiPlay
                     sortHate[i, 0] = -1;
                 }
             }
-            // Swaps the pair whenever slot i holds less than slot j, for every i and j. The result
+            // Swaps the pair whenever slot i holds more than slot j, for every i and j. The result
             // ends up in descending order, and ties are not reordered.
             for (int i  = 0; i < PffmpDefine.MultiPlayerMax; i ++)
             {
                 for (int j = 0; j < PffmpDefine.MultiPlayerMax; j ++)
                 {
-                    if (i != j && sortHate[i, 1] < sortHate[j, 1])
+                    if (i != j && sortHate[i, 1] > sortHate[j, 1])
                     {
                         // 降順ソート
                         int tmp = sortHate[i, 0];

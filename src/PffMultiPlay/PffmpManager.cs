@@ -1432,6 +1432,7 @@ namespace PffMultiPlay {
 				this.hateManager.hateAtPlayerAction.Add("dmc", Menu_Multi.dicHate["damage_c"]);
 				this.hateManager.hateAtPlayerAction.Add("rc", Menu_Multi.dicHate["pray"]);
 			}
+			this.photonView.RPC("RPC_InitBattleStart", PT, new object[] { MyPlayerID });
 		}
 		[PunRPC] private void RPC_InitBattleStart(int playerID){
 			this.phaseManager.GetPlayer(playerID).phase = ePffmpPhase.Init;
