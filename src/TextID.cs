@@ -1,11 +1,12 @@
 /// <summary>
-/// テキストテーブル(MenuCommon.ActivityTextDataDict)の名前付きID
+/// 名前付きのテキストID
 /// </summary>
-public static class TextID
+public class TextID
 {
+	// 説明文(MenuCommon.ActivityTextDataDict)
 	public enum TERM_ID
 	{
-		ALCHEMY = 29,		// 錬金の素材
-		POWER_UP = 58,		// 強化の素材
+		POWER_UP = 58,	// 強化素材表示
+		ALCHEMY = 29,	// 錬金素材表示
 	}
 }

@@ -28,8 +28,8 @@ namespace UnityEngine
 		/// <summary>Prefab resource path ("Prefab/Name") to what the prefab holds, as in the scene table, with paths from
 		/// the prefab's root ("=Type" for the root itself). In both tables "path>Function" gives the object at path a button
 		/// message that sends Function to the nearest object at or above it whose scripts define it (else to an active one),
-		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none; in the prefab
-		/// table "path#field=target" sets a reference field of the scripts at path to the object at target (empty: the root).</summary>
+		/// "path@Type.field=Value" gives a script's field the value the scene would hold, and "field[N]" gives the array and list fields of that name N placeholder elements (name0, name1…) instead of none, and
+		/// "path#field=target" sets a reference field of the scripts at path to the object at target (in a prefab, empty: the root).</summary>
 		public static Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
 		/// <summary>While a scene or prefab is built: the sizes its "field[N]" entries give the array and list fields of its scripts.</summary>
 		static Dictionary<string, int> buildArrays;
@@ -432,7 +432,7 @@ namespace UnityEngine
 				{
 					// an array sized by the script: each empty slot gets its own placeholder child
 					for (int i = 0; i < arr.Length; i++)
-						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner), i);
+						if (arr.GetValue(i) == null) arr.SetValue(PlaceholderRef(arr.GetType().GetElementType(), f.Name + i, owner, true), i);
 					continue;
 				}
 				if (f.GetValue(target) != null) continue;
@@ -447,10 +447,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object a reference field stands for: the child of that name when the scene or prefab table made
-		/// one, else a new placeholder child; with the asked component (the one it holds, else a new one).</summary>
-		static object PlaceholderRef(Type ft, string name, Transform owner)
+		/// one (for an array's element, also one deeper down), else a new placeholder child; with the asked component
+		/// (the one it holds, else a new one).</summary>
+		static object PlaceholderRef(Type ft, string name, Transform owner, bool deep = false)
 		{
-			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed);
+			Transform made = owner.children.FirstOrDefault(c => c.name == name && !c.destroyed)
+				?? (deep ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => c.name == name && !c.destroyed) : null);
 			GameObject child = made != null ? made.gameObject : MakePlaceholder(name, owner);
 			child.fieldPlaceholder = true;
 			if (ft == typeof(GameObject)) return child;
@@ -458,27 +460,29 @@ namespace UnityEngine
 			return child.components.FirstOrDefault(c => !c.destroyed && ft.IsInstanceOfType(c)) ?? AddComponent(child, ft, true);
 		}
 
-		static object Blank(Type ft, string name, Transform owner, int depth)
+		static object Blank(Type ft, string name, Transform owner, int depth, bool element = false)
 		{
 			if (ft == typeof(string)) return string.Empty;
 			if (ft.IsArray)
 			{
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
 				Array a = Array.CreateInstance(ft.GetElementType(), n);
-				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth), i);
+				for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), name + i, owner, depth, true), i);
 				return a;
 			}
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(ft);
 				int n = buildArrays != null && buildArrays.TryGetValue(name, out int size) ? size : 0;
-				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth));
+				for (int i = 0; i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], name + i, owner, depth, true));
 				return list;
 			}
 			if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft))
 			{
 				if (ft != typeof(GameObject) && (ft.IsAbstract || ft.IsInterface)) return null;
-				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name);
+				// an element of an array or list may be made deeper down (e.g. grouped under a set)
+				Transform named = owner.children.FirstOrDefault(c => !c.destroyed && c.name == name)
+					?? (element ? Descendants(owner.gameObject).Select(g => g.tr).FirstOrDefault(c => !c.destroyed && c.name == name) : null);
 				if (named != null)
 					return ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.gameObject.GetComponent(ft);
 				if (IsScript(ft))
@@ -685,15 +689,21 @@ namespace UnityEngine
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			List<KeyValuePair<string, string>> buttons = new List<KeyValuePair<string, string>>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+			List<string> links = new List<string>();
+			List<GameObject> inactive = new List<GameObject>();
 			buildArrays = ArraySizes(entries);
 			foreach (string entry in entries)
 			{
 				if (buildArrays.ContainsKey(entry.TrimEnd(']').Split('[')[0]) && entry.EndsWith("]")) continue;
+				if (entry.StartsWith("!")) { inactive.Add(ScenePath(entry.Substring(1), made)); continue; }	// "!path": saved inactive
 				int at = entry.IndexOf('@');
 				if (at >= 0) { values.Add(new KeyValuePair<string, string>(entry.Substring(0, at), entry.Substring(at + 1))); continue; }
 				int gt = entry.IndexOf('>');
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
+				// "path#Tag=Scripts" (only scripts after '=') is a tagged object, "path#field=path" a link
+				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => FindType(tn.Trim()) != null)))
+				{ links.Add(entry); continue; }
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				int hash = path.IndexOf('#');		// "path#Tag": the object's tag
@@ -701,18 +711,27 @@ namespace UnityEngine
 				if (hash >= 0) go.tag = path.Substring(hash + 1);
 				foreach (string tn in types)
 				{
-					Type t = FindType(tn.Trim());
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
 					if (t == null) { Debug.LogWarning("Scene '" + name + "': script " + tn + " is not in the build"); continue; }
 					Component c = Construct(t, go);
 					go.components.Add(c);
 					if (c is MonoBehaviour mb) { behaviours.Add(mb); scripts.Add(mb); }
 				}
 			}
+			foreach (string link in links)
+			{
+				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
+				Link(ScenePath(link.Substring(0, hash), made), link.Substring(hash + 1, eq - hash - 1), ScenePath(link.Substring(eq + 1), made));
+			}
 			foreach (MonoBehaviour mb in scripts) FillFields(mb, mb.transform, 0);
 			buildArrays = null;
 			foreach (var b in buttons) AddButton(ScenePath(b.Key, made), b.Value);
 			foreach (var v in values) SetValue(ScenePath(v.Key, made), v.Value);
-			foreach (GameObject go in made) if (go.tr.parent == null) SetActive(go, true);
+			// As in Unity, every object of the scene is active before the first Awake (one may look up another).
+			List<GameObject> roots = made.Where(go => go.tr.parent == null).ToList();
+			foreach (GameObject go in roots) go.activeSelfFlag = true;
+			foreach (GameObject go in inactive) go.activeSelfFlag = false;
+			foreach (GameObject go in roots) if (go.activeSelfFlag && !go.destroyed) ActivateTree(go);
 			SceneLoaded?.Invoke(name);
 		}
 
@@ -736,7 +755,7 @@ namespace UnityEngine
 				GameObject go = path.Length == 0 ? root : root.tr.Find(path).gameObject;
 				foreach (string tn in entry.Substring(eq + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					Type t = FindType(tn.Trim());
+					Type t = FindType(tn.Trim()) ?? FindType("UnityEngine." + tn.Trim());
 					if (t == null) { Debug.LogWarning("Prefab '" + root.name + "': script " + tn + " is not in the build"); continue; }
 					Component c = Construct(t, go);
 					go.components.Add(c);
@@ -747,11 +766,7 @@ namespace UnityEngine
 			{
 				int hash = link.IndexOf('#'), eq = link.IndexOf('=');
 				Transform at = hash == 0 ? root.tr : root.tr.Find(link.Substring(0, hash)), to = eq == link.Length - 1 ? root.tr : root.tr.Find(link.Substring(eq + 1));
-				foreach (MonoBehaviour mb in at.gameObject.components.OfType<MonoBehaviour>())
-				{
-					FieldInfo f = mb.GetType().GetField(link.Substring(hash + 1, eq - hash - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to.gameObject : f.FieldType == typeof(Transform) ? (object)to : to.gameObject.GetComponent(f.FieldType));
-				}
+				Link(at.gameObject, link.Substring(hash + 1, eq - hash - 1), to.gameObject);
 			}
 			Dictionary<string, int> outer = buildArrays;
 			buildArrays = arrays;
@@ -777,11 +792,22 @@ namespace UnityEngine
 			string text = assignment.Substring(eq + 1);
 			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
 			float[] xyz = mt == typeof(Vector3) ? text.Split(',').Select(x => float.Parse(x, inv)).ToArray() : null;
-			object value = xyz != null ? new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f)
+			object value = text == "null" && !mt.IsValueType ? null	// a reference left empty (None)
+				: xyz != null ? new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f)
 				: mt.IsEnum ? Enum.Parse(mt, text)
 				: mt == typeof(string) ? text
 				: Convert.ChangeType(text, mt, inv);
 			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
+		}
+
+		/// <summary>Points the reference field of that name of the object's scripts at another object (or its component).</summary>
+		static void Link(GameObject at, string field, GameObject to)
+		{
+			foreach (MonoBehaviour mb in at.components.OfType<MonoBehaviour>())
+			{
+				FieldInfo f = mb.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) f.SetValue(mb, f.FieldType == typeof(GameObject) ? to : f.FieldType == typeof(Transform) ? (object)to.tr : to.GetComponent(f.FieldType));
+			}
 		}
 
 		static Dictionary<string, int> ArraySizes(string[] entries)
@@ -807,6 +833,8 @@ namespace UnityEngine
 			for (Transform t = button.tr; t != null && target == null; t = t.parent)
 				if (t.gameObject.components.Any(defines)) target = t.gameObject;
 			if (target == null) target = (FindActive(typeof(MonoBehaviour)).Cast<Component>().FirstOrDefault(defines))?.gameObject;
+			// a script of the scene being built (not active yet)
+			if (target == null) target = objects.Where(g => !g.destroyed).SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && defines(c))?.gameObject;
 			Component msg = button.components.FirstOrDefault(c => bm.IsInstanceOfType(c)) ?? AddComponent(button, bm, false);
 			bm.GetField("target").SetValue(msg, target);
 			bm.GetField("functionName").SetValue(msg, function);
@@ -851,6 +879,16 @@ namespace UnityEngine
 			Input.QueueTap(target);
 			RunFrame();
 			RunFrame();
+			return true;
+		}
+
+		/// <summary>A long press on the object at path: pressed, held for the given frames, then released.</summary>
+		public static bool Hold(string path, int frames)
+		{
+			GameObject target = FindByPath(path);
+			if (target == null) return false;
+			Input.QueueTap(target, frames);
+			RunFrames(frames + 2);
 			return true;
 		}
 

@@ -61,17 +61,17 @@ public partial class GameServer
 		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
 	}
 
-	// The daily missions the player holds (none are issued here).
-	[Api("DAILYMISSION_CHECK")]
-	Reply DailyMissionCheck(Request req)
+	// The footer's check of the link the app was opened with: it is never opened through a link, so no collaboration
+	// reward comes with it.
+	[Api("EventParam_checkurl")]
+	Reply EventParamCheckUrl(Request req)
 	{
-		JsonArray missions = req.Player.Data["daily_mission"] as JsonArray ?? new JsonArray();
-		return new Reply().Set("mission", missions.DeepClone());
+		return new Reply();
 	}
 
-	// No collaboration is running: the quest map is made without banners.
-	[Api("COLLABORATION_CHECK")]
-	Reply CollaborationCheck(Request req)
+	// The member list's call for the memoria achievements; the client reads nothing from the reply.
+	[Api("Info_memoriaachieve")]
+	Reply MemoriaAchieve(Request req)
 	{
 		return new Reply();
 	}
@@ -219,6 +219,7 @@ public partial class GameServer
 		c["over_fusion_num"] = Int(req.Get("over_fusion_num"));
 		RemoveIds(req.Player.Data["unit"], req.Get("material_id"));
 		RemoveIds(req.Player.Data["item"], req.Get("material_item_id"));
+		req.Player.Data["point"]["gil"] = Int(req.Get("gil"));
 		return new Reply();
 	}
 
