@@ -176,7 +176,7 @@ public static class Scenes
 			"Menu_EventRewardWindow/AcceptButton>pushAcceptButton", "Menu_EventRewardWindow/AcceptButton2>pushAcceptButton2" } },
 		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
-		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor" } },
+		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]" } },
 		// the plate's performance shown over the menu after a search (its script is not in the first commit)
 		{ "Enshutu_Plate", new[] { "Enshutu_Plate=" } },
 		{ "Enshutu_PlateChain", new[] { "Enshutu_PlateChain=" } },

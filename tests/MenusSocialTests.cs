@@ -241,6 +241,29 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	[Fact]
+	public void TheTitleListShowsEveryTitleAndTheRookieBonusGivesTheSeriesMemoria()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setTitleList", null, false, true);
+		Settle();
+		Assert.Contains("見習い", EngineLoop.Show());
+		Assert.Contains("冒険者", EngineLoop.Show());
+
+		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
+		Settle();
+		int before = player.Data["unit"].AsArray().Count;
+		TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().setReadyTitle(0);
+		Settle();
+		MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().RookieBonusConfirmWindow.pushYes();
+		Settle();
+
+		Assert.Equal(before + 1, player.Data["unit"].AsArray().Count);
+		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
+		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// ---------------------------------------------------------------- rules and error paths
 
 	[Fact]
