@@ -35,7 +35,7 @@ public class RookieIllustLoader : MonoBehaviour
 		foreach (int id in bgId) {
 			// Ids already cached are skipped; if none are new no load starts, and mIsLoadEnd keeps
 			// its previous value.
-			if (!illust.ContainsKey(id)) {
+			if (!illust.ContainsKey(id) && !new_id.Contains(id)) {
 				new_id.Add(id);
 			}
 		}
