@@ -264,6 +264,26 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	[Fact]
+	public void AMemoriaIsMadeAFavouriteAndBackOnTheServer()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		u_character chara = MenuCommon.UserUnit.PossData["c1"];
+		Menu_PartyScript.SelectStatusDetail = chara;
+		GameObject setting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<FavoriteSetting_Character>("Prefab/FavoriteSetting_Character").gameObject);
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.True(chara.Favorite);
+		Assert.Equal(1, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.True(setting.GetComponent<FavoriteSetting_Character>().onIcon.activeSelf);
+
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.False(chara.Favorite);
+		Assert.Equal(0, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// ---------------------------------------------------------------- rules and error paths
 
 	[Fact]
