@@ -27,6 +27,7 @@ public partial class GameServer
 			set { player.Data["point"]["gem"] = value; }
 		}
 		public int ExaStatus = 1;		// 1 開催中 2 祝祭
+		public int BattleTime;			// 1回のバトルの制限時間（秒）
 
 		// ---------------------------------------------------------------- the tower
 		readonly Dictionary<string, object> endless;
@@ -67,6 +68,7 @@ public partial class GameServer
 				endless = (Dictionary<string, object>)root["endless"];
 				exa = (Dictionary<string, object>)root["exa"];
 			}
+			BattleTime = (int)exa["battle_time"];
 			blockFloor = (int)endless["block_floor"];
 			entryEp = (int)endless["entry_ep"];
 			epDef = List(endless, "ep_def").Select(d => (int)d["ep_num"]).ToArray();
@@ -392,7 +394,7 @@ public partial class GameServer
 			return new Dictionary<string, object>
 			{
 				{ "id", m["id"] }, { "sid", m["sid"] }, { "stat", MatchStat }, { "fever", 0 }, { "assist_monster", assist }, { "plate", (int)m["plate"] * (1 + strong) },
-				{ "times", Times }, { "limit_times", 3600 }, { "lv", (int)m["lv"] + 5 * strong },
+				{ "times", Times }, { "limit_times", BattleTime }, { "lv", (int)m["lv"] + 5 * strong },
 				{ "monster_id_list", Join(List(m, "dat").Select(d => d["id"])) }, { "hp_remain_list", Join(Hp.Cast<object>()) },
 				{ "hp_max_list", Join(BaseHp(strong).Cast<object>()) }, { "position_list", Join((object[])m["pos"]) }, { "size_list", Join((object[])m["size"]) },
 			};
@@ -493,7 +495,7 @@ public partial class GameServer
 						list.Add(new Dictionary<string, object>
 						{
 							{ "monster", new Dictionary<string, object> { { "id", m["id"] }, { "sid", m["sid"] }, { "mid", dat["id"] }, { "plate", m["plate"] }, { "hp", hp },
-								{ "hp_max", hp }, { "size", ((object[])m["size"])[0] }, { "stat", 0 }, { "times", 0 }, { "limit_times", 3600 },
+								{ "hp_max", hp }, { "size", ((object[])m["size"])[0] }, { "stat", 0 }, { "times", 0 }, { "limit_times", BattleTime },
 								{ "last_match", "2026-12-10 12:00:00" }, { "next_match", "2026-12-10 13:00:00" } } },
 							{ "monsterDat", dat },
 						});
