@@ -426,6 +426,8 @@ public class QuestMain : MonoBehaviour
 			gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
 			gobjBattleMain.GetComponent<BattleController>().ResetStack();
 			ChocoboBattleEnd( Dungeon_battleend.eStat.eGameOver, ChocoboMap.eBattleEndStat.dead );
+			return;
+		}
 		if( Menu_PartyScript.IsEndless ){
 			// [ENDLESS]敗北を送る（ePでのリトライか帰還を選ぶ）
 			if( mState == eState.endlessWait ) return;
