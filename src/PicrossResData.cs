@@ -22,7 +22,7 @@ public class PicrossResData : MonoBehaviour {
 	[System.Serializable]
 	public class MainGameData
 	{
-		public int cursorScale;
+		public float cursorScale;
 		public float lineScale;
 		public float chipSize;
 		public float paintScale;

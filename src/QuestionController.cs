@@ -281,7 +281,7 @@ public class QuestionController : MonoBehaviour {
 		// tap on a filled cell still records mLastPanel and resets mNow to Non so that a drag can
 		// continue from it.
 		if( !IsOverwriteMode( state ) ) {
-			if( GameResData.gameMode == eGameMode.NORMAL && mNow != Analize.eAnalizeState.Batu ) {
+			if( GameResData.gameMode == Define.eGameMode.quest && mNow != Analize.eAnalizeState.Batu ) {
 				mNow = Analize.eAnalizeState.Non;
 				mLastPanel.x = x;
 				mLastPanel.y = y;
@@ -538,7 +538,7 @@ public class QuestionController : MonoBehaviour {
 	/// Outside normal mode, painting always overwrites the cell.
 	/// </summary>
 	private bool IsOverwriteMode( Analize.eAnalizeState state ) {
-		if( GameResData.gameMode != eGameMode.NORMAL ) {
+		if( GameResData.gameMode != Define.eGameMode.quest ) {
 			return true;
 		}
 		

@@ -187,7 +187,7 @@ public class QuestionCreater : MonoBehaviour
 			cornerLine = MasterData.BattlePictlogicaData[mDifficulty].CornerLine;
 			isStary = (MasterData.BattlePictlogicaData[mDifficulty].Stary == 1)?true:false;
 			analizeMode.ignoreBatu = (MasterData.BattlePictlogicaData[mDifficulty].IgnoreBatu == 1)?true:false;
-			uint gaugeNum = BreakGauge.GetBreakGaugeNum();
+			uint gaugeNum = (uint)BreakGauge.GetBreakGaugeNum();
 			if( QuestResData.arithmeticNum > 0 ){
 				if( QuestResData.arithmeticNum > 5){
 					QuestResData.arithmeticNum = 5;
@@ -458,7 +458,7 @@ public class QuestionCreater : MonoBehaviour
 			batuLineRate = MasterData.BattlePictlogicaData[mDifficulty].BatuLineRate;
 		}
 
-        uint gaugeNum = BreakGauge.GetBreakGaugeNum();
+        uint gaugeNum = (uint)BreakGauge.GetBreakGaugeNum();
         // Above 600 on the break gauge no column is blanked.
         if( gaugeNum > 600 ){
 			return;

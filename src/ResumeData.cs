@@ -675,6 +675,16 @@ public class ResumeData : MonoBehaviour
     public class PictResume
     {
         /// <summary>
+        /// ピクトロジカ状態(State)
+        /// </summary>
+        public enum ePictResumeState
+        {
+            NoAction,   // まだ塗っていない
+            Playing,    // プレイ中
+            Clear,      // クリア
+        }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         public PictResume()
