@@ -324,6 +324,7 @@ public class Menu_DownloadingScript : MonoBehaviour
 	{
 		FlowPhase = DLMenuPhase.DLAssets;
 		setStatus("追加データをダウンロードしています");
+		AssetLoader.LoadStart();	// メニューとバトルのアセット(キャラ・アイテム・モンスター)
 		StartCoroutine(DLAsset());
 	}
 
@@ -336,7 +337,7 @@ public class Menu_DownloadingScript : MonoBehaviour
 			SeqList.Opening.EntryLoading();
 			yield break;
 		}
-		while (AssetLoadWindow.IsActive())
+		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd())
 		{
 			if (AssetLoadWindow.IsError())
 			{

@@ -992,7 +992,6 @@ public partial class Menu_PartyScript : BodyMenuBase
     {
         MainMenuScript.dispMenuInputMaskAlpha();
         SoundDrv.StopBgm();
-        AssetLoader.Unload();
         UnityEngine.SceneManagement.SceneManager.LoadScene("QuestMain");
     }
 

@@ -36,9 +36,9 @@ public class BattleTests : IDisposable
 	public void AQuestStartedFromTheMenuIsFoughtAndCleared()
 	{
 		StartToMainMenu();
-		// the quest-start call as the party screen makes it: quest group 1, level 1, no guest
-		GameObject api = new GameObject("Quest_start");
-		api.AddComponent<Quest_start>().startSet(false, 1, 1, false, 0, false, "", new List<string>(), new List<int>());
+		// quest group 1, level 1 chosen on the quest screens; the party screen's start (no guest) sets the stage and calls Quest_start
+		Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = 1;
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, false);
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
 		QuestionController puzzle = GameObject.Find("Anchor/Picross").GetComponent<QuestionController>();
 		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();

@@ -31,9 +31,9 @@ public class DataStartTests : IDisposable
 			Input.TypeText("Tester");
 			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		}
-		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.End, 600));
+		// FlowPhase is static: on a second start it is still End from the first until the download scene wakes.
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		Assert.Empty(EngineLoop.Errors);
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 5));
 	}
 
 	[Fact]
@@ -71,6 +71,17 @@ public class DataStartTests : IDisposable
 	{
 		StartToMainMenu(false, true);
 
+		// Restoring from the server replaces the user data with what the server holds. Done first: the session is dropped by
+		// InitUserData below, and the main menu resumes a battle marked as playing (without its quest: back to the title).
+		GameServer.Player player = server.Players.Values.Single();
+		player.Data["point"]["gil"] = 12345;
+		player.Data["unit"].AsArray().RemoveAt(1);
+		Menu_DownloadingScript.UserDataDLChecker[0] = false;
+		new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
+		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.UserDataDLChecker[0], 300));
+		Assert.Equal(12345, MenuCommon.UserPoint.Gil);
+		Assert.Equal(new[] { "c1" }, MenuCommon.UserUnit.PossData.Keys.ToArray());
+
 		MenuCommon.Option.BgmOn = false;
 		MenuCommon.SaveOption();
 		MenuCommon.Tutorial2.Progress = 7;
@@ -97,15 +108,6 @@ public class DataStartTests : IDisposable
 		Assert.True(QuestResData.resumeBattle.IsPlaying);
 		Assert.Equal(uuid, SaveLoadUtility.LoadBinary<UserData.Save>(UserData.SaveDataFileName, UserData.SaveDataCryptoKey).Uuid);
 
-		// Restoring from the server replaces the user data with what the server holds.
-		GameServer.Player player = server.Players.Values.Single();
-		player.Data["point"]["gil"] = 12345;
-		player.Data["unit"].AsArray().RemoveAt(1);
-		Menu_DownloadingScript.UserDataDLChecker[0] = false;
-		new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
-		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.UserDataDLChecker[0], 300));
-		Assert.Equal(12345, MenuCommon.UserPoint.Gil);
-		Assert.Equal(new[] { "c1" }, MenuCommon.UserUnit.PossData.Keys.ToArray());
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -172,7 +172,7 @@ public partial class GameServer
 			.Set("user_gil", gil).Set("user_element", elements).Set("user_gem", (int)point["gem"])
 			.Set("user_ep", (int)point["friend_point"]).Set("user_frog", (int)point["frog"])
 			.Set("fp_get_rate", 1).Set("gilgamesh_exp", new JsonArray("0", "0", "0", "0"))
-			.Set("clear_date", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")).Set("reward", new JsonObject())
+			.Set("clear_date", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")).Set("reward", new JsonObject { ["item_type"] = Int(quest["item_type"]), ["item_id"] = Int(quest["item_id"]) })
 			.Set("get_char_exp", charaExp).Set("get_gil", getGil);
 	}
 
