@@ -72,8 +72,8 @@ public class MenusSocialTests : IDisposable
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Friend);
 		Tap("Friend_Top(Clone)/FriendListButton");
-		Assert.Equal("Cid", Friend_Main.friendList.Single().name);
-		Assert.Contains("userName \"Cid\"", EngineLoop.Show());
+		Assert.Equal("Aoi", Friend_Main.friendList.Single().name);
+		Assert.Contains("userName \"Aoi\"", EngineLoop.Show());
 
 		Tap("FriendItem0/MailButton");
 		Tap("TitleInput");
@@ -175,10 +175,10 @@ public class MenusSocialTests : IDisposable
 		ToBodyMenu(MenuCommon.MenuType.Quest);
 		MainMenuScript.changeBodyMenu("Menu_GuestSelect", Menu_GuestSelectScript.MenuGuestSelectScriptObject, "dispGuestSelect", null, false, true);
 		Settle();
-		Assert.Contains("Cid", EngineLoop.Show());
+		Assert.Contains("Aoi", EngineLoop.Show());
 		Tap("GuestItem0");
 
-		Assert.Equal("Cid", Menu_GuestSelectScript.GuestName);
+		Assert.Equal("Aoi", Menu_GuestSelectScript.GuestName);
 		Assert.Equal(20001u, Menu_GuestSelectScript.GuestUserID);
 		Assert.Equal(1, Menu_GuestSelectScript.GuestCharacterData.Cid);
 		Assert.True(Menu_GuestSelectScript.IsGuestFriend);

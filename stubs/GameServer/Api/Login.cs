@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 
 public partial class GameServer
 {
-	static readonly string[] Tips = { "ピクトロジカを解いてバトルを進めよう", "メモリアを編成してパーティを強くしよう", "アビリティは装備すると使えます", "プレートからメモリアが手に入ります", "スタミナは時間で回復します" };
+	static readonly string[] Tips = { "パズルを解いてバトルを進めよう", "メモリアを編成してパーティを強くしよう", "アビリティは装備すると使えます", "プレートからメモリアが手に入ります", "スタミナは時間で回復します" };
 
 	Reply Login(Player p)
 	{
