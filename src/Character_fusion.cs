@@ -66,9 +66,11 @@ public class Character_fusion : API_ActionBase
 		Destroy(apiAccessor);
 		if (ret_data.ContainsKey("errorCode"))
 		{
-			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[64], Vector2.zero);
-			Menu_PartyScript.failureFusionServer();
-			cleanup();
+			// 断られた:メッセージのOKでパーティーのトップに戻る
+			endIndicator();
+			MainMenuScript.closeMenuInputMask();
+			MainMenuScript.closeMenuWindow();
+			MainMenuScript.dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[64], Vector2.zero, gameObject, "returnTop");
 			return;
 		}
 		u_character target = MenuCommon.UserUnit.PossData[targetId];
@@ -106,6 +108,12 @@ public class Character_fusion : API_ActionBase
 	{
 		Utility.HideUtilityWindow();
 		send();
+	}
+
+	private void returnTop()
+	{
+		Menu_PartyScript.failureFusionServer();
+		Destroy(gameObject);
 	}
 
 	private void cleanup()

@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The main menu, quest select, party, items, the quick menu and the detail windows (part menus).</summary>
+public class MenusTests : IDisposable
+{
+	readonly GameServer server = Game.StartServer();
+	GameServer.Player player;
+
+	const string Header = "Header Footer Camera/Anchor_Top/Header/";
+	const string Footer = "Header Footer Camera/Anchor_Bottom/Footer/FooterButton";
+	const string PartyTop = "Main Menu/Menu_Party/Anchor/PartyMenu_Top/";
+	const string List = "Main Menu/Menu_ItemList/itemListObject";
+	const string Yes = "Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1";
+
+	public void Dispose() { server.Stop(); }
+
+	// From the logo to the quest map as a new player (the first information closed); extra: spare memoria (two premium
+	// Clouds among them), weapons and a material, given by the server and read back as the client restores its data.
+	void StartToQuestMap(bool extra = false)
+	{
+		FreshMenuState();
+		Game.Start();
+		Assert.True(EngineLoop.Tap(null));
+		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+		Input.TypeText("Tester");
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		// the first start of the process shows the information first
+		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
+		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		player = server.Players.Values.Single();
+		if (extra)
+		{
+			foreach (JsonNode u in JsonNode.Parse(@"[{""id"":""c3"",""uid"":0,""exp"":0,""cid"":3,""rare"":3,""lv"":1,""hp"":360,""str"":60,""agi"":70,""int"":120,""luk"":70},
+				{""id"":""c4"",""uid"":0,""exp"":0,""cid"":1,""rare"":3,""lv"":1,""hp"":400,""str"":120,""agi"":80,""int"":60,""luk"":50},
+				{""id"":""c6"",""uid"":0,""exp"":0,""cid"":1,""rare"":4,""lv"":1,""hp"":420,""str"":130,""agi"":85,""int"":60,""luk"":55},
+				{""id"":""c7"",""uid"":0,""exp"":0,""cid"":1,""rare"":4,""lv"":1,""hp"":420,""str"":130,""agi"":85,""int"":60,""luk"":55}]").AsArray().ToList())
+				player.Data["unit"].AsArray().Add(u.DeepClone());
+			foreach (JsonNode i in JsonNode.Parse(@"[{""id"":""i4"",""uid"":0,""exp"":0,""iid"":3,""kind"":0,""lv"":1,""owner_id"":""c3"",""equip_slot"":0},
+				{""id"":""i5"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":"""",""hp"":50,""str"":40}, {""id"":""i6"",""uid"":0,""exp"":0,""iid"":2,""kind"":0,""lv"":1,""owner_id"":""""},
+				{""id"":""i7"",""uid"":0,""exp"":0,""iid"":1,""kind"":3,""lv"":1,""owner_id"":""""}, {""id"":""i8"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":""c6"",""equip_slot"":0}]").AsArray().ToList())
+				player.Data["item"].AsArray().Add(i.DeepClone());
+			player.Data["point"]["gil"] = 5000;
+			Menu_DownloadingScript.UserDataDLChecker[0] = false;
+			new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
+			Until(() => Menu_DownloadingScript.UserDataDLChecker[0], 300);
+		}
+		if (Shown(Info))
+		{
+			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
+			Assert.True(EngineLoop.Tap(Info));
+		}
+		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
+	}
+
+	// The main menu's static state as a new process has it (a test may end in the middle of a screen change).
+	static void FreshMenuState()
+	{
+		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
+		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
+		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
+		MenuCommon.DispInitInformation = false;
+	}
+
+	// Runs frames until cond holds; on failure the message has the errors and the screen.
+	static void Until(Func<bool> cond, int frames, string what = null)
+	{
+		if (!EngineLoop.RunUntil(cond, frames))
+			Assert.Fail((what ?? "condition") + " not met\n" + string.Join("\n", EngineLoop.Errors) + "\n" + EngineLoop.Show());
+	}
+
+	static bool Shown(string path) { return GameObject.Find(path) != null; }
+	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	// The menu takes no tap while a screen changes, a call is made or the header's characters load.
+	static bool Settled()
+	{
+		return !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && !API_Access.AccessSemaphore && !CharacterLoader.IsLoading2();
+	}
+
+	static void Go(string path, string until, int frames = 300)
+	{
+		Until(Settled, 300, "settled");
+		if (!EngineLoop.Tap(path)) Assert.Fail(path + " not shown\n" + EngineLoop.Show());
+		Until(() => Shown(until) && Settled(), frames, until);
+	}
+
+	// The list entry that shows this memoria or item.
+	static string Entry(string id)
+	{
+		GameObject list = GameObject.Find(List);
+		if (list == null) return null;
+		foreach (Transform t in list.transform)
+		{
+			CatalogItemOption o = t.GetComponent<CatalogItemOption>();
+			if (o != null && ((o.CharacterStatus != null && o.CharacterStatus.Id == id) || (o.ItemData != null && o.ItemData.Id == id)))
+				return List + "/" + t.name;
+		}
+		return null;
+	}
+
+	static void Pick(string id)
+	{
+		Until(() => Entry(id) != null && Settled(), 120, id);
+		Assert.True(EngineLoop.Tap(Entry(id)));
+	}
+
+	JsonObject Item(string id) { return player.Data["item"].AsArray().OfType<JsonObject>().First(o => (string)o["id"] == id); }
+	JsonObject Unit(string id) { return player.Data["unit"].AsArray().OfType<JsonObject>().FirstOrDefault(o => (string)o["id"] == id); }
+
+	[Fact]
+	public void TheFooterMovesBetweenBodyMenusTheHeaderShowsThePlayerAndTheBackKeyReturns()
+	{
+		StartToQuestMap();
+		Assert.Equal("20 / 20", Text(Header + "Stamina_Num"));
+		Assert.Equal("1000", Text(Header + "Gil"));
+		Assert.Equal("1", Text(Header + "EXP/TextFont_RankNum"));
+
+		Go(Footer + "2", PartyTop + "PartyButton");
+		Go(PartyTop + "PartyButton", "Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0");
+		Assert.Equal("クラウド", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
+		Input.PressKey(KeyCode.Escape);
+		Until(() => Shown(PartyTop + "PartyButton"), 120);
+		Go(Footer + "1", "Main Menu/Menu_Quest/itemListObject/MapItem2");
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AQuestIsChosenFromTheMapItsInformationShownAPartyChosenAndStarted()
+	{
+		StartToQuestMap();
+		Assert.Equal("はじまりの森", Text("Main Menu/Menu_Quest/itemListObject/MapItem2/Place"));
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Assert.Equal("はじまりの森 1", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/TextFont"));
+		Assert.Equal("3", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/StaminaNum"));
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.Equal("855", Text("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/PartyParam/Text_TotalHPNum"));
+
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => server.Calls.Contains(GameServer.PathOf("Quest_start")), 120);
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 300);
+		Assert.Equal(17, (int)player.Data["core"]["stamina"]);
+		Assert.Equal(1, GameResData.questData.groupId);
+		Assert.Equal(1, GameResData.questData.lv);
+	}
+
+	[Fact]
+	public void PartyMembersLeaderAndWeaponAreSetAndAMemoriasStatusShown()
+	{
+		StartToQuestMap(true);
+		Go(Footer + "2", PartyTop + "PartyButton");
+		Go(PartyTop + "PartyButton", "Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2"));
+		Pick("c3");
+		Until(() => (string)player.Data["party"][0]["chara2"] == "c3", 120);
+		Until(() => Shown("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"), 120);
+		Assert.Equal("エアリス", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
+
+		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
+		Pick("c3");
+		Until(() => (string)player.Data["leader_memoria"] == "c3", 120);
+		Assert.Equal("c3", MenuCommon.UserUnit.LeaderID);
+
+		// the status of Cloud (a long press in the member list), then a spare sword in his weapon slot
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		Until(() => Entry("c1") != null, 120);
+		Assert.True(EngineLoop.Hold(Entry("c1"), 40));
+		const string Status = "Main Menu/Menu_Party/Anchor/CharacterSlotEquipEdit/";
+		Until(() => Shown(Status + "Slot_0"), 120);
+		Assert.Equal("バスターソード", Text(Status + "Slot_0/Text_ItemName"));
+		Assert.Equal("ファイア", Text(Status + "Slot_1/Text_ItemName"));
+		Assert.True(EngineLoop.Tap(Status + "Slot_0"));
+		Pick("i6");
+		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
+		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
+		Until(() => Shown(Status + "Slot_0"), 120);
+		Assert.Equal("レザーグローブ", Text(Status + "Slot_0/Text_ItemName"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AMemoriaLevelsUpOnAMaterialAndBreaksItsLimitOnTheSameMemoriaThroughTheServer()
+	{
+		StartToQuestMap(true);
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		Pick("c1");
+		EngineLoop.RunFrames(40);
+		Go("Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem0", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/Materials/Material0");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/Materials/Material0"));
+		Pick("c4");
+		Go("Header Footer Camera/Anchor_Bottom/MatSelectWindow/OKButton", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton");
+		Assert.Equal("Lv.2", Text("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/PowerUpInfo/LvInfo/Text_NextLv"));
+		Go("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton", Yes, 30);
+		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
+		Assert.Equal("1 → [00FF00]2[-]", Text("Deploy on Menu/Menu_Fusion/Lv"));
+		Assert.Equal(2, (int)Unit("c1")["lv"]);
+		Assert.Null(Unit("c4"));
+		Assert.Equal(4900, (int)player.Data["point"]["gil"]);
+		Go("Deploy on Menu/Menu_Fusion/OKButton", PartyTop + "CharacterButton");
+
+		// the limit break of a premium Cloud on the other one: it asks for the consent box, then costs 1000 gil
+		Go(PartyTop + "CharacterButton", List);
+		Pick("c6");
+		EngineLoop.RunFrames(40);
+		Go("Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem2", "Main Menu/Menu_Party/Anchor/OverFusionMaterialWindow/MaterialMemoria");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/OverFusionMaterialWindow/MaterialMemoria"));
+		Pick("c7");
+		Go("Main Menu/Menu_Party/Anchor/OverFusionMaterialWindow/OverFusionButton", Yes, 120);
+		Assert.True(EngineLoop.Tap(Yes));
+		EngineLoop.RunFrames(30);
+		Assert.NotNull(Unit("c7"));
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/Window_YESNO/CheckBox"));
+		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
+		Assert.Equal(1, (int)Unit("c6")["over_fusion_num"]);
+		Assert.Null(Unit("c7"));
+		Assert.Equal(3900, (int)player.Data["point"]["gil"]);
+		Assert.Equal("0 → [00FF00]1[-]", Text("Deploy on Menu/Menu_Fusion/Lv"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ItemsAreFilteredAndSortedWithTheSortKeptShownInDetailMadeFavouriteAndSold()
+	{
+		StartToQuestMap(true);
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		Until(() => Entry("i5") != null, 120);
+		Assert.Null(Entry("i7"));
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_3/ON/ListTab"));
+		Until(() => Entry("i7") != null && Entry("i5") == null, 120);
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_0/ON/ListTab"));
+		Until(() => Entry("i5") != null, 120);
+		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", "Header Footer Camera/Anchor/CustomWindow/Sort_1", 60);
+		Assert.Equal("レベル", Text("Header Footer Camera/Anchor/CustomWindow/Sort_1/Label"));
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/CustomWindow/Sort_1"));
+		// the tab and the order are in the sort save
+		MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort = Menu_ItemListScript.SortType.Memoria_Favorite;
+		MenuCommon.LoadSort();
+		Assert.Equal(Menu_ItemListScript.SortType.Memoria_Lv, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort);
+		Assert.Equal(Menu_ItemListScript.FilterType.Item_Weapon, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].filter);
+
+		Until(() => Entry("i5") != null, 120);
+		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
+		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
+		Until(() => Shown(Detail + "Name"), 60);
+		Assert.Equal("バスターソード", Text(Detail + "Name"));
+		Assert.Equal("50", Text(Detail + "HpRoot/Num"));
+		Assert.True(EngineLoop.Tap(Detail + "Favorite"));
+		Until(() => (int?)Item("i5")["favorite"] == 1, 120);
+		Assert.True(MenuCommon.UserItem.PossData["i5"].Favorite);
+
+		Go("Header Footer Camera/Anchor_Top/SellModeButton", "Header Footer Camera/Anchor_Bottom/SellWindow/OKButton");
+		Until(() => Entry("i6") != null, 120);
+		Assert.True(EngineLoop.Tap(Entry("i6")));
+		int price = int.Parse(Text("Header Footer Camera/Anchor_Bottom/SellWindow/Price"));
+		Assert.True(price > 0);
+		Go("Header Footer Camera/Anchor_Bottom/SellWindow/OKButton", Yes, 60);
+		Assert.True(EngineLoop.Tap(Yes));
+		Until(() => (int)player.Data["point"]["gil"] == 5000 + price, 120);
+		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i6");
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i6"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheQuickMenuOffersWhatAMemoriaOrAnItemAllows()
+	{
+		StartToQuestMap(true);
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		const string Quick = "Main Menu/QuickMenuObject/";
+		Pick("c1");
+		Until(() => Shown(Quick + "CharacterSet/QuickMenuItem0"), 60);
+		EngineLoop.RunFrames(30);	// the menu takes no choice while it turns in
+		Assert.Equal(new[] { 0, 1, 4, 7 }, Enumerable.Range(0, 8).Where(i => Shown(Quick + "CharacterSet/QuickMenuItem" + i)));
+		Assert.True(EngineLoop.Tap(Quick + "CharacterSet/QuickMenuItem7"));
+		Until(() => !Shown(Quick + "CharacterSet"), 120);
+		// a premium memoria may also break its limit and be plussed up
+		Pick("c6");
+		Until(() => Shown(Quick + "CharacterSet/QuickMenuItem2"), 60);
+		EngineLoop.RunFrames(30);
+		Assert.True(Shown(Quick + "CharacterSet/QuickMenuItem3"));
+		Assert.True(EngineLoop.Tap(Quick + "CharacterSet/QuickMenuItem7"));
+		Until(() => !Shown(Quick + "CharacterSet"), 120);
+
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		Pick("i5");
+		Until(() => Shown(Quick + "ItemSet/QuickMenuItem11"), 60);
+		EngineLoop.RunFrames(30);
+		Assert.False(Shown(Quick + "CharacterSet"));
+		Go(Quick + "ItemSet/QuickMenuItem11", Yes, 120);
+		Assert.Contains("バスターソード", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Theory]
+	[InlineData("c3", 2, "c1,c2,c3,")]		// an empty slot takes the memoria
+	[InlineData("c2", 0, "c2,c1,,")]		// a member placed in another slot changes places
+	[InlineData("", 1, "c1,,,")]			// an empty choice clears the slot
+	public void APartySlotTakesAMemoriaAndAMemberAlreadyInThePartyChangesPlaces(string chara, int slot, string expected)
+	{
+		u_user_party party = new u_user_party();
+		party.chara = new List<string> { "c1", "c2", "", "" };
+		Party_setcharacter.setParty(party, chara, slot);
+		Assert.Equal(expected, string.Join(",", party.chara));
+	}
+
+	[Theory]
+	[InlineData(990, 0, 50, WeaponMasteryMaterial.MasteryType.Lerning, 1000, 0)]	// learning stops at its maximum
+	[InlineData(1000, 8, 5, WeaponMasteryMaterial.MasteryType.Skill, 1000, 10)]	// then the points go to the mastery, up to its maximum
+	public void WeaponMasteryLearnsUpToItsMaximumAndThenRaisesTheMastery(int lerning, int skill, int point, WeaponMasteryMaterial.MasteryType type, int newLerning, int newSkill)
+	{
+		MasterData.GilgameshDefineData = new m_gilgamesh_define { LerningMax = 1000, SkillMax = 10 };
+		WeaponMasteryMaterial.MasteryType got;
+		u_gilgamesh next = WeaponMasteryMaterial.calcMastery(new u_gilgamesh { Id = "c1", Weapon = 1, Lerning = lerning, Skill = skill }, point, out got);
+		Assert.Equal(type, got);
+		Assert.Equal(newLerning, next.Lerning);
+		Assert.Equal(newSkill, next.Skill);
+	}
+
+	[Fact]
+	public void AFusionTheServerRefusesChangesNothing()
+	{
+		StartToQuestMap(true);
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		Pick("c1");
+		EngineLoop.RunFrames(40);
+		Go("Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem0", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/Materials/Material0");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/Materials/Material0"));
+		Pick("c4");
+		Go("Header Footer Camera/Anchor_Bottom/MatSelectWindow/OKButton", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton");
+		Go("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton", Yes, 30);
+		player.Data["unit"].AsArray().Remove(Unit("c1"));
+		Assert.True(EngineLoop.Tap(Yes));
+		Until(() => Shown("Header Footer Camera/Anchor/Window_OK"), 120);
+		Assert.Equal(MenuCommon.WindowTextDataDict[64], Text("Header Footer Camera/Anchor/Window_OK/TextFont"));
+		Assert.Equal(1, MenuCommon.UserUnit.PossData["c1"].Lv);
+		Assert.True(MenuCommon.UserUnit.PossData.ContainsKey("c4"));
+		Assert.Equal(5000, MenuCommon.UserPoint.Gil);
+		Assert.False(Shown("Deploy on Menu/Menu_Fusion"));
+		Go("Header Footer Camera/Anchor/Window_OK/OKButton/Button1", PartyTop + "FusionButton");
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AQuestStartTheServerRefusesForLackOfStaminaStaysOnTheMenu()
+	{
+		StartToQuestMap();
+		player.Data["core"]["stamina"] = 2;
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => Shown("Header Footer Camera/Anchor/Window_OK"), 120);
+		EngineLoop.RunFrames(60);
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+		Assert.Equal(2, (int)player.Data["core"]["stamina"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+}
