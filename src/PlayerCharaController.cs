@@ -74,6 +74,11 @@ public class PlayerCharaController : MonoBehaviour
 				gobjPlayer[i] = obj.GetComponentInChildren<PlayerChara>().gameObject;
 			}
 			mIsInitialize = true;
+			// パーティ全体にかかる効果（アビリティ状態アイコンの枠ごと）。敵側と同じ9枠で、最初の初期化でだけ作る
+			GameResData.playerPartyEffect = new GameResData.StateEffect[9];
+			for( int i = 0; i < GameResData.playerPartyEffect.Length; i++ ){
+				GameResData.playerPartyEffect[i] = new GameResData.StateEffect();
+			}
 		}
 		for( int i = 0; i < Define.PartyMax; i++ ){
 			GameObject obj = gobjPlayer[i];
@@ -163,15 +168,17 @@ public class PlayerCharaController : MonoBehaviour
 		UpdateAttrAll();
 	}
 
-	// コマンドアビリティのポイント設定（使用後のリセット）
-	public void SetCommandAbilityPoint( int id, bool isReady, int abilityId = -1, bool isUpdate = true, int equipNo = -1 )
+	// コマンドアビリティのポイント設定（使用後のリセット、チュートリアルでのアビリティ設定）
+	//	type		アビリティの系統（none 以外はその系統のアビリティの時だけ）
+	public void SetCommandAbilityPoint( int id, bool isReady, int abilityId = -1, bool isUpdate = true, Define.eSorceryType type = Define.eSorceryType.none )
 	{
-		int memento = equipNo >= 0 ? equipNo : (int)QuestResData.memento.type;
+		int memento = (int)QuestResData.memento.type;
 		GameResData.CharaAbilityData data = GameResData.player[id].abilityData[memento];
 		if( abilityId >= 0 && MasterData.UnitAbilityData.ContainsKey( abilityId ) ){
 			data.Import( MasterData.UnitAbilityData[abilityId] );
 			data.isSet = true;
 		}
+		if( type != Define.eSorceryType.none && data.data.sorceryType != type ) return;
 		data.isReady = isReady;
 		GameResData.player[id].abilityCnt[memento] = isReady ? data.invocSet : 0;
 		if( isUpdate ) UpdateAttrAll();
@@ -544,7 +551,8 @@ public class PlayerCharaController : MonoBehaviour
 	public void SetRevenge( GameObject counterObject, bool isAbility, bool isReflection )
 	{
 		if( counterObject == null || isReflection ) return;
-		if( counterObject.GetComponent<Enemy>() == null ) return;
+		BattleCharaCommon common = counterObject.GetComponent<BattleCharaCommon>();
+		if( common == null || common.IsPlayer() ) return;
 		foreach( PlayerChara chara in Members() ){
 			if( chara.IsDownOrDownState() ) continue;
 			chara.SetShadowFang( counterObject );
