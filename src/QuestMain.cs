@@ -19,6 +19,7 @@ public class QuestMain : MonoBehaviour
 	public GameObject			gobjFeverBg;		// ブレイク中の背景
 	public GameObject			gobjContinueWindow;	// コンティニュー確認
 	public GameObject			gobjQuestClear;		// クリア画面
+	public GameObject			gobjMsgWindow;		// バトルのメッセージ
 	public UILabel				textContinue;		// コンティニュー確認の文言
 	public GameObject			gobjChocoboLvUp;	// チョコボダンジョンの経験値とレベルアップ
 
@@ -193,6 +194,8 @@ public class QuestMain : MonoBehaviour
 		HpController.SetPlayerHp( totalHp, totalInt );
 		LeaderSkill.CalcUpdate();
 
+		// メッセージ窓（MsgWindow.SetMessage などの静的な窓口が使う）
+		gobjMsgWindow.GetComponent<MsgWindow>().Initialize();
 		gobjBreakGauge.GetComponent<BreakGauge>().Initialize();
 		gobjAttrChara.GetComponent<AttrCharaController>().Initialize();
 		gobjPlayerController.GetComponent<PlayerCharaController>().Initialize();
