@@ -39,8 +39,18 @@ public class MenusSocialTests : IDisposable
 	// Frames until no request is under way and the body menu stands still.
 	static void Settle(int frames = 30)
 	{
-		EngineLoop.RunUntil(() => !API_Access.AccessSemaphore && MainMenuScript.AsyncChangeAnimationObject == null, 600);
+		for (int i = 0; i < 60; i++)
+		{
+			EngineLoop.RunFrames(10);
+			if (!API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null) break;
+		}
 		EngineLoop.RunFrames(frames);
+	}
+
+	static void Type(string text)
+	{
+		Input.TypeText(text);
+		EngineLoop.RunFrames(2);
 	}
 
 	static void Tap(string path)
@@ -67,9 +77,9 @@ public class MenusSocialTests : IDisposable
 
 		Tap("FriendItem0/MailButton");
 		Tap("TitleInput");
-		Input.TypeText("Hello");
+		Type("Hello");
 		Tap("BodyInput");
-		Input.TypeText("See you");
+		Type("See you");
 		Tap("SendButton");
 		Tap(Yes);
 
@@ -130,5 +140,199 @@ public class MenusSocialTests : IDisposable
 		Assert.Equal(before + 1, MenuCommon.UserUnit.PossData.Count);
 		Assert.Same(Plate_get.getCharData, MenuCommon.UserUnit.PossData[Plate_get.getCharData.Id]);
 		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AFriendRequestIsAgreedAndAMailsGiftsAreTaken()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Friend);
+		Tap("Friend_Top(Clone)/RequestListButton");
+		Tap("RequestItem0");
+		Tap("Friend_Agree(Clone)/AgreeButton");
+		Tap(Yes);
+		Assert.Contains(20002, server.SocialOf(player).Friends);
+		Tap(Ok);
+
+		MainMenuScript.changeBodyMenu("Menu_Friend", Friend_Main.GobjMyself, "setTopList");
+		Settle();
+		Tap("Friend_Top(Clone)/MailListButton");
+		Tap("MailItem0");
+		Assert.Equal("ジェムをお送りします", Friend_Main.selectMailDat.body);
+		Tap("Friend_MailWindow(Clone)/dlBtn");
+		Tap("Friend_MailItemListWindow(Clone)/getButton");
+		Tap(Ok);
+
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+		Assert.Contains(MenuCommon.UserItem.PossData.Values, i => i.Iid == 1 && i.Id.StartsWith("g"));
+		Assert.Equal(0, Friend_Main.selectMailDat.gift_num);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AGuestIsChosenForAQuestFriendsFirst()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_GuestSelect", Menu_GuestSelectScript.MenuGuestSelectScriptObject, "dispGuestSelect", null, false, true);
+		Settle();
+		Assert.Contains("Cid", EngineLoop.Show());
+		Tap("GuestItem0");
+
+		Assert.Equal("Cid", Menu_GuestSelectScript.GuestName);
+		Assert.Equal(20001u, Menu_GuestSelectScript.GuestUserID);
+		Assert.Equal(1, Menu_GuestSelectScript.GuestCharacterData.Cid);
+		Assert.True(Menu_GuestSelectScript.IsGuestFriend);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheNameIsChangedAndALongOneIsRefused()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Type("Wakka");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.Equal("Wakka", MenuCommon.UserCore.UserName);
+
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Type("AVeryLongName");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.NotNull(GameObject.Find("NGWarning"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ACollaborationRewardShowsItsMissionsAndHandsTheRewardPage()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_EventRewardWindow", Menu_EventRewardWindow.MenuEventRewardWindowScriptObject, "checkCollaboration", 1, false, true);
+		Settle();
+		Assert.Contains("コラボイベント", EngineLoop.Show());
+		Assert.Contains("ランク5に到達", EngineLoop.Show());
+		Tap("Menu_EventRewardWindow/AcceptButton");
+		Assert.Contains("報酬を受け取ってください", EngineLoop.Show());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ADailyMissionGivesItsRewardOnceCleared()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Quest);
+		player.Data["daily_mission"] = System.Text.Json.Nodes.JsonNode.Parse(
+			"[{\"difficulty\":1,\"state\":3,\"gid\":1,\"lv\":2,\"text1\":\"ボスを倒す\",\"reward\":{\"gil\":1000,\"ep\":0,\"ele0\":0,\"ele1\":0,\"ele2\":0,\"ele3\":0,\"ele4\":0,\"ele5\":0}}]");
+		int gil = (int)player.Data["point"]["gil"];
+		Menu_DailyMission.displayMissionDifficulty = 1;
+		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck");
+		Settle();
+		Assert.Contains("報酬受取可能", EngineLoop.Show());
+		Tap("Menu_DailyQuest/rewardButton");
+
+		Assert.Equal(gil + 1000, (int)player.Data["point"]["gil"]);
+		Assert.Equal(gil + 1000, MenuCommon.UserPoint.Gil);
+		Assert.Equal(u_daily_mission.Status.Done, MenuCommon.DailyMissionData[1].State);
+		// a done mission gives nothing more
+		Assert.False(GameObject.Find("Menu_DailyQuest").transform.Find("rewardButton").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheTitleListShowsEveryTitleAndTheRookieBonusGivesTheSeriesMemoria()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setTitleList", null, false, true);
+		Settle();
+		Assert.Contains("見習い", EngineLoop.Show());
+		Assert.Contains("冒険者", EngineLoop.Show());
+
+		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
+		Settle();
+		int before = player.Data["unit"].AsArray().Count;
+		TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().setReadyTitle(0);
+		Settle();
+		MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().RookieBonusConfirmWindow.pushYes();
+		Settle();
+
+		Assert.Equal(before + 1, player.Data["unit"].AsArray().Count);
+		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
+		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AMemoriaIsMadeAFavouriteAndBackOnTheServer()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		u_character chara = MenuCommon.UserUnit.PossData["c1"];
+		Menu_PartyScript.SelectStatusDetail = chara;
+		GameObject setting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<FavoriteSetting_Character>("Prefab/FavoriteSetting_Character").gameObject);
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.True(chara.Favorite);
+		Assert.Equal(1, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.True(setting.GetComponent<FavoriteSetting_Character>().onIcon.activeSelf);
+
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.False(chara.Favorite);
+		Assert.Equal(0, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// ---------------------------------------------------------------- rules and error paths
+
+	[Fact]
+	public void APaidPurchaseCountsItsGemsAndTheMonthsLimitRefusesTheNext()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		server.SocialOf(player).Age = 15;
+		Tap("Shop_Top(Clone)/GemShopButton");
+		StoreBilling.SetPaidForTest("gem_50");
+		Tap("ShopItem1");
+		Assert.Contains("ジェム50個を購入しました", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Equal(50, MenuCommon.UserPoint.Gem);
+		Assert.Equal(1000, server.SocialOf(player).MonthSpent);
+		Tap(Ok);
+
+		// 1,000 yen spent of a 5,000 yen month: a 9,800 yen pack is refused before any transaction
+		StoreBilling.SetPaidForTest("gem_500");
+		Tap("ShopItem2");
+		Assert.Contains("今月の購入上限(5000円)を超えるため", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Empty(server.SocialOf(player).Transactions);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// A gem pack may be bought only while this month's spending plus its price stays within the age limit
+	// (a limit of 0 or less is no limit).
+	[Theory]
+	[InlineData(0, 100000, 10000, true)]
+	[InlineData(5000, 4000, 1000, true)]
+	[InlineData(5000, 4001, 1000, false)]
+	[InlineData(20000, 0, 24000, false)]
+	public void APurchaseStaysWithinTheMonthlyLimit(int limit, int spent, int price, bool allowed)
+	{
+		Assert.Equal(allowed, ShopScript.IsInLimit(limit, spent, price));
+	}
+
+	// A scrip trade needs enough of its material, a trade left in its limit, and an end date not passed.
+	[Fact]
+	public void AScripTradeNeedsMaterialTradesLeftAndTime()
+	{
+		m_scrip_trade trade = new m_scrip_trade { MatAmount = 10, TradeLimit = 2, UserTradedNum = 1 };
+		Assert.True(Menu_ScripShop.CanTrade(trade, 10));
+		Assert.False(Menu_ScripShop.CanTrade(trade, 9));
+		trade.UserTradedNum = 2;
+		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
+		trade.TradeLimit = 0;
+		Assert.True(Menu_ScripShop.CanTrade(trade, 50));
+		trade.LimitedEnd = DateTime.Now.AddDays(-1);
+		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
 	}
 }
