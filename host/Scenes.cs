@@ -373,6 +373,7 @@ public static class Scenes
 		{ "Prefab/Endless_MissionData", new[] { "=Menu_EndlessMissionData", "originalObj=Menu_EndlessMissionDataDragContents", "originalObj>ClickListItem" } },
 		{ "Prefab/Endless_Debug", new[] { "=Menu_EndlessDebug", "edScrollContent=Menu_EndlessDebugScrollContents", "edScrollContent>Click_ScrollContents",
 			"SideButton>EditWindow_Click_Side", "BlockButton>EditWindow_Click_Block", "OKButton>EditWindow_Click_OK" } },
+		{ "Prefab/ItemCheckWindow", new[] { "=DropItemWindow", "gobjElements[6]" } },
 		{ "Prefab/Endless_NextBattle", new[] { "=Menu_EndlessNextBattle", "apiAcs=API_Access", "goItem[3]", "ulItemName[3]", "usEffectNum[3]",
 			"goEnterBtn>ClickNextBattle", "goEntryUI/ReturnButton>ClickReturn", "goEntryUI/BuyEpButton>ClickBuyEp",
 			"scrollFloorMap=Menu_EndlessScrollFloorMap", "scrollFloorMap/goOriginalCheckPoint=Menu_EndlessFloorMapCheckPoint",
