@@ -79,7 +79,7 @@ public class EndlessExaTests : IDisposable
 		Assert.True(Menu_PartyScript.IsEndless);
 		Assert.Equal(3, MasterData.QuestBattleEndlessData.Count);
 		Assert.Contains(Menu_Endless.useitemList, i => i.id == 2 && i.opt == 0);
-		Assert.NotNull(GameObject.Find("Endless_NextBattle(Clone)"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)") != null, 10));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -90,7 +90,7 @@ public class EndlessExaTests : IDisposable
 	{
 		StartEndlessBlock();
 		SeqList.EndleseTest.EntryLoading();
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("EndleseTest") != null, 10));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "EndleseTest", 10));
 		EngineLoop.RunFrames(2);
 		EngineLoop.Errors.Clear();
 
@@ -132,10 +132,9 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Top(Clone)/timeLimit") != null, 300));
 		Assert.StartsWith("モンスタ一達の勝利まで", Text("Exa_Top(Clone)/timeLimit"));
 		TapWhenShown("Exa_Top(Clone)/entryButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") != " Lv0", 300));
-		Assert.Equal("キングベヒーモス Lv10", Text("Exa_Entry(Clone)/monster_name"));
-		Assert.Equal("[ffffff]50eP", Text("Exa_Entry(Clone)/entryEp"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "キングベヒーモス Lv10", 300));
 		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text("Exa_Entry(Clone)/entryEp"));
 
 		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));	// EXAグラビデ: half the HP for 20eP
 		EngineLoop.RunFrames(2);

@@ -141,6 +141,49 @@ public partial class GameServer
 
 		int FloorNum(int block, int floor) { return block * blockFloor + floor; }
 
+		/// <summary>The party the run is fixed to: the player's current party with its memoria and items, and the guest the
+		/// client chose (its "guestinfo").</summary>
+		Dictionary<string, object> PartyOf(string guestInfo)
+		{
+			Dictionary<string, object> data;
+			using (JsonDocument doc = JsonDocument.Parse(player.Data.ToJsonString())) data = ToDict(doc.RootElement);
+			Dictionary<string, object>[] parties = List(data, "party");
+			Dictionary<string, object> party = parties.FirstOrDefault(x => (int)x["pid"] == (int)data["current_party"]) ?? parties[0];
+			Dictionary<string, object> setting = new Dictionary<string, object> { { "leader_index", party["l_index"] } };
+			List<string> members = new List<string>(), equips = new List<string>();
+			for (int i = 0; i < 4; i++)
+			{
+				setting["memoria" + i] = party["chara" + i];
+				members.Add((string)party["chara" + i]);
+				for (int j = 0; j < 5; j++)
+				{
+					string key = string.Format("memoria{0}_slot{1}", i, j);
+					setting[key] = party[key];
+					equips.Add((string)party[key]);
+				}
+			}
+			Dictionary<string, object> guest;
+			using (JsonDocument doc = JsonDocument.Parse(guestInfo)) guest = ToDict(doc.RootElement);
+			string mid = guest.ContainsKey("mid") ? Convert.ToString(guest["mid"]) : "";
+			return new Dictionary<string, object>
+			{
+				{ "u_party_setting", setting },
+				{ "u_charas", List(data, "unit").Where(u => members.Contains((string)u["id"])).ToArray() },
+				{ "u_items", List(data, "item").Where(it => equips.Contains((string)it["id"])).ToArray() },
+				{ "g_charas", new[] { new Dictionary<string, object>
+				{
+					{ "id", mid }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "cid", guest.ContainsKey("cid") ? guest["cid"] : 1 },
+					{ "rare", guest.ContainsKey("rare") ? guest["rare"] : 1 }, { "skill_id", guest.ContainsKey("job") ? guest["job"] : 0 },
+					{ "premium_skill_id", guest.ContainsKey("premium") ? guest["premium"] : 0 },
+				} } },
+				{ "g_items", (guest.ContainsKey("items") ? (object[])guest["items"] : new object[0]).Cast<Dictionary<string, object>>().Select(it => new Dictionary<string, object>
+				{
+					{ "id", it["id"] }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "iid", it["iid"] }, { "kind", 0 }, { "exp", 0 }, { "lv", 1 },
+					{ "owner_id", mid }, { "equip_slot", it["slot"] },
+				}).ToArray() },
+			};
+		}
+
 		Dictionary<string, object> EntryDict()
 		{
 			return new Dictionary<string, object>
@@ -236,6 +279,7 @@ public partial class GameServer
 					playing = false; lost = false;
 					r["entry"] = EntryDict();
 					if (Str(form, "guest", "0") != "0") r["guest"] = Str(form, "guest", "0");
+					r["party"] = PartyOf(Str(form, "guestinfo", "{}"));
 					r["bg"] = endless["bg"];
 					return Ok(r);
 				case "block-start":
