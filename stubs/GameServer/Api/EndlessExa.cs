@@ -2,8 +2,7 @@
 // (part modes-endless-exa). It keeps the player's eP and gems, the tower run (side, block, floor, what was reached) and
 // the Exa match (the monster fought, its HP, the support items, helpers and their tokens, breaks and their rewards) in
 // memory; the event, items, monsters, missions and rankings come from data/endless_exa.json. It holds no battle rules:
-// it takes the results the client sends. eP and gems are the player's ("point": friend_point, gem); the first visit
-// gives the event's eP.
+// it takes the results the client sends. eP and gems are the player's ("point": friend_point, gem).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +27,7 @@ public partial class GameServer
 			set { player.Data["point"]["gem"] = value; }
 		}
 		public int ExaStatus = 1;		// 1 開催中 2 祝祭
+		public int BattleTime;			// 1回のバトルの制限時間（秒）
 
 		// ---------------------------------------------------------------- the tower
 		readonly Dictionary<string, object> endless;
@@ -67,9 +67,8 @@ public partial class GameServer
 				Dictionary<string, object> root = ToDict(doc.RootElement);
 				endless = (Dictionary<string, object>)root["endless"];
 				exa = (Dictionary<string, object>)root["exa"];
-				// はじめてのイベントで配るeP
-				Ep += (int)root["ep"];
 			}
+			BattleTime = (int)exa["battle_time"];
 			blockFloor = (int)endless["block_floor"];
 			entryEp = (int)endless["entry_ep"];
 			epDef = List(endless, "ep_def").Select(d => (int)d["ep_num"]).ToArray();
@@ -142,6 +141,49 @@ public partial class GameServer
 
 		int FloorNum(int block, int floor) { return block * blockFloor + floor; }
 
+		/// <summary>The party the run is fixed to: the player's current party with its memoria and items, and the guest the
+		/// client chose (its "guestinfo").</summary>
+		Dictionary<string, object> PartyOf(string guestInfo)
+		{
+			Dictionary<string, object> data;
+			using (JsonDocument doc = JsonDocument.Parse(player.Data.ToJsonString())) data = ToDict(doc.RootElement);
+			Dictionary<string, object>[] parties = List(data, "party");
+			Dictionary<string, object> party = parties.FirstOrDefault(x => (int)x["pid"] == (int)data["current_party"]) ?? parties[0];
+			Dictionary<string, object> setting = new Dictionary<string, object> { { "leader_index", party["l_index"] } };
+			List<string> members = new List<string>(), equips = new List<string>();
+			for (int i = 0; i < 4; i++)
+			{
+				setting["memoria" + i] = party["chara" + i];
+				members.Add((string)party["chara" + i]);
+				for (int j = 0; j < 5; j++)
+				{
+					string key = string.Format("memoria{0}_slot{1}", i, j);
+					setting[key] = party[key];
+					equips.Add((string)party[key]);
+				}
+			}
+			Dictionary<string, object> guest;
+			using (JsonDocument doc = JsonDocument.Parse(guestInfo)) guest = ToDict(doc.RootElement);
+			string mid = guest.ContainsKey("mid") ? Convert.ToString(guest["mid"]) : "";
+			return new Dictionary<string, object>
+			{
+				{ "u_party_setting", setting },
+				{ "u_charas", List(data, "unit").Where(u => members.Contains((string)u["id"])).ToArray() },
+				{ "u_items", List(data, "item").Where(it => equips.Contains((string)it["id"])).ToArray() },
+				{ "g_charas", new[] { new Dictionary<string, object>
+				{
+					{ "id", mid }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "cid", guest.ContainsKey("cid") ? guest["cid"] : 1 },
+					{ "rare", guest.ContainsKey("rare") ? guest["rare"] : 1 }, { "skill_id", guest.ContainsKey("job") ? guest["job"] : 0 },
+					{ "premium_skill_id", guest.ContainsKey("premium") ? guest["premium"] : 0 },
+				} } },
+				{ "g_items", (guest.ContainsKey("items") ? (object[])guest["items"] : new object[0]).Cast<Dictionary<string, object>>().Select(it => new Dictionary<string, object>
+				{
+					{ "id", it["id"] }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "iid", it["iid"] }, { "kind", 0 }, { "exp", 0 }, { "lv", 1 },
+					{ "owner_id", mid }, { "equip_slot", it["slot"] },
+				}).ToArray() },
+			};
+		}
+
 		Dictionary<string, object> EntryDict()
 		{
 			return new Dictionary<string, object>
@@ -206,8 +248,8 @@ public partial class GameServer
 						r["next_reward_open"] = 0;
 						r["next_reward_condition_text"] = next[0]["conditions_text"];
 					}
-					r["quest_bonus_kind_a"] = endless["quest_bonus_kind_a"];
-					r["quest_bonus_kind_b"] = endless["quest_bonus_kind_b"];
+					r["quest_bonus_kind_a"] = Strs((object[])endless["quest_bonus_kind_a"]);
+					r["quest_bonus_kind_b"] = Strs((object[])endless["quest_bonus_kind_b"]);
 					return Ok(r);
 				}
 				case "get-event-info":
@@ -237,6 +279,7 @@ public partial class GameServer
 					playing = false; lost = false;
 					r["entry"] = EntryDict();
 					if (Str(form, "guest", "0") != "0") r["guest"] = Str(form, "guest", "0");
+					r["party"] = PartyOf(Str(form, "guestinfo", "{}"));
 					r["bg"] = endless["bg"];
 					return Ok(r);
 				case "block-start":
@@ -384,6 +427,9 @@ public partial class GameServer
 			Hp = BaseHp(0);
 		}
 
+		/// <summary>A list of numbers as the client casts it (an array of texts, as the server sends them).</summary>
+		static string[] Strs(IEnumerable<object> list) { return list.Select(o => Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); }
+
 		static string Join(IEnumerable<object> list) { return string.Join(",", list.Select(o => Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture))); }
 
 		Dictionary<string, object> MonsterDict()
@@ -392,7 +438,7 @@ public partial class GameServer
 			return new Dictionary<string, object>
 			{
 				{ "id", m["id"] }, { "sid", m["sid"] }, { "stat", MatchStat }, { "fever", 0 }, { "assist_monster", assist }, { "plate", (int)m["plate"] * (1 + strong) },
-				{ "times", Times }, { "limit_times", 3600 }, { "lv", (int)m["lv"] + 5 * strong },
+				{ "times", Times }, { "limit_times", BattleTime }, { "lv", (int)m["lv"] + 5 * strong },
 				{ "monster_id_list", Join(List(m, "dat").Select(d => d["id"])) }, { "hp_remain_list", Join(Hp.Cast<object>()) },
 				{ "hp_max_list", Join(BaseHp(strong).Cast<object>()) }, { "position_list", Join((object[])m["pos"]) }, { "size_list", Join((object[])m["size"]) },
 			};
@@ -493,7 +539,7 @@ public partial class GameServer
 						list.Add(new Dictionary<string, object>
 						{
 							{ "monster", new Dictionary<string, object> { { "id", m["id"] }, { "sid", m["sid"] }, { "mid", dat["id"] }, { "plate", m["plate"] }, { "hp", hp },
-								{ "hp_max", hp }, { "size", ((object[])m["size"])[0] }, { "stat", 0 }, { "times", 0 }, { "limit_times", 3600 },
+								{ "hp_max", hp }, { "size", ((object[])m["size"])[0] }, { "stat", 0 }, { "times", 0 }, { "limit_times", BattleTime },
 								{ "last_match", "2026-12-10 12:00:00" }, { "next_match", "2026-12-10 13:00:00" } } },
 							{ "monsterDat", dat },
 						});
@@ -585,7 +631,7 @@ public partial class GameServer
 						Ep -= cost;
 						Times++;
 						r["monster"] = MonsterDict(); r["match"] = MatchDict(); r["monsterDats"] = List(Monster, "dat");
-						r["gem"] = Gem; r["fp"] = Ep; r["fever"] = exa["fever"];
+						r["gem"] = Gem; r["fp"] = Ep; r["fever"] = Strs((object[])exa["fever"]);
 						return Ok(r);
 					}
 					r["break"] = 0; r["bp"] = 0; r["add_ep"] = 0; r["fp"] = Ep;
@@ -615,12 +661,12 @@ public partial class GameServer
 			r["monsterDats"] = dats;
 			r["matchArray"] = Enumerable.Range(0, 3).Select(k => new Dictionary<string, object>
 			{
-				{ "lv", (int)m["lv"] + 5 * k }, { "lv_max", 0 }, { "plate", (int)m["plate"] * (1 + k) }, { "mon_id", dats.Select(x => x["id"]).ToArray() },
-				{ "hp", (MatchStat == 1 ? Hp : BaseHp(k)).Cast<object>().ToArray() }, { "pos_id", m["pos"] }, { "size", m["size"] },
+				{ "lv", (int)m["lv"] + 5 * k }, { "lv_max", 0 }, { "plate", (int)m["plate"] * (1 + k) }, { "mon_id", Strs(dats.Select(x => x["id"])) },
+				{ "hp", Strs((MatchStat == 1 ? Hp : BaseHp(k)).Cast<object>()) }, { "pos_id", Strs((object[])m["pos"]) }, { "size", Strs((object[])m["size"]) },
 			}).ToArray();
 			r["gem"] = Gem;
 			r["remTime"] = exa["rem_time"];
-			r["fever"] = exa["fever"];
+			r["fever"] = Strs((object[])exa["fever"]);
 			r["buy_ep"] = exa["buy_ep"];
 			r["ep_def"] = useEp.Select((n, i) => new Dictionary<string, object> { { "id", i }, { "ep_num", n } }).ToArray();
 			r["plate"] = PlateList();
