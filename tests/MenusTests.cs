@@ -34,7 +34,7 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		// the first start of the process shows the information first
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
-		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		Until(() => Shown(Info) || Row("はじまりの森") != null, 900);
 		player = server.Players.Values.Single();
 		if (extra)
 		{
@@ -57,7 +57,7 @@ public class MenusTests : IDisposable
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
+		Until(() => Row("はじまりの森") != null, 300);
 	}
 
 	// The main menu's static state as a new process has it (a test may end in the middle of a screen change).
@@ -90,9 +90,28 @@ public class MenusTests : IDisposable
 
 	static void Go(string path, string until, int frames = 300)
 	{
+		Go(path, () => Shown(until), frames, until);
+	}
+
+	static void Go(string path, Func<bool> until, int frames = 300, string what = null)
+	{
 		Until(Settled, 300, "settled");
 		if (!EngineLoop.Tap(path)) Assert.Fail(path + " not shown\n" + EngineLoop.Show());
-		Until(() => Shown(until) && Settled(), frames, until);
+		Until(() => until() && Settled(), frames, what);
+	}
+
+	// The quest map's row (an area or a quest) that shows this place.
+	static string Row(string place)
+	{
+		const string Rows = "Main Menu/Menu_Quest/itemListObject";
+		GameObject rows = GameObject.Find(Rows);
+		if (rows == null) return null;
+		foreach (Transform t in rows.transform)
+		{
+			Transform label = t.Find("Place");
+			if (label != null && label.GetComponent<UILabel>().text == place) return Rows + "/" + t.name;
+		}
+		return null;
 	}
 
 	// The list entry that shows this memoria or item.
@@ -131,7 +150,7 @@ public class MenusTests : IDisposable
 		Assert.Equal("クラウド", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
 		Input.PressKey(KeyCode.Escape);
 		Until(() => Shown(PartyTop + "PartyButton"), 120);
-		Go(Footer + "1", "Main Menu/Menu_Quest/itemListObject/MapItem2");
+		Go(Footer + "1", () => Row("はじまりの森") != null);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -139,9 +158,8 @@ public class MenusTests : IDisposable
 	public void AQuestIsChosenFromTheMapItsInformationShownAPartyChosenAndStarted()
 	{
 		StartToQuestMap();
-		Assert.Equal("はじまりの森", Text("Main Menu/Menu_Quest/itemListObject/MapItem2/Place"));
-		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
-		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
+		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
 		Assert.Equal("はじまりの森 1", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/TextFont"));
 		Assert.Equal("3", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/StaminaNum"));
 		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
@@ -363,8 +381,8 @@ public class MenusTests : IDisposable
 	{
 		StartToQuestMap();
 		player.Data["core"]["stamina"] = 2;
-		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
-		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
+		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
 		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
 		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
 		Until(() => Shown("Header Footer Camera/Anchor/Window_OK"), 120);
