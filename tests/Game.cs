@@ -27,6 +27,15 @@ public static class Game
 		foreach (FieldInfo f in GameType("SoundDrv")?.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static) ?? new FieldInfo[0])
 			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
+		// The main menu's screen change and window state, and whether the news were shown, are static too (a test may
+		// end in the middle of a change).
+		Type menu = GameType("MainMenuScript");
+		foreach (FieldInfo f in menu?.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static) ?? new FieldInfo[0])
+			if (f.Name == "bodySceneChangeFlag" || f.Name == "bodyMenuAsyncLoadFlag" || f.Name == "isMenuWindowDisplay" || f.Name == "isFooterMaskDisplay" || f.Name == "asyncChangeAnimationFinishChecker")
+				f.SetValue(null, f.Name == "asyncChangeAnimationFinishChecker");
+			else if (f.Name == "bodyMenuAsyncOperation" || f.Name == "activeBodySceneObject" || f.Name == "asyncChangeAnimationObject")
+				f.SetValue(null, null);
+		GameType("MenuCommon")?.GetField("DispInitInformation")?.SetValue(null, false);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();

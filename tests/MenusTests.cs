@@ -23,7 +23,6 @@ public class MenusTests : IDisposable
 	// Clouds among them), weapons and a material, given by the server and read back as the client restores its data.
 	void StartToQuestMap(bool extra = false)
 	{
-		FreshMenuState();
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
@@ -58,18 +57,6 @@ public class MenusTests : IDisposable
 			Assert.True(EngineLoop.Tap(Info));
 		}
 		Until(() => Row("はじまりの森") != null, 300);
-	}
-
-	// The main menu's static state as a new process has it (a test may end in the middle of a screen change).
-	static void FreshMenuState()
-	{
-		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
-		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
-		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
-		MenuCommon.DispInitInformation = false;
 	}
 
 	// Runs frames until cond holds; on failure the message has the errors and the screen.
@@ -188,8 +175,7 @@ public class MenusTests : IDisposable
 		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
 		Pick("c3");
-		Until(() => (string)player.Data["leader_memoria"] == "c3", 120);
-		Assert.Equal("c3", MenuCommon.UserUnit.LeaderID);
+		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
 
 		// the status of Cloud (a long press in the member list), then a spare sword in his weapon slot
 		Go(Footer + "2", PartyTop + "CharacterButton");
@@ -204,8 +190,7 @@ public class MenusTests : IDisposable
 		Pick("i6");
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
 		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
-		Until(() => Shown(Status + "Slot_0"), 120);
-		Assert.Equal("レザーグローブ", Text(Status + "Slot_0/Text_ItemName"));
+		Until(() => Shown(Status + "Slot_0") && Text(Status + "Slot_0/Text_ItemName") == "レザーグローブ", 120);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -271,15 +256,15 @@ public class MenusTests : IDisposable
 		Assert.Equal(Menu_ItemListScript.SortType.Memoria_Lv, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort);
 		Assert.Equal(Menu_ItemListScript.FilterType.Item_Weapon, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].filter);
 
-		Until(() => Entry("i5") != null, 120);
+		EngineLoop.RunFrames(30);
+		Until(() => Entry("i5") != null && Settled(), 120);
 		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
 		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
 		Until(() => Shown(Detail + "Name"), 60);
 		Assert.Equal("バスターソード", Text(Detail + "Name"));
 		Assert.Equal("50", Text(Detail + "HpRoot/Num"));
 		Assert.True(EngineLoop.Tap(Detail + "Favorite"));
-		Until(() => (int?)Item("i5")["favorite"] == 1, 120);
-		Assert.True(MenuCommon.UserItem.PossData["i5"].Favorite);
+		Until(() => (int?)Item("i5")["favorite"] == 1 && MenuCommon.UserItem.PossData["i5"].Favorite, 120);
 
 		Go("Header Footer Camera/Anchor_Top/SellModeButton", "Header Footer Camera/Anchor_Bottom/SellWindow/OKButton");
 		Until(() => Entry("i6") != null, 120);
@@ -288,7 +273,7 @@ public class MenusTests : IDisposable
 		Assert.True(price > 0);
 		Go("Header Footer Camera/Anchor_Bottom/SellWindow/OKButton", Yes, 60);
 		Assert.True(EngineLoop.Tap(Yes));
-		Until(() => (int)player.Data["point"]["gil"] == 5000 + price, 120);
+		Until(() => (int)player.Data["point"]["gil"] == 5000 + price && MenuCommon.UserPoint.Gil == 5000 + price, 120);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i6");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i6"));
 		Assert.Empty(EngineLoop.Errors);
