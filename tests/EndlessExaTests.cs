@@ -11,6 +11,17 @@ public class EndlessExaTests : IDisposable
 	public void Dispose()
 	{
 		server.Stop();
+		ResetModes();
+	}
+
+	// The flags that send the menu back into a mode are static: a new process starts without them.
+	static void ResetModes()
+	{
+		MenuCommon.isGotoEndless = false;
+		MenuCommon.isGotoExabattlia = false;
+		Menu_PartyScript.IsEndless = false;
+		Menu_PartyScript.IsEndlessReEntry = false;
+		Menu_PartyScript.IsExabattlia = false;
 	}
 
 	GameServer.EndlessExa Play { get { return server.EndlessExaPlay[server.Players.Values.Single().Uuid]; } }
@@ -26,6 +37,7 @@ public class EndlessExaTests : IDisposable
 	// A new player from the logo to the quest map (the asset packs loaded, the news closed).
 	void StartToQuestMap()
 	{
+		ResetModes();
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
@@ -117,7 +129,7 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap("EndleseTest/RetireButton"));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Endless_End", 60));
 		EngineLoop.RunFrames(2);
-		Assert.Equal("2", Text("Endless_End/goResultWindow/ulFloor"));
+		Assert.Equal("2", Text("Endless_End/ulFloor"));
 		Assert.False(Play.Entry);
 		Assert.Empty(EngineLoop.Errors);
 	}
@@ -152,6 +164,115 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
 		Assert.True(EngineLoop.RunUntil(() => quest.enabled, 300));
 		Assert.Equal("1500", Text("Exa_OP/Monster/textNowHp"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	void StartToExaEntry()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/exabattliaPlate");
+		TapWhenShown("Exa_Top(Clone)/entryButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "キングベヒーモス Lv10", 300));
+		EngineLoop.RunFrames(2);
+	}
+
+	static bool Enabled(string button) { return GameObject.Find(button).GetComponent<Collider>().enabled; }
+
+	// The support items: the elixir excludes the others, gravide and strong step through their levels, gravide and
+	// the textbook go together; the entry's eP adds them up, and a helper costs eP only without its tokens.
+	[Fact]
+	public void SupportItemsExcludeEachOtherAndTheEntryAddsUpTheirEp()
+	{
+		StartToExaEntry();
+		const string Entry = "Exa_Entry(Clone)/";
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn0"));	// elixir
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]90eP", Text(Entry + "entryEp"));
+		Assert.False(Enabled(Entry + "goItemBtn1"));
+		Assert.False(Enabled(Entry + "goItemBtn3"));
+		Assert.False(Enabled(Entry + "goAssistMonsterBtn"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn0"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));	// gravide
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn2"));	// textbook
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]80eP", Text(Entry + "entryEp"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));	// gravide 2: a quarter of the HP for 45eP
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]105eP", Text(Entry + "entryEp"));
+		Assert.Equal("[00d2ff]750", Text(Entry + "ul_hp"));
+		Assert.False(Enabled(Entry + "goItemBtn3"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn2"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv15", 30));
+		EngineLoop.RunFrames(10);	// the monster grows back
+		Assert.Equal("[ffffff]80eP", Text(Entry + "entryEp"));
+		Assert.Equal("4", Text(Entry + "ulPlateNum"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong 2
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv20", 30));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("[ffffff]110eP", Text(Entry + "entryEp"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv10", 30));
+		EngineLoop.RunFrames(10);
+
+		// a helper without its tokens costs its eP; tapping it again lets it go
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterBtn"));
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterWindow/ScrollGrid/Contents1"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]90eP", Text(Entry + "entryEp"));
+		Assert.Equal("Lv.8", Text(Entry + "ulAssistMonsterLv"));
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterWindow/ScrollGrid/Contents1"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+		Assert.Null(Menu_ExaBattlia.selectAssistMonster);
+
+		// short of eP the entry cannot be pressed
+		MenuCommon.UserPoint.FriendPoint = 40;
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ff0000]50eP", Text(Entry + "entryEp"));
+		Assert.False(GameObject.Find(Entry + "goEntryBtn").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The eP shop sells eP for gems: without the gems it says so and buys nothing.
+	[Fact]
+	public void TheEpShopSellsEpForGemsAndRefusesWithoutThem()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/exabattliaPlate");
+		TapWhenShown("Exa_Top(Clone)/buyEpButton");
+		const string Row = "MEnu_ExaEpWindow/windowParent/ScrollGrid/Contents0";
+		Assert.True(EngineLoop.RunUntil(() => MEnu_ExaEpWindow.IsMenuOpen(), 10));
+		Assert.Equal("50eP", Text(Row + "/ulEP"));
+		Assert.Equal("5", Text(Row + "/ulGem"));
+
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.Equal("ジェムが足りません", Text("UtilityWindow/Camera/Anchor/Window_OK/TextFont"));
+		Assert.False(MEnu_ExaEpWindow.IsMenuOpen());
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_OK/OKButton/Button1");
+		Assert.True(MEnu_ExaEpWindow.IsMenuOpen());
+
+		server.Players.Values.Single().Data["point"]["gem"] = 12;
+		MenuCommon.UserPoint.Gem = 12;
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.Equal("ジェム5個を使って\n50ePを購入しますか？", Text("UtilityWindow/Camera/Anchor/Window_YESNO/TextFont"));
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1");
+		Assert.True(EngineLoop.RunUntil(() => MEnu_ExaEpWindow.Status == MEnu_ExaEpWindow.eStatus.buyEp, 60));
+		Assert.Equal(7, MenuCommon.UserPoint.Gem);
+		Assert.Equal(350, MenuCommon.UserPoint.FriendPoint);
+		Assert.Equal(350, Play.Ep);
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_OK/OKButton/Button1");
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.RunFrames(2);
+		Assert.False(MEnu_ExaEpWindow.IsOpen());
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
