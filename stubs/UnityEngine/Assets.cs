@@ -155,7 +155,7 @@ namespace UnityEngine
 	/// BlankLength seconds when it has no clip, and a looping one plays until stopped.</summary>
 	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
-		public const float BlankLength = 0.5f;
+		public const float BlankLength = Time.FrameStep;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
