@@ -65,11 +65,11 @@ public class ChocoboMultiTests : IDisposable
 		GameServer.Player player;
 		ChocoboMap map = StartMapTest(out player);
 
-		// A wall: the red marker, no move.
+		// A wall: no walk, no destination marker.
 		Assert.True(EngineLoop.Tap(Grid + "Chip2_2"));
-		EngineLoop.RunFrames(2);
-		Assert.True(map.goDNSelect.activeSelf);
-		Assert.Equal(1, map.NowChipX);
+		EngineLoop.RunFrames(30);
+		Assert.True(Arrived(map, 1, 1));
+		Assert.False(map.goSelect.activeSelf);
 
 		// The exit at (3,5), down the left corridor: the walk stops beside it and asks.
 		Assert.True(EngineLoop.Tap(Grid + "Chip1_3"));
