@@ -142,6 +142,9 @@ public class MenuItemUtility : MonoBehaviour {
 				}
 				else if( item_id == -8 ){ //メインクエスト
 				}
+				else if( item_id == -9 ){ //チョコボダンジョン
+					MainMenuScript.changeBodyMenu( "Menu_ChocoboEntrance" , ChocoboEntrance.GobjMyself , "startEntrance" , null , true , true );
+				}
 				else{
 					//一覧からキャンプに戻ってきたときはクエスト一覧の読み込みをしない
 					if( Menu_QuestScript.IsQuestSelect ){

@@ -148,8 +148,20 @@ public partial class Menu_QuestScript : BodyMenuBase {
 			oldExabattliaPlate.SetActive(false);
 		}
 		
-		// The chocobo plate is always hidden and takes no slot.
-		chocoboPlate.SetActive(false);
+		// チョコボダンジョン（開催中のとき）
+		if (MainMenuScript.ChocoboStatus == 1 && MainMenuScript.IsTutorial == false && MenuCommon.nowQuestCategorie != MenuCommon.QuestType.Gil) {
+			Vector3 pos = MapItemBasePosition;
+			chocoboPlate.transform.localPosition = new Vector3(
+				pos.x,
+				pos.y - MenuQuest_ItemInterval * mapNum,
+				pos.z
+			);
+			chocoboPlate.GetComponent<MenuItemUtility>().id = -9;
+			chocoboPlate.SetActive(true);
+			mapNum++;
+		} else {
+			chocoboPlate.SetActive(false);
+		}
 		
 		//デイリークエストを常駐固定
 		dailyNewsMission = false;

@@ -58,7 +58,7 @@ public partial class GameServer
 	[Api("EXABATTLIA_CHECK_OPEN")]
 	Reply ExabattliaCheckOpen(Request req)
 	{
-		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 0);
+		return new Reply().Set("exa_stat", 0).Set("mystic_stat", 0).Set("chocobo_stat", 1);
 	}
 
 	// The footer's check of the link the app was opened with: it is never opened through a link, so no collaboration
