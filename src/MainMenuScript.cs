@@ -2043,6 +2043,20 @@ public partial class MainMenuScript : MonoBehaviour
     }
 
     /// <summary>
+    /// マルチクエストの出発確認の「次へ」:部屋探し(マッチング)へ
+    /// </summary>
+    void pushMultiQuestNextButton()
+    {
+        SoundDrv.PlaySe("se1001");
+        m_quest quest = Utility.getQuestStageData(Menu_QuestScript.SelectMapID, Menu_QuestScript.SelectQuestID);
+        MultiPlayMenu.MatchingDataSet set = new MultiPlayMenu.MatchingDataSet();
+        set.quest_id = quest.Qid;
+        set.player_max = quest.MultiPlayerNum;
+        removeUI(MenuCommon.UI.None, MenuCommon.UI2.MultiQuestNextButton);
+        changeBodyMenu("Menu_Multi", MultiPlayMenu.Menu_Multi.GobjMyself, "MatchingStart", set, false, true);
+    }
+
+    /// <summary>
     /// リーダー設定ウィンドウの「選ぶ」:リーダーにするメモリアの一覧へ
     /// </summary>
     void pushLeaderSelectButton()
