@@ -17,7 +17,11 @@ public static class Scenes
 		{ "MainMenu", new[] {
 			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
 			"Main Menu/HelpView=MenuHelpView", "!Main Menu/HelpView", "Main Menu/GilQuestBuyWindow=GilQuestWindow",
-			"!Main Menu/GilQuestBuyWindow", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
+			"!Main Menu/GilQuestBuyWindow",
+			"Main Menu/GilQuestBuyWindow/BuyButton>pushBuy", "Main Menu/GilQuestBuyWindow/InfoButton>pushInfo",
+			"Main Menu/GilQuestBuyWindow/CloseButton>pushClose", "Main Menu/GilQuestInfomationManager=GilQuestInfoManager",
+			"Main Menu/GilQuestInfomationManager/CloseButton>closeInfo", "Main Menu/chocoboMissionWindow=ChocoboMissionWindow",
+			"Main Menu/chocoboMissionWindow/OkButton>selectOk", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
 			"!Header Footer Camera/Anchor_Bottom/SellWindow",
 			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
