@@ -148,8 +148,8 @@ public partial class Menu_QuestScript : BodyMenuBase {
 			oldExabattliaPlate.SetActive(false);
 		}
 		
-		// チョコボダンジョン（開催中のとき）
-		if (MainMenuScript.ChocoboStatus == 1 && MainMenuScript.IsTutorial == false && MenuCommon.nowQuestCategorie != MenuCommon.QuestType.Gil) {
+		// チョコボダンジョン（開催中のとき、特別クエストに）
+		if (MainMenuScript.ChocoboStatus == 1 && MainMenuScript.IsTutorial == false && MenuCommon.nowQuestCategorie == MenuCommon.QuestType.Special) {
 			Vector3 pos = MapItemBasePosition;
 			chocoboPlate.transform.localPosition = new Vector3(
 				pos.x,
