@@ -46,6 +46,8 @@ public static class Scenes
 			"Header Footer Camera/Anchor_BottomLeft/WebView Close Button>pushWebViewCloseButton",
 			"Header Footer Camera/Anchor_BottomRight/QuestNextButton>pushQuestNextButton",
 			"Header Footer Camera/Anchor_BottomRight/MultiQuestNextButton>pushMultiQuestNextButton",
+			"Header Footer Camera/Anchor_Top/QuestTab/Normal>pushNormalQuestModeTab", "Header Footer Camera/Anchor_Top/QuestTab/Special>pushSpecialQuestModeTab",
+			"Header Footer Camera/Anchor_Top/QuestTab/Gil>pushGilQuestModeTab",
 			"Header Footer Camera/Anchor/Window_YESNO/CheckBox>pushPremiumCheckBox",
 			"Header Footer Camera/Anchor/ItemDetailWindow/Detail=DetailItemData",
 			"Header Footer Camera/Anchor/ItemDetailWindow/Detail/Favorite=FavoriteSetting_Item,BoxCollider",
