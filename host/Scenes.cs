@@ -438,6 +438,8 @@ public static class Scenes
 			"UI/option=ChocoboOption", "UI/option/BgmButton>selectBGM", "UI/option/SeButton>selectSE", "UI/option/SuspendButton>selectSuspend" } },
 		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView" } },
 		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
+		{ "Seq_Maintenance", new[] { "Maintenance=" } },
+		{ "Seq_VersionErr", new[] { "VersionErr=" } },
 	};
 
 	/// <summary>The buttons a scene's UIButtonMessage components hold: scene, button path, target path, method.</summary>
