@@ -227,9 +227,7 @@ public static class Scenes
 			"Menu_Quest/chocoboPlate>selectMenuItem", "Menu_Quest/dailyQuestPlate=MenuItemUtility,BoxCollider,UIButton",
 			"Menu_Quest/dailyQuestPlate@MenuItemUtility.type=Quest", "Menu_Quest/dailyQuestPlate>selectMenuItem",
 			"Menu_Quest/yakataPlate=MenuItemUtility,BoxCollider,UIButton", "Menu_Quest/yakataPlate@MenuItemUtility.type=Quest",
-			"Menu_Quest/yakataPlate>selectMenuItem",
-			"Menu_Quest/chocoboPlate=MenuItemUtility,BoxCollider,UIButton", "Menu_Quest/chocoboPlate@MenuItemUtility.type=Quest",
-			"Menu_Quest/chocoboPlate>selectMenuItem", "Menu_Quest/QuestInfoWindow/Tab_Reward/OFF>pushRewardTab",
+			"Menu_Quest/yakataPlate>selectMenuItem", "Menu_Quest/QuestInfoWindow/Tab_Reward/OFF>pushRewardTab",
 			"Menu_Quest/QuestInfoWindow/Tab_Story/OFF>pushStoryTab", "Menu_Quest/QuestInfoWindow/Tab_Mission/OFF>pushMissionTab" } },
 		{ "Menu_Party", new[] {
 			"Menu_Party=Menu_PartyScript", "Menu_Party/Anchor=UIAnchor",

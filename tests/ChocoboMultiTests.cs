@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using MultiPlayMenu;
 using Xunit;
@@ -87,6 +88,157 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => map.miniMap.ulFloorNum.text == "2", 900));
 		Assert.True(EngineLoop.RunUntil(() => map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 600));
 		Assert.Equal(2, server.Chocobo[player.Uuid].Floor);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// ---- from the start: the logo, a new player, the quest map (as tests/MenusTests.cs does it) ----
+
+	GameServer.Player StartToQuestMap()
+	{
+		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
+		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
+		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
+		MenuCommon.DispInitInformation = false;
+		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+		Game.Start();
+		Assert.True(EngineLoop.Tap(null));
+		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+		Input.TypeText("Tester");
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
+		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		if (Shown(Info))
+		{
+			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
+			Assert.True(EngineLoop.Tap(Info));
+		}
+		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
+		return server.Players.Values.Single();
+	}
+
+	static void Until(Func<bool> cond, int frames, string what = null)
+	{
+		if (!EngineLoop.RunUntil(cond, frames))
+			Assert.Fail((what ?? "condition") + " not met\n" + string.Join("\n", EngineLoop.Errors) + "\n" + EngineLoop.Show());
+	}
+
+	static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+	// The menu takes a tap once no screen change, call or character load is under way.
+	static bool Settled()
+	{
+		return !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null && !API_Access.AccessSemaphore && !CharacterLoader.IsLoading2();
+	}
+
+	static void Go(string path, string until)
+	{
+		Until(Settled, 300, "settled");
+		if (!EngineLoop.Tap(path)) Assert.Fail(path + " not shown\n" + EngineLoop.Show());
+		Until(() => Shown(until) && Settled(), 600, until);
+	}
+
+	static string State(QuestMain main)
+	{
+		return typeof(QuestMain).GetField("mState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main).ToString();
+	}
+
+	// The special quests, the dungeon's plate, its entrance, a memoria for the first slot beside the chocobo, and off.
+	ChocoboMap EnterDungeon(out QuestMain main)
+	{
+		const string Entrance = "Main Menu/Menu_ChocoboEntrance/", Party = "Main Menu/Menu_ChocoboParty/";
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Special", "Main Menu/Menu_Quest/chocoboPlate");
+		Go("Main Menu/Menu_Quest/chocoboPlate", Entrance + "StartButton");
+		Assert.Equal("到達 0F / 2F", GameObject.Find(Entrance + "floorLabel").GetComponent<UILabel>().text);
+		Go(Entrance + "StartButton", Party + "chocoboParty/memberItem0");
+		Assert.Equal("チョコボ", GameObject.Find(Party + "chocoboParty/memberItem4/MemoriaName").GetComponent<UILabel>().text);
+		Go(Party + "chocoboParty/memberItem0", "Main Menu/Menu_ItemList/itemListObject/CatalogItem0");
+		Go("Main Menu/Menu_ItemList/itemListObject/CatalogItem0", Party + "chocoboPartyEditObj/StartButton");
+		Assert.Equal("クラウド", GameObject.Find(Party + "chocoboParty/memberItem0/MemoriaName").GetComponent<UILabel>().text);
+		Go(Party + "chocoboPartyEditObj/StartButton", "Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1");
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		QuestMain m = null;
+		ChocoboMap map = null;
+		Until(() => (m = GameObject.Find("Anchor/Picross")?.GetComponent<QuestMain>()) != null && State(m) == "chocoboMap"
+			&& (map = UnityEngine.Object.FindObjectOfType<ChocoboMap>()) != null && map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 900, "the map");
+		EngineLoop.RunFrames(2);
+		main = m;
+		return map;
+	}
+
+	// Taps each chip in turn (each within the two chips the map shows around the chocobo) and waits for the walk to end.
+	static void Walk(ChocoboMap map, params int[] xy)
+	{
+		for (int i = 0; i < xy.Length; i += 2)
+		{
+			int x = xy[i], y = xy[i + 1];
+			Assert.True(EngineLoop.Tap(Grid + "Chip" + x + "_" + y), "chip " + x + "_" + y);
+			if (!EngineLoop.RunUntil(() => Arrived(map, x, y), 600))
+				Assert.Fail("not at " + x + "_" + y + " but " + map.NowChipX + "_" + map.NowChipY + "\n" + string.Join("\n", EngineLoop.Errors) + "\n" + EngineLoop.Show());
+			EngineLoop.RunFrames(60);		// what is found there (an item picked up, the chocobo's joy) before the next tap
+		}
+	}
+
+	[Fact]
+	public void TheDungeonIsEnteredFromTheQuestListWalkedAndLeftByItsExitToTheResultAndTheMenu()
+	{
+		GameServer.Player player = StartToQuestMap();
+		QuestMain main;
+		ChocoboMap map = EnterDungeon(out main);
+		GameServer.ChocoboRun run = server.Chocobo[player.Uuid];
+		Assert.True(run.Playing);
+		Assert.Equal(1, run.Floor);
+		Assert.Contains(run.Party[0], player.Data["unit"].AsArray().Select(u => (string)u["id"]));	// the memoria chosen for slot 0
+		Assert.True(string.IsNullOrEmpty(run.Party[1]) && !string.IsNullOrEmpty(run.Party[4]));
+		Assert.Equal("1", map.miniMap.ulFloorNum.text);
+
+		// down the left corridor to the exit (3,5): the walk stops beside it and asks
+		Walk(map, 1, 3, 1, 5);
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+
+		// the teleport, the result (the floor reached, the party), a tap back to the menu
+		Until(() => EngineLoop.ActiveSceneName == "ChocoboResult" && UnityEngine.Object.FindObjectOfType<ChocoboResult>() != null, 900, "the result");
+		Until(() => server.Calls.Any(c => c.EndsWith("chocobo/dungeon/clear")) && !API_Access.AccessSemaphore, 300, "the clear call");
+		Assert.False(run.Playing);
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap("ChocoboResult"));
+		Until(() => EngineLoop.ActiveSceneName == "MainMenu", 900, "the menu");
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AMonsterBesideTheChocoboIsTappedTwiceAndItsBattleStartsWithTheItemsPickedUpOnTheWay()
+	{
+		GameServer.Player player = StartToQuestMap();
+		QuestMain main;
+		ChocoboMap map = EnterDungeon(out main);
+
+		// round the walls to the monster at (10,1), not over the trap at (6,4); a walk ends on the greens (4,3) and the map (8,5)
+		Walk(map, 1, 3, 3, 3, 4, 3, 4, 5, 6, 5, 8, 5, 8, 3, 8, 1, 9, 1);
+		GameServer.ChocoboRun run = server.Chocobo[player.Uuid];
+		Until(() => run.Bag.Count == 1 && run.Buff.Count == 1, 300, "the map in the bag, the greens in the buffs");
+		Assert.Equal(3, (int)run.Bag[0]["iid"]);
+		Assert.Equal(new[] { "4_3", "8_5" }, run.Taken.OrderBy(t => t).ToArray());
+		const string Pop = Grid + "monPop_10_1";
+		Until(() => Shown(Pop), 120, "the monster's balloon");
+		Assert.True(Shown(Pop + "/goExclamation") && !Shown(Pop + "/goBattle"));
+		Assert.True(EngineLoop.Tap(Pop));		// chosen
+		Assert.True(Shown(Pop + "/goBattle"));
+		Assert.Equal("chocoboMap", State(main));
+		Assert.True(EngineLoop.Tap(Pop));		// fought
+		Until(() => server.Calls.Any(c => c.EndsWith("chocobo/dungeon/battlestart")), 300, "the battle's start");
+		Assert.Equal(1, GameResData.chocoboData.bid);
+		// the map gives way to QuestMain's battle
+		Until(() => State(main) != "chocoboBattleStart" && State(main) != "chocoboMap", 600, "the battle");
+		Assert.False(Shown("ChocoboMap(Clone)/MapRoot"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
