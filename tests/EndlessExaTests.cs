@@ -8,6 +8,11 @@ public class EndlessExaTests : IDisposable
 {
 	readonly GameServer server = Game.StartServer();
 
+	public EndlessExaTests()
+	{
+		server.ExaOpen = server.EndlessOpen = true;
+	}
+
 	public void Dispose()
 	{
 		server.Stop();

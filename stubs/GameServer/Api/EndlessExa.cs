@@ -679,6 +679,8 @@ public partial class GameServer
 		}
 	}
 
+	/// <summary>The Exa battle and the endless tower are held (the quest map shows them; --events on the command line).</summary>
+	public bool ExaOpen, EndlessOpen;
 	public readonly Dictionary<string, EndlessExa> EndlessExaPlay = new Dictionary<string, EndlessExa>();	// by UUID
 
 	EndlessExa EndlessExaOf(Player p)

@@ -27,6 +27,8 @@ public partial class GameServer
 		Reply r = new Reply().Set("returnData", e["returnData"].DeepClone());
 		foreach (var kv in e)
 			if (kv.Key != "returnData") r.Set(kv.Key, kv.Value.DeepClone());
+		if (ExaOpen) r.Set("exa_stat", 1);
+		if (EndlessOpen) r.Set("mystic_stat", 1);
 		return r;
 	}
 }

@@ -54,11 +54,11 @@ public partial class GameServer
 
 	// ---------------------------------------------------------------- the menu's start and the quest map
 
-	// The Exa battle, the endless tower and the chocobo dungeon are open.
+	// The chocobo dungeon is open; the Exa battle and the endless tower when the server opens them.
 	[Api("EXABATTLIA_CHECK_OPEN")]
 	Reply ExabattliaCheckOpen(Request req)
 	{
-		return new Reply().Set("exa_stat", 1).Set("mystic_stat", 1).Set("chocobo_stat", 1);
+		return new Reply().Set("exa_stat", ExaOpen ? 1 : 0).Set("mystic_stat", EndlessOpen ? 1 : 0).Set("chocobo_stat", 1);
 	}
 
 	// The footer's check of the link the app was opened with: it is never opened through a link, so no collaboration
