@@ -926,9 +926,14 @@ public class MenuCommon
 		return base_value + (int)(up * (lv - 1));
 	}
 
-	// マスターとレベルからアイテムを作る(kind は SlotItemKind)
+	// マスターとレベルからアイテムを作る(kind は SlotItemKind)。マスターにない id（空きスロットの -1 など）は null
 	public static u_item calcItemStatus(int kind, int iid, int lv)
 	{
+		if ((kind == (int)MasterData.SlotItemKind.Weapon && (MasterData.UnitWeaponData == null || !MasterData.UnitWeaponData.ContainsKey(iid)))
+			|| (kind == (int)MasterData.SlotItemKind.Ability && (MasterData.UnitAbilityData == null || !MasterData.UnitAbilityData.ContainsKey(iid))))
+		{
+			return null;
+		}
 		return new u_item((int)SlotKindToItemType(kind), iid, lv);
 	}
 

@@ -22,7 +22,8 @@ public class Menu_Yakata : BodyMenuBase
 	}
 
 	/// <summary>
-	/// falseで開くと一覧を取り直す（詳細から戻ったときは取得済みの一覧を出す）
+	/// 一覧の先頭から開く（プレートから・館のクエストの後は false）。一覧はいつもサーバーから取り直す：
+	/// 報酬を受け取った後やクリアの後は、その状態（MasterData.YakataData の Stat）がサーバーにしかない
 	/// </summary>
 	public static bool IsQuestSelect { get; set; }
 
@@ -43,11 +44,6 @@ public class Menu_Yakata : BodyMenuBase
 		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
 		MainMenuScript.setSubCategoryName("秘伝の書", false);
 
-		if (IsQuestSelect && MasterData.YakataData != null)
-		{
-			finishCheck();
-			return;
-		}
 
 		GameObject obj = new GameObject("yakata_getlist_apiobj");
 		obj.AddComponent<Yakata_getlist>().startGet(this);

@@ -242,6 +242,68 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	const string Yakata = "Main Menu/Menu_Yakata/listParent/", YakataQuest = "Main Menu/Menu_YakataQuest/";
+
+	[Fact]
+	public void AMansionQuestIsChosenStartedWithItsPartyAndOnItsClearTheMenuReturnsToTheMansionWithItCleared()
+	{
+		GameServer.Player player = StartToQuestMap();
+		Go("Main Menu/Menu_Quest/yakataPlate", Yakata + "YakataItem1");
+		Assert.Equal("秘伝の書 その一", Label(Yakata + "YakataItem0/Title"));
+		Assert.True(Shown(Yakata + "YakataItem0/Clear") && !Shown(Yakata + "YakataItem1/Clear"));
+		Go(Yakata + "YakataItem1", YakataQuest + "buttonMessageObject");
+		Assert.Equal("アビリティを使って戦おう", Label(YakataQuest + "txtMissionInfoObject"));
+		Assert.Equal("2000ギル", Label(YakataQuest + "yakataQuestMainWindow/RewardFrame/RewardPanel/RewardItem/DropItem0/Name"));
+		Assert.Equal("出発", Label(YakataQuest + "buttonLabelObject"));
+		Go(YakataQuest + "buttonMessageObject", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.True(Menu_PartyScript.IsYakata);
+
+		// the start: the mansion's battles as the quest's route, its title, then the quest scene
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.Equal(new[] { "101", "102" }, GameResData.questData.rootId);
+		Assert.Equal("秘伝の書 その二", GameResData.questData.questTitle);
+		Assert.Equal(2, server.YakataPlaying[player.Uuid]);
+
+		// the clear as the quest's end sends it (part battle): the mansion's short result, then the menu opens the mansion
+		QuestClearMain.questClearAPIFinished = false;
+		new GameObject("quest_clear_apiobj").AddComponent<Quest_clear>().startSet();
+		Until(() => QuestClearMain.questClearAPIFinished, 300, "the clear");
+		Assert.True(Quest_clear.isYakata);
+		Assert.Equal((int)m_yakata.Status.Clear, server.YakataState[player.Uuid][2]);
+		QuestSave.Reset();					// as the result's "next" does (QuestClearMain.OnNextBtn)
+		SeqList.MainMenu.EntryLoading();
+		Until(() => Shown(Yakata + "YakataItem1/Clear") && Settled(), 900, "the mansion, quest 2 cleared");
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AClearedMansionQuestsRewardIsTakenOnceIntoThePlayersGilGemsAndElementsAndASecondIsRefused()
+	{
+		GameServer.Player player = StartToQuestMap();
+		Go("Main Menu/Menu_Quest/yakataPlate", Yakata + "YakataItem0");
+		Go(Yakata + "YakataItem0", YakataQuest + "buttonMessageObject");
+		Assert.Equal("受け取り", Label(YakataQuest + "buttonLabelObject"));
+		Go(YakataQuest + "buttonMessageObject", "Header Footer Camera/Anchor/Window_OK/OKButton/Button1");
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(3, (int)player.Data["point"]["element0"]);
+		Assert.Equal("2000", Label("Header Footer Camera/Anchor_Top/Header/Gil"));
+		Assert.Equal((int)m_yakata.Status.GotReward, server.YakataState[player.Uuid][1]);
+		Go("Header Footer Camera/Anchor/Window_OK/OKButton/Button1", Yakata + "YakataItem0");
+
+		// taken: the quest offers only to be played again, and the server refuses a second reward (the retry window)
+		Go(Yakata + "YakataItem0", YakataQuest + "buttonMessageObject");
+		Assert.Equal("出発", Label(YakataQuest + "buttonLabelObject"));
+		new GameObject("yakata_getreward_apiobj").AddComponent<Yakata_getreward>().startGet(1, GameObject.Find("Main Menu/Menu_YakataQuest").GetComponent<Menu_YakataQuest>());
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_OK"), 300, "the retry window");
+		Assert.Equal(MenuCommon.WindowTextDataDict[65], Label("UtilityWindow/Camera/Anchor/Window_OK/TextFont"));
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	[Fact]
 	public void MapDataReadsTheChipsRowByRowAndHidesTakenObjects()
 	{

@@ -125,6 +125,7 @@ public partial class GameServer
 	[Api("Quest_clear")]
 	Reply QuestClear(Request req)
 	{
+		if (req.Get("yakata") == "1") return YakataClear(req);		// a mansion quest (Api/Yakata.cs)
 		QuestPlay play;
 		if (!Quests.TryGetValue(req.Player.Uuid, out play)) return Reply.Error(2);
 		Quests.Remove(req.Player.Uuid);

@@ -78,7 +78,24 @@ public partial class GameServer
 		int id = int.Parse(req.Get("yakata_id") ?? "0");
 		JsonNode y = d["yakata_data"].AsArray().FirstOrDefault(x => (int)x["id"] == id);
 		if (y == null) return Reply.Error(0);
-		return new Reply().Set("questRoot", new JsonArray("1")).Set("op_text", (string)y["info"]);
+		YakataPlaying[req.Player.Uuid] = id;
+		JsonArray root = new JsonArray(y["route"].AsArray().Select(b => (JsonNode)((int)b).ToString()).ToArray());
+		return new Reply().Set("battle_master", BattleMaster()).Set("questRoot", root).Set("op_text", (string)y["info"]);
+	}
+
+	/// <summary>The mansion quest being played, by UUID.</summary>
+	public readonly Dictionary<string, int> YakataPlaying = new Dictionary<string, int>();
+
+	/// <summary>The clear of a mansion quest (Quest_clear with yakata=1): it stands cleared, its reward to be
+	/// fetched; the reply carries "yakata", which the client reads as the short result.</summary>
+	Reply YakataClear(Request req)
+	{
+		int id;
+		if (!YakataPlaying.TryGetValue(req.Player.Uuid, out id)) return Reply.Error(2);
+		YakataPlaying.Remove(req.Player.Uuid);
+		Dictionary<int, int> state = YakataOf(req.Player, DataFile("yakata.json").AsObject());
+		if (state[id] == (int)m_yakata.Status.None) state[id] = (int)m_yakata.Status.Clear;
+		return new Reply().Set("yakata", id);
 	}
 
 	[Api("YAKATA_REVIEW")]
