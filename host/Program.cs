@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit";
+	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit";
 
 	public static int Main(string[] args)
 	{
@@ -21,6 +21,11 @@ public static class Program
 			{
 				case "": break;
 				case "frames": EngineLoop.RunFrames(int.TryParse(arg, out int n) ? n : 1); break;
+				case "point":
+					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (xy.Length == 2 && float.TryParse(xy[0], out float px) && float.TryParse(xy[1], out float py)) Input.mousePosition = new Vector3(px, py, 0f);
+					else Console.WriteLine("point X Y: a screen position in pixels");
+					break;
 				case "tap": if (!EngineLoop.Tap(arg)) Console.WriteLine("no active object: " + arg); break;
 				case "hold": if (!EngineLoop.Hold(arg, 40)) Console.WriteLine("no active object: " + arg); break;
 				case "key":

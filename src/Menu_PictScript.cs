@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// ピクトロジカ一覧(本体メニュー Menu_Pict_Check)。持っているプレートを並べ、選んだ問題を遊ぶ
 /// </summary>
-public class Menu_PictScript : MonoBehaviour
+public class Menu_PictScript : BodyMenuBase
 {
 	public static GameObject MenuPictScriptObject { get { return menuPictScriptObject; } }
 	static GameObject menuPictScriptObject;
@@ -21,6 +21,11 @@ public class Menu_PictScript : MonoBehaviour
 	{
 		menuPictScriptObject = gameObject;
 		pictItemTemplate.SetActive( false );
+	}
+
+	public override GameObject Initialize()
+	{
+		return gameObject;
 	}
 
 	void OnDestroy()

@@ -20,6 +20,8 @@ public class Pictlogica_update : API_ActionBase
 	public void startFetch()
 	{
 		errorCode = 0;
+		// ペナルティなしのクリアが完全クリア
+		PictResData.isPerfect = !PictResData.isGiveUp && PictResData.penaltyCount <= 0;
 		startIndicator();
 		apiAccessor = gameObject.AddComponent<API_Access>();
 		Dictionary<string, object> postData = new Dictionary<string, object>();

@@ -110,6 +110,7 @@ public class QuestMain : MonoBehaviour
 			break;
 
 		case eState.question:
+			if( !TutorialCommon.IsNextQuestion() ) return;
 			if( gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() ) return;
 			if( gobjBattleMain.GetComponent<BattleMain>().IsSkillPlaying() ) return;
 			if( BattleCommon.IsActiveBattleController() ) return;
@@ -128,6 +129,7 @@ public class QuestMain : MonoBehaviour
 			{
 				BattleController ctrl = gobjBattleMain.GetComponent<BattleController>();
 				if( !ctrl.IsTurnEnd() ) return;
+				TutorialCommon.SetBattleEnd();
 				if( ctrl.IsBattleEnd() ){
 					// 敵全滅：ドロップ表示の後 BattleMain から次のバトルかクリアが呼ばれる
 					mState = eState.battleNext;
@@ -204,6 +206,9 @@ public class QuestMain : MonoBehaviour
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
 		gameObject.GetComponent<QuestionController>().Initialize();
+		// このクエストのチュートリアル(あればバトルの始めに動く)
+		TutorialCommon.Create( TutorialCommon.eTutoType.quest );
+		TutorialCommon.SetStart( battleId );
 		mIsEndFast = false;
 		mIsClear = false;
 		gobjContinueWindow.SetActive( false );
@@ -214,6 +219,7 @@ public class QuestMain : MonoBehaviour
 	private void StartQuestion()
 	{
 		QuestionController question = gameObject.GetComponent<QuestionController>();
+		TutorialCommon.SetRandomMondai();
 		mPrs = question.LoadQuestion( mLoadQuestion, gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() );
 		mLoadQuestion = string.Empty;
 		if( !mIsPaintInit ){
@@ -336,6 +342,7 @@ public class QuestMain : MonoBehaviour
 		GameResData.questData.isResume = false;
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
+		TutorialCommon.SetStart( battleId );
 		gobjPlayerController.GetComponent<PlayerCharaController>().SetOutAll();
 		gobjAttrChara.GetComponent<AttrCharaController>().ResetAll();
 		SaveResume();

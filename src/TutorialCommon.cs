@@ -111,4 +111,20 @@ public class TutorialCommon
 	{
 		return controller != null ? controller.GetTutoId() : -1;
 	}
+
+	// クエスト側との連動(チュートリアルが動いていなければ何もしない)
+	public static bool IsNextQuestion()
+	{
+		return controller == null || !controller.IsActive() || controller.IsNextQuestion();
+	}
+
+	public static void SetBattleEnd()
+	{
+		if (controller != null) controller.SetBattleEnd();
+	}
+
+	public static void SetRandomMondai()
+	{
+		if (controller != null) controller.SetRandomMondai();
+	}
 }

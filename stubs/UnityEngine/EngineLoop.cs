@@ -705,7 +705,7 @@ namespace UnityEngine
 				if (gt >= 0) { buttons.Add(new KeyValuePair<string, string>(entry.Substring(0, gt), entry.Substring(gt + 1))); continue; }
 				int eq = entry.IndexOf('=');
 				// "path#Tag=Scripts" (only scripts after '=') is a tagged object, "path#field=path" a link
-				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => FindType(tn.Trim()) != null)))
+				if (entry.IndexOf('#') >= 0 && !(eq > entry.IndexOf('#') && entry.Substring(eq + 1).Split(',').All(tn => typeof(Component).IsAssignableFrom(FindType(tn.Trim())))))
 				{ links.Add(entry); continue; }
 				string path = eq < 0 ? entry : entry.Substring(0, eq);
 				string[] types = (eq < 0 ? entry : entry.Substring(eq + 1)).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -785,9 +785,21 @@ namespace UnityEngine
 		static void SetValue(GameObject go, string assignment)
 		{
 			int eq = assignment.IndexOf('='), dot = assignment.LastIndexOf('.', eq);
-			Type t = FindType(assignment.Substring(0, dot));
+			// "Type.field.member=Value": a member of a serializable class held in the script's field
+			int typeEnd = dot;
+			while (FindType(assignment.Substring(0, typeEnd)) == null && assignment.LastIndexOf('.', typeEnd - 1) > 0) typeEnd = assignment.LastIndexOf('.', typeEnd - 1);
+			Type t = FindType(assignment.Substring(0, typeEnd));
 			if (t == null) { Debug.LogWarning("Value for " + go.name + ": script " + assignment.Substring(0, dot) + " is not in the build"); return; }
 			Component c = t == typeof(Transform) ? go.tr : go.components.FirstOrDefault(x => !x.destroyed && t.IsInstanceOfType(x)) ?? AddComponent(go, t, true);
+			object holder = c;
+			foreach (string outer in typeEnd < dot ? assignment.Substring(typeEnd + 1, dot - typeEnd - 1).Split('.') : new string[0])
+			{
+				FieldInfo of = holder.GetType().GetField(outer, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object inner = of.GetValue(holder);
+				if (inner == null) { inner = Activator.CreateInstance(of.FieldType); of.SetValue(holder, inner); }
+				holder = inner;
+			}
+			t = holder.GetType();
 			string member = assignment.Substring(dot + 1, eq - dot - 1);
 			FieldInfo f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			PropertyInfo p = f == null ? t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public) : null;
@@ -800,7 +812,7 @@ namespace UnityEngine
 				: mt.IsEnum ? Enum.Parse(mt, text)
 				: mt == typeof(string) ? text
 				: Convert.ChangeType(text, mt, inv);
-			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
+			if (f != null) f.SetValue(holder, value); else p.SetValue(holder, value);
 		}
 
 		/// <summary>Points the reference field of that name of the object's scripts at another object (or its component).</summary>

@@ -1,6 +1,6 @@
 // The game server's stand-in: plates (the moogle search). A search costs what its type asks (gems as the master's
 // gem table says; gil, moogle points, tickets or a mog nut from data/social.json "plate"), gives a character drawn from the master's characters
-// with a plate (pictlogica) from the master's plates, and answers with the player's new totals. Type 10 only checks:
+// with its plate (the master's pictlogica of the same id), and answers with the player's new totals. Type 10 only checks:
 // it answers code 50 (gems enough) or 51 (not enough) with the gems needed. A chain gives ten.
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,8 @@ public partial class GameServer
 		JsonArray charas = DataFile("master.json")["UnitCharacterData"].AsArray();
 		JsonArray picts = DataFile("master.json")["PictlogicaData"].AsArray();
 		JsonNode m = charas[plateRandom.Next(charas.Count)];
-		JsonNode pict = picts[plateRandom.Next(picts.Count)];
+		// the character's own plate: the client takes a plate's pictlogica id for its character's id
+		JsonNode pict = picts.FirstOrDefault(x => (int)x["id"] == (int)m["cid"]) ?? picts[plateRandom.Next(picts.Count)];
 		JsonObject chara = new JsonObject
 		{
 			["id"] = "p" + (s.NextId++), ["uid"] = p.NativeUserId, ["cid"] = (int)m["cid"], ["rare"] = (int)m["rare"], ["exp"] = 0, ["lv"] = 1,
