@@ -62,10 +62,10 @@ public class MenuCommon
 		YES_NO,
 	}
 
+	// 詳細ウィンドウ(メインメニューの menuWindowDetailList の添字。はい・いいえの1つだけ)
 	public enum WindowDetailType
 	{
-		OK = 0,
-		YES_NO,
+		YES_NO = 0,
 		Yes_No = YES_NO,
 	}
 

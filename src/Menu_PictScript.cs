@@ -21,6 +21,11 @@ public class Menu_PictScript : BodyMenuBase
 	{
 		menuPictScriptObject = gameObject;
 		pictItemTemplate.SetActive( false );
+		// 選んだプレートの問題はここに入る
+		if( PictResData.mondaiData == null )
+		{
+			PictResData.mondaiData = new PictResData.MondaiData();
+		}
 	}
 
 	public override GameObject Initialize()
@@ -80,6 +85,8 @@ public class Menu_PictScript : BodyMenuBase
 		SoundDrv.PlaySe( "se1001" );
 		MainMenuScript.closeMenuWindowDetail();
 		PictResData.mondaiData.isMoogle = false;
+		// 問題はピクロス画面で読み直す
+		PictResData.prs = null;
 		DeployMenuScript.DeployMenuScriptObject.readOnMenuDeployScene( "Prs_PicrossMain" );
 	}
 

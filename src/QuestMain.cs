@@ -51,6 +51,7 @@ public class QuestMain : MonoBehaviour
 	private bool				mIsClear;
 	private bool				mIsPaintInit;
 	private bool				mIsPremiumScene;
+	private bool				mIsAssetLoadStart;
 	private Quest_continue		mContinueApi;
 	private Quest_tonzura		mGiveUpApi;
 
@@ -65,6 +66,12 @@ public class QuestMain : MonoBehaviour
 		if( GameResData.questData.isExa ) UpdateExa();
 		switch( mState ){
 		case eState.init:
+			// 戦闘の素材(キャラ・アイテム・モンスター)はメニューを出る時に手放しているので、読み直してから始める
+			if( !mIsAssetLoadStart ){
+				mIsAssetLoadStart = true;
+				AssetLoader.LoadStart();
+			}
+			if( !AssetLoader.IsLoadEnd() ) return;
 			if( Menu_PartyScript.IsChocoboDungeon ){
 				ChocoboStart();
 				mState = eState.chocoboMap;

@@ -6,6 +6,9 @@ using Analize;
 using Analize.Single;
 using PrsRes;
 using Xunit;
+using EngineLoop = UnityEngine.EngineLoop;
+using GameObject = UnityEngine.GameObject;
+using Screen = UnityEngine.Screen;
 
 public class PuzzleTests
 {
@@ -152,5 +155,177 @@ public class PuzzleTests
 	{
 		FormatException e = Assert.Throws<FormatException>(() => PrsResReader.Read(Encoding.UTF8.GetBytes(text)));
 		Assert.Contains(message, e.Message);
+	}
+}
+
+/// <summary>The puzzle's jobs from the start: a stored puzzle from the plate list, the moogle hint, the quest's tutorial
+/// puzzle painted by touch, the battle boards.</summary>
+public class PuzzleJobTests : IDisposable
+{
+	readonly GameServer server = Game.StartServer();
+
+	public void Dispose() { server.Stop(); }
+
+	static void Tap(string path, int frames = 30)
+	{
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(path) != null, 300), "no " + path);
+		Assert.True(EngineLoop.Tap(path));
+		EngineLoop.RunFrames(frames);
+	}
+
+	// The main menu stands still: no request, no body being changed or animated in.
+	static bool Settled()
+	{
+		return !API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null;
+	}
+
+	// A touch (press and release) at a screen position.
+	static void Touch(float x, float y)
+	{
+		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(x, y, 0f);
+		Assert.True(EngineLoop.Tap(null));
+	}
+
+	static GameServer.Player ToMainMenu(GameServer server)
+	{
+		Game.Start();
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Tap("Title/StartButton");
+		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
+		Tap("DownLoading/nameInputWindow/Input", 2);
+		UnityEngine.Input.TypeText("Tester");
+		Tap("DownLoading/nameInputWindow/OkButton", 2);
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		EngineLoop.RunFrames(60);
+		// the news shown at the start
+		if (EngineLoop.RunUntil(() => GameObject.Find("Menu_Others/Anchor/Others_Information/OKButton") != null, 300))
+			Tap("Menu_Others/Anchor/Others_Information/OKButton");
+		return server.Players.Values.Single();
+	}
+
+	// A plate drawn on the plate menu, chosen on the Pictlogica list: its puzzle opens over the menu.
+	static PicrossMain PlateToPuzzle()
+	{
+		Tap("FooterButton0", 200);
+		Tap("Plate Menu/SearchOnOwn", 200);
+		// The draw's effect scene (Enshutu_Plate) holds no script in the first commit: it is ended as its script would.
+		DeployMenuScript.DeployMenuScriptObject.clearAllDeployMenuObject(null, null);
+		EngineLoop.RunFrames(120);
+		Tap("Plate Menu/Pictologica", 200);
+		Tap("PictItem0", 60);
+		Tap("WindowDetail_YESNO/YesButton/Button1");
+		PicrossMain main = null;
+		Assert.True(EngineLoop.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<PicrossMain>()) != null && PictResData.prs != null
+			&& GameObject.Find("Prs_PicrossMain/Window/gobjHintRouletteWindow") != null, 600));
+		return main;
+	}
+
+	// The screen position of a cell of the stored puzzle (the layout of its size, seen by the scene's camera).
+	static void TouchCell(int x, int y)
+	{
+		PicrossResData.MainGameData g = PicrossResData.mainGame;
+		Touch(Screen.width / 2f + g.fieldStartX + g.chipSize * (x + 0.5f), Screen.height / 2f + g.fieldStartY - g.chipSize * (y + 0.5f));
+	}
+
+	static Analize.eAnalizeState Cell(int x, int y)
+	{
+		return GameObject.Find("Prs_PicrossMain/PaintController").GetComponent<PrsPaintController>().GetState(x, y);
+	}
+
+	static void DirectInput()
+	{
+		Tap("Prs_PicrossMain/PicrossData/gobjBtnPause", 5);
+		Tap("Prs_PicrossMain/Window/gobjPauseWindow/btn5_inputMode", 2);
+		Tap("Prs_PicrossMain/Window/gobjPauseWindow/OkButton", 5);
+	}
+
+	[Fact]
+	public void AStoredPuzzleChosenOnThePlateListIsPlayedToItsResult()
+	{
+		GameServer.Player player = ToMainMenu(server);
+		PicrossMain main = PlateToPuzzle();
+		int gil = (int)player.Data["point"]["gil"];
+		PlateData plate = MenuCommon.PlateDataDict.Values.Single();
+		// The drawn character's puzzle, read from the downloaded puzzle pack, on a board of its size.
+		Assert.Equal(plate.PlateName, PictResData.resData.title);
+		Assert.Equal(MasterData.PictlogicaData[plate.PictId].Size, PictResData.prs.Width);
+		Assert.Equal(PictResData.prs.Width, PicrossResData.fieldChipNum);
+
+		Tap("Prs_PicrossMain/Window/gobjHintRouletteWindow/NoButton", 5);
+		DirectInput();
+		PrsRes.PrsResData answer = PictResData.resData;
+		for (int y = 0; y < answer.isNuri.Length; y++)
+			for (int x = 0; x < answer.isNuri[y].Length; x++)
+				if (answer.isNuri[y][x]) TouchCell(x, y);
+		Assert.True(PictResData.prs.isClearable);
+		Assert.Contains(GameObject.Find("Prs_PicrossMain/HowToMessage/Label").GetComponent<UILabel>().text, new[] { "絵が完成したよ！", "クリアおめでとう！" });
+
+		// The result screen: the title and the time; its confirm returns to the list.
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Prs_PicrossMain/Result/gobjResultWindow") != null, 600));
+		Assert.Equal(plate.PlateName, GameObject.Find("Prs_PicrossMain/Result/gobjResultWindow/textMondaiName").GetComponent<UILabel>().text);
+		Assert.StartsWith("Time:00:", GameObject.Find("Prs_PicrossMain/Result/gobjResultWindow/textRecord").GetComponent<UILabel>().text);
+		Tap("Prs_PicrossMain/Result/gobjResultWindow/ConfirmButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Prs_PicrossMain") == null && Settled()
+			&& GameObject.Find("Menu_Pict_Check/pictItemList/PictItem0") != null, 600));
+
+		// A perfect clear, its record and its reward kept by the server and on the device.
+		System.Text.Json.Nodes.JsonNode progress = player.Data["pictlogica"][plate.PictId.ToString()];
+		Assert.Equal(1, (int)progress["clear"]);
+		Assert.Equal(1, (int)progress["perfect"]);
+		Assert.Equal(PictResData.clearTime, (int)progress["record"]);
+		Assert.Equal(gil + (int)MasterData.PictlogicaData[plate.PictId].PerfectGilNum, (int)player.Data["point"]["gil"]);
+		Assert.Equal((int)player.Data["point"]["gil"], MenuCommon.UserPoint.Gil);
+		Assert.True(plate.IsClear && plate.IsPerfect);
+		Assert.False(PictResData.resumeData.IsPlaying);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheMoogleHintRevealsALineAWrongCellIsAPenaltyAndAGiveUpLeavesThePuzzleUnsolved()
+	{
+		GameServer.Player player = ToMainMenu(server);
+		PicrossMain main = PlateToPuzzle();
+		int gil = (int)player.Data["point"]["gil"];
+		PrsRes.PrsResData answer = PictResData.resData;
+		int size = answer.isNuri.Length;
+
+		// The moogle walks the board until a touch; where it lands, its row and column are filled and crossed as the answer has them.
+		Tap("Prs_PicrossMain/Window/gobjHintRouletteWindow/YesButton", 40);
+		PictMoogleHint moogle = UnityEngine.Object.FindObjectOfType<PictMoogleHint>();
+		Touch(10, 10);
+		Assert.True(EngineLoop.RunUntil(() => !moogle.gameObject.activeSelf, 300));
+		int hx = moogle.GetFixLineX(), hy = moogle.GetFixLineY();
+		for (int i = 0; i < size; i++)
+		{
+			Assert.Equal(answer.isNuri[i][hx] ? Analize.eAnalizeState.Nuri : Analize.eAnalizeState.Batu, Cell(hx, i));
+			Assert.Equal(answer.isNuri[hy][i] ? Analize.eAnalizeState.Nuri : Analize.eAnalizeState.Batu, Cell(i, hy));
+		}
+
+		// A cell the answer leaves empty, painted: crossed instead, counted as a penalty.
+		DirectInput();
+		int wx = -1, wy = -1;
+		for (int y = 0; y < size && wx < 0; y++)
+			for (int x = 0; x < size && wx < 0; x++)
+				if (!answer.isNuri[y][x] && Cell(x, y) == Analize.eAnalizeState.Non) { wx = x; wy = y; }
+		TouchCell(wx, wy);
+		Assert.Equal(Analize.eAnalizeState.Batu, Cell(wx, wy));
+		Assert.Equal(1, PictResData.penaltyCount);
+		Assert.True(GameObject.Find("Prs_PicrossMain/PicrossData/gobjPenalty") != null);
+		EngineLoop.RunFrames(60);
+
+		// Giving up: the puzzle ends unsolved and unreported (no clear, no reward), the resume save is closed.
+		Tap("Prs_PicrossMain/PicrossData/gobjBtnPause", 5);
+		Tap("Prs_PicrossMain/Window/gobjPauseWindow/btn6_giveupBtn", 5);
+		Tap("Prs_PicrossMain/Window/gobjGiveupWindow/YesButton", 30);
+		Touch(10, 10);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Prs_PicrossMain") == null && Settled()
+			&& GameObject.Find("Menu_Pict_Check/pictItemList/PictItem0") != null, 600));
+		Assert.True(PictResData.isGiveUp);
+		Assert.False(PictResData.prs.isClearable);
+		Assert.Null(player.Data["pictlogica"]);
+		Assert.Equal(gil, (int)player.Data["point"]["gil"]);
+		Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
+		Assert.Empty(EngineLoop.Errors);
 	}
 }
