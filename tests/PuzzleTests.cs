@@ -328,4 +328,102 @@ public class PuzzleJobTests : IDisposable
 		Assert.False(SaveLoadUtility.LoadFile<ResumeData.PictResume>(ResumeData.PictResumeDataFileName).IsPlaying);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	static string State(QuestMain main)
+	{
+		return typeof(QuestMain).GetField("mState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main).ToString();
+	}
+
+	// The first quest chosen on the quest menu and started from the party screen, up to its first puzzle.
+	static QuestMain ToQuestPuzzle()
+	{
+		Tap("FooterButton1", 200);
+		Tap("MapItem3", 120);
+		Tap("QuestItem1", 200);		// はじまりの森 1
+		Tap("QuestNextButton", 300);
+		Tap("Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		QuestMain main = null;
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain" && (main = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null
+			&& State(main) == "puzzle", 900));
+		return main;
+	}
+
+	// The screen position of a cell of the battle board: 78 units a cell from the board's base, seen by the puzzle camera.
+	static void TouchBattleCell(int x, int y)
+	{
+		Touch(Screen.width / 2f + 39 + 78 * x, Screen.height / 2f - 39 - 78 * y);
+	}
+
+	static string Board(PaintController paint)
+	{
+		return string.Join("/", Enumerable.Range(0, 5).Select(y => new string(Enumerable.Range(0, 5).Select(x =>
+			paint.GetState(x, y) == Analize.eAnalizeState.Nuri ? '#' : paint.GetState(x, y) == Analize.eAnalizeState.Batu ? 'x' : '.').ToArray())));
+	}
+
+	static string TutorialText()
+	{
+		return GameObject.Find("TutorialController/textMessage").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void TheFirstQuestsTutorialLeadsThePlayerThroughItsPuzzlePaintedByTouch()
+	{
+		ToMainMenu(server);
+		QuestMain main = ToQuestPuzzle();
+		GameObject picross = GameObject.Find("Anchor/Picross");
+		QuestionController question = picross.GetComponent<QuestionController>();
+		PaintController paint = picross.GetComponent<PaintController>();
+
+		// The tutorial's own puzzle (Tuto_0111) with its hint numbers, and its first message.
+		Assert.Equal(new[] { "Pic_QNum_01", "Pic_QNum_01", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05" },
+			UnityEngine.Object.FindObjectsOfType<HintObj>().Select(h => h.GetComponentInChildren<UISprite>().spriteName).OrderBy(n => n));
+		Assert.StartsWith("ヒントの数字は", TutorialText());
+		Touch(10, 10);
+
+		// Only the middle row takes a touch now; when it is painted the line is complete and the tutorial goes on.
+		TouchBattleCell(2, 1);
+		Assert.Equal("...../...../...../...../.....", Board(paint));
+		for (int x = 0; x < 5; x++) TouchBattleCell(x, 2);
+		EngineLoop.RunFrames(3);
+		Assert.Equal("...../...../#####/...../.....", Board(paint));
+		Assert.True(question.IsLineFix(-1, 2));
+		Assert.StartsWith("そろった列のキャラクター", TutorialText());
+		Touch(10, 10);
+		EngineLoop.RunFrames(3);
+
+		// The lock is gone: a cell the answer leaves empty is crossed instead (a penalty); the rest finishes the board.
+		TouchBattleCell(0, 0);
+		Assert.Equal(Analize.eAnalizeState.Batu, paint.GetState(0, 0));
+		string[] picture = { "..#..", "#####", "#####", "#####", "..#.." };
+		for (int y = 0; y < 5; y++)
+			for (int x = 0; x < 5; x++)
+				if (picture[y][x] == '#' && paint.GetState(x, y) == Analize.eAnalizeState.Non) TouchBattleCell(x, y);
+		Assert.Equal("x.#../#####/#####/#####/..#..", Board(paint));
+		Assert.True(question.IsComplate());
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "battle", 10));
+		Assert.False(TutorialCommon.IsActive());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ABattleBoardFallsInItsDifficultysScoreWindowAndAFeverBoardIsFull()
+	{
+		ToMainMenu(server);
+		ToQuestPuzzle();
+		QuestionCreater creater = GameObject.Find("Anchor/Picross").GetComponent<QuestionCreater>();
+		m_battle_pictlogica row = MasterData.BattlePictlogicaData[creater.GetDifficulty()];
+		for (int i = 0; i < 5; i++)
+		{
+			PrsRes.PrsResData board = creater.CreateQuestion();
+			Assert.True(board.isClearable);
+			Assert.InRange(board.score, row.ScoreMin, row.ScoreMax);
+			// every row of the board holds a cell, and no more than the lines and the fill count give
+			Assert.All(board.isNuri, line => Assert.Contains(true, line));
+			Assert.InRange(board.isNuri.Sum(line => line.Count(c => c)), 1, 5 * (row.RandomLine + row.CornerLine) + row.NuriNum);
+		}
+		PrsRes.PrsResData fever = creater.CreateQuestion(true);
+		Assert.True(creater.IsFever());
+		Assert.All(fever.isNuri, line => Assert.All(line, Assert.True));
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
