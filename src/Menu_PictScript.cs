@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// ピクトロジカ一覧(本体メニュー Menu_Pict_Check)。持っているプレートを並べ、選んだ問題を遊ぶ
 /// </summary>
-public class Menu_PictScript : MonoBehaviour
+public class Menu_PictScript : BodyMenuBase
 {
 	public static GameObject MenuPictScriptObject { get { return menuPictScriptObject; } }
 	static GameObject menuPictScriptObject;
@@ -21,6 +21,16 @@ public class Menu_PictScript : MonoBehaviour
 	{
 		menuPictScriptObject = gameObject;
 		pictItemTemplate.SetActive( false );
+		// 選んだプレートの問題はここに入る
+		if( PictResData.mondaiData == null )
+		{
+			PictResData.mondaiData = new PictResData.MondaiData();
+		}
+	}
+
+	public override GameObject Initialize()
+	{
+		return gameObject;
 	}
 
 	void OnDestroy()
@@ -75,6 +85,8 @@ public class Menu_PictScript : MonoBehaviour
 		SoundDrv.PlaySe( "se1001" );
 		MainMenuScript.closeMenuWindowDetail();
 		PictResData.mondaiData.isMoogle = false;
+		// 問題はピクロス画面で読み直す
+		PictResData.prs = null;
 		DeployMenuScript.DeployMenuScriptObject.readOnMenuDeployScene( "Prs_PicrossMain" );
 	}
 

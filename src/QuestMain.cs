@@ -51,6 +51,7 @@ public class QuestMain : MonoBehaviour
 	private bool				mIsClear;
 	private bool				mIsPaintInit;
 	private bool				mIsPremiumScene;
+	private bool				mIsAssetLoadStart;
 	private Quest_continue		mContinueApi;
 	private Quest_tonzura		mGiveUpApi;
 
@@ -65,6 +66,12 @@ public class QuestMain : MonoBehaviour
 		if( GameResData.questData.isExa ) UpdateExa();
 		switch( mState ){
 		case eState.init:
+			// 戦闘の素材(キャラ・アイテム・モンスター)はメニューを出る時に手放しているので、読み直してから始める
+			if( !mIsAssetLoadStart ){
+				mIsAssetLoadStart = true;
+				AssetLoader.LoadStart();
+			}
+			if( !AssetLoader.IsLoadEnd() ) return;
 			if( Menu_PartyScript.IsChocoboDungeon ){
 				ChocoboStart();
 				mState = eState.chocoboMap;
@@ -110,6 +117,7 @@ public class QuestMain : MonoBehaviour
 			break;
 
 		case eState.question:
+			if( !TutorialCommon.IsNextQuestion() ) return;
 			if( gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() ) return;
 			if( gobjBattleMain.GetComponent<BattleMain>().IsSkillPlaying() ) return;
 			if( BattleCommon.IsActiveBattleController() ) return;
@@ -128,6 +136,7 @@ public class QuestMain : MonoBehaviour
 			{
 				BattleController ctrl = gobjBattleMain.GetComponent<BattleController>();
 				if( !ctrl.IsTurnEnd() ) return;
+				TutorialCommon.SetBattleEnd();
 				if( ctrl.IsBattleEnd() ){
 					// 敵全滅：ドロップ表示の後 BattleMain から次のバトルかクリアが呼ばれる
 					mState = eState.battleNext;
@@ -204,6 +213,9 @@ public class QuestMain : MonoBehaviour
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
 		gameObject.GetComponent<QuestionController>().Initialize();
+		// このクエストのチュートリアル(あればバトルの始めに動く)
+		TutorialCommon.Create( TutorialCommon.eTutoType.quest );
+		TutorialCommon.SetStart( battleId );
 		mIsEndFast = false;
 		mIsClear = false;
 		gobjContinueWindow.SetActive( false );
@@ -214,6 +226,7 @@ public class QuestMain : MonoBehaviour
 	private void StartQuestion()
 	{
 		QuestionController question = gameObject.GetComponent<QuestionController>();
+		TutorialCommon.SetRandomMondai();
 		mPrs = question.LoadQuestion( mLoadQuestion, gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() );
 		mLoadQuestion = string.Empty;
 		if( !mIsPaintInit ){
@@ -336,6 +349,7 @@ public class QuestMain : MonoBehaviour
 		GameResData.questData.isResume = false;
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
+		TutorialCommon.SetStart( battleId );
 		gobjPlayerController.GetComponent<PlayerCharaController>().SetOutAll();
 		gobjAttrChara.GetComponent<AttrCharaController>().ResetAll();
 		SaveResume();
