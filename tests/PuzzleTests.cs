@@ -426,4 +426,22 @@ public class PuzzleJobTests : IDisposable
 		Assert.All(fever.isNuri, line => Assert.All(line, Assert.True));
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	// A stored puzzle comes from the downloaded puzzle pack; one the pack lacks is the built-in puzzle.
+	[Theory]
+	[InlineData(3, "クリスタル", 5)]
+	[InlineData(445, "ハート", 10)]
+	public void AStoredPuzzleIsReadFromThePackOrElseTheBuiltInOne(int id, string title, int size)
+	{
+		Game.Start();
+		PictResData.mondaiData = new PictResData.MondaiData { id = id };
+		PictResData.prs = null;
+		new GameObject("loader").AddComponent<PrsDefine>().StartCoroutine(PictLoad.LoadAssets());
+		Assert.True(EngineLoop.RunUntil(() => PictResData.prs != null, 120));
+		Assert.Equal(title, PictResData.resData.title);
+		Assert.Equal(size, PictResData.prs.Width);
+		Assert.True(PictResData.resData.isClearable);
+		Assert.Contains(server.Calls, c => c.EndsWith("PictlogicaPack.unity3d"));
+		Assert.Empty(EngineLoop.Errors);
+	}
 }

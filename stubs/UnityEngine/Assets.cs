@@ -465,7 +465,7 @@ namespace UnityEngine
 
 	/// <summary>A downloaded bundle; no art is shipped, so each asset in it is a blank placeholder of the asked type. A bundle
 	/// whose download is a zip archive lists its entries as its assets, and a text asset asked for by an entry's name
-	/// (with or without extension) holds that entry's bytes.</summary>
+	/// (with or without extension) holds that entry's bytes (a text asset it lacks is null).</summary>
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -494,6 +494,8 @@ namespace UnityEngine
 			if (!assets.TryGetValue(key, out Object o) || !o)
 			{
 				byte[] data = type == typeof(TextAsset) ? File(assetName) : null;
+				// the texts of an archive are all it holds: one it lacks is not there
+				if (data == null && type == typeof(TextAsset) && files.Count > 0) return null;
 				o = data != null ? new TextAsset(data) { name = Path.GetFileNameWithoutExtension(assetName) } : Resources.Blank(type, assetName);
 				assets[key] = o;
 			}
