@@ -51,7 +51,6 @@ public class QuestMain : MonoBehaviour
 	private bool				mIsClear;
 	private bool				mIsPaintInit;
 	private bool				mIsPremiumScene;
-	private bool				mIsAssetLoadStart;
 	private Quest_continue		mContinueApi;
 	private Quest_tonzura		mGiveUpApi;
 
@@ -66,12 +65,6 @@ public class QuestMain : MonoBehaviour
 		if( GameResData.questData.isExa ) UpdateExa();
 		switch( mState ){
 		case eState.init:
-			// 戦闘の素材(キャラ・アイテム・モンスター)はメニューを出る時に手放しているので、読み直してから始める
-			if( !mIsAssetLoadStart ){
-				mIsAssetLoadStart = true;
-				AssetLoader.LoadStart();
-			}
-			if( !AssetLoader.IsLoadEnd() ) return;
 			if( Menu_PartyScript.IsChocoboDungeon ){
 				ChocoboStart();
 				mState = eState.chocoboMap;
