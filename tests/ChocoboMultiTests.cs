@@ -159,7 +159,7 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal("チョコボ", GameObject.Find(Party + "chocoboParty/memberItem4/MemoriaName").GetComponent<UILabel>().text);
 		Go(Party + "chocoboParty/memberItem0", "Main Menu/Menu_ItemList/itemListObject/CatalogItem0");
 		Go("Main Menu/Menu_ItemList/itemListObject/CatalogItem0", Party + "chocoboPartyEditObj/StartButton");
-		Assert.Equal("クラウド", GameObject.Find(Party + "chocoboParty/memberItem0/MemoriaName").GetComponent<UILabel>().text);
+		Assert.Equal("剣士アルト", GameObject.Find(Party + "chocoboParty/memberItem0/MemoriaName").GetComponent<UILabel>().text);
 		Go(Party + "chocoboPartyEditObj/StartButton", "Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1");
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1"));
 		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");

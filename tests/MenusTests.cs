@@ -134,7 +134,7 @@ public class MenusTests : IDisposable
 
 		Go(Footer + "2", PartyTop + "PartyButton");
 		Go(PartyTop + "PartyButton", "Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0");
-		Assert.Equal("クラウド", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
+		Assert.Equal("剣士アルト", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
 		Input.PressKey(KeyCode.Escape);
 		Until(() => Shown(PartyTop + "PartyButton"), 120);
 		Go(Footer + "1", () => Row("はじまりの森") != null);
@@ -170,7 +170,7 @@ public class MenusTests : IDisposable
 		Pick("c3");
 		Until(() => (string)player.Data["party"][0]["chara2"] == "c3", 120);
 		Until(() => Shown("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"), 120);
-		Assert.Equal("エアリス", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
+		Assert.Equal("術士リラ", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
 
 		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
@@ -184,7 +184,7 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Hold(Entry("c1"), 40));
 		const string Status = "Main Menu/Menu_Party/Anchor/CharacterSlotEquipEdit/";
 		Until(() => Shown(Status + "Slot_0"), 120);
-		Assert.Equal("バスターソード", Text(Status + "Slot_0/Text_ItemName"));
+		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Equal("ファイア", Text(Status + "Slot_1/Text_ItemName"));
 		Assert.True(EngineLoop.Tap(Status + "Slot_0"));
 		Pick("i6");
@@ -261,7 +261,7 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
 		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
 		Until(() => Shown(Detail + "Name"), 60);
-		Assert.Equal("バスターソード", Text(Detail + "Name"));
+		Assert.Equal("鉄の大剣", Text(Detail + "Name"));
 		Assert.Equal("50", Text(Detail + "HpRoot/Num"));
 		Assert.True(EngineLoop.Tap(Detail + "Favorite"));
 		Until(() => (int?)Item("i5")["favorite"] == 1 && MenuCommon.UserItem.PossData["i5"].Favorite, 120);
@@ -307,7 +307,7 @@ public class MenusTests : IDisposable
 		EngineLoop.RunFrames(30);
 		Assert.False(Shown(Quick + "CharacterSet"));
 		Go(Quick + "ItemSet/QuickMenuItem11", Yes, 120);
-		Assert.Contains("バスターソード", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
+		Assert.Contains("鉄の大剣", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
