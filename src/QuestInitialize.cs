@@ -25,6 +25,7 @@ public class QuestInitialize : MonoBehaviour
 			return;
 		}
 		questMain.enabled = false;
+		questMain.SceneEnable(false);	// オープニングの間、パズルは入力を受けない
 		opening.SendMessage("OnLoadFinish");
 	}
 

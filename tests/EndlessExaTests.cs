@@ -39,7 +39,7 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap(path));
 	}
 
-	// A new player from the logo to the quest map (the asset packs loaded, the news closed).
+	// A new player from the logo to the quest map (the news closed).
 	void StartToQuestMap()
 	{
 		ResetModes();
@@ -53,17 +53,13 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		EngineLoop.RunFrames(30);
-		if (!AssetLoader.IsLoadEnd())
-		{
-			AssetLoader.LoadStart();
-			Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));
-		}
+		Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));	// the download scene loads the asset packs
 		if (GameObject.Find("Menu_Others/Anchor/Others_Information/OKButton") != null)
 		{
 			EngineLoop.Tap("Menu_Others/Anchor/Others_Information/OKButton");
 			EngineLoop.RunFrames(30);
 		}
-		EngineLoop.Errors.Clear();
+		Assert.Empty(EngineLoop.Errors);
 		TapWhenShown("Header Footer Camera/Anchor_Bottom/Footer/FooterButton1");
 	}
 
@@ -83,6 +79,20 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal("[ffffff]140eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
 		TapWhenShown("Endless_CheckPoint(Clone)/goEnterBtn");
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+	}
+
+	// The server holds both events by default (the other tests tap their plates); closed, the plates leave the quest map
+	// and the first area takes the row after the daily plate.
+	[Fact]
+	public void TheQuestMapShowsNeitherEventWhileTheServerHoldsNone()
+	{
+		server.ExaOpen = server.EndlessOpen = false;
+		StartToQuestMap();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Quest/itemListObject/MapItem1") != null, 300));
+		Assert.Equal("はじまりの森", Text("Menu_Quest/itemListObject/MapItem1/Place"));
+		Assert.Null(GameObject.Find("Menu_Quest/endlessPlate"));
+		Assert.Null(GameObject.Find("Menu_Quest/exabattliaPlate"));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -109,7 +119,7 @@ public class EndlessExaTests : IDisposable
 		SeqList.EndleseTest.EntryLoading();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "EndleseTest", 10));
 		EngineLoop.RunFrames(2);
-		EngineLoop.Errors.Clear();
+		Assert.Empty(EngineLoop.Errors);
 
 		Assert.True(EngineLoop.Tap("EndleseTest/NextButton"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 60));

@@ -4,7 +4,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --events";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events";
 
 	public static int Main(string[] args)
 	{
@@ -20,7 +20,7 @@ public static class Program
 				case "--master-version": server.MasterVersion = int.Parse(args[++i]); break;
 				case "--bad-hash": server.BadHash = true; break;
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
-				case "--events": server.ExaOpen = server.EndlessOpen = true; break;
+				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
 				default: Console.Error.WriteLine(Usage); return 2;
 			}
 		}

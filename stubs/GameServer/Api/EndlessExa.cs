@@ -679,8 +679,8 @@ public partial class GameServer
 		}
 	}
 
-	/// <summary>The Exa battle and the endless tower are held (the quest map shows them; --events on the command line).</summary>
-	public bool ExaOpen, EndlessOpen;
+	/// <summary>The Exa battle and the endless tower are held (the quest map shows their plates; --no-events on the command line, or a test's setting, closes both).</summary>
+	public bool ExaOpen = true, EndlessOpen = true;
 	public readonly Dictionary<string, EndlessExa> EndlessExaPlay = new Dictionary<string, EndlessExa>();	// by UUID
 
 	EndlessExa EndlessExaOf(Player p)
