@@ -159,7 +159,7 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Top(Clone)/timeLimit") != null, 300));
 		Assert.StartsWith("モンスタ一達の勝利まで", Text("Exa_Top(Clone)/timeLimit"));
 		TapWhenShown("Exa_Top(Clone)/entryButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "キングベヒーモス Lv10", 300));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "大角獣の王 Lv10", 300));
 		EngineLoop.RunFrames(2);
 		Assert.Equal("[ffffff]50eP", Text("Exa_Entry(Clone)/entryEp"));
 
@@ -187,7 +187,7 @@ public class EndlessExaTests : IDisposable
 		StartToQuestMap();
 		TapWhenShown("Menu_Quest/exabattliaPlate");
 		TapWhenShown("Exa_Top(Clone)/entryButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "キングベヒーモス Lv10", 300));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "大角獣の王 Lv10", 300));
 		EngineLoop.RunFrames(2);
 	}
 
@@ -226,16 +226,16 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
 
 		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong
-		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv15", 30));
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv15", 30));
 		EngineLoop.RunFrames(10);	// the monster grows back
 		Assert.Equal("[ffffff]80eP", Text(Entry + "entryEp"));
 		Assert.Equal("4", Text(Entry + "ulPlateNum"));
 		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong 2
-		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv20", 30));
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv20", 30));
 		EngineLoop.RunFrames(10);
 		Assert.Equal("[ffffff]110eP", Text(Entry + "entryEp"));
 		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));
-		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "キングベヒーモス Lv10", 30));
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv10", 30));
 		EngineLoop.RunFrames(10);
 
 		// a helper without its tokens costs its eP; tapping it again lets it go
