@@ -112,13 +112,13 @@ public class ChocoboMultiTests : IDisposable
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
-		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		Until(() => Shown(Info) || Game.QuestRow("はじまりの森") != null, 900);
 		if (Shown(Info))
 		{
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
+		Until(() => Game.QuestRow("はじまりの森") != null, 300);
 		return server.Players.Values.Single();
 	}
 

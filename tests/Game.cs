@@ -45,6 +45,20 @@ public static class Game
 
 	static Type GameType(string name) { return Type.GetType(name + ", Game"); }
 
+	/// <summary>The path of the quest map's row (an area or a quest) that shows this place, null while none does.</summary>
+	public static string QuestRow(string place)
+	{
+		const string Rows = "Main Menu/Menu_Quest/itemListObject";
+		GameObject rows = GameObject.Find(Rows);
+		if (rows == null) return null;
+		foreach (Transform t in rows.transform)
+		{
+			Transform label = t.Find("Place");
+			if (label != null && label.GetComponent<UILabel>().text == place) return Rows + "/" + t.name;
+		}
+		return null;
+	}
+
 	/// <summary>Starts the game server's stand-in in this process on a free port; the game's requests go to it.</summary>
 	public static GameServer StartServer()
 	{

@@ -88,18 +88,7 @@ public class MenusTests : IDisposable
 	}
 
 	// The quest map's row (an area or a quest) that shows this place.
-	static string Row(string place)
-	{
-		const string Rows = "Main Menu/Menu_Quest/itemListObject";
-		GameObject rows = GameObject.Find(Rows);
-		if (rows == null) return null;
-		foreach (Transform t in rows.transform)
-		{
-			Transform label = t.Find("Place");
-			if (label != null && label.GetComponent<UILabel>().text == place) return Rows + "/" + t.name;
-		}
-		return null;
-	}
+	static string Row(string place) { return Game.QuestRow(place); }
 
 	// The list entry that shows this memoria or item.
 	static string Entry(string id)

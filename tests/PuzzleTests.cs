@@ -166,6 +166,12 @@ public class PuzzleJobTests : IDisposable
 
 	public void Dispose() { server.Stop(); }
 
+	static void TapRow(string place, int frames)
+	{
+		Assert.True(EngineLoop.RunUntil(() => Game.QuestRow(place) != null, 300), "no row " + place);
+		Tap(Game.QuestRow(place), frames);
+	}
+
 	static void Tap(string path, int frames = 30)
 	{
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(path) != null, 300), "no " + path);
@@ -311,7 +317,8 @@ public class PuzzleJobTests : IDisposable
 		TouchCell(wx, wy);
 		Assert.Equal(Analize.eAnalizeState.Batu, Cell(wx, wy));
 		Assert.Equal(1, PictResData.penaltyCount);
-		Assert.True(GameObject.Find("Prs_PicrossMain/PicrossData/gobjPenalty") != null);
+		// The penalty mark was shown over the cell (its animation, blank here, ends at once).
+		Assert.Equal(-20f, UnityEngine.Object.FindObjectOfType<PrsQuestionController>().gobjPenalty.transform.localPosition.z);
 		EngineLoop.RunFrames(60);
 
 		// Giving up: the puzzle ends unsolved and unreported (no clear, no reward), the resume save is closed.
@@ -338,8 +345,8 @@ public class PuzzleJobTests : IDisposable
 	static QuestMain ToQuestPuzzle()
 	{
 		Tap("FooterButton1", 200);
-		Tap("MapItem3", 120);
-		Tap("QuestItem1", 200);		// はじまりの森 1
+		TapRow("はじまりの森", 120);
+		TapRow("はじまりの森 1", 200);
 		Tap("QuestNextButton", 300);
 		Tap("Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
 		QuestMain main = null;
