@@ -36,6 +36,8 @@ public static class Game
 			else if (f.Name == "bodyMenuAsyncOperation" || f.Name == "activeBodySceneObject" || f.Name == "asyncChangeAnimationObject")
 				f.SetValue(null, null);
 		GameType("MenuCommon")?.GetField("DispInitInformation")?.SetValue(null, false);
+		// The chosen guest (a friend's memoria helping in a quest) is static as well.
+		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
