@@ -18,6 +18,8 @@ public static class Scenes
 			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
 			"Main Menu/HelpView=MenuHelpView", "!Main Menu/HelpView", "Main Menu/GilQuestBuyWindow=GilQuestWindow",
 			"!Main Menu/GilQuestBuyWindow",
+			"Main Menu/GilQuestBuyWindow/BuyButton=BoxCollider,ItemTemplateEnabledManager", "Main Menu/GilQuestBuyWindow#buyCollider=Main Menu/GilQuestBuyWindow/BuyButton",
+			"Main Menu/GilQuestBuyWindow#buyEnabled=Main Menu/GilQuestBuyWindow/BuyButton",
 			"Main Menu/GilQuestBuyWindow/BuyButton>pushBuy", "Main Menu/GilQuestBuyWindow/InfoButton>pushInfo",
 			"Main Menu/GilQuestBuyWindow/CloseButton>pushClose", "Main Menu/GilQuestInfomationManager=GilQuestInfoManager",
 			"Main Menu/GilQuestInfomationManager/CloseButton>closeInfo", "Main Menu/chocoboMissionWindow=ChocoboMissionWindow",

@@ -11,9 +11,14 @@ public class ChocoboMultiTests : IDisposable
 {
 	readonly GameServer server = Game.StartServer();
 
+	// The statics these jobs set stay in the test process (a new process starts without them): the next test starts fresh.
 	public void Dispose()
 	{
 		server.Stop();
+		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+		Menu_PartyScript.IsChocoboDungeon = false;
+		Menu_PartyScript.IsYakata = false;
+		Quest_clear.isYakata = false;
 	}
 
 	const string Grid = "ChocoboMap(Clone)/MapRoot/goGrid/";
@@ -102,7 +107,6 @@ public class ChocoboMultiTests : IDisposable
 		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
 			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
 		MenuCommon.DispInitInformation = false;
-		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
@@ -301,6 +305,77 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_OK"), 300, "the retry window");
 		Assert.Equal(MenuCommon.WindowTextDataDict[65], Label("UtilityWindow/Camera/Anchor/Window_OK/TextFont"));
 		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The player comes back (the server's data changed meanwhile): the logo, the title, the quest map again.
+	void ComeBackToQuestMap()
+	{
+		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
+		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
+		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
+			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2") && Settled(), 900, "the quest map");
+	}
+
+	const string GilWindow = "Main Menu/GilQuestBuyWindow/";
+
+	[Fact]
+	public void AGilQuestIsOpenedForItsGilFromRankThirtyAndThenStartedLikeAQuest()
+	{
+		GameServer.Player player = StartToQuestMap();
+		player.Data["core"]["rank"] = 30;
+		player.Data["point"]["gil"] = 5000;
+		ComeBackToQuestMap();
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
+		Assert.Equal("黄金の洞窟", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/Place"));
+		Assert.Equal("3000", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/GilNum"));
+		Assert.Equal("1時間", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/Time"));
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem0", GilWindow + "BuyButton");
+		Assert.Equal("5000ギル", Label(GilWindow + "haveGilLabel"));
+
+		// bought: the gil paid, the group open for an hour, its quests listed
+		Go(GilWindow + "BuyButton", "Main Menu/Menu_Quest/itemListObject/QuestItem0");
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.InRange((server.GilQuestOpen[player.Uuid][50] - DateTime.Now).TotalMinutes, 59, 60);
+		Assert.Equal("2000", Label("Header Footer Camera/Anchor_Top/Header/Gil"));
+		Assert.Equal("黄金の洞窟 1", Label("Main Menu/Menu_Quest/itemListObject/QuestItem0/Place"));
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem0", "Header Footer Camera/Anchor_BottomRight/QuestNextButton");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.Equal(50, server.Quests[player.Uuid].Group);
+		Assert.Equal(new[] { 101, 102 }, server.Quests[player.Uuid].Battles);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void WithoutTheGilTheGilQuestCannotBeBoughtAndBelowRankThirtyItsTabDoesNothing()
+	{
+		GameServer.Player player = StartToQuestMap();
+		player.Data["point"]["gil"] = 2999;
+		ComeBackToQuestMap();
+		// rank 1: the tab stays on the normal quests
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/QuestTab/Gil"));
+		Assert.Equal(MenuCommon.QuestType.Normal, MenuCommon.nowQuestCategorie);
+
+		player.Data["core"]["rank"] = 30;
+		ComeBackToQuestMap();
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem0", GilWindow + "BuyButton");
+		Assert.False(GameObject.Find(GilWindow + "BuyButton").GetComponent<BoxCollider>().enabled);
+		Assert.True(EngineLoop.Tap(GilWindow + "BuyButton"));
+		EngineLoop.RunFrames(30);
+		Assert.DoesNotContain(server.Calls, c => c.EndsWith("buy-gil-quest"));
+		Assert.Equal(2999, (int)player.Data["point"]["gil"]);
+		Go(GilWindow + "CloseButton", "Main Menu/Menu_Quest/itemListObject/MapItem0");
+		Assert.False(Shown(GilWindow + "BuyButton"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
