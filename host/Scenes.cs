@@ -444,7 +444,11 @@ public static class Scenes
 			"UI/party=ChocoboParty", "UI/party/memberItem0=ChocoboPartyItem", "UI/party/memberItem0>selectItem", "OverFusionIcon[5]", "Slot[5]",
 			"UI/memoriaStatus=ChocoboMemoriaStatus", "UI/memoriaStatus/slotSetting0=SlotSet", "UI/memoriaStatus/slotSetting0>selectSlot",
 			"UI/option=ChocoboOption", "UI/option/BgmButton>selectBGM", "UI/option/SeButton>selectSE", "UI/option/SuspendButton>selectSuspend" } },
-		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView" } },
+		// the room's member list: one template panel (a party: four memoria, five support slots), copied for each member
+		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView", "PTListOrgObj=MultiPlayMenu.Menu_MultiPartyData",
+			"goCharaDataArray[4]", "goSupportCharaDataArray[5]", "usOverFusionIconArray[5]",
+			"PTListOrgObj/goCharaDataArray0=MultiPlayMenu.Mrnu_MultiCharaData", "PTListOrgObj/goCharaDataArray1=MultiPlayMenu.Mrnu_MultiCharaData", "PTListOrgObj/goCharaDataArray2=MultiPlayMenu.Mrnu_MultiCharaData", "PTListOrgObj/goCharaDataArray3=MultiPlayMenu.Mrnu_MultiCharaData",
+			"PTListOrgObj/goSupportCharaDataArray0=MultiPlayMenu.Menu_MultiSupportCharaData", "PTListOrgObj/goSupportCharaDataArray1=MultiPlayMenu.Menu_MultiSupportCharaData", "PTListOrgObj/goSupportCharaDataArray2=MultiPlayMenu.Menu_MultiSupportCharaData", "PTListOrgObj/goSupportCharaDataArray3=MultiPlayMenu.Menu_MultiSupportCharaData", "PTListOrgObj/goSupportCharaDataArray4=MultiPlayMenu.Menu_MultiSupportCharaData" } },
 		{ "Prefab/PffmpManager", new[] { "=PffMultiPlay.PffmpManager,PhotonView" } },
 	};
 

@@ -70,6 +70,12 @@ public class QuestMain : MonoBehaviour
 				mState = eState.chocoboMap;
 				break;
 			}
+			if( GameResData.questData.isMulti ){
+				// マルチプレイ：部屋の全員の進行をそろえるマネージャーを作り、戦闘に入ったことを送る
+				// （マッチングが止めたメッセージの受信もここで再開する）
+				PffMultiPlay.PffmpManager.GetInstance();
+				PffMultiPlay.PffmpManager.GetPffmpManager().InitBattleStart();
+			}
 			InitQuest();
 			mState = eState.load;
 			break;

@@ -19,6 +19,8 @@ public class ChocoboMultiTests : IDisposable
 		Menu_PartyScript.IsChocoboDungeon = false;
 		Menu_PartyScript.IsYakata = false;
 		Quest_clear.isYakata = false;
+		Menu_QuestScript.IsMultiSelect = false;
+		PhotonNetwork.Disconnect();
 	}
 
 	const string Grid = "ChocoboMap(Clone)/MapRoot/goGrid/";
@@ -376,6 +378,95 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal(2999, (int)player.Data["point"]["gil"]);
 		Go(GilWindow + "CloseButton", "Main Menu/Menu_Quest/itemListObject/MapItem0");
 		Assert.False(Shown(GilWindow + "BuyButton"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	const string Ready = "Header Footer Camera/Anchor_BottomRight/MultiQuestReadyButton/Button", Members = "Main Menu/Menu_Multi/menuRoot/Multi_Matching(Clone)/PTListGridObj/";
+
+	// The multi-play quest of the special quests, its party, and the room the matching gives: this client waits in it alone.
+	MultiPlayMenu.Menu_MultiMatching OpenMultiRoom(out string room)
+	{
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Special", "Main Menu/Menu_Quest/multiplayPlate");
+		Assert.Equal("共闘の塔", Label("Main Menu/Menu_Quest/multiplayPlate/Place"));
+		Go("Main Menu/Menu_Quest/multiplayPlate", "Main Menu/Menu_Quest/itemListObject/QuestItem0");
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem0", "Header Footer Camera/Anchor_BottomRight/QuestNextButton");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Header Footer Camera/Anchor_BottomRight/MultiQuestNextButton");
+		Assert.False(Shown("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));		// a multi quest starts from the room
+		Go("Header Footer Camera/Anchor_BottomRight/MultiQuestNextButton", Members + "Contents1");
+		MultiPlayMenu.Menu_MultiMatching matching = UnityEngine.Object.FindObjectOfType<MultiPlayMenu.Menu_MultiMatching>();
+		room = (string)typeof(MultiPlayMenu.Menu_MultiMatching).GetField("roomID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(matching);
+		Assert.True(PhotonNetwork.inRoom && PhotonNetwork.isMasterClient);
+		Assert.Equal("Tester", Label(Members + "Contents0/ulUserName"));
+		Assert.True(Shown(Members + "Contents1/usEntryMessage"));			// the second place waits for a player
+		Assert.False(Shown(Ready));
+		return matching;
+	}
+
+	// The party data another client sends: its own name and id, the memoria of this player's party.
+	static string OtherParty(int playerId)
+	{
+		MultiPlayMenu.PartyData p = new MultiPlayMenu.PartyData { playerID = playerId, userID = "900", userName = "Guest", memoriaSet = new List<MenuCommon.MemoriaSet>() };
+		u_user_party party = MenuCommon.UserUnit.getCurrentParty();
+		for (int i = 0; i < 4; i++)
+		{
+			if (string.IsNullOrEmpty(party.chara[i])) { p.memoriaSet.Add(null); continue; }
+			MenuCommon.MemoriaSet set = new MenuCommon.MemoriaSet { Memoria = MenuCommon.UserUnit.PossData[party.chara[i]], Item = new List<u_item>() };
+			for (int j = 0; j < 5; j++) set.Item.Add(string.IsNullOrEmpty(party.equip[i][j]) ? null : MenuCommon.UserItem.PossData[party.equip[i][j]]);
+			p.memoriaSet.Add(set);
+		}
+		return JsonFx.Json.JsonWriter.Serialize(p);
+	}
+
+	[Fact]
+	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsBothPartiesAreShownAndWhenBothAreReadyTheQuestStartsForTwo()
+	{
+		GameServer.Player player = StartToQuestMap();
+		string room;
+		MultiPlayMenu.Menu_MultiMatching matching = OpenMultiRoom(out room);
+		int view = matching.GetComponent<PhotonView>().viewID;
+
+		// another client joins: the master numbers it, then it sends its party
+		PhotonPlayer other = PhotonCloud.JoinRemote(room);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 2, 60, "the players' numbers");
+		Assert.Equal(1, PffMultiPlay.PffmpDefine.PlayerIDs[other.ID.ToString()]);
+		PhotonCloud.RemoteRPC(other, view, "RPC_AddPartyData", PhotonTargets.AllViaServer, OtherParty(1));
+		Until(() => Shown(Members + "Contents1/ulUserName") && Label(Members + "Contents1/ulUserName") == "Guest" && Shown(Ready), 60, "the other party");
+		Assert.Equal(Label(Members + "Contents0/ulPartyHP"), Label(Members + "Contents1/ulPartyHP"));
+
+		// both ready: the quest starts as a multi-play quest, and the multi-play manager enters the battle
+		Assert.True(EngineLoop.Tap(Ready));
+		Assert.False(Shown(Ready));
+		Assert.NotEqual("QuestMain", EngineLoop.ActiveSceneName);
+		PhotonCloud.RemoteRPC(other, view, "RPC_ClickOK", PhotonTargets.AllViaServer, 1);
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.True(GameResData.questData.isMulti);
+		Assert.Equal(60, server.Quests[player.Uuid].Group);
+		Until(() => PffMultiPlay.PffmpManager.GetPffmpManager() != null && PffMultiPlay.PffmpManager.GetPffmpManager().MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
+		Assert.Equal(1, PffMultiPlay.PffmpHateManager.level);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void WhenTheOtherPlayerLeavesItsPlaceEmptiesAndTheBackButtonLeavesTheRoomAndReturns()
+	{
+		GameServer.Player player = StartToQuestMap();
+		string room;
+		MultiPlayMenu.Menu_MultiMatching matching = OpenMultiRoom(out room);
+		int view = matching.GetComponent<PhotonView>().viewID;
+		PhotonPlayer other = PhotonCloud.JoinRemote(room);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 2, 60, "the players' numbers");
+		PhotonCloud.RemoteRPC(other, view, "RPC_AddPartyData", PhotonTargets.AllViaServer, OtherParty(1));
+		Until(() => Shown(Ready), 60, "the ready button");
+
+		// it leaves before the start: out of the numbers and the list, no start offered
+		PhotonCloud.LeaveRemote(other);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 1 && Shown(Members + "Contents1/usEntryMessage"), 120, "the place empty");
+		Assert.False(Shown(Ready));
+
+		// back: this client leaves the room, the server drops it, and the menu returns to the party
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/MultiBackButton/Button"));
+		Until(() => server.Calls.Any(c => c.EndsWith("multiplay/index/disconnect")) && Settled() && !Shown("Main Menu/Menu_Multi/menuRoot/Multi_Matching(Clone)"), 600, "out of the room");
+		Assert.False(PhotonNetwork.inRoom);
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -46,6 +46,9 @@ namespace JsonFx.Json
 				return e.ValueKind == JsonValueKind.String ? Enum.Parse(type, e.GetString(), true) : Enum.ToObject(type, e.GetInt64());
 			if (type == typeof(bool))
 				return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0);
+			if (type == typeof(DateTime))		// written as its round-trip text
+				return DateTime.Parse(e.GetString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+			if (type == typeof(char)) return e.GetString()[0];
 			if (type.IsPrimitive || type == typeof(decimal))
 			{
 				string text = e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
