@@ -5,7 +5,10 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit";
+	const string Help = "commands: frames N | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit\n"
+		+ "  another Photon client: join [ROOM] | views | rpc PLAYER VIEW METHOD TARGET [ARG ...] | leave PLAYER\n"
+		+ "  (an ARG that starts with { or [ is the rest of the line, one text; others are numbers, true/false or texts)";
+	static readonly System.Collections.Generic.Dictionary<int, PhotonPlayer> remotes = new System.Collections.Generic.Dictionary<int, PhotonPlayer>();
 
 	public static int Main(string[] args)
 	{
@@ -30,10 +33,47 @@ public static class Program
 					break;
 				case "type": Input.TypeText(arg); EngineLoop.RunFrames(1); break;
 				case "show": Console.Write(EngineLoop.Show()); break;
+				case "join": Join(arg); break;
+				case "views":
+					Console.WriteLine(PhotonNetwork.inRoom ? PhotonNetwork.room.ToString() : "not in a room");
+					foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType<PhotonView>()) Console.WriteLine("view " + v.viewID + " " + v.gameObject.name);
+					break;
+				case "rpc": Rpc(arg); break;
+				case "leave":
+					if (int.TryParse(arg, out int leaving) && remotes.TryGetValue(leaving, out PhotonPlayer gone)) { PhotonCloud.LeaveRemote(gone); remotes.Remove(leaving); EngineLoop.RunFrames(2); }
+					else Console.WriteLine("no such player: " + arg);
+					break;
 				case "quit": return 0;
 				default: Console.WriteLine(Help); break;
 			}
 		}
 		return 0;
+	}
+
+	// A player of another client joins the named room, or the one this client is in.
+	static void Join(string room)
+	{
+		if (room.Length == 0 && PhotonNetwork.inRoom) room = PhotonNetwork.room.name;
+		PhotonPlayer p = room.Length == 0 ? null : PhotonCloud.JoinRemote(room);
+		if (p == null) { Console.WriteLine("no room to join" + (room.Length > 0 ? " (full): " + room : "")); return; }
+		remotes[p.ID] = p;
+		Console.WriteLine("player " + p.ID + " joined " + room);
+		EngineLoop.RunFrames(2);
+	}
+
+	// That player sends an RPC to a view.
+	static void Rpc(string arg)
+	{
+		string[] w = arg.Split(new[] { ' ' }, 5, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length < 4 || !int.TryParse(w[0], out int id) || !remotes.TryGetValue(id, out PhotonPlayer p) || !int.TryParse(w[1], out int view)
+			|| !Enum.TryParse(w[3], true, out PhotonTargets target)) { Console.WriteLine(Help); return; }
+		System.Collections.Generic.List<object> args = new System.Collections.Generic.List<object>();
+		string rest = w.Length > 4 ? w[4].Trim() : string.Empty;
+		if (rest.StartsWith("{") || rest.StartsWith("[")) args.Add(rest);
+		else
+			foreach (string a in rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+				args.Add(int.TryParse(a, out int n) ? n : bool.TryParse(a, out bool b) ? b : (object)a);
+		PhotonCloud.RemoteRPC(p, view, w[2], target, args.ToArray());
+		EngineLoop.RunFrames(2);
 	}
 }

@@ -72,7 +72,7 @@ public class PhotonPlayer
 /// <summary>A room of the in-process cloud: its players (the first is the master client) and custom properties.</summary>
 public class Room
 {
-	internal readonly string name;
+	public readonly string name;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal readonly List<PhotonCloud.Rpc> buffered = new List<PhotonCloud.Rpc>();
 	internal int nextPlayerId = 1;
