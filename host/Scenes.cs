@@ -144,17 +144,17 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
-			// the chocobo dungeon: the experience after a battle, the escape button
-			"Anchor/Picross/gobjChocoboLvUp=ChocoboLvUpController", "gobjLvUpObjects[5]",
-			"BattleMain/ChocoboEscapeButton>ChocoboEscape",
 			// the endless tower's and the Exa battle's parts: the start after the opening, the time limit and its result
 			"Initialize=QuestInitialize", "Anchor/Picross=QuestEndlessProc", "ExaTimer=ExaTimer",
 			"ExaContinueWindow=ExaContinueWindow", "ExaContinueWindow#gobjGameMain=Anchor/Picross",
 			"ExaContinueWindow/gobjBtnRetry>OnResultRetry", "ExaContinueWindow/gobjBtnEnd>OnResultEnd",
 			"ExaContinueWindow/gobjCursorL>OnCursorL", "ExaContinueWindow/gobjCursorR>OnCursorR", "ExaContinueWindow/gobjShopWindow>OnGameOverBuy",
+			// the chocobo dungeon: the experience after a battle, the escape button
+			"Anchor/Picross/gobjChocoboLvUp=ChocoboLvUpController", "gobjLvUpObjects[5]",
+			"BattleMain/ChocoboEscapeButton>ChocoboEscape",
 		} },
 		{ "Exa_OP", new[] { "Exa_OP=MenuExaOpeningScript", "Exa_OP/TouchPanel>OnTouchLow",
-			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
+			"Exa_OP/Monster=MenuExaOpeningMonster", "gobjMonsterPoint[6]", "Exa_OP/Monster/gobjEnemy=CharaMgr", "gobjAnimList[3]", "Exa_OP/Monster/gobjCursorL>OnCursorL", "Exa_OP/Monster/gobjCursorR>OnCursorR" } },
 		{ "Exa_Success", new[] { "Exa_Success=Menu_ExaSuccess", "Exa_Success/ConfirmButton>pushConfirmButton",
 			"Exa_Success/achieveWindow=Menu_ExaSuccessAchivement", "Exa_Success/achieveWindow/ScrollOriginalObj=Menu_ExaSuccessAchiveDragContents",
 			"Exa_Success/achieveWindow/NextButton>ClickAchiveNext" } },
@@ -192,10 +192,14 @@ public static class Scenes
 		{ "Menu_Mystic", new[] { "Menu_Mystic=Menu_Mystic", "Menu_Mystic/Anchor=UIAnchor" } },
 		{ "Menu_DailyQuest", new[] { "Menu_DailyQuest=Menu_DailyMission", "Menu_DailyQuest/Anchor=UIAnchor",
 			"Menu_DailyQuest/acceptButton>pushAccept", "Menu_DailyQuest/rewardButton>pushReward" } },
-		{ "Menu_EventRewardWindow", new[] { "Menu_EventRewardWindow=Menu_EventRewardWindow", "Menu_EventRewardWindow/Anchor=UIAnchor" } },
+		{ "Menu_EventRewardWindow", new[] { "Menu_EventRewardWindow=Menu_EventRewardWindow", "Menu_EventRewardWindow/Anchor=UIAnchor",
+			"Menu_EventRewardWindow/AcceptButton>pushAcceptButton", "Menu_EventRewardWindow/AcceptButton2>pushAcceptButton2" } },
 		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
-		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor" } },
+		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]" } },
+		// the plate's performance shown over the menu after a search (its script is not in the first commit)
+		{ "Enshutu_Plate", new[] { "Enshutu_Plate=" } },
+		{ "Enshutu_PlateChain", new[] { "Enshutu_PlateChain=" } },
 		{ "ChocoboMapTest", new[] { "ChocoboMapTest=ChocoboMapTest,WebApiTest" } },
 		{ "Menu_ChocoboEntrance", new[] { "Menu_ChocoboEntrance=ChocoboEntrance", "Menu_ChocoboEntrance/StartButton>pushStart",
 			"Menu_ChocoboEntrance/MissionButton>pushMission", "Menu_ChocoboEntrance/cancelButton>pushCancel", "Menu_ChocoboEntrance/openingWindow>closeOpening" } },
@@ -346,6 +350,14 @@ public static class Scenes
 		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
 	};
 
+	/// <summary>The assets the game loads untyped that are not prefabs (by resource path, or a downloaded bundle's main asset by
+	/// the bundle's name).</summary>
+	public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>
+	{
+		{ "Texture/Menu_HugePlate_Mask", typeof(Texture2D) }, { "Texture/Menu_HugePlate_Mask_Battle", typeof(Texture2D) },
+		{ "hugeplate_001", typeof(Texture2D) }, { "endless_title_a", typeof(Texture2D) }, { "endless_title_b", typeof(Texture2D) },
+	};
+
 	/// <summary>What each prefab that the game loads holds: its scripts, its buttons' functions, the sizes of its script arrays
 	/// (as in the scene table, with paths from the prefab's root).</summary>
 	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
@@ -398,7 +410,7 @@ public static class Scenes
 		{ "Prefab/Exa_BreakReward", new[] { "=Menu_ExaBreakReward", "ScrollOriginalObj=Menu_ExaBreakRewardDragContents", "ScrollOriginalObj#parent=",
 			"ScrollOriginalObj>ClickItem" } },
 		{ "Prefab/Exa_Entry_Root", new[] { "=Menu_ExaEntryRoot" } },
-		{ "Prefab/Exa_Entry", new[] { "=Menu_ExaEntry", "api=API_Access", "fIcon[5]", "goItemBtn[4]", "ulItemName[4]", "ulItemPrice[4]", "usItemFrame[4]",
+		{ "Prefab/Exa_Entry", new[] { "=Menu_ExaEntry", "api=API_Access", "goMonster=CharaMgr", "gobjAnimList[3]", "fIcon[5]", "goItemBtn[4]", "ulItemName[4]", "ulItemPrice[4]", "usItemFrame[4]",
 			"usItemIcon[4]", "goItemIcon[4]", "goItemBtn0>ClickElixir", "goItemBtn1>ClickGravide", "goItemBtn2>ClickTextbook", "goItemBtn3>ClickStrong",
 			"goEntryBtn>ClickBattle", "goAssistMonsterBtn>ClickAssistMonster", "goMonsterBtnL>ClickMonsterL", "goMonsterBtnR>ClickMonsterR",
 			"goPartyEdit>ClickPartyEdhit", "goBattleEnd>ClickBattleEnd", "BuyEpButton>ClickBuyEp",
@@ -414,12 +426,13 @@ public static class Scenes
 		{ "Prefab/Friend_RequestList", new[] { "=Friend_RequestList", "originalObj=Friend_RequestDragContents,BoxCollider",
 			"originalObj>WindowClick", "originalObj/InfoButton>LongTap" } },
 		{ "Prefab/Friend_Agree", new[] { "=Friend_Agree", "AgreeButton>agreeClick", "DeleteButton>deleteClick", "InfoButton>charaInfoClick" } },
-		{ "Prefab/Friend_Search", new[] { "=Friend_Search", "SearchButton>searchClick" } },
+		{ "Prefab/Friend_Search", new[] { "=Friend_Search", "ui_userID_friend=UIInput", "ui_userID_friend#label=ul_userID_friend", "SearchButton>searchClick" } },
 		{ "Prefab/Friend_Request", new[] { "=Friend_Request", "RequestButton>requestClick", "InfoButton>charaInfoClick", "CancelButton>cancelClick" } },
 		{ "Prefab/Friend_Invite", new[] { "=Friend_Invite", "LineButton>clickLine", "TwitterButton>clickTwitter", "MailButton>clickMail", "InfoButton>clickInfo" } },
 		{ "Prefab/Friend_MailList", new[] { "=Friend_MailList", "originalObj=Friend_MailDragContents,BoxCollider", "originalObj>ClicItem" } },
 		{ "Prefab/Friend_MailWindow", new[] { "=Friend_MailWindow", "okBtn>clickOK", "dlBtn>clickDelete" } },
-		{ "Prefab/Friend_SendMailWindow", new[] { "=Friend_SendMailWindow", "SendButton>SendMail", "CancelButton>CancelClic" } },
+		{ "Prefab/Friend_SendMailWindow", new[] { "=Friend_SendMailWindow", "TitleInput=UIInput", "TitleInput#label=Title", "BodyInput=UIInput", "BodyInput#label=Body",
+			"SendButton>SendMail", "CancelButton>CancelClic" } },
 		{ "Prefab/Friend_ItemWindow", new[] { "=Friend_ItemWindow", "ConfirmButton>pushConfirmButton" } },
 		{ "Prefab/Friend_MailItemListWindow", new[] { "=Friend_MailItemListWindow", "ScrollOriginalObj=Friend_MailItem,BoxCollider",
 			"getButton>GetItemButton", "RetButton>RetButton" } },
@@ -493,6 +506,7 @@ public static class Scenes
 	{
 		EngineLoop.Scenes = Table;
 		EngineLoop.Prefabs = Prefabs;
+		foreach (var asset in AssetTypes) Resources.AssetTypes[asset.Key] = asset.Value;
 		EngineLoop.SceneLoaded -= WireButtons;
 		EngineLoop.SceneLoaded += WireButtons;
 		if (string.IsNullOrEmpty(Resources.Root))

@@ -37,12 +37,12 @@ public class QuestMain : MonoBehaviour
 		giveUpWait,
 		clear,
 		end,
+		exaWait,		// [EXA]時間切れ・結果の送信後
+		endlessWait,	// [ENDLESS]戦闘結果の送信後
 		chocoboMap,			// チョコボダンジョン：マップを歩いている
 		chocoboBattleStart,	// チョコボダンジョン：戦闘開始の通信待ち
 		chocoboBattleEnd,	// チョコボダンジョン：戦闘終了の通信待ち
 		chocoboLvUp,		// チョコボダンジョン：経験値の演出
-		exaWait,		// [EXA]時間切れ・結果の送信後
-		endlessWait,	// [ENDLESS]戦闘結果の送信後
 	}
 	private eState				mState = eState.init;
 	private PrsEditor.Prs_Play	mPrs;
@@ -428,15 +428,6 @@ public class QuestMain : MonoBehaviour
 	public void PlayerLose()
 	{
 		if( mState == eState.continueWait || mState == eState.giveUpWait || mState == eState.end ) return;
-		if( GameResData.questData.isChocoboDungeon ){
-			// ダンジョンでは全滅でダンジョンが終わる
-			if( mState == eState.chocoboBattleEnd ) return;
-			SceneEnable( false );
-			gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
-			gobjBattleMain.GetComponent<BattleController>().ResetStack();
-			ChocoboBattleEnd( Dungeon_battleend.eStat.eGameOver, ChocoboMap.eBattleEndStat.dead );
-			return;
-		}
 		if( Menu_PartyScript.IsEndless ){
 			// [ENDLESS]敗北を送る（ePでのリトライか帰還を選ぶ）
 			if( mState == eState.endlessWait ) return;
@@ -444,6 +435,15 @@ public class QuestMain : MonoBehaviour
 			gobjBattleMain.GetComponent<BattleController>().ResetStack();
 			Menu_EndlessNextBattle.GetInstance().GetComponent<Menu_EndlessNextBattle>().startBattleEnd( 1, QuestResData.exaTurnList );
 			mState = eState.endlessWait;
+			return;
+		}
+		if( GameResData.questData.isChocoboDungeon ){
+			// ダンジョンでは全滅でダンジョンが終わる
+			if( mState == eState.chocoboBattleEnd ) return;
+			SceneEnable( false );
+			gobjEnemyController.GetComponent<EnemyController>().PlayerDie();
+			gobjBattleMain.GetComponent<BattleController>().ResetStack();
+			ChocoboBattleEnd( Dungeon_battleend.eStat.eGameOver, ChocoboMap.eBattleEndStat.dead );
 			return;
 		}
 		SceneEnable( false );

@@ -1,8 +1,314 @@
 using System;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
-public class MenusSocialTests
+/// <summary>Friends, guests, the shop, plates, the others menu and the bonuses (part menus-social).</summary>
+public class MenusSocialTests : IDisposable
 {
+	readonly GameServer server = Game.StartServer();
+
+	public void Dispose()
+	{
+		server.Stop();
+		StoreBilling.ResetForTest();
+	}
+
+	const string Yes = "Window_YESNO/YesButton/Button1";
+	const string Ok = "Window_OK/OKButton/Button1";
+
+	// A new player from the logo to the main menu, then to a body menu as its footer button does.
+	GameServer.Player ToBodyMenu(MenuCommon.MenuType footer)
+	{
+		Game.Start();
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+		Input.TypeText("Tester");
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		EngineLoop.RunFrames(60);
+		EngineLoop.Errors.Clear();
+		FooterMenuScript.footerFunc(footer);
+		Settle();
+		return server.Players.Values.Single();
+	}
+
+	// Frames until no request is under way and the body menu stands still.
+	static void Settle(int frames = 30)
+	{
+		for (int i = 0; i < 60; i++)
+		{
+			EngineLoop.RunFrames(10);
+			if (!API_Access.AccessSemaphore && !MainMenuScript.BodySceneChangeFlag && MainMenuScript.AsyncChangeAnimationObject == null) break;
+		}
+		EngineLoop.RunFrames(frames);
+	}
+
+	static void Type(string text)
+	{
+		Input.TypeText(text);
+		EngineLoop.RunFrames(2);
+	}
+
+	static void Tap(string path)
+	{
+		Assert.True(EngineLoop.Tap(path), "no " + path);
+		Settle();
+	}
+
+	static string Text(string path)
+	{
+		return GameObject.Find(path.Split('/')[0]) == null ? null : EngineLoop.Show().Split('\n').Select(l => l.Trim())
+			.FirstOrDefault(l => l.StartsWith(path.Split('/').Last() + " \""));
+	}
+
+	// ---------------------------------------------------------------- jobs
+
+	[Fact]
+	public void FriendsListAFriendAndSendHimMail()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Friend);
+		Tap("Friend_Top(Clone)/FriendListButton");
+		Assert.Equal("Aoi", Friend_Main.friendList.Single().name);
+		Assert.Contains("userName \"Aoi\"", EngineLoop.Show());
+
+		Tap("FriendItem0/MailButton");
+		Tap("TitleInput");
+		Type("Hello");
+		Tap("BodyInput");
+		Type("See you");
+		Tap("SendButton");
+		Tap(Yes);
+
+		Assert.Equal(new[] { "20001:Hello" }, server.SocialOf(player).SentMails);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AShopPurchaseAsksTheAgeOnceAndStaysUnpaidWithoutTheStore()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		Tap("Shop_Top(Clone)/GemShopButton");
+		Tap("ShopItem0");
+		// first purchase: the age is asked
+		Assert.True(Shop_AgeWindow.isOpenWindow());
+		Tap("Age15");
+		Tap("Shop_AgeWindow/okButton");
+
+		Assert.Equal(15, server.SocialOf(player).Age);
+		Assert.False(Shop_AgeWindow.isOpenWindow());
+		Assert.Contains("購入を完了できませんでした", EngineLoop.Show());
+		Assert.Equal(0, (int)player.Data["point"]["gem"]);
+		Assert.Empty(server.SocialOf(player).Transactions);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndReadBack()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setOption", null, false, true);
+		Settle();
+		Tap("Others_Option/gobjSeOffBtn");
+		Tap("Others_Option/gobjPushOnBtn");
+
+		MenuCommon.Option.SeOn = true;
+		MenuCommon.Option.PushNotification = false;
+		MenuCommon.LoadOption();
+		Assert.False(MenuCommon.Option.SeOn);
+		Assert.True(MenuCommon.Option.PushNotification);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void APlateFromTheMoogleCostsGemsAndGivesACharacter()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Plate);
+		player.Data["point"]["gem"] = 7;
+		MenuCommon.UserPoint.Gem = 7;
+		int before = MenuCommon.UserUnit.PossData.Count;
+
+		Tap("Plate Menu/SearchOnMoogle");
+		Assert.Equal(5, Menu_PlateScript.needGem);
+		Tap(Yes);
+
+		Assert.Equal(2, (int)player.Data["point"]["gem"]);
+		Assert.Equal(2, MenuCommon.UserPoint.Gem);
+		Assert.Equal(before + 1, MenuCommon.UserUnit.PossData.Count);
+		Assert.Same(Plate_get.getCharData, MenuCommon.UserUnit.PossData[Plate_get.getCharData.Id]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AFriendRequestIsAgreedAndAMailsGiftsAreTaken()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Friend);
+		Tap("Friend_Top(Clone)/RequestListButton");
+		Tap("RequestItem0");
+		Tap("Friend_Agree(Clone)/AgreeButton");
+		Tap(Yes);
+		Assert.Contains(20002, server.SocialOf(player).Friends);
+		Tap(Ok);
+
+		MainMenuScript.changeBodyMenu("Menu_Friend", Friend_Main.GobjMyself, "setTopList");
+		Settle();
+		Tap("Friend_Top(Clone)/MailListButton");
+		Tap("MailItem0");
+		Assert.Equal("ジェムをお送りします", Friend_Main.selectMailDat.body);
+		Tap("Friend_MailWindow(Clone)/dlBtn");
+		Tap("Friend_MailItemListWindow(Clone)/getButton");
+		Tap(Ok);
+
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+		Assert.Contains(MenuCommon.UserItem.PossData.Values, i => i.Iid == 1 && i.Id.StartsWith("g"));
+		Assert.Equal(0, Friend_Main.selectMailDat.gift_num);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AGuestIsChosenForAQuestFriendsFirst()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_GuestSelect", Menu_GuestSelectScript.MenuGuestSelectScriptObject, "dispGuestSelect", null, false, true);
+		Settle();
+		Assert.Contains("Aoi", EngineLoop.Show());
+		Tap("GuestItem0");
+
+		Assert.Equal("Aoi", Menu_GuestSelectScript.GuestName);
+		Assert.Equal(20001u, Menu_GuestSelectScript.GuestUserID);
+		Assert.Equal(1, Menu_GuestSelectScript.GuestCharacterData.Cid);
+		Assert.True(Menu_GuestSelectScript.IsGuestFriend);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheNameIsChangedAndALongOneIsRefused()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Type("Wakka");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.Equal("Wakka", MenuCommon.UserCore.UserName);
+
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
+		Settle();
+		Tap("Others_NameChange/NameInputWindow");
+		Type("AVeryLongName");
+		Tap("Others_NameChange/OKButton");
+		Assert.Equal("Wakka", player.Name);
+		Assert.NotNull(GameObject.Find("NGWarning"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ACollaborationRewardShowsItsMissionsAndHandsTheRewardPage()
+	{
+		ToBodyMenu(MenuCommon.MenuType.Quest);
+		MainMenuScript.changeBodyMenu("Menu_EventRewardWindow", Menu_EventRewardWindow.MenuEventRewardWindowScriptObject, "checkCollaboration", 1, false, true);
+		Settle();
+		Assert.Contains("コラボイベント", EngineLoop.Show());
+		Assert.Contains("ランク5に到達", EngineLoop.Show());
+		Tap("Menu_EventRewardWindow/AcceptButton");
+		Assert.Contains("報酬を受け取ってください", EngineLoop.Show());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ADailyMissionGivesItsRewardOnceCleared()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Quest);
+		player.Data["daily_mission"] = System.Text.Json.Nodes.JsonNode.Parse(
+			"[{\"difficulty\":1,\"state\":3,\"gid\":1,\"lv\":2,\"text1\":\"ボスを倒す\",\"reward\":{\"gil\":1000,\"ep\":0,\"ele0\":0,\"ele1\":0,\"ele2\":0,\"ele3\":0,\"ele4\":0,\"ele5\":0}}]");
+		int gil = (int)player.Data["point"]["gil"];
+		Menu_DailyMission.displayMissionDifficulty = 1;
+		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck");
+		Settle();
+		Assert.Contains("報酬受取可能", EngineLoop.Show());
+		Tap("Menu_DailyQuest/rewardButton");
+
+		Assert.Equal(gil + 1000, (int)player.Data["point"]["gil"]);
+		Assert.Equal(gil + 1000, MenuCommon.UserPoint.Gil);
+		Assert.Equal(u_daily_mission.Status.Done, MenuCommon.DailyMissionData[1].State);
+		// a done mission gives nothing more
+		Assert.False(GameObject.Find("Menu_DailyQuest").transform.Find("rewardButton").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheTitleListShowsEveryTitleAndTheRookieBonusGivesTheSeriesMemoria()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setTitleList", null, false, true);
+		Settle();
+		Assert.Contains("見習い", EngineLoop.Show());
+		Assert.Contains("冒険者", EngineLoop.Show());
+
+		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
+		Settle();
+		int before = player.Data["unit"].AsArray().Count;
+		TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().setReadyTitle(0);
+		Settle();
+		MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().RookieBonusConfirmWindow.pushYes();
+		Settle();
+
+		Assert.Equal(before + 1, player.Data["unit"].AsArray().Count);
+		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
+		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void AMemoriaIsMadeAFavouriteAndBackOnTheServer()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		u_character chara = MenuCommon.UserUnit.PossData["c1"];
+		Menu_PartyScript.SelectStatusDetail = chara;
+		GameObject setting = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<FavoriteSetting_Character>("Prefab/FavoriteSetting_Character").gameObject);
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.True(chara.Favorite);
+		Assert.Equal(1, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.True(setting.GetComponent<FavoriteSetting_Character>().onIcon.activeSelf);
+
+		setting.SendMessage("setFavorite");
+		Settle();
+		Assert.False(chara.Favorite);
+		Assert.Equal(0, (int)player.Data["unit"].AsArray().First(u => (string)u["id"] == "c1")["favorite"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// ---------------------------------------------------------------- rules and error paths
+
+	[Fact]
+	public void APaidPurchaseCountsItsGemsAndTheMonthsLimitRefusesTheNext()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		server.SocialOf(player).Age = 15;
+		Tap("Shop_Top(Clone)/GemShopButton");
+		StoreBilling.SetPaidForTest("gem_50");
+		Tap("ShopItem1");
+		Assert.Contains("ジェム50個を購入しました", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Equal(50, MenuCommon.UserPoint.Gem);
+		Assert.Equal(1000, server.SocialOf(player).MonthSpent);
+		Tap(Ok);
+
+		// 1,000 yen spent of a 5,000 yen month: a 9,800 yen pack is refused before any transaction
+		StoreBilling.SetPaidForTest("gem_500");
+		Tap("ShopItem2");
+		Assert.Contains("今月の購入上限(5000円)を超えるため", EngineLoop.Show());
+		Assert.Equal(50, (int)player.Data["point"]["gem"]);
+		Assert.Empty(server.SocialOf(player).Transactions);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// A gem pack may be bought only while this month's spending plus its price stays within the age limit
 	// (a limit of 0 or less is no limit).
 	[Theory]
