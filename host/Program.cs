@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit\n"
+	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit\n"
 		+ "  another Photon client: join [ROOM] | views | rpc PLAYER VIEW METHOD TARGET [ARG ...] | leave PLAYER\n"
 		+ "  (an ARG that starts with { or [ is the rest of the line, one text; others are numbers, true/false or texts)";
 	static readonly System.Collections.Generic.Dictionary<int, PhotonPlayer> remotes = new System.Collections.Generic.Dictionary<int, PhotonPlayer>();
@@ -24,6 +24,11 @@ public static class Program
 			{
 				case "": break;
 				case "frames": EngineLoop.RunFrames(int.TryParse(arg, out int n) ? n : 1); break;
+				case "point":
+					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (xy.Length == 2 && float.TryParse(xy[0], out float px) && float.TryParse(xy[1], out float py)) Input.mousePosition = new Vector3(px, py, 0f);
+					else Console.WriteLine("point X Y: a screen position in pixels");
+					break;
 				case "tap": if (!EngineLoop.Tap(arg)) Console.WriteLine("no active object: " + arg); break;
 				case "hold": if (!EngineLoop.Hold(arg, 40)) Console.WriteLine("no active object: " + arg); break;
 				case "key":

@@ -118,13 +118,13 @@ public class ChocoboMultiTests : IDisposable
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
-		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		Until(() => Shown(Info) || Game.QuestRow("はじまりの森") != null, 900);
 		if (Shown(Info))
 		{
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
+		Until(() => Game.QuestRow("はじまりの森") != null, 300);
 		return server.Players.Values.Single();
 	}
 
@@ -165,7 +165,7 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal("チョコボ", GameObject.Find(Party + "chocoboParty/memberItem4/MemoriaName").GetComponent<UILabel>().text);
 		Go(Party + "chocoboParty/memberItem0", "Main Menu/Menu_ItemList/itemListObject/CatalogItem0");
 		Go("Main Menu/Menu_ItemList/itemListObject/CatalogItem0", Party + "chocoboPartyEditObj/StartButton");
-		Assert.Equal("クラウド", GameObject.Find(Party + "chocoboParty/memberItem0/MemoriaName").GetComponent<UILabel>().text);
+		Assert.Equal("剣士アルト", GameObject.Find(Party + "chocoboParty/memberItem0/MemoriaName").GetComponent<UILabel>().text);
 		Go(Party + "chocoboPartyEditObj/StartButton", "Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1");
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1"));
 		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");

@@ -23,7 +23,6 @@ public class MenusTests : IDisposable
 	// Clouds among them), weapons and a material, given by the server and read back as the client restores its data.
 	void StartToQuestMap(bool extra = false)
 	{
-		FreshMenuState();
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
@@ -34,7 +33,7 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		// the first start of the process shows the information first
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
-		Until(() => Shown(Info) || Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 900);
+		Until(() => Shown(Info) || Row("はじまりの森") != null, 900);
 		player = server.Players.Values.Single();
 		if (extra)
 		{
@@ -57,19 +56,7 @@ public class MenusTests : IDisposable
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2"), 300);
-	}
-
-	// The main menu's static state as a new process has it (a test may end in the middle of a screen change).
-	static void FreshMenuState()
-	{
-		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
-		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
-		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
-		MenuCommon.DispInitInformation = false;
+		Until(() => Row("はじまりの森") != null, 300);
 	}
 
 	// Runs frames until cond holds; on failure the message has the errors and the screen.
@@ -90,10 +77,18 @@ public class MenusTests : IDisposable
 
 	static void Go(string path, string until, int frames = 300)
 	{
+		Go(path, () => Shown(until), frames, until);
+	}
+
+	static void Go(string path, Func<bool> until, int frames = 300, string what = null)
+	{
 		Until(Settled, 300, "settled");
 		if (!EngineLoop.Tap(path)) Assert.Fail(path + " not shown\n" + EngineLoop.Show());
-		Until(() => Shown(until) && Settled(), frames, until);
+		Until(() => until() && Settled(), frames, what);
 	}
+
+	// The quest map's row (an area or a quest) that shows this place.
+	static string Row(string place) { return Game.QuestRow(place); }
 
 	// The list entry that shows this memoria or item.
 	static string Entry(string id)
@@ -128,10 +123,10 @@ public class MenusTests : IDisposable
 
 		Go(Footer + "2", PartyTop + "PartyButton");
 		Go(PartyTop + "PartyButton", "Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0");
-		Assert.Equal("クラウド", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
+		Assert.Equal("剣士アルト", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
 		Input.PressKey(KeyCode.Escape);
 		Until(() => Shown(PartyTop + "PartyButton"), 120);
-		Go(Footer + "1", "Main Menu/Menu_Quest/itemListObject/MapItem2");
+		Go(Footer + "1", () => Row("はじまりの森") != null);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -139,9 +134,8 @@ public class MenusTests : IDisposable
 	public void AQuestIsChosenFromTheMapItsInformationShownAPartyChosenAndStarted()
 	{
 		StartToQuestMap();
-		Assert.Equal("はじまりの森", Text("Main Menu/Menu_Quest/itemListObject/MapItem2/Place"));
-		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
-		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
+		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
 		Assert.Equal("はじまりの森 1", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/TextFont"));
 		Assert.Equal("3", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/StaminaNum"));
 		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
@@ -165,13 +159,12 @@ public class MenusTests : IDisposable
 		Pick("c3");
 		Until(() => (string)player.Data["party"][0]["chara2"] == "c3", 120);
 		Until(() => Shown("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"), 120);
-		Assert.Equal("エアリス", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
+		Assert.Equal("術士リラ", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
 
 		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
 		Pick("c3");
-		Until(() => (string)player.Data["leader_memoria"] == "c3", 120);
-		Assert.Equal("c3", MenuCommon.UserUnit.LeaderID);
+		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
 
 		// the status of Cloud (a long press in the member list), then a spare sword in his weapon slot
 		Go(Footer + "2", PartyTop + "CharacterButton");
@@ -180,14 +173,13 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Hold(Entry("c1"), 40));
 		const string Status = "Main Menu/Menu_Party/Anchor/CharacterSlotEquipEdit/";
 		Until(() => Shown(Status + "Slot_0"), 120);
-		Assert.Equal("バスターソード", Text(Status + "Slot_0/Text_ItemName"));
+		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Equal("ファイア", Text(Status + "Slot_1/Text_ItemName"));
 		Assert.True(EngineLoop.Tap(Status + "Slot_0"));
 		Pick("i6");
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
 		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
-		Until(() => Shown(Status + "Slot_0"), 120);
-		Assert.Equal("レザーグローブ", Text(Status + "Slot_0/Text_ItemName"));
+		Until(() => Shown(Status + "Slot_0") && Text(Status + "Slot_0/Text_ItemName") == "レザーグローブ", 120);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -253,15 +245,15 @@ public class MenusTests : IDisposable
 		Assert.Equal(Menu_ItemListScript.SortType.Memoria_Lv, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort);
 		Assert.Equal(Menu_ItemListScript.FilterType.Item_Weapon, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].filter);
 
-		Until(() => Entry("i5") != null, 120);
+		EngineLoop.RunFrames(30);
+		Until(() => Entry("i5") != null && Settled(), 120);
 		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
 		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
 		Until(() => Shown(Detail + "Name"), 60);
-		Assert.Equal("バスターソード", Text(Detail + "Name"));
+		Assert.Equal("鉄の大剣", Text(Detail + "Name"));
 		Assert.Equal("50", Text(Detail + "HpRoot/Num"));
 		Assert.True(EngineLoop.Tap(Detail + "Favorite"));
-		Until(() => (int?)Item("i5")["favorite"] == 1, 120);
-		Assert.True(MenuCommon.UserItem.PossData["i5"].Favorite);
+		Until(() => (int?)Item("i5")["favorite"] == 1 && MenuCommon.UserItem.PossData["i5"].Favorite, 120);
 
 		Go("Header Footer Camera/Anchor_Top/SellModeButton", "Header Footer Camera/Anchor_Bottom/SellWindow/OKButton");
 		Until(() => Entry("i6") != null, 120);
@@ -270,7 +262,7 @@ public class MenusTests : IDisposable
 		Assert.True(price > 0);
 		Go("Header Footer Camera/Anchor_Bottom/SellWindow/OKButton", Yes, 60);
 		Assert.True(EngineLoop.Tap(Yes));
-		Until(() => (int)player.Data["point"]["gil"] == 5000 + price, 120);
+		Until(() => (int)player.Data["point"]["gil"] == 5000 + price && MenuCommon.UserPoint.Gil == 5000 + price, 120);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i6");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i6"));
 		Assert.Empty(EngineLoop.Errors);
@@ -304,7 +296,7 @@ public class MenusTests : IDisposable
 		EngineLoop.RunFrames(30);
 		Assert.False(Shown(Quick + "CharacterSet"));
 		Go(Quick + "ItemSet/QuickMenuItem11", Yes, 120);
-		Assert.Contains("バスターソード", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
+		Assert.Contains("鉄の大剣", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -363,8 +355,8 @@ public class MenusTests : IDisposable
 	{
 		StartToQuestMap();
 		player.Data["core"]["stamina"] = 2;
-		Go("Main Menu/Menu_Quest/itemListObject/MapItem2", "Main Menu/Menu_Quest/itemListObject/QuestItem1");
-		Go("Main Menu/Menu_Quest/itemListObject/QuestItem1", "Main Menu/Menu_Quest/QuestInfoWindow");
+		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
+		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
 		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
 		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
 		Until(() => Shown("Header Footer Camera/Anchor/Window_OK"), 120);

@@ -1,0 +1,293 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The endless tower and the Exa battle (part modes-endless-exa), from the quest map to the quest.</summary>
+public class EndlessExaTests : IDisposable
+{
+	readonly GameServer server = Game.StartServer();
+
+	public EndlessExaTests()
+	{
+		server.ExaOpen = server.EndlessOpen = true;
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+		ResetModes();
+	}
+
+	// The flags that send the menu back into a mode are static: a new process starts without them.
+	static void ResetModes()
+	{
+		MenuCommon.isGotoEndless = false;
+		MenuCommon.isGotoExabattlia = false;
+		Menu_PartyScript.IsEndless = false;
+		Menu_PartyScript.IsEndlessReEntry = false;
+		Menu_PartyScript.IsExabattlia = false;
+	}
+
+	GameServer.EndlessExa Play { get { return server.EndlessExaPlay[server.Players.Values.Single().Uuid]; } }
+
+	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	static void TapWhenShown(string path)
+	{
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(path) != null, 600), path);
+		Assert.True(EngineLoop.Tap(path));
+	}
+
+	// A new player from the logo to the quest map (the news closed).
+	void StartToQuestMap()
+	{
+		ResetModes();
+		Game.Start();
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+		Input.TypeText("Tester");
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));	// the download scene loads the asset packs
+		if (GameObject.Find("Menu_Others/Anchor/Others_Information/OKButton") != null)
+		{
+			EngineLoop.Tap("Menu_Others/Anchor/Others_Information/OKButton");
+			EngineLoop.RunFrames(30);
+		}
+		Assert.Empty(EngineLoop.Errors);
+		TapWhenShown("Header Footer Camera/Anchor_Bottom/Footer/FooterButton1");
+	}
+
+	// Entrance, guest, party and check point of the tower; the block starts with the growth scroll.
+	void StartEndlessBlock()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/endlessPlate");
+		TapWhenShown("Endless_Entrance(Clone)/entryBtn");
+		TapWhenShown("Menu_GuestSelect/plateBox/GuestItem0");
+		EngineLoop.RunFrames(120);
+		TapWhenShown("Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_CheckPoint(Clone)") != null && !CharacterLoader.IsLoading(), 600));
+		Assert.Equal("[ffffff]100eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
+		TapWhenShown("Endless_CheckPoint(Clone)/goItem2");
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]140eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
+		TapWhenShown("Endless_CheckPoint(Clone)/goEnterBtn");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+	}
+
+	// The server holds both events by default (the other tests tap their plates); closed, the plates leave the quest map
+	// and the first area takes the row after the daily plate.
+	[Fact]
+	public void TheQuestMapShowsNeitherEventWhileTheServerHoldsNone()
+	{
+		server.ExaOpen = server.EndlessOpen = false;
+		StartToQuestMap();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Quest/itemListObject/MapItem1") != null, 300));
+		Assert.Equal("はじまりの森", Text("Menu_Quest/itemListObject/MapItem1/Place"));
+		Assert.Null(GameObject.Find("Menu_Quest/endlessPlate"));
+		Assert.Null(GameObject.Find("Menu_Quest/exabattliaPlate"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void TheTowerGoesFromTheEntranceThroughTheCheckPointIntoTheQuest()
+	{
+		StartEndlessBlock();
+
+		Assert.True(Play.Entry);
+		Assert.Equal(160, Play.Ep);
+		Assert.Equal(160, MenuCommon.UserPoint.FriendPoint);
+		Assert.True(Menu_PartyScript.IsEndless);
+		Assert.Equal(3, MasterData.QuestBattleEndlessData.Count);
+		Assert.Contains(Menu_Endless.useitemList, i => i.id == 2 && i.opt == 0);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)") != null, 10));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The game's own test scene runs the results of the battles without the puzzle: a win offers the next
+	// floor for its eP, a loss a retry, and going back ends the run.
+	[Fact]
+	public void AfterABattleTheTowerOffersTheNextFloorARetryOrTheWayBack()
+	{
+		StartEndlessBlock();
+		SeqList.EndleseTest.EntryLoading();
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "EndleseTest", 10));
+		EngineLoop.RunFrames(2);
+		Assert.Empty(EngineLoop.Errors);
+
+		Assert.True(EngineLoop.Tap("EndleseTest/NextButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 60));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/epNum"));
+		TapWhenShown("Endless_NextBattle(Clone)/goEnterBtn");
+		Assert.True(EngineLoop.RunUntil(() => Text("EndleseTest/ulFloor") == "1 floor", 300));
+		Assert.Equal(1, Play.Floor);
+		Assert.Equal(130, MenuCommon.UserPoint.FriendPoint);
+
+		// a loss: the retry costs more, and is paid only on yes
+		Assert.True(EngineLoop.Tap("EndleseTest/FaildButton"));
+		Assert.True(EngineLoop.RunUntil(() => Utility.isDispErrorDialog(), 60));
+		Assert.Equal("50ePでリトライしますか？", Text("UtilityWindow/Camera/Anchor/Window_YESNO/TextFont"));
+		Assert.Equal(130, Play.Ep);
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1");
+		Assert.True(EngineLoop.RunUntil(() => Play.Ep == 80, 60));
+		Assert.Equal(1, Play.Floor);
+
+		// the way back: the run ends on the end screen with the floor reached
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap("EndleseTest/RetireButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Endless_End", 60));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("2", Text("Endless_End/ulFloor"));
+		Assert.False(Play.Entry);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// From the Exa top to the entry with a support item, the start of the battle and the opening that starts
+	// the quest scene loaded under it.
+	[Fact]
+	public void TheExaBattleGoesFromTheTopThroughTheEntryAndTheOpeningIntoTheQuest()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/exabattliaPlate");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Top(Clone)/timeLimit") != null, 300));
+		Assert.StartsWith("モンスタ一達の勝利まで", Text("Exa_Top(Clone)/timeLimit"));
+		TapWhenShown("Exa_Top(Clone)/entryButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "大角獣の王 Lv10", 300));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text("Exa_Entry(Clone)/entryEp"));
+
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));	// EXAグラビデ: half the HP for 20eP
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]70eP", Text("Exa_Entry(Clone)/entryEp"));
+		Assert.Equal("[00d2ff]1500", Text("Exa_Entry(Clone)/ul_hp"));
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Exa_OP", 300));
+		Assert.Equal(1, Play.MatchStat);
+		Assert.Equal(230, Play.Ep);
+		Assert.Equal(new[] { 1500 }, Play.Hp);
+
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_OP/gobjTapStartMsg") != null, 600));
+		QuestMain quest = UnityEngine.Object.FindObjectOfType<QuestMain>();
+		Assert.False(quest.enabled);
+		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
+		Assert.True(EngineLoop.RunUntil(() => quest.enabled, 300));
+		Assert.Equal("1500", Text("Exa_OP/Monster/textNowHp"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	void StartToExaEntry()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/exabattliaPlate");
+		TapWhenShown("Exa_Top(Clone)/entryButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Entry(Clone)/monster_name") != null && Text("Exa_Entry(Clone)/monster_name") == "大角獣の王 Lv10", 300));
+		EngineLoop.RunFrames(2);
+	}
+
+	static bool Enabled(string button) { return GameObject.Find(button).GetComponent<Collider>().enabled; }
+
+	// The support items: the elixir excludes the others, gravide and strong step through their levels, gravide and
+	// the textbook go together; the entry's eP adds them up, and a helper costs eP only without its tokens.
+	[Fact]
+	public void SupportItemsExcludeEachOtherAndTheEntryAddsUpTheirEp()
+	{
+		StartToExaEntry();
+		const string Entry = "Exa_Entry(Clone)/";
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn0"));	// elixir
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]90eP", Text(Entry + "entryEp"));
+		Assert.False(Enabled(Entry + "goItemBtn1"));
+		Assert.False(Enabled(Entry + "goItemBtn3"));
+		Assert.False(Enabled(Entry + "goAssistMonsterBtn"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn0"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));	// gravide
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn2"));	// textbook
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]80eP", Text(Entry + "entryEp"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));	// gravide 2: a quarter of the HP for 45eP
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]105eP", Text(Entry + "entryEp"));
+		Assert.Equal("[00d2ff]750", Text(Entry + "ul_hp"));
+		Assert.False(Enabled(Entry + "goItemBtn3"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn1"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn2"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv15", 30));
+		EngineLoop.RunFrames(10);	// the monster grows back
+		Assert.Equal("[ffffff]80eP", Text(Entry + "entryEp"));
+		Assert.Equal("4", Text(Entry + "ulPlateNum"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));	// strong 2
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv20", 30));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("[ffffff]110eP", Text(Entry + "entryEp"));
+		Assert.True(EngineLoop.Tap(Entry + "goItemBtn3"));
+		Assert.True(EngineLoop.RunUntil(() => Text(Entry + "monster_name") == "大角獣の王 Lv10", 30));
+		EngineLoop.RunFrames(10);
+
+		// a helper without its tokens costs its eP; tapping it again lets it go
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterBtn"));
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterWindow/ScrollGrid/Contents1"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]90eP", Text(Entry + "entryEp"));
+		Assert.Equal("Lv.8", Text(Entry + "ulAssistMonsterLv"));
+		Assert.True(EngineLoop.Tap(Entry + "goAssistMonsterWindow/ScrollGrid/Contents1"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ffffff]50eP", Text(Entry + "entryEp"));
+		Assert.Null(Menu_ExaBattlia.selectAssistMonster);
+
+		// short of eP the entry cannot be pressed
+		MenuCommon.UserPoint.FriendPoint = 40;
+		EngineLoop.RunFrames(2);
+		Assert.Equal("[ff0000]50eP", Text(Entry + "entryEp"));
+		Assert.False(GameObject.Find(Entry + "goEntryBtn").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The eP shop sells eP for gems: without the gems it says so and buys nothing.
+	[Fact]
+	public void TheEpShopSellsEpForGemsAndRefusesWithoutThem()
+	{
+		StartToQuestMap();
+		TapWhenShown("Menu_Quest/exabattliaPlate");
+		TapWhenShown("Exa_Top(Clone)/buyEpButton");
+		const string Row = "MEnu_ExaEpWindow/windowParent/ScrollGrid/Contents0";
+		Assert.True(EngineLoop.RunUntil(() => MEnu_ExaEpWindow.IsMenuOpen(), 10));
+		Assert.Equal("50eP", Text(Row + "/ulEP"));
+		Assert.Equal("5", Text(Row + "/ulGem"));
+
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.Equal("ジェムが足りません", Text("UtilityWindow/Camera/Anchor/Window_OK/TextFont"));
+		Assert.False(MEnu_ExaEpWindow.IsMenuOpen());
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_OK/OKButton/Button1");
+		Assert.True(MEnu_ExaEpWindow.IsMenuOpen());
+
+		server.Players.Values.Single().Data["point"]["gem"] = 12;
+		MenuCommon.UserPoint.Gem = 12;
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.Equal("ジェム5個を使って\n50ePを購入しますか？", Text("UtilityWindow/Camera/Anchor/Window_YESNO/TextFont"));
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1");
+		Assert.True(EngineLoop.RunUntil(() => MEnu_ExaEpWindow.Status == MEnu_ExaEpWindow.eStatus.buyEp, 60));
+		Assert.Equal(7, MenuCommon.UserPoint.Gem);
+		Assert.Equal(350, MenuCommon.UserPoint.FriendPoint);
+		Assert.Equal(350, Play.Ep);
+		TapWhenShown("UtilityWindow/Camera/Anchor/Window_OK/OKButton/Button1");
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.RunFrames(2);
+		Assert.False(MEnu_ExaEpWindow.IsOpen());
+		Assert.Empty(EngineLoop.Errors);
+	}
+}
