@@ -102,13 +102,6 @@ public class ChocoboMultiTests : IDisposable
 
 	GameServer.Player StartToQuestMap()
 	{
-		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
-		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
-		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
-		MenuCommon.DispInitInformation = false;
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
@@ -117,6 +110,14 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		CloseInformation();
+		Until(() => Game.QuestRow("はじまりの森") != null, 300);
+		return server.Players.Values.Single();
+	}
+
+	// The first start of a process shows the information first.
+	void CloseInformation()
+	{
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
 		Until(() => Shown(Info) || Game.QuestRow("はじまりの森") != null, 900);
 		if (Shown(Info))
@@ -124,8 +125,6 @@ public class ChocoboMultiTests : IDisposable
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Game.QuestRow("はじまりの森") != null, 300);
-		return server.Players.Values.Single();
 	}
 
 	static void Until(Func<bool> cond, int frames, string what = null)
@@ -313,17 +312,12 @@ public class ChocoboMultiTests : IDisposable
 	// The player comes back (the server's data changed meanwhile): the logo, the title, the quest map again.
 	void ComeBackToQuestMap()
 	{
-		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
-		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
-		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
 		Game.Start(keepData: true);
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
 		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Until(() => Shown("Main Menu/Menu_Quest/itemListObject/MapItem2") && Settled(), 900, "the quest map");
+		CloseInformation();
+		Until(() => Game.QuestRow("はじまりの森") != null && Settled(), 900, "the quest map");
 	}
 
 	const string GilWindow = "Main Menu/GilQuestBuyWindow/";
