@@ -219,8 +219,10 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	const string UI = "ChocoboMap(Clone)/UI/";
+
 	[Fact]
-	public void AMonsterBesideTheChocoboIsTappedTwiceAndItsBattleStartsWithTheItemsPickedUpOnTheWay()
+	public void AMonsterBesideTheChocoboIsFoughtToItsEndThePartyLevelsUpAndAnItemFromTheBoxIsUsedOnTheMap()
 	{
 		GameServer.Player player = StartToQuestMap();
 		QuestMain main;
@@ -241,9 +243,29 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(Pop));		// fought
 		Until(() => server.Calls.Any(c => c.EndsWith("chocobo/dungeon/battlestart")), 300, "the battle's start");
 		Assert.Equal(1, GameResData.chocoboData.bid);
-		// the map gives way to QuestMain's battle
-		Until(() => State(main) != "chocoboBattleStart" && State(main) != "chocoboMap", 600, "the battle");
+
+		// the map gives way to QuestMain's battle: one puzzle solved defeats the monster (200 HP)
+		Until(() => State(main) == "puzzle", 900, "the puzzle");
 		Assert.False(Shown("ChocoboMap(Clone)/MapRoot"));
+		main.GetComponent<QuestionController>().DebugPictClear();
+		bool lvUp = false;
+		Until(() => { lvUp |= State(main) == "chocoboLvUp"; return State(main) == "chocoboMap" && !Shown(Grid + "MapObj_10_1"); }, 1200, "the map without the monster");
+		Assert.True(lvUp);
+		Assert.Contains("10_1", run.Taken);
+		Assert.Equal(3, (int)run.Memoria[run.Party[0]]["lv"]);		// 40 experience: level 3
+
+		// the item box: the party (the levels of the battle), then the dungeon's map used from the box
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
+		Assert.Equal("3", Label(UI + "party/memberItem0/MemoriaLv"));
+		Assert.Equal("3", Label(UI + "party/memberItem4/MemoriaLv"));
+		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
+		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
+		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => run.Bag.Count == 0 && !Shown(UI + "itemBox") && !API_Access.AccessSemaphore, 300, "the map used");
+		byte[] open = (byte[])typeof(ChocoboMiniMap).GetField("pixOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map.miniMap);
+		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
 		Assert.Empty(EngineLoop.Errors);
 	}
 
