@@ -19,6 +19,7 @@ public class ChocoboMonsterPopUp : ChocoboBase
 	private int posX;
 	private int posY;
 	private bool isOut;
+	private bool isFought;
 
 	public static void InitSelectID()
 	{
@@ -30,6 +31,7 @@ public class ChocoboMonsterPopUp : ChocoboBase
 		battleId = battle_id;
 		name = objName;
 		isOut = false;
+		isFought = false;
 
 		// 名前は"monPop_x_y"
 		string[] tmp = objName.Split('_');
@@ -81,7 +83,7 @@ public class ChocoboMonsterPopUp : ChocoboBase
 
 	void OnClick()
 	{
-		if (!btnEnable || isOut) return;
+		if (!btnEnable || isOut || isFought) return;
 
 		if (selectName != name)
 		{
@@ -92,9 +94,11 @@ public class ChocoboMonsterPopUp : ChocoboBase
 			return;
 		}
 
-		// 戦闘開始：連打防止に吹き出しを止める
+		// 戦闘開始：連打防止に吹き出しを止める。戦うモンスターの吹き出しは隠す（倒した後に残らない。消すのはマップ）
 		btnEnable = false;
 		selectName = string.Empty;
+		isFought = true;
+		TweenScale.Begin(gameObject, animTime, Vector3.zero);
 		ChocoboMap map = ChocoboMap.GetInstance();
 		OnEventBattlePosition(new Vector4(map.NowChipX, map.NowChipY, posX, posY));
 		OnEventEnemyBattleTap(battleId);

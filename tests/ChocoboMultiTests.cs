@@ -251,6 +251,10 @@ public class ChocoboMultiTests : IDisposable
 		bool lvUp = false;
 		Until(() => { lvUp |= State(main) == "chocoboLvUp"; return State(main) == "chocoboMap" && !Shown(Grid + "MapObj_10_1"); }, 1200, "the map without the monster");
 		Assert.True(lvUp);
+		EngineLoop.Tap(Pop);						// the balloon of the defeated monster is hidden and takes no tap
+		EngineLoop.Tap(Pop);
+		EngineLoop.RunFrames(30);
+		Assert.Single(server.Calls, c => c.EndsWith("chocobo/dungeon/battlestart"));
 		Assert.Contains("10_1", run.Taken);
 		Assert.Equal(3, (int)run.Memoria[run.Party[0]]["lv"]);		// 40 experience: level 3
 
@@ -266,6 +270,8 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => run.Bag.Count == 0 && !Shown(UI + "itemBox") && !API_Access.AccessSemaphore, 300, "the map used");
 		byte[] open = (byte[])typeof(ChocoboMiniMap).GetField("pixOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map.miniMap);
 		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
+		Walk(map, 8, 1);							// the walk takes the balloons away
+		Assert.False(Shown(Pop));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
