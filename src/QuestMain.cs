@@ -63,6 +63,7 @@ public class QuestMain : MonoBehaviour
 	void Update()
 	{
 		if( GameResData.questData.isExa ) UpdateExa();
+		if( GameResData.questData.isMulti && mState != eState.init ) UpdateMulti();
 		switch( mState ){
 		case eState.init:
 			if( Menu_PartyScript.IsChocoboDungeon ){
@@ -98,6 +99,7 @@ public class QuestMain : MonoBehaviour
 			if( !gobjPlayerController.GetComponent<PlayerCharaController>().IsInitializeEnd() ) return;
 			if( !gobjEnemyController.GetComponent<EnemyController>().IsInitializeEnd() ) return;
 			if( !gobjBattleMain.GetComponent<BattleMain>().IsInitializeEnd() ) return;
+			if( !IsMultiPhase( PffMultiPlay.ePffmpPhase.BattleStartPlayer ) ) return;
 			mState = eState.start;
 			break;
 
@@ -120,6 +122,7 @@ public class QuestMain : MonoBehaviour
 			if( gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() ) return;
 			if( gobjBattleMain.GetComponent<BattleMain>().IsSkillPlaying() ) return;
 			if( BattleCommon.IsActiveBattleController() ) return;
+			if( !IsMultiPhase( PffMultiPlay.ePffmpPhase.JsEffectBeforeAction ) ) return;
 			StartQuestion();
 			mState = eState.puzzle;
 			break;
@@ -135,6 +138,7 @@ public class QuestMain : MonoBehaviour
 			{
 				BattleController ctrl = gobjBattleMain.GetComponent<BattleController>();
 				if( !ctrl.IsTurnEnd() ) return;
+				mMultiTurnEnd = GameResData.questData.isMulti;
 				TutorialCommon.SetBattleEnd();
 				if( ctrl.IsBattleEnd() ){
 					// 敵全滅：ドロップ表示の後 BattleMain から次のバトルかクリアが呼ばれる
@@ -768,6 +772,83 @@ public class QuestMain : MonoBehaviour
 	private void OnChocoboItemUse( int hp, float breakGauge, int remedy )
 	{
 		HpController.SetHp( hp );
+	}
+
+	//------------------------------------------------------------------------
+	// マルチプレイ：部屋の全員のフェーズをそろえる
+	//	マスターは全員がフェーズを終えたら次のフェーズへ進め（行動後のジョブスキル効果の次は次のターンの行動前へ戻す）、
+	//	行動の順番（アクティブ）を、まだフェーズを終えていないプレイヤーへ番号順に渡す。
+	//	戦闘開始（StartSet）、敵の戦闘開始時の動作、ターン開始（パズルの開始で敵のターン開始の動作）はそれぞれの処理が
+	//	フェーズを終える。プレイヤー行動は自分のパズルと戦闘（最後の同期待ちは順番が来て終わる）の後に結果を送って
+	//	順番を返し、することのないフェーズ（メメント選択、敵の行動、行動後のジョブスキル効果）はすぐに終える
+	private bool				mMultiTurnEnd;		// このターンのパズルと戦闘を終えた
+
+	private bool IsMultiPhase( PffMultiPlay.ePffmpPhase phase )
+	{
+		if( !GameResData.questData.isMulti ) return true;
+		PffMultiPlay.PffmpManager mp = PffMultiPlay.PffmpManager.GetPffmpManager();
+		return mp.MyPhase == phase && !mp.phaseManager.GetPlayer( mp.myPlayerID ).isPhaseEnd;
+	}
+
+	private void UpdateMulti()
+	{
+		PffMultiPlay.PffmpManager mp = PffMultiPlay.PffmpManager.GetPffmpManager();
+		if( mp == null || !PhotonNetwork.inRoom || mp.myPlayerID < 0 ) return;
+		bool isOver = ( mState == eState.clear || mState == eState.end );
+		if( mp.isMasterClient && !isOver ){
+			if( mp.IsPhaseEndAll() ){
+				if( mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectAfterAction ){
+					mp.ClearPhaseStatAll( PffMultiPlay.ePffmpPhase.JsEffectBeforeAction );
+				}
+				else if( mp.MyPhase < PffMultiPlay.ePffmpPhase.JsEffectAfterAction ){
+					mp.SetPhaseNextAll();
+				}
+				mp.ClearActiveClient();
+				return;
+			}
+			// 順番の人がいない（終えた・抜けた）ときは、まだ終えていない次の人へ
+			int active = mp.phaseManager.activeClient;
+			if( active < 0 || !IsMultiWaiting( mp.phaseManager.GetPlayer( active ) ) ){
+				for( int i = 0; i < 4; i++ ){
+					if( !IsMultiWaiting( mp.phaseManager.GetPlayer( i ) ) ) continue;
+					if( i != active ) mp.SetActiveClient( i );
+					break;
+				}
+			}
+		}
+		if( mp.phaseManager.GetPlayer( mp.myPlayerID ).isPhaseEnd || mp.MyPhase < PffMultiPlay.ePffmpPhase.MementSelect ) return;
+		if( isOver ){
+			// クエストが終わった：待たせないよう自分のフェーズを終える
+			EndMultiPhase( mp );
+			return;
+		}
+		switch( mp.MyPhase ){
+		case PffMultiPlay.ePffmpPhase.MementSelect:
+			mp.SetMementoDecide( mp.myPlayerID );
+			EndMultiPhase( mp );
+			break;
+		case PffMultiPlay.ePffmpPhase.ActionEnemy:
+		case PffMultiPlay.ePffmpPhase.JsEffectAfterAction:
+			EndMultiPhase( mp );
+			break;
+		case PffMultiPlay.ePffmpPhase.ActionPlayer:
+			if( !mMultiTurnEnd || !mp.IsActive ) return;
+			mMultiTurnEnd = false;
+			mp.SetActionResult( HpController.GetNowHp(), HpController.GetMonsterHp(), PhotonTargets.All );
+			EndMultiPhase( mp );
+			break;
+		}
+	}
+
+	private bool IsMultiWaiting( PffMultiPlay.PffmpPhaseManager.PffmpPlayer player )
+	{
+		return player.phase != PffMultiPlay.ePffmpPhase.None && player.phase != PffMultiPlay.ePffmpPhase.Disconnect && !player.isPhaseEnd;
+	}
+
+	private void EndMultiPhase( PffMultiPlay.PffmpManager mp )
+	{
+		if( mp.IsActive ) mp.ClearActiveClient( PhotonTargets.All );
+		mp.SetPhaseEnd( mp.myPlayerID, PhotonTargets.All );
 	}
 
 	//------------------------------------------------------------------------

@@ -439,8 +439,38 @@ public class ChocoboMultiTests : IDisposable
 		return JsonFx.Json.JsonWriter.Serialize(p);
 	}
 
+	// The other client of the room as its program plays over the Photon stand-in: it ends each phase when it reaches it;
+	// in the players' actions it waits for its turn, sends the enemies' HP after its action and gives the turn back.
+	sealed class OtherClient
+	{
+		readonly PhotonPlayer player;
+		readonly PffMultiPlay.PffmpManager mp;
+		PffMultiPlay.ePffmpPhase seen;
+		bool sent;
+		public Func<string> Action;		// the enemies' HP after its action (null: no action)
+		public bool Left;
+
+		public OtherClient(PhotonPlayer player, PffMultiPlay.PffmpManager mp) { this.player = player; this.mp = mp; }
+
+		public void Step()
+		{
+			PffMultiPlay.PffmpPhaseManager.PffmpPlayer me = mp.phaseManager.GetPlayer(1);
+			if (me.phase != seen) { seen = me.phase; sent = false; }
+			if (Left || sent || me.isPhaseEnd || me.phase < PffMultiPlay.ePffmpPhase.MementSelect || me.phase == PffMultiPlay.ePffmpPhase.Disconnect) return;
+			if (me.phase == PffMultiPlay.ePffmpPhase.ActionPlayer)
+			{
+				if (mp.ActiveClient != 1) return;
+				if (Action != null) PhotonCloud.RemoteRPC(player, 1, "RPC_SetActionResult", PhotonTargets.All, 1, 1000, Action());
+				Action = null;
+			}
+			if (mp.ActiveClient == 1) PhotonCloud.RemoteRPC(player, 1, "RPC_ClearActiveClient", PhotonTargets.All);
+			PhotonCloud.RemoteRPC(player, 1, "RPC_SetPhaseEnd", PhotonTargets.All, 1);
+			sent = true;
+		}
+	}
+
 	[Fact]
-	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsBothPartiesAreShownAndWhenBothAreReadyTheQuestStartsForTwo()
+	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsTheQuestStartsForTwoAndItsBattleIsFoughtInStepToItsClear()
 	{
 		GameServer.Player player = StartToQuestMap();
 		string room;
@@ -463,8 +493,38 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
 		Assert.True(GameResData.questData.isMulti);
 		Assert.Equal(60, server.Quests[player.Uuid].Group);
-		Until(() => PffMultiPlay.PffmpManager.GetPffmpManager() != null && PffMultiPlay.PffmpManager.GetPffmpManager().MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
+		PffMultiPlay.PffmpManager mp = null;
+		Until(() => (mp = PffMultiPlay.PffmpManager.GetPffmpManager()) != null && mp.MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
 		Assert.Equal(1, PffMultiPlay.PffmpHateManager.level);
+
+		// the other enters the battle too: the master moves both on, and waits for the other in each phase
+		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		PhotonCloud.RemoteRPC(other, 1, "RPC_InitBattleStart", PhotonTargets.AllBuffered, 1);
+		Until(() => mp.MyPhase == PffMultiPlay.ePffmpPhase.MementSelect, 60, "the memento's choice");
+		EngineLoop.RunFrames(60);
+		Assert.Equal(PffMultiPlay.ePffmpPhase.MementSelect, mp.MyPhase);
+		Assert.Equal("load", State(main));
+		OtherClient o = new OtherClient(other, mp);
+		Until(() => { o.Step(); return State(main) == "puzzle" && mp.MyPhase == PffMultiPlay.ePffmpPhase.ActionPlayer; }, 900, "the first puzzle");
+		Assert.Equal(PffMultiPlay.ePffmpPhase.ActionPlayer, mp.GetPhase(1));
+		Until(() => mp.ActiveClient == 0, 5, "this client's turn first");
+
+		// this client's turn first: its puzzle defeats the first goblin; then the other's turn: its action leaves the
+		// second one at 100 HP on this client's screen
+		main.GetComponent<QuestionController>().DebugPictClear();
+		o.Action = () => "[0,100,0,0,0,0]";
+		Until(() => { o.Step(); return o.Action == null; }, 1800, "the other's turn");
+		Assert.Equal(0, (int)GameResData.enemy[0].hp);
+		Until(() => GameResData.enemy[1].hp == 100, 10, "the other's damage");
+
+		// the next turn: the other leaves; this client plays on alone and ends the battle
+		Until(() => { o.Step(); return mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectBeforeAction; }, 900, "the next turn");
+		PhotonCloud.LeaveRemote(other);
+		o.Left = true;
+		Until(() => mp.GetPhase(1) == PffMultiPlay.ePffmpPhase.Disconnect && State(main) == "puzzle", 900, "the puzzle alone");
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Until(() => State(main) == "clear" && QuestClearMain.questClearAPIFinished, 1800, "the clear");
+		Assert.Equal(0, (int)GameResData.enemy[1].hp);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
