@@ -146,6 +146,8 @@ public class ChocoboResult : MonoBehaviour
 	{
 		stat = eStat.End;
 		Menu_PartyScript.ReturnFixParty();
+		// ダンジョンの戦闘はクエストの戦闘データを使った：クエストの結果と同じく消す（残るとメニューが中断したクエストとして開く）
+		QuestSave.Reset();
 		SeqList.MainMenu.EntryLoading();
 	}
 }

@@ -272,6 +272,16 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
 		Walk(map, 8, 1);							// the walk takes the balloons away
 		Assert.False(Shown(Pop));
+
+		// out by the exit: the result shows the levels, and the menu opens (not the interrupted quest's title)
+		Walk(map, 8, 3, 8, 5, 6, 5, 4, 5);
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => EngineLoop.ActiveSceneName == "ChocoboResult" && server.Calls.Any(c => c.EndsWith("chocobo/dungeon/clear")) && !API_Access.AccessSemaphore, 900, "the result");
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap("ChocoboResult"));
+		Until(() => EngineLoop.ActiveSceneName == "MainMenu" && Shown("Main Menu/Menu_Quest/chocoboPlate"), 900, "the menu, back on the special quests");
 		Assert.Empty(EngineLoop.Errors);
 	}
 
