@@ -40,6 +40,7 @@ public partial class GameServer
 	public int DelayMs;
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
+	public int NewRank, NewGil;	// a new player's rank and gil instead of those of new_player.json (0: as there)
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();
@@ -321,6 +322,8 @@ public partial class GameServer
 		Player p = new Player { Uuid = uuid, NativeUserId = nextUserId++, Session = RandomToken(24) };
 		p.Data = DataFile("new_player.json").AsObject();
 		p.Data["core"]["uid"] = p.NativeUserId;
+		if (NewRank > 0) p.Data["core"]["rank"] = NewRank;
+		if (NewGil > 0) p.Data["point"]["gil"] = NewGil;
 		foreach (JsonNode u in p.Data["unit"].AsArray()) u["uid"] = p.NativeUserId;
 		foreach (JsonNode i in p.Data["item"].AsArray()) i["uid"] = p.NativeUserId;
 		Players[uuid] = p;
