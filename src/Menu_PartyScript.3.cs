@@ -440,7 +440,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 				}
 				// アイテム
-				else if (MaterialBox[i].ItemData.Id == id)
+				else if (MaterialBox[i].IsItem && MaterialBox[i].ItemData.Id == id)
 				{
 					result = i;
 					break;

@@ -47,9 +47,7 @@ public class MenusTests : IDisposable
 				{""id"":""i7"",""uid"":0,""exp"":0,""iid"":1,""kind"":3,""lv"":1,""owner_id"":""""}, {""id"":""i8"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":""c6"",""equip_slot"":0}]").AsArray().ToList())
 				player.Data["item"].AsArray().Add(i.DeepClone());
 			player.Data["point"]["gil"] = 5000;
-			Menu_DownloadingScript.UserDataDLChecker[0] = false;
-			new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
-			Until(() => Menu_DownloadingScript.UserDataDLChecker[0], 300);
+			Restore();
 		}
 		if (Shown(Info))
 		{
@@ -57,6 +55,14 @@ public class MenusTests : IDisposable
 			Assert.True(EngineLoop.Tap(Info));
 		}
 		Until(() => Row("はじまりの森") != null, 300);
+	}
+
+	// The client restores its data from the server, as at a start.
+	static void Restore()
+	{
+		Menu_DownloadingScript.UserDataDLChecker[0] = false;
+		new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
+		Until(() => Menu_DownloadingScript.UserDataDLChecker[0], 300);
 	}
 
 	// Runs frames until cond holds; on failure the message has the errors and the screen.
@@ -180,6 +186,26 @@ public class MenusTests : IDisposable
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
 		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
 		Until(() => Shown(Status + "Slot_0") && Text(Status + "Slot_0/Text_ItemName") == "レザーグローブ", 120);
+
+		// the job change of the swordsman at his highest level: the recipe takes a memoria of his and a material
+		Unit("c1")["lv"] = 20;
+		Restore();
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		Pick("c1");
+		EngineLoop.RunFrames(40);
+		Go("Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem1", "Main Menu/Menu_Party/Anchor/FusionRecipeSelect/RecipeList/RecipeItem0");
+		Go("Main Menu/Menu_Party/Anchor/FusionRecipeSelect/RecipeList/RecipeItem0", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton");
+		Assert.Equal("魔剣士アルト", Text("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/SlotPlusInfo/FusionAfter/Text_CharaName"));
+		Go("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton", Yes, 30);
+		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
+		Assert.Equal("魔剣士アルト", Text("Deploy on Menu/Menu_Fusion/Name"));
+		Assert.Equal(4, MenuCommon.UserUnit.PossData["c1"].getGid());
+		Assert.Equal(4, (int)Unit("c1")["rare"]);
+		Assert.Null(Unit("c4"));
+		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i7");
+		Assert.Equal(4500, (int)player.Data["point"]["gil"]);
+		Go("Deploy on Menu/Menu_Fusion/OKButton", Status + "Slot_0");
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -201,7 +201,10 @@ public partial class GameServer
 	{
 		JsonObject c = FindById(req.Player.Data["unit"], req.Get("character_id"));
 		if (c == null) return new Reply().Set("errorCode", 1);
-		c["cid"] = Int(req.Get("result_id"));
+		// The memoria made is the result's master (its character and rarity) from level 1.
+		JsonObject made = (DataFile("master.json")["UnitCharacterData"] as JsonArray).OfType<JsonObject>().FirstOrDefault(o => (int)o["id"] == Int(req.Get("result_id")));
+		if (made == null) return new Reply().Set("errorCode", 1);
+		foreach (string key in new[] { "cid", "rare", "hp", "str", "agi", "int", "luk" }) c[key] = made[key].DeepClone();
 		c["lv"] = 1;
 		c["exp"] = 0;
 		RemoveIds(req.Player.Data["unit"], req.Get("material_character_id"));
