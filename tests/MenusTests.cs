@@ -20,17 +20,21 @@ public class MenusTests : IDisposable
 	public void Dispose() { server.Stop(); }
 
 	// From the logo to the quest map as a new player (the first information closed); extra: spare memoria (two premium
-	// Clouds among them), weapons and a material, given by the server and read back as the client restores its data.
-	void StartToQuestMap(bool extra = false)
+	// swordsmen among them), weapons and a material, given by the server and read back as the client restores its data;
+	// again: the same player starts again on the saves of the previous start.
+	void StartToQuestMap(bool extra = false, bool again = false)
 	{
-		Game.Start();
+		Game.Start(keepData: again);
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
 		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-		Input.TypeText("Tester");
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		if (!again)
+		{
+			Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+			Input.TypeText("Tester");
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		}
 		// the first start of the process shows the information first
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
 		Until(() => Shown(Info) || Row("はじまりの森") != null, 900);
@@ -172,7 +176,7 @@ public class MenusTests : IDisposable
 		Pick("c3");
 		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
 
-		// the status of Cloud (a long press in the member list), then a spare sword in his weapon slot
+		// the status of the swordsman (a long press in the member list), then a spare sword in his weapon slot
 		Go(Footer + "2", PartyTop + "CharacterButton");
 		Go(PartyTop + "CharacterButton", List);
 		Until(() => Entry("c1") != null, 120);
@@ -230,7 +234,7 @@ public class MenusTests : IDisposable
 		Assert.Equal(4900, (int)player.Data["point"]["gil"]);
 		Go("Deploy on Menu/Menu_Fusion/OKButton", PartyTop + "CharacterButton");
 
-		// the limit break of a premium Cloud on the other one: it asks for the consent box, then costs 1000 gil
+		// the limit break of a premium swordsman on the other one: it asks for the consent box, then costs 1000 gil
 		Go(PartyTop + "CharacterButton", List);
 		Pick("c6");
 		EngineLoop.RunFrames(40);
@@ -251,7 +255,7 @@ public class MenusTests : IDisposable
 	}
 
 	[Fact]
-	public void ItemsAreFilteredAndSortedWithTheSortKeptShownInDetailMadeFavouriteAndSold()
+	public void ItemsAreFilteredShownInDetailMadeFavouriteSoldAndSortedWithTheSortKeptAcrossARestart()
 	{
 		StartToQuestMap(true);
 		Go(Footer + "2", PartyTop + "ItemButton");
@@ -261,18 +265,8 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_3/ON/ListTab"));
 		Until(() => Entry("i7") != null && Entry("i5") == null, 120);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_0/ON/ListTab"));
-		Until(() => Entry("i5") != null, 120);
-		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", "Header Footer Camera/Anchor/CustomWindow/Sort_1", 60);
-		Assert.Equal("レベル", Text("Header Footer Camera/Anchor/CustomWindow/Sort_1/Label"));
-		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/CustomWindow/Sort_1"));
-		// the tab and the order are in the sort save
-		MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort = Menu_ItemListScript.SortType.Memoria_Favorite;
-		MenuCommon.LoadSort();
-		Assert.Equal(Menu_ItemListScript.SortType.Memoria_Lv, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort);
-		Assert.Equal(Menu_ItemListScript.FilterType.Item_Weapon, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].filter);
-
-		EngineLoop.RunFrames(30);
 		Until(() => Entry("i5") != null && Settled(), 120);
+
 		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
 		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
 		Until(() => Shown(Detail + "Name"), 60);
@@ -291,6 +285,25 @@ public class MenusTests : IDisposable
 		Until(() => (int)player.Data["point"]["gil"] == 5000 + price && MenuCommon.UserPoint.Gil == 5000 + price, 120);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i6");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i6"));
+
+		// the order by level and the materials' tab, then a new start of the program: the list opens as it was left
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		const string Sort = "Header Footer Camera/Anchor/CustomWindow/Sort_1";
+		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", Sort, 60);
+		Assert.Equal("レベル", Text(Sort + "/Label"));
+		Assert.False(Shown(Sort + "/Select"));
+		Assert.True(EngineLoop.Tap(Sort));
+		Until(() => !Shown(Sort) && Settled(), 60);
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_3/ON/ListTab"));
+		Until(() => Entry("i7") != null, 120);
+		MenuCommon.Sort = null;	// a new process has none
+		StartToQuestMap(again: true);
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		Until(() => Entry("i7") != null && Entry("i5") == null, 120);
+		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", Sort, 60);
+		Assert.True(Shown(Sort + "/Select"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
