@@ -25,7 +25,7 @@ public static class Scenes
 			"Main Menu/GilQuestInfomationManager/CloseButton>closeInfo", "Main Menu/chocoboMissionWindow=ChocoboMissionWindow",
 			"Main Menu/chocoboMissionWindow/OkButton>selectOk", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
 			"!Header Footer Camera/Anchor_Bottom/SellWindow",
-			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter", "gobjAnimList[3]",
+			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter,LongtapHeaderChara,BoxCollider", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0>pushFooterButton",

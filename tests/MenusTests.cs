@@ -336,6 +336,14 @@ public class MenusTests : IDisposable
 		Assert.False(Shown(Quick + "CharacterSet"));
 		Go(Quick + "ItemSet/QuickMenuItem11", Yes, 120);
 		Assert.Contains("鉄の大剣", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
+		Go("Header Footer Camera/Anchor/Window_YESNO/NoButton/Button2", () => !Shown(Yes), 60);
+
+		// a long press on a member in the header shows the status of that memoria
+		Assert.True(EngineLoop.Hold("HeaderCharacter1", 40));
+		const string Status = "Main Menu/Menu_Party/Anchor/CharacterSlotEquipEdit/";
+		Until(() => Shown(Status + "Slot_0") && Settled(), 120);
+		Assert.Equal("拳士ミナ", Text(Status + "Text_CharaName"));
+		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
