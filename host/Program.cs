@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit\n"
+	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show | edit BITMAP OUT [TITLE] | quit\n"
 		+ "  another Photon client: join [ROOM] | views | rpc PLAYER VIEW METHOD TARGET [ARG ...] | leave PLAYER\n"
 		+ "  (an ARG that starts with { or [ is the rest of the line, one text; others are numbers, true/false or texts)";
 	static readonly System.Collections.Generic.Dictionary<int, PhotonPlayer> remotes = new System.Collections.Generic.Dictionary<int, PhotonPlayer>();
@@ -44,6 +44,7 @@ public static class Program
 					foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType<PhotonView>()) Console.WriteLine("view " + v.viewID + " " + v.gameObject.name);
 					break;
 				case "rpc": Rpc(arg); break;
+				case "edit": Edit(arg); break;
 				case "leave":
 					if (int.TryParse(arg, out int leaving) && remotes.TryGetValue(leaving, out PhotonPlayer gone)) { PhotonCloud.LeaveRemote(gone); remotes.Remove(leaving); EngineLoop.RunFrames(2); }
 					else Console.WriteLine("no such player: " + arg);
@@ -80,5 +81,25 @@ public static class Program
 				args.Add(int.TryParse(a, out int n) ? n : bool.TryParse(a, out bool b) ? b : (object)a);
 		PhotonCloud.RemoteRPC(p, view, w[2], target, args.ToArray());
 		EngineLoop.RunFrames(2);
+	}
+
+	// The puzzle editor: a picture (a 5, 10 or 15 pixel square bitmap, dark pixels filled) made into a scored puzzle,
+	// written as a puzzle file and read back.
+	static void Edit(string arg)
+	{
+		string[] a = arg.Split(new[] { ' ' }, 3);
+		if (a.Length < 2) { Console.WriteLine(Help); return; }
+		using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(a[0]))
+		{
+			PrsEditor.PrsSize size = PrsEditor.PrsSize.FromSize(bmp.Width, bmp.Height);
+			if (size == null) { Console.WriteLine("a puzzle is 5x5, 10x10 or 15x15, not " + bmp.Width + "x" + bmp.Height); return; }
+			Analize.AnalizePrs_Edit edit = new Analize.AnalizePrs_Edit(bmp, size, new Analize.AnalizeMode());
+			edit.ExecAnalizeState();
+			PrsRes.PrsResData data = edit.ExportToPrsResData(a.Length > 2 ? a[2] : System.IO.Path.GetFileNameWithoutExtension(a[0]));
+			System.IO.File.WriteAllBytes(a[1], PrsRes.PrsResWriter.Write(data));
+			PrsRes.PrsResData back = PrsRes.PrsResReader.Read(System.IO.File.ReadAllBytes(a[1]));
+			Console.WriteLine("puzzle " + back.title + " " + size.str + ": score " + back.score + ", "
+				+ (edit.isClearable ? "clearable" : "not clearable by line logic") + ", written to " + a[1]);
+		}
 	}
 }
