@@ -38,6 +38,7 @@ public partial class GameServer
 	public int MasterVersion = 1;
 	public bool BadHash;
 	public int DelayMs;
+	public string NewPlayerFile = "new_player.json";	// the data file a new player's data is made from
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
 
@@ -319,7 +320,7 @@ public partial class GameServer
 	public Player NewPlayer(string uuid)
 	{
 		Player p = new Player { Uuid = uuid, NativeUserId = nextUserId++, Session = RandomToken(24) };
-		p.Data = DataFile("new_player.json").AsObject();
+		p.Data = DataFile(NewPlayerFile).AsObject();
 		p.Data["core"]["uid"] = p.NativeUserId;
 		foreach (JsonNode u in p.Data["unit"].AsArray()) u["uid"] = p.NativeUserId;
 		foreach (JsonNode i in p.Data["item"].AsArray()) i["uid"] = p.NativeUserId;
