@@ -11,9 +11,16 @@ public class ChocoboMultiTests : IDisposable
 {
 	readonly GameServer server = Game.StartServer();
 
+	// The statics these jobs set stay in the test process (a new process starts without them): the next test starts fresh.
 	public void Dispose()
 	{
 		server.Stop();
+		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
+		Menu_PartyScript.IsChocoboDungeon = false;
+		Menu_PartyScript.IsYakata = false;
+		Quest_clear.isYakata = false;
+		Menu_QuestScript.IsMultiSelect = false;
+		PhotonNetwork.Disconnect();
 	}
 
 	const string Grid = "ChocoboMap(Clone)/MapRoot/goGrid/";
@@ -95,14 +102,6 @@ public class ChocoboMultiTests : IDisposable
 
 	GameServer.Player StartToQuestMap()
 	{
-		var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		foreach (string f in new[] { "bodySceneChangeFlag", "bodyMenuAsyncLoadFlag", "isMenuWindowDisplay", "isFooterMaskDisplay" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, false);
-		typeof(MainMenuScript).GetField("asyncChangeAnimationFinishChecker", flags).SetValue(null, true);
-		foreach (string f in new[] { "bodyMenuAsyncOperation", "activeBodySceneObject", "asyncChangeAnimationObject" })
-			typeof(MainMenuScript).GetField(f, flags).SetValue(null, null);
-		MenuCommon.DispInitInformation = false;
-		MenuCommon.nowQuestCategorie = MenuCommon.QuestType.Normal;
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
@@ -111,6 +110,14 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		CloseInformation();
+		Until(() => Game.QuestRow("はじまりの森") != null, 300);
+		return server.Players.Values.Single();
+	}
+
+	// The first start of a process shows the information first.
+	void CloseInformation()
+	{
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
 		Until(() => Shown(Info) || Game.QuestRow("はじまりの森") != null, 900);
 		if (Shown(Info))
@@ -118,8 +125,6 @@ public class ChocoboMultiTests : IDisposable
 			EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/WebView Close Button");
 			Assert.True(EngineLoop.Tap(Info));
 		}
-		Until(() => Game.QuestRow("はじまりの森") != null, 300);
-		return server.Players.Values.Single();
 	}
 
 	static void Until(Func<bool> cond, int frames, string what = null)
@@ -301,6 +306,161 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_OK"), 300, "the retry window");
 		Assert.Equal(MenuCommon.WindowTextDataDict[65], Label("UtilityWindow/Camera/Anchor/Window_OK/TextFont"));
 		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The player comes back (the server's data changed meanwhile): the logo, the title, the quest map again.
+	void ComeBackToQuestMap()
+	{
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		CloseInformation();
+		Until(() => Game.QuestRow("はじまりの森") != null && Settled(), 900, "the quest map");
+	}
+
+	const string GilWindow = "Main Menu/GilQuestBuyWindow/";
+
+	[Fact]
+	public void AGilQuestIsOpenedForItsGilFromRankThirtyAndThenStartedLikeAQuest()
+	{
+		GameServer.Player player = StartToQuestMap();
+		player.Data["core"]["rank"] = 30;
+		player.Data["point"]["gil"] = 5000;
+		ComeBackToQuestMap();
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
+		Assert.Equal("黄金の洞窟", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/Place"));
+		Assert.Equal("3000", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/GilNum"));
+		Assert.Equal("1時間", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/Time"));
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem0", GilWindow + "BuyButton");
+		Assert.Equal("5000ギル", Label(GilWindow + "haveGilLabel"));
+
+		// bought: the gil paid, the group open for an hour, its quests listed
+		Go(GilWindow + "BuyButton", "Main Menu/Menu_Quest/itemListObject/QuestItem0");
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.InRange((server.GilQuestOpen[player.Uuid][50] - DateTime.Now).TotalMinutes, 59, 60);
+		Assert.Equal("2000", Label("Header Footer Camera/Anchor_Top/Header/Gil"));
+		Assert.Equal("黄金の洞窟 1", Label("Main Menu/Menu_Quest/itemListObject/QuestItem0/Place"));
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem0", "Header Footer Camera/Anchor_BottomRight/QuestNextButton");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.Equal(50, server.Quests[player.Uuid].Group);
+		Assert.Equal(new[] { 101, 102 }, server.Quests[player.Uuid].Battles);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void WithoutTheGilTheGilQuestCannotBeBoughtAndBelowRankThirtyItsTabDoesNothing()
+	{
+		GameServer.Player player = StartToQuestMap();
+		player.Data["point"]["gil"] = 2999;
+		ComeBackToQuestMap();
+		// rank 1: the tab stays on the normal quests
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/QuestTab/Gil"));
+		Assert.Equal(MenuCommon.QuestType.Normal, MenuCommon.nowQuestCategorie);
+
+		player.Data["core"]["rank"] = 30;
+		ComeBackToQuestMap();
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
+		Go("Main Menu/Menu_Quest/itemListObject/MapItem0", GilWindow + "BuyButton");
+		Assert.False(GameObject.Find(GilWindow + "BuyButton").GetComponent<BoxCollider>().enabled);
+		Assert.True(EngineLoop.Tap(GilWindow + "BuyButton"));
+		EngineLoop.RunFrames(30);
+		Assert.DoesNotContain(server.Calls, c => c.EndsWith("buy-gil-quest"));
+		Assert.Equal(2999, (int)player.Data["point"]["gil"]);
+		Go(GilWindow + "CloseButton", "Main Menu/Menu_Quest/itemListObject/MapItem0");
+		Assert.False(Shown(GilWindow + "BuyButton"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	const string Ready = "Header Footer Camera/Anchor_BottomRight/MultiQuestReadyButton/Button", Members = "Main Menu/Menu_Multi/menuRoot/Multi_Matching(Clone)/PTListGridObj/";
+
+	// The multi-play quest of the special quests, its party, and the room the matching gives: this client waits in it alone.
+	MultiPlayMenu.Menu_MultiMatching OpenMultiRoom(out string room)
+	{
+		Go("Header Footer Camera/Anchor_Top/QuestTab/Special", "Main Menu/Menu_Quest/multiplayPlate");
+		Assert.Equal("共闘の塔", Label("Main Menu/Menu_Quest/multiplayPlate/Place"));
+		Go("Main Menu/Menu_Quest/multiplayPlate", "Main Menu/Menu_Quest/itemListObject/QuestItem0");
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem0", "Header Footer Camera/Anchor_BottomRight/QuestNextButton");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Header Footer Camera/Anchor_BottomRight/MultiQuestNextButton");
+		Assert.False(Shown("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));		// a multi quest starts from the room
+		Go("Header Footer Camera/Anchor_BottomRight/MultiQuestNextButton", Members + "Contents1");
+		MultiPlayMenu.Menu_MultiMatching matching = UnityEngine.Object.FindObjectOfType<MultiPlayMenu.Menu_MultiMatching>();
+		room = (string)typeof(MultiPlayMenu.Menu_MultiMatching).GetField("roomID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(matching);
+		Assert.True(PhotonNetwork.inRoom && PhotonNetwork.isMasterClient);
+		Assert.Equal("Tester", Label(Members + "Contents0/ulUserName"));
+		Assert.True(Shown(Members + "Contents1/usEntryMessage"));			// the second place waits for a player
+		Assert.False(Shown(Ready));
+		return matching;
+	}
+
+	// The party data another client sends: its own name and id, the memoria of this player's party.
+	static string OtherParty(int playerId)
+	{
+		MultiPlayMenu.PartyData p = new MultiPlayMenu.PartyData { playerID = playerId, userID = "900", userName = "Guest", memoriaSet = new List<MenuCommon.MemoriaSet>() };
+		u_user_party party = MenuCommon.UserUnit.getCurrentParty();
+		for (int i = 0; i < 4; i++)
+		{
+			if (string.IsNullOrEmpty(party.chara[i])) { p.memoriaSet.Add(null); continue; }
+			MenuCommon.MemoriaSet set = new MenuCommon.MemoriaSet { Memoria = MenuCommon.UserUnit.PossData[party.chara[i]], Item = new List<u_item>() };
+			for (int j = 0; j < 5; j++) set.Item.Add(string.IsNullOrEmpty(party.equip[i][j]) ? null : MenuCommon.UserItem.PossData[party.equip[i][j]]);
+			p.memoriaSet.Add(set);
+		}
+		return JsonFx.Json.JsonWriter.Serialize(p);
+	}
+
+	[Fact]
+	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsBothPartiesAreShownAndWhenBothAreReadyTheQuestStartsForTwo()
+	{
+		GameServer.Player player = StartToQuestMap();
+		string room;
+		MultiPlayMenu.Menu_MultiMatching matching = OpenMultiRoom(out room);
+		int view = matching.GetComponent<PhotonView>().viewID;
+
+		// another client joins: the master numbers it, then it sends its party
+		PhotonPlayer other = PhotonCloud.JoinRemote(room);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 2, 60, "the players' numbers");
+		Assert.Equal(1, PffMultiPlay.PffmpDefine.PlayerIDs[other.ID.ToString()]);
+		PhotonCloud.RemoteRPC(other, view, "RPC_AddPartyData", PhotonTargets.AllViaServer, OtherParty(1));
+		Until(() => Shown(Members + "Contents1/ulUserName") && Label(Members + "Contents1/ulUserName") == "Guest" && Shown(Ready), 60, "the other party");
+		Assert.Equal(Label(Members + "Contents0/ulPartyHP"), Label(Members + "Contents1/ulPartyHP"));
+
+		// both ready: the quest starts as a multi-play quest, and the multi-play manager enters the battle
+		Assert.True(EngineLoop.Tap(Ready));
+		Assert.False(Shown(Ready));
+		Assert.NotEqual("QuestMain", EngineLoop.ActiveSceneName);
+		PhotonCloud.RemoteRPC(other, view, "RPC_ClickOK", PhotonTargets.AllViaServer, 1);
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.True(GameResData.questData.isMulti);
+		Assert.Equal(60, server.Quests[player.Uuid].Group);
+		Until(() => PffMultiPlay.PffmpManager.GetPffmpManager() != null && PffMultiPlay.PffmpManager.GetPffmpManager().MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
+		Assert.Equal(1, PffMultiPlay.PffmpHateManager.level);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void WhenTheOtherPlayerLeavesItsPlaceEmptiesAndTheBackButtonLeavesTheRoomAndReturns()
+	{
+		GameServer.Player player = StartToQuestMap();
+		string room;
+		MultiPlayMenu.Menu_MultiMatching matching = OpenMultiRoom(out room);
+		int view = matching.GetComponent<PhotonView>().viewID;
+		PhotonPlayer other = PhotonCloud.JoinRemote(room);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 2, 60, "the players' numbers");
+		PhotonCloud.RemoteRPC(other, view, "RPC_AddPartyData", PhotonTargets.AllViaServer, OtherParty(1));
+		Until(() => Shown(Ready), 60, "the ready button");
+
+		// it leaves before the start: out of the numbers and the list, no start offered
+		PhotonCloud.LeaveRemote(other);
+		Until(() => PffMultiPlay.PffmpDefine.PlayerIDs.Count == 1 && Shown(Members + "Contents1/usEntryMessage"), 120, "the place empty");
+		Assert.False(Shown(Ready));
+
+		// back: this client leaves the room, the server drops it, and the menu returns to the party
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_BottomLeft/MultiBackButton/Button"));
+		Until(() => server.Calls.Any(c => c.EndsWith("multiplay/index/disconnect")) && Settled() && !Shown("Main Menu/Menu_Multi/menuRoot/Multi_Matching(Clone)"), 600, "out of the room");
+		Assert.False(PhotonNetwork.inRoom);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
