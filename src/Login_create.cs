@@ -29,7 +29,6 @@ public class Login_create : API_ActionBase
 		// 作成直後のセーブファイル更新
 		SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
 
-		Menu_DownloadingScript.FlowPhase = Menu_DownloadingScript.DLMenuPhase.DLMaster;
 		Menu_DownloadingScript.DownloadingScriptObject.GetComponent<Menu_DownloadingScript>().dispDLMaster();
 		cleanup();
 	}

@@ -18,11 +18,9 @@ public class Menu_DownloadingScript : MonoBehaviour
 		NameInput,
 		DLMaster,
 		DLAssets,
-		CheckEvent,
-		End,
 	}
 
-	public static DLMenuPhase FlowPhase = DLMenuPhase.Login;
+	public static DLMenuPhase FlowPhase = DLMenuPhase.Login;	// 次の表示を呼ぶ側(people_create など)が書く
 	public static GameObject DownloadingScriptObject;
 	// ユーザーデータの取得済み([0]:Save_restorelocal)
 	public static bool[] UserDataDLChecker = new bool[1];
@@ -37,7 +35,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	void Awake()
 	{
 		DownloadingScriptObject = gameObject;
-		FlowPhase = DLMenuPhase.Login;
 		UserDataDLChecker = new bool[1];
 	}
 
@@ -84,7 +81,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	//==================================================================
 	public void dispNameInput()
 	{
-		FlowPhase = DLMenuPhase.NameInput;
 		setStatus("名前を入力してください");
 		nameInputWindow.SetActive(true);
 		nameInputWindow.transform.Find("Input").GetComponent<UIInput>().text = string.Empty;
@@ -137,7 +133,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	//==================================================================
 	public void dispContinueLogin()
 	{
-		FlowPhase = DLMenuPhase.ContinueLogin;
 		setStatus("データが見つかりません");
 		continueLoginWindow.SetActive(true);
 	}
@@ -149,7 +144,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 		continueLoginWindow.SetActive(false);
 		MenuCommon.UserSave.Uuid = Guid.NewGuid().ToString();
 		TitleScript.IsNewPictlogicker = true;
-		FlowPhase = DLMenuPhase.Login;
 		new GameObject("people_create_apiobj").AddComponent<people_create>().startCreate();
 	}
 
@@ -165,7 +159,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	//==================================================================
 	public void dispDLMaster()
 	{
-		FlowPhase = DLMenuPhase.DLMaster;
 		setStatus("データを確認しています");
 		StartCoroutine(DLMaster());
 	}
@@ -322,7 +315,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	//==================================================================
 	public void dispDLAsset()
 	{
-		FlowPhase = DLMenuPhase.DLAssets;
 		setStatus("追加データをダウンロードしています");
 		AssetLoader.LoadStart();	// メニューとバトルのアセット(キャラ・アイテム・モンスター)
 		StartCoroutine(DLAsset());
@@ -346,7 +338,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 			}
 			yield return null;
 		}
-		FlowPhase = DLMenuPhase.CheckEvent;
 		setStatus("イベント情報を確認しています");
 		new GameObject("review_check_apiobj").AddComponent<Review_check>().startCheck(true);
 	}
@@ -385,7 +376,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 	// メインメニューへ
 	public void entryNext()
 	{
-		FlowPhase = DLMenuPhase.End;
 		SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		SeqList.MainMenu.EntryLoading();

@@ -26,8 +26,7 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
-		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.End, 600));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 300));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 900));
 	}
 
 	// ---- the jobs, from the start ------------------------------------------------------------

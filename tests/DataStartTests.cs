@@ -31,7 +31,6 @@ public class DataStartTests : IDisposable
 			Input.TypeText("Tester");
 			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		}
-		// FlowPhase is static: on a second start it is still End from the first until the download scene wakes.
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		Assert.Empty(EngineLoop.Errors);
 	}

@@ -36,6 +36,8 @@ public static class Game
 			else if (f.Name == "bodyMenuAsyncOperation" || f.Name == "activeBodySceneObject" || f.Name == "asyncChangeAnimationObject")
 				f.SetValue(null, null);
 		GameType("MenuCommon")?.GetField("DispInitInformation")?.SetValue(null, false);
+		// The download scene's phase (a new process starts at the login).
+		GameType("Menu_DownloadingScript")?.GetField("FlowPhase")?.SetValue(null, 0);
 		// The chosen guest (a friend's memoria helping in a quest) is static as well.
 		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
 		PlayerPrefs.Reload();

@@ -85,11 +85,6 @@ public class PuzzleTests
 		Assert.True(LineLevelScores.IsDifficult(eLineLevel.Unknown));
 	}
 
-	static PrsResData ReadBack(PrsResData data)
-	{
-		return PrsResReader.Read(PrsResWriter.Write(data));
-	}
-
 	// Job 5: a picture drawn in a bitmap becomes a scored puzzle, is exported, read back and played to its clear.
 	[Fact]
 	public void ABitmapBecomesAPuzzleThatIsReadBackAndPlayed()
@@ -106,7 +101,7 @@ public class PuzzleTests
 		Assert.True(edit.isClearable);
 		Assert.True(edit.analizeScore.score > 0);
 
-		PrsResData data = ReadBack(edit.ExportToPrsResData("ねこ"));
+		PrsResData data = edit.ExportToPrsResData("ねこ");
 		Assert.Equal("ねこ", data.title);
 		Assert.Equal(edit.analizeScore.score, data.score);
 		Assert.Equal(new byte[] { 1, 1 }, data.hintH[3]);

@@ -5,7 +5,11 @@ using System.Text;
 namespace PrsRes
 {
   /// <summary>
-  /// 問題データ（UTF-8 テキスト、1行に「キー=値」）を読む。書式は PrsResWriter を参照。
+  /// 問題データ（UTF-8 テキスト、1行に「キー=値」）を読む。
+  ///   title=タイトル / score=解析スコア / clearable=0|1
+  ///   nuri=#..#.   行ごと、上から（# が塗り）
+  ///   hintH=1 2    行ヒント、上から
+  ///   hintV=3      列ヒント、左から
   /// </summary>
   public static class PrsResReader
   {
