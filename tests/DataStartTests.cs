@@ -36,7 +36,7 @@ public class DataStartTests : IDisposable
 	}
 
 	[Fact]
-	public void FirstStartCreatesAPlayerDownloadsTheDataAndReachesTheMainMenu()
+	public void AFirstStartCreatesAPlayerAndAReturningPlayerLogsInWithTheSavedDataAndMaster()
 	{
 		StartToMainMenu(false, true);
 
@@ -47,12 +47,6 @@ public class DataStartTests : IDisposable
 		Assert.Equal(3, MasterData.AssetData.Count);
 		Assert.Equal(2, MenuCommon.UserUnit.PossData.Count);
 		Assert.Equal(player.Uuid, SaveLoadUtility.LoadBinary<UserData.Save>(UserData.SaveDataFileName, UserData.SaveDataCryptoKey).Uuid);
-	}
-
-	[Fact]
-	public void AReturningPlayerLogsInChecksForUpdatesAndUsesTheMasterDataItKept()
-	{
-		StartToMainMenu(false, true);
 		server.Calls.Clear();
 
 		StartToMainMenu(true, false);
