@@ -6,7 +6,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events (typed while running: --no-faults)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) (typed while running: --no-faults)";
 
 	public static int Main(string[] args)
 	{
@@ -41,6 +41,7 @@ public static class Program
 				case "--bad-hash": server.BadHash = true; break;
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
 				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
+				case "--player": server.NewPlayerFile = args[++i]; break;
 				case "--no-faults": server.Maintenance = server.BadHash = false; server.DelayMs = 0; break;
 				default: return false;
 			}
