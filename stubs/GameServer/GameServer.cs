@@ -41,7 +41,7 @@ public partial class GameServer
 	public string NewPlayerFile = "new_player.json";	// the data file a new player's data is made from
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
-	public int NewRank, NewGil;	// a new player's rank and gil instead of those of new_player.json (0: as there)
+	public int NewRank, NewGil;	// a new player's rank and gil instead of those of its data file (0: as there)
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();
