@@ -219,8 +219,10 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	const string UI = "ChocoboMap(Clone)/UI/";
+
 	[Fact]
-	public void AMonsterBesideTheChocoboIsTappedTwiceAndItsBattleStartsWithTheItemsPickedUpOnTheWay()
+	public void AMonsterBesideTheChocoboIsFoughtToItsEndThePartyLevelsUpAndAnItemFromTheBoxIsUsedOnTheMap()
 	{
 		GameServer.Player player = StartToQuestMap();
 		QuestMain main;
@@ -241,9 +243,45 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(Pop));		// fought
 		Until(() => server.Calls.Any(c => c.EndsWith("chocobo/dungeon/battlestart")), 300, "the battle's start");
 		Assert.Equal(1, GameResData.chocoboData.bid);
-		// the map gives way to QuestMain's battle
-		Until(() => State(main) != "chocoboBattleStart" && State(main) != "chocoboMap", 600, "the battle");
+
+		// the map gives way to QuestMain's battle: one puzzle solved defeats the monster (200 HP)
+		Until(() => State(main) == "puzzle", 900, "the puzzle");
 		Assert.False(Shown("ChocoboMap(Clone)/MapRoot"));
+		main.GetComponent<QuestionController>().DebugPictClear();
+		bool lvUp = false;
+		Until(() => { lvUp |= State(main) == "chocoboLvUp"; return State(main) == "chocoboMap" && !Shown(Grid + "MapObj_10_1"); }, 1200, "the map without the monster");
+		Assert.True(lvUp);
+		EngineLoop.Tap(Pop);						// the balloon of the defeated monster is hidden and takes no tap
+		EngineLoop.Tap(Pop);
+		EngineLoop.RunFrames(30);
+		Assert.Single(server.Calls, c => c.EndsWith("chocobo/dungeon/battlestart"));
+		Assert.Contains("10_1", run.Taken);
+		Assert.Equal(3, (int)run.Memoria[run.Party[0]]["lv"]);		// 40 experience: level 3
+
+		// the item box: the party (the levels of the battle), then the dungeon's map used from the box
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
+		Assert.Equal("3", Label(UI + "party/memberItem0/MemoriaLv"));
+		Assert.Equal("3", Label(UI + "party/memberItem4/MemoriaLv"));
+		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
+		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
+		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => run.Bag.Count == 0 && !Shown(UI + "itemBox") && !API_Access.AccessSemaphore, 300, "the map used");
+		byte[] open = (byte[])typeof(ChocoboMiniMap).GetField("pixOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map.miniMap);
+		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
+		Walk(map, 8, 1);							// the walk takes the balloons away
+		Assert.False(Shown(Pop));
+
+		// out by the exit: the result shows the levels, and the menu opens (not the interrupted quest's title)
+		Walk(map, 8, 3, 8, 5, 6, 5, 4, 5);
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => EngineLoop.ActiveSceneName == "ChocoboResult" && server.Calls.Any(c => c.EndsWith("chocobo/dungeon/clear")) && !API_Access.AccessSemaphore, 900, "the result");
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap("ChocoboResult"));
+		Until(() => EngineLoop.ActiveSceneName == "MainMenu" && Shown("Main Menu/Menu_Quest/chocoboPlate"), 900, "the menu, back on the special quests");
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -411,8 +449,38 @@ public class ChocoboMultiTests : IDisposable
 		return JsonFx.Json.JsonWriter.Serialize(p);
 	}
 
+	// The other client of the room as its program plays over the Photon stand-in: it ends each phase when it reaches it;
+	// in the players' actions it waits for its turn, sends the enemies' HP after its action and gives the turn back.
+	sealed class OtherClient
+	{
+		readonly PhotonPlayer player;
+		readonly PffMultiPlay.PffmpManager mp;
+		PffMultiPlay.ePffmpPhase seen;
+		bool sent;
+		public Func<string> Action;		// the enemies' HP after its action (null: no action)
+		public bool Left;
+
+		public OtherClient(PhotonPlayer player, PffMultiPlay.PffmpManager mp) { this.player = player; this.mp = mp; }
+
+		public void Step()
+		{
+			PffMultiPlay.PffmpPhaseManager.PffmpPlayer me = mp.phaseManager.GetPlayer(1);
+			if (me.phase != seen) { seen = me.phase; sent = false; }
+			if (Left || sent || me.isPhaseEnd || me.phase < PffMultiPlay.ePffmpPhase.MementSelect || me.phase == PffMultiPlay.ePffmpPhase.Disconnect) return;
+			if (me.phase == PffMultiPlay.ePffmpPhase.ActionPlayer)
+			{
+				if (mp.ActiveClient != 1) return;
+				if (Action != null) PhotonCloud.RemoteRPC(player, 1, "RPC_SetActionResult", PhotonTargets.All, 1, 1000, Action());
+				Action = null;
+			}
+			if (mp.ActiveClient == 1) PhotonCloud.RemoteRPC(player, 1, "RPC_ClearActiveClient", PhotonTargets.All);
+			PhotonCloud.RemoteRPC(player, 1, "RPC_SetPhaseEnd", PhotonTargets.All, 1);
+			sent = true;
+		}
+	}
+
 	[Fact]
-	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsBothPartiesAreShownAndWhenBothAreReadyTheQuestStartsForTwo()
+	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsTheQuestStartsForTwoAndItsBattleIsFoughtInStepToItsClear()
 	{
 		GameServer.Player player = StartToQuestMap();
 		string room;
@@ -435,8 +503,38 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
 		Assert.True(GameResData.questData.isMulti);
 		Assert.Equal(60, server.Quests[player.Uuid].Group);
-		Until(() => PffMultiPlay.PffmpManager.GetPffmpManager() != null && PffMultiPlay.PffmpManager.GetPffmpManager().MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
+		PffMultiPlay.PffmpManager mp = null;
+		Until(() => (mp = PffMultiPlay.PffmpManager.GetPffmpManager()) != null && mp.MyPhase == PffMultiPlay.ePffmpPhase.Init, 60, "the manager");
 		Assert.Equal(1, PffMultiPlay.PffmpHateManager.level);
+
+		// the other enters the battle too: the master moves both on, and waits for the other in each phase
+		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		PhotonCloud.RemoteRPC(other, 1, "RPC_InitBattleStart", PhotonTargets.AllBuffered, 1);
+		Until(() => mp.MyPhase == PffMultiPlay.ePffmpPhase.MementSelect, 60, "the memento's choice");
+		EngineLoop.RunFrames(60);
+		Assert.Equal(PffMultiPlay.ePffmpPhase.MementSelect, mp.MyPhase);
+		Assert.Equal("load", State(main));
+		OtherClient o = new OtherClient(other, mp);
+		Until(() => { o.Step(); return State(main) == "puzzle" && mp.MyPhase == PffMultiPlay.ePffmpPhase.ActionPlayer; }, 900, "the first puzzle");
+		Assert.Equal(PffMultiPlay.ePffmpPhase.ActionPlayer, mp.GetPhase(1));
+		Until(() => mp.ActiveClient == 0, 5, "this client's turn first");
+
+		// this client's turn first: its puzzle defeats the first goblin; then the other's turn: its action leaves the
+		// second one at 100 HP on this client's screen
+		main.GetComponent<QuestionController>().DebugPictClear();
+		o.Action = () => "[0,100,0,0,0,0]";
+		Until(() => { o.Step(); return o.Action == null; }, 1800, "the other's turn");
+		Assert.Equal(0, (int)GameResData.enemy[0].hp);
+		Until(() => GameResData.enemy[1].hp == 100, 10, "the other's damage");
+
+		// the next turn: the other leaves; this client plays on alone and ends the battle
+		Until(() => { o.Step(); return mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectBeforeAction; }, 900, "the next turn");
+		PhotonCloud.LeaveRemote(other);
+		o.Left = true;
+		Until(() => mp.GetPhase(1) == PffMultiPlay.ePffmpPhase.Disconnect && State(main) == "puzzle", 900, "the puzzle alone");
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Until(() => State(main) == "clear" && QuestClearMain.questClearAPIFinished, 1800, "the clear");
+		Assert.Equal(0, (int)GameResData.enemy[1].hp);
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -41,6 +41,7 @@ public partial class GameServer
 	public string NewPlayerFile = "new_player.json";	// the data file a new player's data is made from
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
+	public int NewRank, NewGil;	// a new player's rank and gil instead of those of its data file (0: as there)
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();
@@ -322,6 +323,8 @@ public partial class GameServer
 		Player p = new Player { Uuid = uuid, NativeUserId = nextUserId++, Session = RandomToken(24) };
 		p.Data = DataFile(NewPlayerFile).AsObject();
 		p.Data["core"]["uid"] = p.NativeUserId;
+		if (NewRank > 0) p.Data["core"]["rank"] = NewRank;
+		if (NewGil > 0) p.Data["point"]["gil"] = NewGil;
 		foreach (JsonNode u in p.Data["unit"].AsArray()) u["uid"] = p.NativeUserId;
 		foreach (JsonNode i in p.Data["item"].AsArray()) i["uid"] = p.NativeUserId;
 		Players[uuid] = p;

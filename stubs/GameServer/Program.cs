@@ -6,7 +6,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) (typed while running: --no-faults)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --new-rank N --new-gil N (typed while running: --no-faults)";
 
 	public static int Main(string[] args)
 	{
@@ -42,6 +42,8 @@ public static class Program
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
 				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
 				case "--player": server.NewPlayerFile = args[++i]; break;
+				case "--new-rank": server.NewRank = int.Parse(args[++i]); break;
+				case "--new-gil": server.NewGil = int.Parse(args[++i]); break;
 				case "--no-faults": server.Maintenance = server.BadHash = false; server.DelayMs = 0; break;
 				default: return false;
 			}
