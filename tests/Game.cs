@@ -40,6 +40,8 @@ public static class Game
 		GameType("Menu_DownloadingScript")?.GetField("FlowPhase")?.SetValue(null, 0);
 		// The chosen guest (a friend's memoria helping in a quest) is static as well.
 		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
+		// The engine's random numbers start from the same seed as in a new process of the stand-in.
+		UnityEngine.Random.InitState(0);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
