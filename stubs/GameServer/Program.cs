@@ -1,12 +1,12 @@
 // The start of the game server's stand-in: `dotnet run --project stubs/GameServer -- --port 8080 [options]`.
 // The same options typed on standard input while it runs change the running server (e.g. `--master-version 2`;
-// `--no-faults` ends maintenance, the bad hash and the delay).
+// `--no-faults` ends maintenance, the bad hash and the delay; `--expire-sessions` ends every player's session).
 using System;
 using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events (typed while running: --no-faults)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events (typed while running: --no-faults --expire-sessions)";
 
 	public static int Main(string[] args)
 	{
@@ -42,6 +42,7 @@ public static class Program
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
 				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
 				case "--no-faults": server.Maintenance = server.BadHash = false; server.DelayMs = 0; break;
+				case "--expire-sessions": foreach (GameServer.Player p in server.Players.Values) p.Session = null; break;
 				default: return false;
 			}
 		}

@@ -1,7 +1,9 @@
 /* A plain stand-in for the device's sound driver library (sdlib_android, a native library of the phone): it
  * keeps the banks the game registers and the sounds it creates, starts, pauses and stops, with their volume,
- * pitch and panning, but makes no sound (the placeholder audio is silent). Ids start at 1; 0 is invalid. */
+ * pitch and panning, but makes no sound (the placeholder audio is silent): in its place, a started sound of a
+ * placeholder bank prints the sound's name, which the bank holds, on standard output. Ids start at 1; 0 is invalid. */
 #include <stddef.h>
+#include <stdio.h>
 
 #define MAX_BANKS 512
 #define MAX_SOUNDS 4096
@@ -10,6 +12,7 @@ static int created;
 static const void *banks[MAX_BANKS + 1];
 static struct { int bank, index, started, paused; float volume, pitch, panning; } sounds[MAX_SOUNDS + 1];
 static int next_sound = 1;
+static const char placeholder[] = "silent placeholder sound bank: ";
 
 int SdSoundSystem_Create(const char *config) { (void)config; created = 1; return 0; }
 void SdSoundSystem_Release(void) { int i; created = 0; for (i = 0; i <= MAX_BANKS; i++) banks[i] = NULL; for (i = 0; i <= MAX_SOUNDS; i++) sounds[i].bank = 0; }
@@ -55,7 +58,22 @@ int SdSoundSystem_CreateSound(int bank, int index)
 	return 0;
 }
 
-int SdSoundSystem_SoundCtrl_Start(int id, int trans_ms) { (void)trans_ms; if (!valid(id)) return -1; sounds[id].started = 1; return 0; }
+int SdSoundSystem_SoundCtrl_Start(int id, int trans_ms)
+{
+	const char *bank;
+	int n = 0;
+	(void)trans_ms;
+	if (!valid(id)) return -1;
+	sounds[id].started = 1;
+	/* only a placeholder bank is read (its line ends in a newline); other bank data has no known length */
+	bank = (const char *)banks[sounds[id].bank];
+	while (placeholder[n] != '\0' && bank[n] == placeholder[n]) n++;
+	if (placeholder[n] != '\0') return 0;
+	while (bank[n] != '\n' && n < 200) n++;
+	printf("[sound] %.*s\n", n - (int)(sizeof placeholder - 1), bank + sizeof placeholder - 1);
+	fflush(stdout);
+	return 0;
+}
 void SdSoundSystem_SoundCtrl_Stop(int id, int trans_ms) { (void)trans_ms; if (valid(id)) sounds[id].bank = 0; }
 int SdSoundSystem_SoundCtrl_IsExist(int id) { return valid(id) ? 1 : 0; }
 void SdSoundSystem_SoundCtrl_SetPause(int id, int pause_on, int trans_ms) { (void)trans_ms; if (valid(id)) sounds[id].paused = pause_on != 0; }
