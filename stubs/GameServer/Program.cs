@@ -1,5 +1,5 @@
 // The start of the game server's stand-in: `dotnet run --project stubs/GameServer -- --port 8080 [options]`.
-// The same options typed on standard input while it runs change the running server (e.g. `--master-version 2`;
+// The same options typed on a piped standard input (`cat | dotnet run ...`) change the running server (e.g. `--master-version 2`;
 // `--no-faults` ends maintenance, the bad hash and the delay; `--expire-sessions` ends every player's session).
 using System;
 using System.Threading;
@@ -15,8 +15,9 @@ public static class Program
 		if (!Apply(server, args, ref port)) { Console.Error.WriteLine(Usage); return 2; }
 		server.Start(port);
 		Console.WriteLine("game server stand-in on " + server.Url);
+		// Only a piped input is read: reading a terminal would stop a server started in the background of a shell.
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (Console.IsInputRedirected && (line = Console.ReadLine()) != null)
 		{
 			bool ok;
 			lock (server.Lock)
