@@ -23,7 +23,12 @@ public static class Game
 				if (f.FieldType == typeof(string) && dataPath != null && f.GetValue(null) is string v && v.StartsWith(dataPath))
 					f.SetValue(null, data + v.Substring(dataPath.Length));
 		dataPath = data;
-		// The sound driver's lists and its playing BGM are static; a new process starts without them.
+		// The sound driver's lists and its playing BGM are static, and the driver (a native library) keeps every start's
+		// banks; a new process starts without them.
+		Type sound = GameType("SoundDrv");
+		if (sound?.GetField("seList")?.GetValue(null) != null && sound.GetField("bgmList").GetValue(null) != null)
+			sound.GetMethod("ReleaseAll").Invoke(null, null);
+		sound?.GetMethod("FinalizePlugin", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
 		foreach (FieldInfo f in GameType("SoundDrv")?.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static) ?? new FieldInfo[0])
 			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
