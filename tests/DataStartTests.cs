@@ -47,6 +47,9 @@ public class DataStartTests : IDisposable
 		Assert.Equal(3, MasterData.AssetData.Count);
 		Assert.Equal(2, MenuCommon.UserUnit.PossData.Count);
 		Assert.Equal(player.Uuid, SaveLoadUtility.LoadBinary<UserData.Save>(UserData.SaveDataFileName, UserData.SaveDataCryptoKey).Uuid);
+		string masterCopy = UserData.MasterSaveDirectory + "master.dat";
+		Assert.True(File.Exists(masterCopy));
+		DateTime kept = File.GetLastWriteTimeUtc(masterCopy);
 		server.Calls.Clear();
 
 		StartToMainMenu(true, false);
@@ -55,8 +58,9 @@ public class DataStartTests : IDisposable
 		Assert.Equal("Tester", MenuCommon.UserCore.UserName);
 		Assert.Contains(GameServer.PathOf("Login_updatecheck"), server.Calls);
 		Assert.DoesNotContain(GameServer.PathOf("Bridge_people_create"), server.Calls);
-		// The master data came from the copy kept on the device: the server sent no table this time.
+		// The master data came from the copy kept on the device (not written again): the server sent no table this time.
 		Assert.Equal(5, MasterData.UnitCharacterData.Count);
+		Assert.Equal(kept, File.GetLastWriteTimeUtc(masterCopy));
 	}
 
 	[Fact]
