@@ -1,12 +1,12 @@
 // The start of the game server's stand-in: `dotnet run --project stubs/GameServer -- --port 8080 [options]`.
-// The same options typed on standard input while it runs change the running server (e.g. `--master-version 2`;
-// `--no-faults` ends maintenance, the bad hash and the delay).
+// The same options typed on a piped standard input (`cat | dotnet run ...`) change the running server (e.g. `--master-version 2`;
+// `--no-faults` ends maintenance, the bad hash and the delay; `--expire-sessions` ends every player's session).
 using System;
 using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --new-rank N --new-gil N (typed while running: --no-faults)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --new-rank N --new-gil N (typed while running: --no-faults --expire-sessions)";
 
 	public static int Main(string[] args)
 	{
@@ -15,8 +15,9 @@ public static class Program
 		if (!Apply(server, args, ref port)) { Console.Error.WriteLine(Usage); return 2; }
 		server.Start(port);
 		Console.WriteLine("game server stand-in on " + server.Url);
+		// Only a piped input is read: reading a terminal would stop a server started in the background of a shell.
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (Console.IsInputRedirected && (line = Console.ReadLine()) != null)
 		{
 			bool ok;
 			lock (server.Lock)
@@ -45,6 +46,7 @@ public static class Program
 				case "--new-rank": server.NewRank = int.Parse(args[++i]); break;
 				case "--new-gil": server.NewGil = int.Parse(args[++i]); break;
 				case "--no-faults": server.Maintenance = server.BadHash = false; server.DelayMs = 0; break;
+				case "--expire-sessions": foreach (GameServer.Player p in server.Players.Values) p.Session = null; break;
 				default: return false;
 			}
 		}
