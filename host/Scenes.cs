@@ -251,8 +251,9 @@ public static class Scenes
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]" } },
 		// the plate's performance shown over the menu after a search (its script is not in the first commit)
-		{ "Enshutu_Plate", new[] { "Enshutu_Plate=" } },
-		{ "Enshutu_PlateChain", new[] { "Enshutu_PlateChain=" } },
+		{ "Enshutu_Plate", new[] { "Enshutu_Plate=Enshutu_Plate", "Enshutu_Plate/anim=Script_SpriteStudio_Root", "Enshutu_Plate/textName=UILabel" } },
+		{ "Enshutu_PlateChain", new[] { "Enshutu_PlateChain=Enshutu_Plate", "Enshutu_PlateChain@Enshutu_Plate.isChain=true",
+			"Enshutu_PlateChain/anim=Script_SpriteStudio_Root", "Enshutu_PlateChain/textName=UILabel" } },
 		{ "ChocoboMapTest", new[] { "ChocoboMapTest=ChocoboMapTest,WebApiTest" } },
 		{ "Menu_ChocoboEntrance", new[] { "Menu_ChocoboEntrance=ChocoboEntrance", "Menu_ChocoboEntrance/StartButton>pushStart",
 			"Menu_ChocoboEntrance/MissionButton>pushMission", "Menu_ChocoboEntrance/cancelButton>pushCancel", "Menu_ChocoboEntrance/openingWindow>closeOpening" } },

@@ -142,6 +142,35 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// A chain of ten: its effect plays each plate and then gives the plate menu back with the new plates counted;
+	// a plate is new only when no plate of that memoria was had before it (an earlier one of the chain counts).
+	[Fact]
+	public void AMoogleChainGivesTenMemoriasAndMarksOnlyTheFirstOfEachNew()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Plate);
+		player.Data["point"]["gem"] = 60;
+		MenuCommon.UserPoint.Gem = 60;
+		int before = MenuCommon.UserUnit.PossData.Count;
+		int[] had = MenuCommon.PlateDataDict.Values.Select(p => p.PictId).ToArray();
+
+		Tap("Plate Menu/SearchOnMoogleChain");
+		Assert.True(EngineLoop.Tap(Yes));
+		// the effect shows each memoria in turn, then gives the plate menu back
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Deploy on Menu/Enshutu_PlateChain") != null, 300));
+		Assert.Contains("textName \"" + Plate_chain.chainData[0].getChatData.getName(), EngineLoop.Show());
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Enshutu_PlateChain") == null, 3000));
+		Settle();
+
+		Assert.Equal(10, (int)player.Data["point"]["gem"]);
+		Assert.Equal(before + 10, MenuCommon.UserUnit.PossData.Count);
+		Plate_chain.ChainData[] chain = Plate_chain.chainData;
+		for (int i = 0; i < 10; i++)
+			Assert.Equal(!had.Contains(chain[i].id) && !chain.Take(i).Any(c => c.id == chain[i].id), chain[i].isNew);
+		Assert.NotNull(GameObject.Find("Plate Menu"));
+		Assert.Contains("textPlateNum \"" + MenuCommon.PlateDataDict.Count + "\"", EngineLoop.Show());
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	[Fact]
 	public void AFriendRequestIsAgreedAndAMailsGiftsAreTaken()
 	{
