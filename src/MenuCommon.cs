@@ -1071,19 +1071,26 @@ public class MenuCommon
 		UserUnit.PossData[chara.Id] = chara;
 		if (data.ContainsKey("pictlogica") && data["pictlogica"] != null)
 		{
-			Dictionary<string, object> pict_data = (Dictionary<string, object>)data["pictlogica"];
-			u_pictlogica pict = new u_pictlogica();
-			pict.Pid = Convert.ToInt32(pict_data["pid"]);
-			pict.Record = pict_data.ContainsKey("record") ? Convert.ToInt32(pict_data["record"]) : -1;
-			pict.IsClear = pict_data.ContainsKey("clear") && Convert.ToInt32(pict_data["clear"]) == 1;
-			pict.IsPerfect = pict_data.ContainsKey("perfect") && Convert.ToInt32(pict_data["perfect"]) == 1;
-			DateTime last_play;
-			pict.LastPlay = (pict_data.ContainsKey("last_play") && DateTime.TryParse(Convert.ToString(pict_data["last_play"]), out last_play)) ? last_play : DateTime.MinValue;
-			int disp_id = MasterData.PictlogicaData != null && MasterData.PictlogicaData.ContainsKey(pict.Pid) ? MasterData.PictlogicaData[pict.Pid].DispId : pict.Pid;
-			string title = MasterData.PictlogicaData != null && MasterData.PictlogicaData.ContainsKey(pict.Pid) ? MasterData.PictlogicaData[pict.Pid].Title : string.Empty;
-			PlateDataDict[disp_id] = new PlateData(disp_id, title, chara.Cid, pict.IsClear, pict.LastPlay, pict.IsPerfect, pict.Record);
+			getPlateForLocal((Dictionary<string, object>)data["pictlogica"], chara.Cid);
 		}
 		return chara;
+	}
+
+	/// <summary>
+	/// プレート({"pid","clear","perfect","record","last_play"})をキャラクター cid のものとして登録する
+	/// </summary>
+	public static void getPlateForLocal(Dictionary<string, object> pict_data, int cid)
+	{
+		u_pictlogica pict = new u_pictlogica();
+		pict.Pid = Convert.ToInt32(pict_data["pid"]);
+		pict.Record = pict_data.ContainsKey("record") ? Convert.ToInt32(pict_data["record"]) : -1;
+		pict.IsClear = pict_data.ContainsKey("clear") && Convert.ToInt32(pict_data["clear"]) == 1;
+		pict.IsPerfect = pict_data.ContainsKey("perfect") && Convert.ToInt32(pict_data["perfect"]) == 1;
+		DateTime last_play;
+		pict.LastPlay = (pict_data.ContainsKey("last_play") && DateTime.TryParse(Convert.ToString(pict_data["last_play"]), out last_play)) ? last_play : DateTime.MinValue;
+		int disp_id = MasterData.PictlogicaData != null && MasterData.PictlogicaData.ContainsKey(pict.Pid) ? MasterData.PictlogicaData[pict.Pid].DispId : pict.Pid;
+		string title = MasterData.PictlogicaData != null && MasterData.PictlogicaData.ContainsKey(pict.Pid) ? MasterData.PictlogicaData[pict.Pid].Title : string.Empty;
+		PlateDataDict[disp_id] = new PlateData(disp_id, title, cid, pict.IsClear, pict.LastPlay, pict.IsPerfect, pict.Record);
 	}
 
 	public static u_item getItemForLocal(Dictionary<string, object> data)

@@ -208,6 +208,13 @@ public class Menu_DownloadingScript : MonoBehaviour
 		}
 		if (!first_play)
 		{
+			// 持っているプレート
+			GameObject plates = new GameObject("pictlogica_get_apiobj");
+			plates.AddComponent<Pictlogica_get>().startGet();
+			while (plates != null)
+			{
+				yield return null;
+			}
 			AssetLoadWindow.LoadStart(-1, true);
 			dispDLAsset();
 		}

@@ -169,6 +169,17 @@ public class MenusSocialTests : IDisposable
 		Assert.NotNull(GameObject.Find("Plate Menu"));
 		Assert.Contains("textPlateNum \"" + MenuCommon.PlateDataDict.Count + "\"", EngineLoop.Show());
 		Assert.Empty(EngineLoop.Errors);
+
+		// a new start (a new process has no plates) registers them again at the login
+		int[] plates = MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray();
+		MenuCommon.PlateDataDict.Clear();
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		Assert.Equal(plates, MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray());
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]

@@ -46,6 +46,7 @@ public partial class GameServer
 			["weapon_id"] = m["str_weapon"] != null && int.TryParse((string)m["str_weapon"], out int w) ? w : 0, ["listId"] = listId,
 		};
 		p.Data["unit"].AsArray().Add(chara.DeepClone());
+		PictProgress(p, (int)pict["id"])["cid"] = (int)m["cid"];
 		return new JsonObject { ["character"] = chara, ["pictlogica"] = new JsonObject { ["pid"] = (int)pict["id"], ["clear"] = 0 } };
 	}
 
@@ -142,6 +143,22 @@ public partial class GameServer
 			data["color"] = (int)drawn["character"]["rare"];
 		}
 		return new Reply().Set("returnData", data);
+	}
+
+	// The player's plates, as the login registers them.
+	[Api("Pictlogica_get")]
+	Reply PictlogicaGet(Request req)
+	{
+		JsonArray list = new JsonArray();
+		if (req.Player.Data["pictlogica"] is JsonObject all)
+			foreach (KeyValuePair<string, JsonNode> kv in all)
+			{
+				JsonObject plate = kv.Value.DeepClone().AsObject();
+				plate["pid"] = int.Parse(kv.Key);
+				if (plate["cid"] == null) plate["cid"] = int.Parse(kv.Key);
+				list.Add(plate);
+			}
+		return new Reply().Set("returnData", new JsonObject { ["pictlogica"] = list });
 	}
 
 	[Api("Plate_get")]
