@@ -107,6 +107,26 @@ public class MenusSocialTests : IDisposable
 	}
 
 	[Fact]
+	public void AScripTradePaysItsMaterialAndIsThenUsedUp()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		Tap("ScripCategory0");
+		Assert.Contains("Cost \"スクリップ x10\"", EngineLoop.Show());
+		Tap("Trade0");
+		Tap(Yes);
+
+		Assert.Contains("交換しました", EngineLoop.Show());
+		Assert.Equal(1, (int)player.Data["point"]["gem"]);
+		Assert.Equal(1, MenuCommon.UserPoint.Gem);
+		Assert.Equal(0, (int)player.Data["stock"][0]["num"]);
+		Assert.Equal(0u, MenuCommon.UserItem.Stock["s1"].Num);
+		// its one trade is done: the row is shut
+		Assert.Contains("Limit \"あと0回\"", EngineLoop.Show());
+		Assert.False(GameObject.Find("Trade0").GetComponent<Collider>().enabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
 	public void OptionsAreSavedAndReadBack()
 	{
 		ToBodyMenu(MenuCommon.MenuType.Other);

@@ -368,7 +368,8 @@ public partial class GameServer
 		return new Reply().Set("catalog", list);
 	}
 
-	// A trade: errorCode 1 for no such trade, 2 when its limit is used up; else the count goes up and the goods are given.
+	// A trade: errorCode 1 for no such trade, 2 when its limit is used up, 3 when the material is short; else the material
+	// is paid, the count goes up and the goods are given.
 	[Api("MOGSHOP_ITEM_EXCHANGE")]
 	Reply ScripExchange(Request req)
 	{
@@ -377,10 +378,23 @@ public partial class GameServer
 		if (trade == null) return new Reply().Set("errorCode", 1);
 		int limit = (int)trade["trade_limit_num"], done = (int)trade["user_traded_num"];
 		if (limit > 0 && done >= limit) return new Reply().Set("errorCode", 2);
+		// the material is paid from the player's stock (errorCode 3 when it is short)
+		int mat = (int)trade["mat_id"], pay = (int)trade["mat_amount"];
+		JsonArray stocks = req.Player.Data["stock"] as JsonArray ?? new JsonArray();
+		if (stocks.Where(x => (int)x["iid"] == mat).Sum(x => (int)x["num"]) < pay) return new Reply().Set("errorCode", 3);
+		JsonArray paid = new JsonArray();
+		foreach (JsonNode st in stocks.Where(x => (int)x["iid"] == mat && (int)x["num"] > 0))
+		{
+			int take = Math.Min(pay, (int)st["num"]);
+			st["num"] = (int)st["num"] - take;
+			pay -= take;
+			paid.Add(st.DeepClone());
+			if (pay == 0) break;
+		}
 		trade["user_traded_num"] = done + 1;
 		JsonArray items = new JsonArray();
 		Give(req.Player, s, new JsonObject { ["c"] = (int)trade["res_kind"], ["i"] = (int)trade["res_id"], ["q"] = 1 }, items);
-		return WithPoint(new Reply().Set("item_data", items), req.Player);
+		return WithPoint(new Reply().Set("item_data", items).Set("stock_data", paid), req.Player);
 	}
 
 	// ---------------------------------------------------------------- others
