@@ -324,6 +324,38 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// A mystic weapon's tree: an effect opens only after the one before it, and takes its rosetta stones.
+	[Fact]
+	public void AMysticWeaponLearnsAnEffectForARosettaAfterTheOneBeforeIt()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"m9\",\"uid\":0,\"iid\":1152,\"kind\":3,\"exp\":0,\"lv\":1}"));
+		MenuCommon.getItemForLocal(new System.Collections.Generic.Dictionary<string, object> { { "id", "m9" }, { "uid", 0 }, { "iid", 1152 }, { "kind", 3 }, { "exp", 0 }, { "lv", 1 } });
+		Menu_Mystic.SelectMysticWeapon = MenuCommon.UserItem.PossData["i1"];
+		MainMenuScript.changeBodyMenu("Menu_Mystic", Menu_Mystic.MenuMysticScriptObject, "dispAdditionalTree", null, false, true);
+		Settle();
+		Assert.Contains("Name \"リミットブレイカー\"", EngineLoop.Show());
+
+		// the second effect waits for the first
+		Tap("AdditionalNo2");
+		Assert.DoesNotContain("素材を消費して能力を解放しますか？", EngineLoop.Show());
+		Tap("MysticOpenWindow/Button_Ok/Button");
+
+		Tap("AdditionalNo1");
+		Assert.Contains("素材を消費して能力を解放しますか？", EngineLoop.Show());
+		Tap("MysticOpenWindow/Button_Yes/Button");
+		// the stone is a rare item: its use is agreed to first
+		Tap("Window_YESNO/CheckBox");
+		Tap(Yes);
+
+		Assert.Equal("1", (string)player.Data["item"].AsArray().First(i => (string)i["id"] == "i1")["learning_additional"]);
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "m9");
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m9"));
+		Assert.True(MenuCommon.UserItem.PossData["i1"].isLearningAdditional(1));
+		Assert.Equal("Mystic_Frame_1", GameObject.Find("AdditionalNo1").GetComponent<AdditionalItem>().Window.spriteName);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	[Fact]
 	public void AMemoriaIsMadeAFavouriteAndBackOnTheServer()
 	{
