@@ -250,7 +250,7 @@ public static class Scenes
 		{ "Menu_EventRewardWindow", new[] { "Menu_EventRewardWindow=Menu_EventRewardWindow", "Menu_EventRewardWindow/Anchor=UIAnchor",
 			"Menu_EventRewardWindow/AcceptButton>pushAcceptButton", "Menu_EventRewardWindow/AcceptButton2>pushAcceptButton2" } },
 		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
-		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor" } },
+		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor", "Menu_DailyBonus/overlayWindow/windowPanel/OKButton>pushWindowOK" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]" } },
 		// the plate's performance shown over the menu after a search (its script is not in the first commit)
 		{ "Enshutu_Plate", new[] { "Enshutu_Plate=Enshutu_Plate", "Enshutu_Plate/anim=Script_SpriteStudio_Root", "Enshutu_Plate/textName=UILabel" } },
@@ -313,6 +313,9 @@ public static class Scenes
 			"Menu_Party/Anchor/PartyMenu_Top/AlchemyButton@MenuItemUtility.type=Party",
 			"Menu_Party/Anchor/PartyMenu_Top/AlchemyButton@MenuItemUtility.id=5",
 			"Menu_Party/Anchor/PartyMenu_Top/AlchemyButton>selectMenuItem",
+			"Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton@MenuItemUtility.type=AlchemyTop", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton@MenuItemUtility.id=3", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton>selectMenuItem",
+			"Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton@MenuItemUtility.type=MysticMain", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton@MenuItemUtility.id=1", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton>selectMenuItem",
+			"Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton@MenuItemUtility.type=MysticMain", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton@MenuItemUtility.id=2", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton>selectMenuItem",
 			"Menu_Party/Anchor/PartyEditMain/Plate_0=MenuItemUtility,BoxCollider,UIButton,CatalogItemOption",
 			"Menu_Party/Anchor/PartyEditMain/Plate_0@MenuItemUtility.type=PartyOrganizeRoot",
 			"Menu_Party/Anchor/PartyEditMain/Plate_0@MenuItemUtility.id=0",

@@ -197,6 +197,14 @@ public class Menu_DownloadingScript : MonoBehaviour
 			yield return null;
 		}
 
+		// ログインボーナス(品物はこの後のユーザーデータに入る)
+		GameObject bonus = new GameObject("login_getloginbonus_apiobj");
+		bonus.AddComponent<Login_getLoginBonus>().startGetLoginBonus();
+		while (bonus != null)
+		{
+			yield return null;
+		}
+
 		// ユーザーデータ(初回はSave_restorelocalがアセットのダウンロードへ進める)
 		setStatus("ユーザーデータを取得しています");
 		UserDataDLChecker[0] = false;

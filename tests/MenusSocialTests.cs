@@ -20,6 +20,16 @@ public class MenusSocialTests : IDisposable
 	// A new player from the logo to the main menu, then to a body menu as its footer button does.
 	GameServer.Player ToBodyMenu(MenuCommon.MenuType footer)
 	{
+		ToMainMenu();
+		EngineLoop.RunFrames(60);
+		EngineLoop.Errors.Clear();
+		FooterMenuScript.footerFunc(footer);
+		Settle();
+		return server.Players.Values.Single();
+	}
+
+	static void ToMainMenu()
+	{
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
@@ -29,11 +39,6 @@ public class MenusSocialTests : IDisposable
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
-		EngineLoop.RunFrames(60);
-		EngineLoop.Errors.Clear();
-		FooterMenuScript.footerFunc(footer);
-		Settle();
-		return server.Players.Values.Single();
 	}
 
 	// Frames until no request is under way and the body menu stands still.
@@ -264,6 +269,32 @@ public class MenusSocialTests : IDisposable
 		Tap("Others_NameChange/OKButton");
 		Assert.Equal("Wakka", player.Name);
 		Assert.NotNull(GameObject.Find("NGWarning"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The day's login bonus: its card and prize at the first login of the day, then the news; none at the next login.
+	[Fact]
+	public void TheLoginBonusShowsTheDaysPrizeOnceADay()
+	{
+		server.LoginBonus = true;
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("「1000ギル」プレゼント!!"), 600));
+		Assert.Contains("totalDay \"1\"", EngineLoop.Show());
+		Assert.Contains("次回は「ジェム5個」プレゼント!!", EngineLoop.Show());
+		GameServer.Player player = server.Players.Values.Single();
+		Assert.Equal(2000, MenuCommon.UserPoint.Gil);
+		Assert.True(EngineLoop.Tap("Menu_DailyBonus/overlayWindow/windowPanel/OKButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
+		Assert.False(MenuCommon.DispDailyBonus);
+
+		MenuCommon.DispInitInformation = false;
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
+		Assert.False(MenuCommon.DispDailyBonus);
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
 		Assert.Empty(EngineLoop.Errors);
 	}
 

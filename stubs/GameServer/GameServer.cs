@@ -40,6 +40,7 @@ public partial class GameServer
 	public int DelayMs;
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
+	public bool LoginBonus;		// gives the daily login bonus (data/social.json "login_bonus")
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();

@@ -4,7 +4,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --login-bonus";
 
 	public static int Main(string[] args)
 	{
@@ -21,6 +21,7 @@ public static class Program
 				case "--bad-hash": server.BadHash = true; break;
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
 				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
+				case "--login-bonus": server.LoginBonus = true; break;
 				default: Console.Error.WriteLine(Usage); return 2;
 			}
 		}

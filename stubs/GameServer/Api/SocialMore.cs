@@ -3,6 +3,7 @@
 // the daily missions. What the calls change is kept in the player's data.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -166,6 +167,29 @@ public partial class GameServer
 		for (int i = 0; reward["item" + i + "_type"] != null; i++)
 			Give(p, SocialOf(p), new JsonObject { ["c"] = (int)reward["item" + i + "_type"], ["i"] = (int)reward["item" + i + "_id"], ["q"] = (int)reward["item" + i + "_amount"] }, items);
 		return WithPoint(new Reply().Set("item_data", items), p);
+	}
+
+	// The login bonus (while LoginBonus is on): the first call of a day gives the day's prize of data/social.json
+	// "login_bonus" (the prizes go round) and answers bonus 1 with the day and the table; later calls that day bonus 0.
+	[Api("LOGINBONUS_GET")]
+	Reply LoginBonusGet(Request req)
+	{
+		Player p = req.Player;
+		string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+		if (p.Data["login_bonus"] == null) p.Data["login_bonus"] = new JsonObject { ["last"] = "", ["num"] = 0 };
+		JsonNode state = p.Data["login_bonus"];
+		if (!LoginBonus || (string)state["last"] == today) return new Reply().Set("returnData", new JsonObject { ["bonus"] = 0 });
+		JsonArray prizes = SocialOf(p).Source["login_bonus"].AsArray();
+		int num = (int)state["num"] + 1, count = (num - 1) % prizes.Count;
+		state["last"] = today;
+		state["num"] = num;
+		JsonNode prize = prizes[count];
+		Give(p, SocialOf(p), new JsonObject { ["c"] = (int)prize["type"], ["i"] = (int)prize["id"], ["q"] = (int)prize["amount"] }, new JsonArray());
+		return new Reply().Set("returnData", new JsonObject
+		{
+			["bonus"] = 1, ["login_num"] = num, ["login_count"] = count, ["type"] = (int)prize["type"], ["id"] = (int)prize["id"],
+			["amount"] = (int)prize["amount"], ["prize"] = prizes.DeepClone(),
+		});
 	}
 
 	[Api("EVENT_ANNOUNCE_GET")]
