@@ -46,7 +46,8 @@ public partial class GameServer
 			["weapon_id"] = m["str_weapon"] != null && int.TryParse((string)m["str_weapon"], out int w) ? w : 0, ["listId"] = listId,
 		};
 		p.Data["unit"].AsArray().Add(chara.DeepClone());
-		PictProgress(p, (int)pict["id"])["cid"] = (int)m["cid"];
+		if (p.Data["plates"] == null) p.Data["plates"] = new JsonObject();
+		p.Data["plates"][((int)pict["id"]).ToString()] = (int)m["cid"];
 		return new JsonObject { ["character"] = chara, ["pictlogica"] = new JsonObject { ["pid"] = (int)pict["id"], ["clear"] = 0 } };
 	}
 
@@ -145,17 +146,18 @@ public partial class GameServer
 		return new Reply().Set("returnData", data);
 	}
 
-	// The player's plates, as the login registers them.
+	// The player's plates (those drawn, by pictlogica id, with their character) and their results, as the login
+	// registers them.
 	[Api("Pictlogica_get")]
 	Reply PictlogicaGet(Request req)
 	{
 		JsonArray list = new JsonArray();
-		if (req.Player.Data["pictlogica"] is JsonObject all)
-			foreach (KeyValuePair<string, JsonNode> kv in all)
+		if (req.Player.Data["plates"] is JsonObject plates)
+			foreach (KeyValuePair<string, JsonNode> kv in plates)
 			{
-				JsonObject plate = kv.Value.DeepClone().AsObject();
+				JsonObject plate = req.Player.Data["pictlogica"]?[kv.Key]?.DeepClone().AsObject() ?? new JsonObject();
 				plate["pid"] = int.Parse(kv.Key);
-				if (plate["cid"] == null) plate["cid"] = int.Parse(kv.Key);
+				plate["cid"] = (int)kv.Value;
 				list.Add(plate);
 			}
 		return new Reply().Set("returnData", new JsonObject { ["pictlogica"] = list });
