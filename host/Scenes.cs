@@ -395,7 +395,9 @@ public static class Scenes
 			"Menu_Party/Anchor/OverFusionMaterialWindow/OverFusionButton@MenuItemUtility.type=OverFusionMain",
 			"Menu_Party/Anchor/OverFusionMaterialWindow/OverFusionButton@MenuItemUtility.id=-1",
 			"Menu_Party/Anchor/OverFusionMaterialWindow/OverFusionButton>selectMenuItem",
-			"Menu_Party/weaponMasteryMaterial=WeaponMasteryMaterial", "Menu_Party/weaponMasteryMaterial/okButton>pushOKButton" } },
+			"Menu_Party/weaponMasteryMaterial=WeaponMasteryMaterial", "Menu_Party/weaponMasteryMaterial/okButton>pushOKButton",
+			"Menu_Party/weaponMasteryTop=WeaponMasteryTop", "Menu_Party/weaponMasteryTop/LerningTemplate=WeaponMasteryRecipe_Lerning,BoxCollider",
+			"Menu_Party/weaponMasteryTop/LerningTemplate>selectItem" } },
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",
@@ -410,7 +412,8 @@ public static class Scenes
 			"Menu_ItemList/stockTemplate@MenuItemUtility.type=Catalog", "Menu_ItemList/stockTemplate>selectMenuItem" } },
 		{ "Menu_Fusion", new[] {
 			"Menu_Fusion=FAResult_Script", "Menu_Fusion/OKButton>pushOK" } },
-		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton" } },
+		{ "Menu_Gilgamesh", new[] { "Menu_Gilgamesh=Gilgamesh", "Menu_Gilgamesh/okButton>pushOKButton",
+			"Menu_Gilgamesh/Maximum/MaximumAnim=UISprite", "Menu_Gilgamesh#MaximumAnim=Menu_Gilgamesh/Maximum/MaximumAnim" } },
 	};
 
 	/// <summary>The assets the game loads untyped that are not prefabs (by resource path, or a downloaded bundle's main asset by

@@ -387,6 +387,52 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// Weapon mastery: a weapon given to the memoria of all weapons raises its learning of that weapon's kind.
+	[Fact]
+	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearning()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		// the player has that memoria (its masteries, none learned yet) and a spare sword
+		player.Data["unit"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
+			"{\"id\":\"g1\",\"uid\":0,\"cid\":294,\"rare\":5,\"exp\":0,\"lv\":1,\"hp\":100,\"str\":10,\"agi\":10,\"int\":10,\"luk\":10}"));
+		player.Data["gilgamesh"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"g1\",\"weapon\":0,\"lerning\":0,\"skill\":0,\"exp\":0}]");
+		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"w9\",\"uid\":0,\"iid\":1,\"kind\":0,\"exp\":0,\"lv\":1}"));
+		Relogin();
+		MasterData.UnitCharacterData[294] = new m_unit_character { Id = 294, Cid = 294, Name = "ギルガメッシュ", StrWeapon = new System.Collections.Generic.List<int> { 0 } };
+		MasterData.UnitWeaponData[1].GilgameshExp = 100;
+
+		Menu_PartyScript.FusionTarget = MenuCommon.UserUnit.PossData["g1"];
+		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
+		Settle();
+		Assert.Contains("Title \"【剣】カテゴリの習得\"", EngineLoop.Show());
+		Tap("LerningTemplate(Clone)");
+		Tap("weaponMasteryMaterial/grid/w9");
+		Assert.Contains("pointLabel \"100\"", EngineLoop.Show());
+		Tap("weaponMasteryMaterial/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
+		Settle();
+		Tap("Menu_Gilgamesh/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+
+		Assert.Equal(100, (int)player.Data["gilgamesh"][0]["lerning"]);
+		Assert.Equal(100, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "w9");
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w9"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The same player starts again and logs in from the save.
+	static void Relogin()
+	{
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		Settle();
+		EngineLoop.Errors.Clear();
+	}
+
 	[Fact]
 	public void AMemoriaIsMadeAFavouriteAndBackOnTheServer()
 	{
