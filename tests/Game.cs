@@ -27,6 +27,8 @@ public static class Game
 		foreach (FieldInfo f in GameType("SoundDrv")?.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static) ?? new FieldInfo[0])
 			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
+		// The sound driver's banks and sounds (native, a fixed number of them) go with the process as well.
+		GameType("SoundDrv")?.GetMethod("FinalizePlugin", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
 		// The main menu's screen change and window state, and whether the news were shown, are static too (a test may
 		// end in the middle of a change).
 		Type menu = GameType("MainMenuScript");
