@@ -190,6 +190,14 @@ public class Menu_DownloadingScript : MonoBehaviour
 			yield return null;
 		}
 
+		// ログインボーナス(品物はこの後のユーザーデータに入る)
+		GameObject bonus = new GameObject("login_getloginbonus_apiobj");
+		bonus.AddComponent<Login_getLoginBonus>().startGetLoginBonus();
+		while (bonus != null)
+		{
+			yield return null;
+		}
+
 		// ユーザーデータ(初回はSave_restorelocalがアセットのダウンロードへ進める)
 		setStatus("ユーザーデータを取得しています");
 		UserDataDLChecker[0] = false;
@@ -201,6 +209,13 @@ public class Menu_DownloadingScript : MonoBehaviour
 		}
 		if (!first_play)
 		{
+			// 持っているプレート
+			GameObject plates = new GameObject("pictlogica_get_apiobj");
+			plates.AddComponent<Pictlogica_get>().startGet();
+			while (plates != null)
+			{
+				yield return null;
+			}
 			AssetLoadWindow.LoadStart(-1, true);
 			dispDLAsset();
 		}

@@ -20,6 +20,16 @@ public class MenusSocialTests : IDisposable
 	// A new player from the logo to the main menu, then to a body menu as its footer button does.
 	GameServer.Player ToBodyMenu(MenuCommon.MenuType footer)
 	{
+		ToMainMenu();
+		EngineLoop.RunFrames(60);
+		EngineLoop.Errors.Clear();
+		FooterMenuScript.footerFunc(footer);
+		Settle();
+		return server.Players.Values.Single();
+	}
+
+	static void ToMainMenu()
+	{
 		Game.Start();
 		Assert.True(EngineLoop.Tap(null));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
@@ -29,11 +39,6 @@ public class MenusSocialTests : IDisposable
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
-		EngineLoop.RunFrames(60);
-		EngineLoop.Errors.Clear();
-		FooterMenuScript.footerFunc(footer);
-		Settle();
-		return server.Players.Values.Single();
 	}
 
 	// Frames until no request is under way and the body menu stands still.
@@ -107,6 +112,26 @@ public class MenusSocialTests : IDisposable
 	}
 
 	[Fact]
+	public void AScripTradePaysItsMaterialAndIsThenUsedUp()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		Tap("ScripCategory0");
+		Assert.Contains("Cost \"スクリップ x10\"", EngineLoop.Show());
+		Tap("Trade0");
+		Tap(Yes);
+
+		Assert.Contains("交換しました", EngineLoop.Show());
+		Assert.Equal(1, (int)player.Data["point"]["gem"]);
+		Assert.Equal(1, MenuCommon.UserPoint.Gem);
+		Assert.Equal(0, (int)player.Data["stock"][0]["num"]);
+		Assert.Equal(0u, MenuCommon.UserItem.Stock["s1"].Num);
+		// its one trade is done: the row is shut
+		Assert.Contains("Limit \"あと0回\"", EngineLoop.Show());
+		Assert.False(GameObject.Find("Trade0").GetComponent<Collider>().enabled);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
 	public void OptionsAreSavedAndReadBack()
 	{
 		ToBodyMenu(MenuCommon.MenuType.Other);
@@ -139,6 +164,46 @@ public class MenusSocialTests : IDisposable
 		Assert.Equal(2, MenuCommon.UserPoint.Gem);
 		Assert.Equal(before + 1, MenuCommon.UserUnit.PossData.Count);
 		Assert.Same(Plate_get.getCharData, MenuCommon.UserUnit.PossData[Plate_get.getCharData.Id]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// A chain of ten: its effect plays each plate and then gives the plate menu back with the new plates counted;
+	// a plate is new only when no plate of that memoria was had before it (an earlier one of the chain counts).
+	[Fact]
+	public void AMoogleChainGivesTenMemoriasAndMarksOnlyTheFirstOfEachNew()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Plate);
+		player.Data["point"]["gem"] = 60;
+		MenuCommon.UserPoint.Gem = 60;
+		int before = MenuCommon.UserUnit.PossData.Count;
+		int[] had = MenuCommon.PlateDataDict.Values.Select(p => p.PictId).ToArray();
+
+		Tap("Plate Menu/SearchOnMoogleChain");
+		Assert.True(EngineLoop.Tap(Yes));
+		// the effect shows each memoria in turn, then gives the plate menu back
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Deploy on Menu/Enshutu_PlateChain") != null, 300));
+		Assert.Contains("textName \"" + Plate_chain.chainData[0].getChatData.getName(), EngineLoop.Show());
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Enshutu_PlateChain") == null, 3000));
+		Settle();
+
+		Assert.Equal(10, (int)player.Data["point"]["gem"]);
+		Assert.Equal(before + 10, MenuCommon.UserUnit.PossData.Count);
+		Plate_chain.ChainData[] chain = Plate_chain.chainData;
+		for (int i = 0; i < 10; i++)
+			Assert.Equal(!had.Contains(chain[i].id) && !chain.Take(i).Any(c => c.id == chain[i].id), chain[i].isNew);
+		Assert.NotNull(GameObject.Find("Plate Menu"));
+		Assert.Contains("textPlateNum \"" + MenuCommon.PlateDataDict.Count + "\"", EngineLoop.Show());
+		Assert.Empty(EngineLoop.Errors);
+
+		// a new start (a new process has no plates) registers them again at the login
+		int[] plates = MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray();
+		MenuCommon.PlateDataDict.Clear();
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		Assert.Equal(plates, MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray());
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -207,6 +272,32 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// The day's login bonus: its card and prize at the first login of the day, then the news; none at the next login.
+	[Fact]
+	public void TheLoginBonusShowsTheDaysPrizeOnceADay()
+	{
+		server.LoginBonus = true;
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("「1000ギル」プレゼント!!"), 600));
+		Assert.Contains("totalDay \"1\"", EngineLoop.Show());
+		Assert.Contains("次回は「ジェム5個」プレゼント!!", EngineLoop.Show());
+		GameServer.Player player = server.Players.Values.Single();
+		Assert.Equal(2000, MenuCommon.UserPoint.Gil);
+		Assert.True(EngineLoop.Tap("Menu_DailyBonus/overlayWindow/windowPanel/OKButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
+		Assert.False(MenuCommon.DispDailyBonus);
+
+		MenuCommon.DispInitInformation = false;
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
+		Assert.False(MenuCommon.DispDailyBonus);
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	[Fact]
 	public void ACollaborationRewardShowsItsMissionsAndHandsTheRewardPage()
 	{
@@ -262,6 +353,84 @@ public class MenusSocialTests : IDisposable
 		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
 		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
 		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// A mystic weapon's tree: an effect opens only after the one before it, and takes its rosetta stones.
+	[Fact]
+	public void AMysticWeaponLearnsAnEffectForARosettaAfterTheOneBeforeIt()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"m9\",\"uid\":0,\"iid\":1152,\"kind\":3,\"exp\":0,\"lv\":1}"));
+		MenuCommon.getItemForLocal(new System.Collections.Generic.Dictionary<string, object> { { "id", "m9" }, { "uid", 0 }, { "iid", 1152 }, { "kind", 3 }, { "exp", 0 }, { "lv", 1 } });
+		Menu_Mystic.SelectMysticWeapon = MenuCommon.UserItem.PossData["i1"];
+		MainMenuScript.changeBodyMenu("Menu_Mystic", Menu_Mystic.MenuMysticScriptObject, "dispAdditionalTree", null, false, true);
+		Settle();
+		Assert.Contains("Name \"リミットブレイカー\"", EngineLoop.Show());
+
+		// the second effect waits for the first
+		Tap("AdditionalNo2");
+		Assert.DoesNotContain("素材を消費して能力を解放しますか？", EngineLoop.Show());
+		Tap("MysticOpenWindow/Button_Ok/Button");
+
+		Tap("AdditionalNo1");
+		Assert.Contains("素材を消費して能力を解放しますか？", EngineLoop.Show());
+		Tap("MysticOpenWindow/Button_Yes/Button");
+		// the stone is a rare item: its use is agreed to first
+		Tap("Window_YESNO/CheckBox");
+		Tap(Yes);
+
+		Assert.Equal("1", (string)player.Data["item"].AsArray().First(i => (string)i["id"] == "i1")["learning_additional"]);
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "m9");
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m9"));
+		Assert.True(MenuCommon.UserItem.PossData["i1"].isLearningAdditional(1));
+		Assert.Equal("Mystic_Frame_1", GameObject.Find("AdditionalNo1").GetComponent<AdditionalItem>().Window.spriteName);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// Weapon mastery: a weapon given to the memoria of all weapons raises its learning of that weapon's kind.
+	[Fact]
+	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearning()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		// the player has that memoria (its masteries, none learned yet) and a spare sword
+		player.Data["unit"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
+			"{\"id\":\"g1\",\"uid\":0,\"cid\":294,\"rare\":5,\"exp\":0,\"lv\":1,\"hp\":100,\"str\":10,\"agi\":10,\"int\":10,\"luk\":10}"));
+		player.Data["gilgamesh"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"g1\",\"weapon\":0,\"lerning\":0,\"skill\":0,\"exp\":0}]");
+		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"w9\",\"uid\":0,\"iid\":1,\"kind\":0,\"exp\":0,\"lv\":1}"));
+		Relogin();
+		MasterData.UnitCharacterData[294] = new m_unit_character { Id = 294, Cid = 294, Name = "ギルガメッシュ", StrWeapon = new System.Collections.Generic.List<int> { 0 } };
+		MasterData.UnitWeaponData[1].GilgameshExp = 100;
+
+		Menu_PartyScript.FusionTarget = MenuCommon.UserUnit.PossData["g1"];
+		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
+		Settle();
+		Assert.Contains("Title \"【剣】カテゴリの習得\"", EngineLoop.Show());
+		Tap("LerningTemplate(Clone)");
+		Tap("weaponMasteryMaterial/grid/w9");
+		Assert.Contains("pointLabel \"100\"", EngineLoop.Show());
+		Tap("weaponMasteryMaterial/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
+		Settle();
+		Tap("Menu_Gilgamesh/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+
+		Assert.Equal(100, (int)player.Data["gilgamesh"][0]["lerning"]);
+		Assert.Equal(100, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "w9");
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w9"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// The same player starts again and logs in from the save.
+	static void Relogin()
+	{
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
+		Settle();
+		EngineLoop.Errors.Clear();
 	}
 
 	[Fact]

@@ -42,6 +42,7 @@ public partial class GameServer
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
 	public int NewRank, NewGil;	// a new player's rank and gil instead of those of its data file (0: as there)
+	public bool LoginBonus;		// gives the daily login bonus (data/social.json "login_bonus")
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();
