@@ -142,7 +142,7 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjCharaController=QuestClearCharaController",
 			"Anchor/Picross/gobjQuestClear/gobjDropItemWindow=DropItemWindow",
 			"Anchor/Picross/gobjQuestClear/gobjRankUpWindow=QuestClearRankUpWindow",
-			"Anchor/Picross/gobjQuestClear/gobjMissionWindow=QuestClearMissionWindow",
+			"Anchor/Picross/gobjQuestClear/gobjMissionWindow=QuestClearMissionWindow", "Anchor/Picross/gobjQuestClear/gobjMissionWindow/ConfirmButton>pushConfirmButton",
 			"Anchor/Picross/gobjQuestClear/gobjGroupMissionWindow=QuestClearGroupMissionWindow",
 			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",

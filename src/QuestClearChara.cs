@@ -33,10 +33,12 @@ public class QuestClearChara : MonoBehaviour
 		mExp = 0;
 		mIsLvMax = false;
 		if( !string.IsNullOrEmpty( mCharaId ) && MenuCommon.UserUnit.PossData.ContainsKey( mCharaId ) ){
+			// クリアAPIで加算済みの経験値から、クエスト前の経験値に戻して数え上げる（上限レベルでは加算されていない）
 			u_character chara = MenuCommon.UserUnit.PossData[mCharaId];
-			mLv = chara.Lv;
-			mExp = chara.Exp;
-			mIsLvMax = chara.isLimitLv();
+			int limitLv = chara.getUnitData().LimitLv;
+			mIsLvMax = GameResData.player[id].lv >= limitLv;
+			mExp = mIsLvMax ? chara.Exp : Mathf.Max( 0, chara.Exp - exp - QuestResData.dropData.bonusExp[id] );
+			mLv = MenuCommon.calcLv( chara.getExpID(), mExp, limitLv );
 		}
 		textName.text = GameResData.player[id].name;
 		gobjLvUp.SetActive( false );
@@ -56,21 +58,14 @@ public class QuestClearChara : MonoBehaviour
 	// 経験値の加算。レベルが上がったら true
 	public bool ExpUpdate( int num )
 	{
-		if( num <= 0 || mIsLvMax ) return false;
+		if( num <= 0 || mIsLvMax || string.IsNullOrEmpty( mCharaId ) || !MenuCommon.UserUnit.PossData.ContainsKey( mCharaId ) ) return false;
 		mExp += num;
-		bool isLvUp = false;
-		int need = NeedExp();
-		while( need > 0 && mExp >= need ){
-			mLv++;
-			mLvUpCnt++;
-			isLvUp = true;
-			int lvMax = QuestResData.questClearData.charaParam[mId].lvUpData.Length;
-			if( lvMax > 0 && mLvUpCnt >= lvMax ){
-				// サーバーで上がったレベルまで
-				mIsLvMax = false;
-			}
-			need = NeedExp();
-		}
+		u_character chara = MenuCommon.UserUnit.PossData[mCharaId];
+		int lv = MenuCommon.calcLv( chara.getExpID(), mExp, chara.getUnitData().LimitLv );
+		bool isLvUp = lv > mLv;
+		mLvUpCnt += lv - mLv;
+		mLv = lv;
+		mIsLvMax = mLv >= chara.getUnitData().LimitLv;
 		if( isLvUp ){
 			gobjLvUp.SetActive( true );
 			GameResData.player[mId].lv = mLv;
@@ -107,23 +102,22 @@ public class QuestClearChara : MonoBehaviour
 		if( mLvUpCnt > 0 ) gobjEffect.SetActive( true );
 	}
 
-	// 次のレベルに必要な経験値（合計）
-	private int NeedExp()
-	{
-		if( string.IsNullOrEmpty( mCharaId ) || !MenuCommon.UserUnit.PossData.ContainsKey( mCharaId ) ) return 0;
-		return MenuCommon.NeedExp( mCharaId, mLv );
-	}
-
 	private void UpdateLabel()
 	{
 		textLv.text = mLv.ToString();
-		int need = NeedExp();
+		int need = 0;
+		int rest = 0;
+		if( !string.IsNullOrEmpty( mCharaId ) && MenuCommon.UserUnit.PossData.ContainsKey( mCharaId ) ){
+			// 今のレベルから次のレベルまでの経験値と、その残り
+			need = MenuCommon.NeedExp( mCharaId, mLv );
+			rest = MenuCommon.RestExp( MenuCommon.UserUnit.PossData[mCharaId].getMasterID(), mExp );
+		}
 		if( need <= 0 || mIsLvMax ){
 			textExp.text = MenuCommon.LvMaxString;
 			sprExpGauge.fillAmount = 1f;
 			return;
 		}
-		textExp.text = ( need - mExp ).ToString();
-		sprExpGauge.fillAmount = need > 0 ? Mathf.Clamp01( (float)mExp / need ) : 1f;
+		textExp.text = rest.ToString();
+		sprExpGauge.fillAmount = Mathf.Clamp01( (float)( need - rest ) / need );
 	}
 }

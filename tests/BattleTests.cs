@@ -154,4 +154,63 @@ public class BattleTests : IDisposable
 		bc.ResetStack();
 		Assert.False(bc.IsAction());
 	}
+
+	// jobs 5 and 6
+
+	static string State(QuestMain main) { return Field(main, "mState").ToString(); }
+
+	// Starts quest 1-1 from the main menu and plays turns (each puzzle solved) until the state asked for.
+	static QuestMain FightUntil(Func<QuestMain, bool> done, bool start = true)
+	{
+		if (start)
+		{
+			Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = 1;
+			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, false);
+		}
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+		QuestionController puzzle = GameObject.Find("Anchor/Picross").GetComponent<QuestionController>();
+		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		for (int turn = 0; turn < 40 && !done(main); turn++)
+		{
+			EngineLoop.RunUntil(() => State(main) == "puzzle" || done(main), 600);
+			if (!done(main)) puzzle.DebugPictClear();
+			EngineLoop.RunFrames(1);
+		}
+		Assert.True(done(main));
+		return main;
+	}
+
+	[Fact]
+	public void AClearedQuestShowsTheResultsAndGoesBackToTheMenu()
+	{
+		StartToMainMenu();
+		GameServer.Player player = System.Linq.Enumerable.Single(server.Players.Values);
+		player.Data["core"]["exp"] = 90;	// the quest's 20 take the player to rank 2
+		int items = player.Data["item"].AsArray().Count;
+		FightUntil(m => State(m) == "clear");
+		const string Clear = "Anchor/Picross/gobjQuestClear";
+		// the experience counts up, then the rank up shows; a tap closes it and the cleared mission shows
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Clear + "/gobjRankUpWindow") != null, 600));
+		Assert.Equal("2", GameObject.Find(Clear + "/gobjRankUpWindow/textRankAfter").GetComponent<UILabel>().text);
+		Assert.Equal("220", GameObject.Find(Clear + "/gobjDropItemWindow/textGil").GetComponent<UILabel>().text);
+		// the party's characters got the monsters' 40 experience: 60 to the next level (100) left
+		Assert.Equal("60", GameObject.Find(Clear + "/gobjCharaController/gobjCharaBase/textExp").GetComponent<UILabel>().text);
+		Assert.Equal(40, MenuCommon.UserUnit.PossData["c1"].Exp);
+		EngineLoop.Tap(null);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Clear + "/gobjMissionWindow/ConfirmButton") != null, 60));
+		Assert.Equal("はじまりの森 1をクリアする", GameObject.Find(Clear + "/gobjMissionWindow/gobjMissionListParent/Item0/Text_MissionData").GetComponent<UILabel>().text);
+		Assert.True(EngineLoop.Tap(Clear + "/gobjMissionWindow/ConfirmButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Clear + "/gobjNextBtn") != null, 60));
+		Assert.True(EngineLoop.Tap(Clear + "/gobjNextBtn"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		// the server keeps the new rank, the gil of the battles, monsters and mission, the drops, the clear; the header shows them
+		Assert.Equal(2, (int)player.Data["core"]["rank"]);
+		Assert.Equal(1000 + 220 + 100, (int)player.Data["point"]["gil"]);
+		Assert.Equal(items + QuestResData.dropData.dropItem.Count, player.Data["item"].AsArray().Count);
+		Assert.Equal(1, (int)player.Data["quest_progress"][0]["clear_num"]);
+		const string Header = "Header Footer Camera/Anchor_Top/Header/";
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Header + "EXP/TextFont_RankNum")?.GetComponent<UILabel>().text == "2", 120));
+		Assert.Equal("1320", GameObject.Find(Header + "Gil").GetComponent<UILabel>().text);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }

@@ -94,7 +94,7 @@ public partial class GameServer
 		JsonObject q = FindQuest(gid, lv);
 		if (q == null) return new Reply().Set("errorCode", 1);
 		JsonObject progress = (req.Player.Data["quest_progress"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
-			.FirstOrDefault(o => (int)o["gid"] == gid && (int)o["lv"] == lv);
+			.FirstOrDefault(o => (int)o["group_id"] == gid && (int)o["lv"] == lv);
 		return new Reply()
 			.Set("quest_name", (string)q["q_title"])
 			.Set("difficult", (int?)q["difficulty"] ?? 1)

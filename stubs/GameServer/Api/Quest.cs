@@ -14,7 +14,9 @@ public partial class GameServer
 		public int Lv;
 		public bool Special;
 		public int[] Battles = new int[0];
+		public List<int> Drops = new List<int>();	// the material ids the monsters dropped (rolled at the start)
 	}
+	int questItemSeq = 700000;
 	public readonly Dictionary<string, QuestPlay> Quests = new Dictionary<string, QuestPlay>();	// by UUID
 
 	static JsonArray QuestTable(bool special)
@@ -97,6 +99,7 @@ public partial class GameServer
 				int dropId = monster == null ? 0 : Int(monster["drop_id"]);
 				int rate = monster == null ? 0 : Int(monster["drop_rate"]);
 				bool drop = dropId > 0 && rnd.Next(100) < rate;
+				if (drop) Quests[req.Player.Uuid].Drops.Add(dropId);
 				battleDrops.Add(new JsonObject { ["drop_item_id"] = dropId, ["drop_item_type"] = (int)(dropId > 0 ? Define.eItemType.material : Define.eItemType.none), ["drop_item_num"] = 1, ["drop_drop"] = drop });
 			}
 			drops.Add(battleDrops);
@@ -120,8 +123,8 @@ public partial class GameServer
 			.Set("get_fp", 0);
 	}
 
-	// Clears the quest: the experience and gil of the quest go to the player; the rank goes up with the
-	// experience (every 100).
+	// Clears the quest: the experience, gil and drops of the quest go to the player; the rank goes up with the
+	// experience (every 100); the quest's missions are cleared the first time.
 	[Api("Quest_clear")]
 	Reply QuestClear(Request req)
 	{
@@ -152,6 +155,8 @@ public partial class GameServer
 			{
 				JsonObject monster = MonsterRow(Int(battle["monster" + i]));
 				if (monster != null) { charaExp += Int(monster["exp"]); getGil += Int(monster["gil"]); }
+				int element = monster == null ? -1 : Int(monster["element_id"]);
+				if (element >= 0 && element < 6) point["element" + element] = Int(point["element" + element]) + Int(monster["element_num"]);
 			}
 		}
 		gil += getGil;
@@ -159,12 +164,35 @@ public partial class GameServer
 		JsonArray elements = new JsonArray();
 		for (int i = 0; i < 6; i++) elements.Add(((int)point["element" + i]).ToString());
 
-		int clearNum = 1;
-		JsonObject progress = req.Player.Data["quest_progress"] as JsonObject;
-		if (progress == null) req.Player.Data["quest_progress"] = progress = new JsonObject();
-		string key = play.Group + "_" + play.Lv;
-		if (progress[key] != null) clearNum = (int)progress[key] + 1;
-		progress[key] = clearNum;
+		// the drops go to the player's items (materials)
+		JsonArray dropItems = new JsonArray();
+		foreach (int id in play.Drops)
+		{
+			string uid = "q" + (questItemSeq++);
+			req.Player.Data["item"].AsArray().Add(new JsonObject { ["id"] = uid, ["uid"] = req.Player.NativeUserId, ["iid"] = id, ["kind"] = 3, ["exp"] = 0, ["lv"] = 1, ["owner_id"] = "", ["equip_slot"] = 0 });
+			dropItems.Add(new JsonObject { ["item_type"] = (int)Define.eItemType.material, ["item_id"] = id, ["item_num"] = 1, ["item_unique"] = uid });
+		}
+
+		// the quest's progress, as the restore reads it; its missions (cleared by a clear) are cleared the first time
+		string date = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
+		JsonArray progressList = req.Player.Data["quest_progress"] as JsonArray;
+		if (progressList == null) req.Player.Data["quest_progress"] = progressList = new JsonArray();
+		JsonObject progress = progressList.OfType<JsonObject>().FirstOrDefault(o => (int)o["group_id"] == play.Group && (int)o["lv"] == play.Lv);
+		if (progress == null) progressList.Add(progress = new JsonObject { ["group_id"] = play.Group, ["lv"] = play.Lv, ["clear_num"] = 0, ["mission_list"] = new JsonArray(), ["mission_clear_list"] = new JsonArray() });
+		int clearNum = (int)progress["clear_num"] + 1;
+		progress["clear_num"] = clearNum;
+		progress["upd_date"] = date;
+		JsonArray cleared = new JsonArray();
+		JsonArray missions = DataFile("quest_battle.json")["QuestMission"]?[play.Group + "_" + play.Lv]?.AsArray() ?? new JsonArray();
+		progress["mission_list"] = new JsonArray(missions.Select(m => (JsonNode)new JsonObject { ["id"] = (string)m["id"], ["daily"] = (int)m["daily"] }).ToArray());
+		foreach (JsonNode m in missions)
+		{
+			if (progress["mission_clear_list"].AsArray().Any(c => (string)c["mission_id"] == (string)m["id"])) continue;
+			progress["mission_clear_list"].AsArray().Add(new JsonObject { ["mission_id"] = (string)m["id"], ["clear_date"] = date });
+			cleared.Add(m.DeepClone());
+			if ((int)m["reward_kind"] == (int)Define.eItemType.gil) gil += (int)m["reward_amount"];
+		}
+		point["gil"] = gil;
 
 		return new Reply()
 			.Set("exp", exp).Set("rank", (int)core["rank"]).Set("stamina_max", (int)core["stamina_max"])
@@ -174,7 +202,9 @@ public partial class GameServer
 			.Set("user_ep", (int)point["friend_point"]).Set("user_frog", (int)point["frog"])
 			.Set("fp_get_rate", 1).Set("gilgamesh_exp", new JsonArray("0", "0", "0", "0"))
 			.Set("clear_date", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")).Set("reward", new JsonObject { ["item_type"] = Int(quest["item_type"]), ["item_id"] = Int(quest["item_id"]) })
-			.Set("get_char_exp", charaExp).Set("get_gil", getGil);
+			.Set("get_char_exp", charaExp).Set("get_gil", getGil)
+			.Set("drop_item", dropItems).Set("mission_list", progress["mission_list"].DeepClone())
+			.Set("mission_clear_list", progress["mission_clear_list"].DeepClone()).Set("clear_mission", cleared);
 	}
 
 	// Continues after the party fell: spends the gems a continue costs (UseGemDefineData quest_retry).
