@@ -144,7 +144,8 @@ public partial class MainMenuScript : MonoBehaviour
             // リーダースキルの効果が発動しているかをチェック
             LeaderSkill.CheckSkillAwake( false );
 
-            // バトルオープニングへ
+            // バトルオープニングへ（中断したバトルの再開）
+            GameResData.questData.isResume = true;
             SeqList.Opening.EntryLoading();
 
             // クエストボーナス無し

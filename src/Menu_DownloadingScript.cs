@@ -334,7 +334,7 @@ public class Menu_DownloadingScript : MonoBehaviour
 		if (MenuCommon.Tutorial2.Progress == 0)
 		{
 			SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
-			SeqList.Opening.EntryLoading();
+			SeqList.TitleOP.EntryLoading();
 			yield break;
 		}
 		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd())

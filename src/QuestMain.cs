@@ -180,6 +180,7 @@ public class QuestMain : MonoBehaviour
 		QuestResData.continueNum = 0;
 		if( GameResData.questData.isResume ){
 			QuestSave.Load( false );
+			QuestSave.LoadDropData();
 			QuestResData.memento.type = (Define.eMemento)QuestResData.resumeBattle.Memento;
 		}
 		else{

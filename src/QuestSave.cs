@@ -41,6 +41,24 @@ public class QuestSave
 		quest.guestFrog = QuestResData.guestFrog;
 		quest.GuestCharacterData = Menu_GuestSelectScript.GuestCharacterData;
 		quest.GuestItem = Menu_GuestSelectScript.GuestItem;
+		// クエストのルートとバトルごとのドロップ・ギル・属性（再開時にクエスト開始の結果の代わりになる）
+		if( GameResData.questData != null && GameResData.questData.rootId != null ) {
+			quest.rootId = GameResData.questData.rootId;
+		}
+		if( GameResData.questBattleData != null ) {
+			for( int i = 0; i < GameResData.questBattleData.Length && i < quest.dropSet.Length; i++ ) {
+				GameResData.QuestBattleData battle = GameResData.questBattleData[i];
+				quest.battleGil[i] = battle.gil;
+				quest.battleElement[i] = battle.element;
+				for( int m = 0; m < battle.dropData.Length && m < quest.dropSet[i].type.Length; m++ ) {
+					GameResData.DropData drop = battle.dropData[m];
+					bool isDrop = drop.drop != Define.eDrop.none;
+					quest.dropSet[i].type[m] = isDrop ? drop.itemType : -1;
+					quest.dropSet[i].id[m] = isDrop ? drop.itemId : -1;
+					quest.dropSet[i].num[m] = isDrop ? drop.itemNum : -1;
+				}
+			}
+		}
 		SaveLoadUtility.SaveFile<ResumeData.QuestResume>( questFile( is_endless ), quest );
 		SaveLoadUtility.SaveFile<ResumeData.BattleResume>( battleFile( is_endless ), QuestResData.resumeBattle );
 	}
@@ -83,6 +101,35 @@ public class QuestSave
 		QuestResData.guestFrog = quest.guestFrog;
 		Menu_GuestSelectScript.GuestCharacterData = quest.GuestCharacterData;
 		Menu_GuestSelectScript.GuestItem = ( quest.GuestItem != null ) ? quest.GuestItem : new List<u_item>();
+		// 中断したクエストのルート（起動し直した後はクエストのデータがまだない）
+		if( GameResData.questData == null ) {
+			GameResData.questData = new GameResData.QuestData( 0 );
+		}
+		GameResData.questData.rootId = quest.rootId;
+	}
+
+	/// <summary>
+	/// 中断データからバトルごとのドロップ・ギル・属性を戻す（QuestPartyUpdate でバトルのデータを作った後）
+	/// </summary>
+	public static void LoadDropData()
+	{
+		ResumeData.QuestResume quest = QuestResData.resumeQuest;
+		for( int i = 0; i < GameResData.questBattleData.Length && i < quest.dropSet.Length; i++ ) {
+			GameResData.QuestBattleData battle = GameResData.questBattleData[i];
+			battle.gil = quest.battleGil[i];
+			if( quest.battleElement[i] != null ) battle.element = quest.battleElement[i];
+			for( int m = 0; m < battle.dropData.Length && m < quest.dropSet[i].type.Length; m++ ) {
+				GameResData.DropData drop = battle.dropData[m];
+				if( quest.dropSet[i].type[m] == -1 ) {
+					drop.drop = Define.eDrop.none;
+					continue;
+				}
+				drop.itemType = quest.dropSet[i].type[m];
+				drop.itemId = quest.dropSet[i].id[m];
+				drop.itemNum = quest.dropSet[i].num[m];
+				drop.itemName = MenuCommon.GetItemName( drop.itemType, drop.itemId );
+			}
+		}
 	}
 
 	/// <summary>

@@ -9,7 +9,8 @@ public class SeqList
 	public static readonly SeqList Title			= new SeqList("Title");
 	public static readonly SeqList Menu_DownLoading	= new SeqList("Menu_DownLoading");
 	public static readonly SeqList MainMenu			= new SeqList("MainMenu");
-	public static readonly SeqList Opening			= new SeqList("Opening");
+	public static readonly SeqList Opening			= new SeqList("QuestMain");		// バトルのオープニング（クエストのシーン）
+	public static readonly SeqList TitleOP			= new SeqList("Opening");		// 初回起動のオープニング
 	public static readonly SeqList Exa_OP			= new SeqList("Exa_OP");
 	public static readonly SeqList Exa_Success		= new SeqList("Exa_Success");
 	public static readonly SeqList Endless_End		= new SeqList("Endless_End");

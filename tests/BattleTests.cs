@@ -213,4 +213,33 @@ public class BattleTests : IDisposable
 		Assert.Equal("1320", GameObject.Find(Header + "Gil").GetComponent<UILabel>().text);
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void ABattleQuitMidwayIsResumedAtTheNextStart()
+	{
+		StartToMainMenu();
+		// one turn played: the first monster is hit; the next turn's puzzle is up and the battle saved
+		QuestMain main = FightUntil(m => State(m) == "puzzle" && GameResData.enemy[0].hp < GameResData.enemy[0].maxHp);
+		int battle = QuestResData.resumeBattle.BattleNum;
+		float hp = GameResData.enemy[0].hp;
+		int turn = QuestResData.battleTurn;
+		// the program quits; a new start logs in again and goes back into the battle
+		GameResData.questData = null; GameResData.enemy = null;
+		Menu_QuestScript.SelectMapID = 0; Menu_QuestScript.SelectQuestID = 0;
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(QuestResData.resumeBattle.IsPlaying);
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 1200), string.Join("\n", EngineLoop.Errors));
+		main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600), State(main) + string.Join("\n", EngineLoop.Errors));
+		Assert.Equal(battle, QuestResData.resumeBattle.BattleNum);
+		Assert.Equal(hp, GameResData.enemy[0].hp);
+		Assert.Equal(turn, QuestResData.battleTurn);
+		// and is fought on to the clear
+		FightUntil(m => State(m) == "clear", false);
+		Assert.True(EngineLoop.RunUntil(() => QuestClearMain.questClearAPIFinished, 600));
+		Assert.Empty(EngineLoop.Errors);
+	}
 }
