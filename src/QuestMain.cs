@@ -182,6 +182,11 @@ public class QuestMain : MonoBehaviour
 			QuestSave.Load( false );
 			QuestSave.LoadDropData();
 			QuestResData.memento.type = (Define.eMemento)QuestResData.resumeBattle.Memento;
+			// 中断までのバトルで得たギルと属性
+			QuestResData.dropData.gil = QuestResData.resumeBattle.gil;
+			for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
+				QuestResData.dropData.element[i] = (Define.eElement)QuestResData.resumeBattle.element[i];
+			}
 		}
 		else{
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
@@ -781,6 +786,10 @@ public class QuestMain : MonoBehaviour
 		QuestResData.resumeBattle.battleTurn = QuestResData.battleTurn;
 		QuestResData.resumeBattle.totalHp = HpController.GetNowHp();
 		QuestResData.resumeBattle.Memento = (int)QuestResData.memento.type;
+		QuestResData.resumeBattle.gil = QuestResData.dropData.gil;
+		for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
+			QuestResData.resumeBattle.element[i] = (int)QuestResData.dropData.element[i];
+		}
 		for( int i = 0; i < Define.EnemyMax; i++ ){
 			if( GameResData.enemy[i] == null ) continue;
 			QuestResData.resumeBattle.monsterHp[i] = (int)GameResData.enemy[i].hp;

@@ -218,14 +218,11 @@ public class BattleTests : IDisposable
 	public void ABattleQuitMidwayIsResumedAtTheNextStart()
 	{
 		StartToMainMenu();
-		// one turn played: the first monster is hit; the next turn's puzzle is up and the battle saved
-		QuestMain main = FightUntil(m => State(m) == "puzzle" && GameResData.enemy[0].hp < GameResData.enemy[0].maxHp);
-		int battle = QuestResData.resumeBattle.BattleNum;
-		float hp = GameResData.enemy[0].hp;
-		int turn = QuestResData.battleTurn;
+		// the first battle won (its two monsters' elements gained); the second battle's first puzzle is up and the battle saved
+		QuestMain main = FightUntil(m => State(m) == "puzzle" && QuestResData.resumeBattle.BattleNum == 1);
+		Assert.Equal(500, GameResData.enemy[0].hp);
+		int partyHp = HpController.GetNowHp();
 		// the program quits; a new start logs in again and goes back into the battle
-		GameResData.questData = null; GameResData.enemy = null;
-		Menu_QuestScript.SelectMapID = 0; Menu_QuestScript.SelectQuestID = 0;
 		Game.Start(keepData: true);
 		Assert.True(EngineLoop.Tap(null));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
@@ -234,12 +231,14 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 1200), string.Join("\n", EngineLoop.Errors));
 		main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600), State(main) + string.Join("\n", EngineLoop.Errors));
-		Assert.Equal(battle, QuestResData.resumeBattle.BattleNum);
-		Assert.Equal(hp, GameResData.enemy[0].hp);
-		Assert.Equal(turn, QuestResData.battleTurn);
+		Assert.Equal(1, GameObject.Find("BattleMain").GetComponent<BattleController>().GetNowBattleId());
+		Assert.Equal(500, GameResData.enemy[0].hp);
+		Assert.Equal(partyHp, HpController.GetNowHp());
+		Assert.Equal(2, (int)QuestResData.dropData.element[1]);
 		// and is fought on to the clear
 		FightUntil(m => State(m) == "clear", false);
 		Assert.True(EngineLoop.RunUntil(() => QuestClearMain.questClearAPIFinished, 600));
+		Assert.Equal(new[] { 0, 2, 1, 0, 0, 0 }, Array.ConvertAll(QuestResData.dropData.element, e => (int)e));
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
