@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show | quit\n"
+	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show [PATH] | quit\n"
 		+ "  another Photon client: join [ROOM] | views | rpc PLAYER VIEW METHOD TARGET [ARG ...] | leave PLAYER\n"
 		+ "  (an ARG that starts with { or [ is the rest of the line, one text; others are numbers, true/false or texts)";
 	static readonly System.Collections.Generic.Dictionary<int, PhotonPlayer> remotes = new System.Collections.Generic.Dictionary<int, PhotonPlayer>();
@@ -37,7 +37,7 @@ public static class Program
 					EngineLoop.RunFrames(2);
 					break;
 				case "type": Input.TypeText(arg); EngineLoop.RunFrames(1); break;
-				case "show": Console.Write(EngineLoop.Show()); break;
+				case "show": Console.Write(arg.Length > 0 ? EngineLoop.Show(arg) : EngineLoop.Show()); break;
 				case "join": Join(arg); break;
 				case "views":
 					Console.WriteLine(PhotonNetwork.inRoom ? PhotonNetwork.room.ToString() : "not in a room");

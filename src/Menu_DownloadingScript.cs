@@ -363,6 +363,20 @@ public class Menu_DownloadingScript : MonoBehaviour
 	// EventParam_fetchの後
 	public void finishCheckEvent()
 	{
+		StartCoroutine(CheckResumeQuest());
+	}
+
+	// 中断したバトルがあれば、サーバーでまだ続けられるかを確かめてから(続けられなければ中断データは消える)中断クエストを取得
+	private IEnumerator CheckResumeQuest()
+	{
+		if (QuestResData.resumeBattle != null && QuestResData.resumeBattle.IsPlaying)
+		{
+			new GameObject("quest_resume_apiobj").AddComponent<Quest_resume>().startSet();
+			while (Quest_resume.errorCode == -1)
+			{
+				yield return null;
+			}
+		}
 		new GameObject("quest_getresumequest_apiobj").AddComponent<Quest_getresumequest>().startGet(this);
 	}
 

@@ -241,4 +241,24 @@ public class BattleTests : IDisposable
 		Assert.Equal(new[] { 0, 2, 1, 0, 0, 0 }, Array.ConvertAll(QuestResData.dropData.element, e => (int)e));
 		Assert.Empty(EngineLoop.Errors);
 	}
+
+	[Fact]
+	public void ABattleTheServerNoLongerHoldsIsDroppedAtTheNextStart()
+	{
+		StartToMainMenu();
+		FightUntil(m => State(m) == "puzzle");
+		Assert.True(QuestResData.resumeBattle.IsPlaying);
+		server.Quests.Clear();
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		// the server answers that the quest can't go on: the save is emptied and the menu opens
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 1200));
+		EngineLoop.RunFrames(120);
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+		Assert.False(QuestResData.resumeBattle.IsPlaying);
+		Assert.False(SaveLoadUtility.LoadFile<ResumeData.BattleResume>(ResumeData.QuestBattleResumeDataFileName).IsPlaying);
+		Assert.Empty(EngineLoop.Errors);
+	}
 }

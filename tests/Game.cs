@@ -38,10 +38,12 @@ public static class Game
 		GameType("MenuCommon")?.GetField("DispInitInformation")?.SetValue(null, false);
 		// The chosen guest (a friend's memoria helping in a quest) is static as well.
 		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
-		// The quest being played (its data, the enemies, the chosen quest) is static too; a battle resumed after a new
+		// The quest being played (its data, the enemies, the chosen quest, the battle master that comes with it) is static too; a battle resumed after a new
 		// start has none of it but what the save holds.
 		GameType("GameResData")?.GetField("questData")?.SetValue(null, null);
 		GameType("GameResData")?.GetField("enemy")?.SetValue(null, null);
+		foreach (string battleMaster in new[] { "QuestBattleData", "UnitMonsterData", "UnitMonsterOperationData" })
+			GameType("MasterData")?.GetField(battleMaster)?.SetValue(null, null);
 		GameType("Menu_QuestScript")?.GetProperty("SelectMapID")?.SetValue(null, 0);
 		GameType("Menu_QuestScript")?.GetProperty("SelectQuestID")?.SetValue(null, 0);
 		PlayerPrefs.Reload();

@@ -925,20 +925,33 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		static void ShowTree(GameObject go, int depth, StringBuilder sb)
+		/// <summary>The active object at path and what is under it, as Show, with each object's local position and the
+		/// sprite it shows (what a look at that part of the screen would tell).</summary>
+		public static string Show(string path)
+		{
+			GameObject go = FindByPath(path);
+			if (go == null) return "no active object: " + path + "\n";
+			StringBuilder sb = new StringBuilder();
+			ShowTree(go, 0, sb, true);
+			return sb.ToString();
+		}
+
+		static void ShowTree(GameObject go, int depth, StringBuilder sb, bool detail = false)
 		{
 			if (!go.activeInHierarchy) return;
 			sb.Append(' ', depth * 2).Append(go.name);
+			if (detail) sb.Append(" @").Append(go.tr.localPosition.x).Append(',').Append(go.tr.localPosition.y);
 			foreach (Component c in go.components)
 			{
 				if (!(c is Behaviour b) || !b.enabledFlag) continue;
 				PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
+				if (detail && (p == null || p.GetIndexParameters().Length > 0)) p = c.GetType().GetProperty("spriteName", typeof(string));
 				if (p == null || p.GetIndexParameters().Length > 0) continue;
 				string text = p.GetValue(c) as string;
-				if (!string.IsNullOrEmpty(text)) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
+				if (!string.IsNullOrEmpty(text)) sb.Append(p.Name == "spriteName" ? " [" : " \"").Append(text.Replace("\n", "\\n")).Append(p.Name == "spriteName" ? ']' : '"');
 			}
 			sb.AppendLine();
-			foreach (Transform c in go.tr.Children()) ShowTree(c.gameObject, depth + 1, sb);
+			foreach (Transform c in go.tr.Children()) ShowTree(c.gameObject, depth + 1, sb, detail);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// The game server's stand-in: the user data (restore to the device), the quest left off.
+// The game server's stand-in: the user data (restore to the device). The quest left off is in Api/Quest.cs.
 using System.Text.Json;
 
 public partial class GameServer
@@ -9,12 +9,5 @@ public partial class GameServer
 	{
 		string text = req.Player.Data.ToJsonString(json);
 		return new Reply().Set("returnData", AESCrypt.EncryptString(text, KeyString(1)));
-	}
-
-	// No quest is left off on this server: the client goes on to the menu.
-	[Api("Quest_getresumequest")]
-	Reply GetResumeQuest(Request req)
-	{
-		return new Reply();
 	}
 }
