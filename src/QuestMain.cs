@@ -786,9 +786,10 @@ public class QuestMain : MonoBehaviour
 		QuestResData.resumeBattle.battleTurn = QuestResData.battleTurn;
 		QuestResData.resumeBattle.totalHp = HpController.GetNowHp();
 		QuestResData.resumeBattle.Memento = (int)QuestResData.memento.type;
-		QuestResData.resumeBattle.gil = QuestResData.dropData.gil;
+		// ここまでのギルと属性（今のバトルで倒した敵の分も：再開しても倒れたままなので二度は入らない）
+		QuestResData.resumeBattle.gil = QuestResData.dropData.gil + QuestResData.battleDropTmp.gil;
 		for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
-			QuestResData.resumeBattle.element[i] = (int)QuestResData.dropData.element[i];
+			QuestResData.resumeBattle.element[i] = (int)QuestResData.dropData.element[i] + (int)QuestResData.battleDropTmp.element[i];
 		}
 		for( int i = 0; i < Define.EnemyMax; i++ ){
 			if( GameResData.enemy[i] == null ) continue;

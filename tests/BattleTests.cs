@@ -176,7 +176,7 @@ public class BattleTests : IDisposable
 			if (!done(main)) puzzle.DebugPictClear();
 			EngineLoop.RunFrames(1);
 		}
-		Assert.True(done(main));
+		Assert.True(done(main), State(main) + " hp " + HpController.GetNowHp() + " input " + Field(puzzle, "mIsInputEnable") + " tutorial " + TutorialCommon.IsActive() + "\n" + string.Join("\n", EngineLoop.Errors));
 		return main;
 	}
 
