@@ -5,8 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show [PATH] | edit BITMAP OUT [TITLE] | quit
-"
+	const string Help = "commands: frames N | point X Y | tap [PATH] | hold PATH | key NAME | type TEXT | show [PATH] | edit BITMAP OUT [TITLE] | quit\n"
 		+ "  another Photon client: join [ROOM] | views | rpc PLAYER VIEW METHOD TARGET [ARG ...] | leave PLAYER\n"
 		+ "  (an ARG that starts with { or [ is the rest of the line, one text; others are numbers, true/false or texts)";
 	static readonly System.Collections.Generic.Dictionary<int, PhotonPlayer> remotes = new System.Collections.Generic.Dictionary<int, PhotonPlayer>();
