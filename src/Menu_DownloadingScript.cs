@@ -341,7 +341,7 @@ public class Menu_DownloadingScript : MonoBehaviour
 		if (MenuCommon.Tutorial2.Progress == 0)
 		{
 			SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
-			SeqList.Opening.EntryLoading();
+			SeqList.TitleOP.EntryLoading();
 			yield break;
 		}
 		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd())
@@ -369,6 +369,20 @@ public class Menu_DownloadingScript : MonoBehaviour
 	// EventParam_fetchの後
 	public void finishCheckEvent()
 	{
+		StartCoroutine(CheckResumeQuest());
+	}
+
+	// 中断したバトルがあれば、サーバーでまだ続けられるかを確かめてから(続けられなければ中断データは消える)中断クエストを取得
+	private IEnumerator CheckResumeQuest()
+	{
+		if (QuestResData.resumeBattle != null && QuestResData.resumeBattle.IsPlaying)
+		{
+			new GameObject("quest_resume_apiobj").AddComponent<Quest_resume>().startSet();
+			while (Quest_resume.errorCode == -1)
+			{
+				yield return null;
+			}
+		}
 		new GameObject("quest_getresumequest_apiobj").AddComponent<Quest_getresumequest>().startGet(this);
 	}
 

@@ -184,7 +184,13 @@ public class QuestMain : MonoBehaviour
 		QuestResData.continueNum = 0;
 		if( GameResData.questData.isResume ){
 			QuestSave.Load( false );
+			QuestSave.LoadDropData();
 			QuestResData.memento.type = (Define.eMemento)QuestResData.resumeBattle.Memento;
+			// 中断までのバトルで得たギルと属性
+			QuestResData.dropData.gil = QuestResData.resumeBattle.gil;
+			for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
+				QuestResData.dropData.element[i] = (Define.eElement)QuestResData.resumeBattle.element[i];
+			}
 		}
 		else{
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
@@ -861,6 +867,11 @@ public class QuestMain : MonoBehaviour
 		QuestResData.resumeBattle.battleTurn = QuestResData.battleTurn;
 		QuestResData.resumeBattle.totalHp = HpController.GetNowHp();
 		QuestResData.resumeBattle.Memento = (int)QuestResData.memento.type;
+		// ここまでのギルと属性（今のバトルで倒した敵の分も：再開しても倒れたままなので二度は入らない）
+		QuestResData.resumeBattle.gil = QuestResData.dropData.gil + QuestResData.battleDropTmp.gil;
+		for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
+			QuestResData.resumeBattle.element[i] = (int)QuestResData.dropData.element[i] + (int)QuestResData.battleDropTmp.element[i];
+		}
 		for( int i = 0; i < Define.EnemyMax; i++ ){
 			if( GameResData.enemy[i] == null ) continue;
 			QuestResData.resumeBattle.monsterHp[i] = (int)GameResData.enemy[i].hp;

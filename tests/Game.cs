@@ -49,6 +49,14 @@ public static class Game
 		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
 		// The engine's random numbers start from the same seed as in a new process of the stand-in.
 		UnityEngine.Random.InitState(0);
+		// The quest being played (its data, the enemies, the chosen quest, the battle master that comes with it) is static too; a battle resumed after a new
+		// start has none of it but what the save holds.
+		GameType("GameResData")?.GetField("questData")?.SetValue(null, null);
+		GameType("GameResData")?.GetField("enemy")?.SetValue(null, null);
+		foreach (string battleMaster in new[] { "QuestBattleData", "UnitMonsterData", "UnitMonsterOperationData" })
+			GameType("MasterData")?.GetField(battleMaster)?.SetValue(null, null);
+		GameType("Menu_QuestScript")?.GetProperty("SelectMapID")?.SetValue(null, 0);
+		GameType("Menu_QuestScript")?.GetProperty("SelectQuestID")?.SetValue(null, 0);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
