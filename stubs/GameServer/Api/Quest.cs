@@ -182,9 +182,7 @@ public partial class GameServer
 	Reply QuestContinue(Request req)
 	{
 		JsonObject point = req.Player.Data["point"].AsObject();
-		int cost = 1;
-		foreach (JsonNode g in DataFile("master.json")["UseGemDefineData"].AsArray())
-			if ((string)g["name"] == "quest_retry") cost = (int)g["num"];
+		int cost = (int)DataFile("master.json")["UseGemDefineData"]["quest_retry"];
 		int gem = (int)point["gem"];
 		if (gem < cost) return Reply.Error(2);
 		point["gem"] = gem - cost;
