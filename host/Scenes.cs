@@ -103,7 +103,7 @@ public static class Scenes
 			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
 			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
-			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon",
+			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjPlayerController=BattleMain/PlayerChara",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,UnityEngine.BoxCollider",
 			// the character's animation objects, each holding its SpriteStudio root as the prefabs do
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList0/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList1/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList2/Root=Script_SpriteStudio_Root",
@@ -129,6 +129,10 @@ public static class Scenes
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",
+			// a tap on a portrait uses its ability
+			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
+			"GameObj/AttributeChara/gobjChara2/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara3/gobjChara>OnCharaTouch",
+			"GameObj/AttributeChara/gobjChara4/gobjChara>OnCharaTouch",
 			"gobjSkillIconAnime[2]",
 			"GameObj/AttributeChara/gobjChara0/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara0/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara1/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara1/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara2/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara2/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara3/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara3/gobjSkillIconAnime1=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara4/gobjSkillIconAnime0=UnityEngine.Animation", "GameObj/AttributeChara/gobjChara4/gobjSkillIconAnime1=UnityEngine.Animation",
 			"GameObj/AttributeChara/gobjAbilityPanel=AbilityPanelController",

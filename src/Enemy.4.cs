@@ -99,8 +99,8 @@ public partial class Enemy : MonoBehaviour
 	public void ChangeAnim( eEnemyAnim anim, bool isPlay, bool isReset )
 	{
 		eEnemyAnim before = mAnimStat;
-		// 攻撃アニメの終了で、届いていない攻撃を反映する
-		if( before == eEnemyAnim.Attack && anim != eEnemyAnim.Attack ){
+		// 攻撃アニメの終了（立ちに戻る・倒れる）で、届いていない攻撃を反映する
+		if( anim != eEnemyAnim.Attack && ( mAttackHits.Count > 0 || mAttackHealNum > 0 ) ){
 			AnimCallBack( CharaMgr.eStatus.actionEnd, 0, 0 );
 		}
 		mAnimStat = anim;

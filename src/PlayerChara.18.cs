@@ -78,8 +78,13 @@ public partial class PlayerChara : MonoBehaviour
 	{
 		int memento = (int)QuestResData.memento.type;
 		GameResData.CharaAbilityData data = GameResData.player[mId].abilityData[memento];
-		mIsCaPlay = false;
 		mIsAbilityIn = false;
+		if( data.isSet && data.data.effectType == Define.eAbilityEffectType.damage && data.data.attackType != Define.eAbilityAttackType.heal ){
+			// 攻撃アビリティ：効果のユーザーデータ（対象を決めてダメージ、その表示）が届かないので、ここで送る
+			SendEffectData( "NextTarget", 0 );
+			SendEffectData( "DamageSetId", 1 );
+		}
+		mIsCaPlay = false;
 		if( data.isSet ){
 			SetAbilityData( data );
 			string name = gobjAttackEffect.GetComponent<AttackEffectController>().GetAbilityName( data.data.id, data.data.type );
@@ -94,6 +99,15 @@ public partial class PlayerChara : MonoBehaviour
 		ChangeAnim( EAnim.Attack );
 		mIsAttack = true;
 		mIsAnimDefault = true;
+	}
+
+	private void SendEffectData( string str, int num )
+	{
+		AttackEffectController.ReceiveData data = new AttackEffectController.ReceiveData();
+		data.str = str;
+		data.num = num;
+		data.masterAbiId = -1;
+		ReceiveMessage( data );
 	}
 
 	//------------------------------------------------------------------------

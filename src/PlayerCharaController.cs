@@ -81,6 +81,10 @@ public class PlayerCharaController : MonoBehaviour
 			}
 		}
 		for( int i = 0; i < Define.PartyMax; i++ ){
+			// アビリティの発動に要る溜まり（装備で決まった発動回数）
+			for( int j = 0; j < GameResData.player[i].abilityData.Length; j++ ){
+				if( GameResData.player[i].abilityData[j].isSet ) GameResData.player[i].abilityData[j].invocSet = GameResData.player[i].abilityData[j].data.invocCount;
+			}
 			GameObject obj = gobjPlayer[i];
 			obj.transform.localPosition = new Vector3( charaDefaultPos[i, 0], charaDefaultPos[i, 1], obj.transform.localPosition.z );
 			obj.SetActive( true );

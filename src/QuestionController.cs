@@ -761,6 +761,7 @@ public class QuestionController : MonoBehaviour {
 					paint.OnPaintUpdate( x, y, Analize.eAnalizeState.Non, Analize.eAnalizeState.Batu );
 					prs.SetAnalizeState( x, y, Analize.eAnalizeState.Batu );
 				}
+				mFixLineH[ x ] = true;
 			}
 		}
 
