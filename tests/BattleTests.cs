@@ -154,4 +154,132 @@ public class BattleTests : IDisposable
 		bc.ResetStack();
 		Assert.False(bc.IsAction());
 	}
+
+	// jobs 3 and 4
+
+	static QuestMain StartQuest(int quest)
+	{
+		StartToMainMenu();
+		Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = quest;
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, false);
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600));
+		return main;
+	}
+
+	static string State(QuestMain main) { return Field(main, "mState").ToString(); }
+
+	// the board solved: the party's and the enemies' turn, until the next board or the continue window
+	static void PlayTurn(QuestMain main)
+	{
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Assert.True(EngineLoop.RunUntil(() => State(main) != "puzzle", 60));
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle" || State(main) == "continueWait", 1500), State(main));
+	}
+
+	static float EnemyHp()
+	{
+		float hp = 0;
+		for (int i = 0; i < 6; i++) if (GameResData.enemy[i] != null) hp += GameResData.enemy[i].hp;
+		return hp;
+	}
+
+	[Fact]
+	public void AnAbilityChargedByThePuzzleIsUsedByTappingItsPortraitAndHits()
+	{
+		QuestMain main = StartQuest(1);
+		const string Portrait = "GameObj/AttributeChara/gobjChara0/gobjChara";
+		GameResData.CharaAbilityData fire = GameResData.player[0].abilityData[0];
+		// the first member's equipped ability needs two painted cells; a tap before that does nothing
+		Assert.Equal(2, fire.invocSet);
+		Assert.False(fire.isReady);
+		Assert.True(EngineLoop.Tap(Portrait));
+		Assert.False(fire.isReady);
+		PlayTurn(main);
+		Assert.True(fire.isReady);
+		float before = EnemyHp();
+		Assert.True(EngineLoop.Tap(Portrait));
+		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
+		Assert.Contains("\"ファイア\"", EngineLoop.Show());	// the ability's name in the message window
+		// the gauge starts again and the puzzle goes on
+		Assert.False(fire.isReady);
+		Assert.Equal(0, GameResData.player[0].abilityCnt[0]);
+		EngineLoop.RunFrames(60);
+		Assert.Equal("puzzle", State(main));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void EnemiesStrikeOnTheirTurnAndAFallenPartyContinuesForGemsOrGivesUp()
+	{
+		// quest 2: three battles, in the first two one monster is left standing after the party's turn
+		QuestMain main = StartQuest(2);
+		GameServer.Player player = null;
+		foreach (GameServer.Player p in server.Players.Values) player = p;
+		// the enemies' turn after the party's
+		int full = HpController.GetNowHp();
+		PlayTurn(main);
+		Assert.True(HpController.GetNowHp() < full);
+		// the party at 0: the continue window
+		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
+		{
+			HpController.SetHp(1);
+			PlayTurn(main);
+		}
+		Assert.Equal("continueWait", State(main));
+		Assert.Equal(0, HpController.GetNowHp());
+		Assert.True(GameObject.Find("Anchor/Picross/gobjContinueWindow").activeInHierarchy);
+		// without gems the server refuses it; the player may retry or cancel
+		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/Yes"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UtilityWindow/Camera/Anchor/Window_YESNO/NoButton/Button2") != null, 120));
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/NoButton/Button2"));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("continueWait", State(main));
+		Assert.Equal(0, (int)player.Data["point"]["gem"]);
+		// with gems (the test's own setting: billing stays unpaid) a continue costs quest_retry's 5
+		player.Data["point"]["gem"] = 12;
+		MenuCommon.UserPoint.Gem = 12;
+		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/Yes"));
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600));
+		Assert.Equal(HpController.GetMaxHp(), HpController.GetNowHp());
+		Assert.Equal(7, (int)player.Data["point"]["gem"]);
+		Assert.Equal(7, (int)MenuCommon.UserPoint.Gem);
+		// fallen again, the player gives up: back to the main menu, the quest dropped on the server
+		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
+		{
+			HpController.SetHp(1);
+			PlayTurn(main);
+		}
+		Assert.Equal("continueWait", State(main));
+		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/No"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		Assert.False(server.Quests.ContainsKey(player.Uuid));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void ABoardWithAnEmptyColumnIsCompleted()
+	{
+		QuestMain main = StartQuest(1);
+		QuestionController puzzle = main.GetComponent<QuestionController>();
+		// the board generator leaves a column empty now and then; it is crossed out from the start
+		for (int tries = 0; tries < 300; tries++)
+		{
+			PrsEditor.Prs_Play prs = puzzle.LoadQuestion(string.Empty);
+			bool empty = false;
+			for (int x = 0; x < 5; x++)
+			{
+				bool any = false;
+				for (int y = 0; y < 5; y++) any |= prs.GetIsNuri(x, y);
+				empty |= !any;
+			}
+			if (!empty) continue;
+			puzzle.FieldReset();
+			puzzle.DebugPictClear();
+			Assert.True(puzzle.IsComplate());
+			return;
+		}
+		Assert.Fail("no board with an empty column");
+	}
 }
