@@ -20,17 +20,21 @@ public class MenusTests : IDisposable
 	public void Dispose() { server.Stop(); }
 
 	// From the logo to the quest map as a new player (the first information closed); extra: spare memoria (two premium
-	// Clouds among them), weapons and a material, given by the server and read back as the client restores its data.
-	void StartToQuestMap(bool extra = false)
+	// swordsmen among them), weapons and a material, given by the server and read back as the client restores its data;
+	// again: the same player starts again on the saves of the previous start.
+	void StartToQuestMap(bool extra = false, bool again = false)
 	{
-		Game.Start();
+		Game.Start(keepData: again);
 		Assert.True(EngineLoop.Tap(null));
 		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
 		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-		Input.TypeText("Tester");
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		if (!again)
+		{
+			Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+			Input.TypeText("Tester");
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		}
 		// the first start of the process shows the information first
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
 		Until(() => Shown(Info) || Row("はじまりの森") != null, 900);
@@ -47,9 +51,7 @@ public class MenusTests : IDisposable
 				{""id"":""i7"",""uid"":0,""exp"":0,""iid"":1,""kind"":3,""lv"":1,""owner_id"":""""}, {""id"":""i8"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":""c6"",""equip_slot"":0}]").AsArray().ToList())
 				player.Data["item"].AsArray().Add(i.DeepClone());
 			player.Data["point"]["gil"] = 5000;
-			Menu_DownloadingScript.UserDataDLChecker[0] = false;
-			new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
-			Until(() => Menu_DownloadingScript.UserDataDLChecker[0], 300);
+			Restore();
 		}
 		if (Shown(Info))
 		{
@@ -57,6 +59,14 @@ public class MenusTests : IDisposable
 			Assert.True(EngineLoop.Tap(Info));
 		}
 		Until(() => Row("はじまりの森") != null, 300);
+	}
+
+	// The client restores its data from the server, as at a start.
+	static void Restore()
+	{
+		Menu_DownloadingScript.UserDataDLChecker[0] = false;
+		new GameObject("restore").AddComponent<Save_restorelocal>().startSet(false);
+		Until(() => Menu_DownloadingScript.UserDataDLChecker[0], 300);
 	}
 
 	// Runs frames until cond holds; on failure the message has the errors and the screen.
@@ -166,7 +176,7 @@ public class MenusTests : IDisposable
 		Pick("c3");
 		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
 
-		// the status of Cloud (a long press in the member list), then a spare sword in his weapon slot
+		// the status of the swordsman (a long press in the member list), then a spare sword in his weapon slot
 		Go(Footer + "2", PartyTop + "CharacterButton");
 		Go(PartyTop + "CharacterButton", List);
 		Until(() => Entry("c1") != null, 120);
@@ -180,6 +190,26 @@ public class MenusTests : IDisposable
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
 		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
 		Until(() => Shown(Status + "Slot_0") && Text(Status + "Slot_0/Text_ItemName") == "レザーグローブ", 120);
+
+		// the job change of the swordsman at his highest level: the recipe takes a memoria of his and a material
+		Unit("c1")["lv"] = 20;
+		Restore();
+		Go(Footer + "2", PartyTop + "CharacterButton");
+		Go(PartyTop + "CharacterButton", List);
+		Pick("c1");
+		EngineLoop.RunFrames(40);
+		Go("Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem1", "Main Menu/Menu_Party/Anchor/FusionRecipeSelect/RecipeList/RecipeItem0");
+		Go("Main Menu/Menu_Party/Anchor/FusionRecipeSelect/RecipeList/RecipeItem0", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton");
+		Assert.Equal("魔剣士アルト", Text("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/SlotPlusInfo/FusionAfter/Text_CharaName"));
+		Go("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton", Yes, 30);
+		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
+		Assert.Equal("魔剣士アルト", Text("Deploy on Menu/Menu_Fusion/Name"));
+		Assert.Equal(4, MenuCommon.UserUnit.PossData["c1"].getGid());
+		Assert.Equal(4, (int)Unit("c1")["rare"]);
+		Assert.Null(Unit("c4"));
+		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i7");
+		Assert.Equal(4500, (int)player.Data["point"]["gil"]);
+		Go("Deploy on Menu/Menu_Fusion/OKButton", Status + "Slot_0");
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -204,7 +234,7 @@ public class MenusTests : IDisposable
 		Assert.Equal(4900, (int)player.Data["point"]["gil"]);
 		Go("Deploy on Menu/Menu_Fusion/OKButton", PartyTop + "CharacterButton");
 
-		// the limit break of a premium Cloud on the other one: it asks for the consent box, then costs 1000 gil
+		// the limit break of a premium swordsman on the other one: it asks for the consent box, then costs 1000 gil
 		Go(PartyTop + "CharacterButton", List);
 		Pick("c6");
 		EngineLoop.RunFrames(40);
@@ -225,7 +255,7 @@ public class MenusTests : IDisposable
 	}
 
 	[Fact]
-	public void ItemsAreFilteredAndSortedWithTheSortKeptShownInDetailMadeFavouriteAndSold()
+	public void ItemsAreFilteredShownInDetailMadeFavouriteSoldAndSortedWithTheSortKeptAcrossARestart()
 	{
 		StartToQuestMap(true);
 		Go(Footer + "2", PartyTop + "ItemButton");
@@ -235,18 +265,8 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_3/ON/ListTab"));
 		Until(() => Entry("i7") != null && Entry("i5") == null, 120);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_0/ON/ListTab"));
-		Until(() => Entry("i5") != null, 120);
-		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", "Header Footer Camera/Anchor/CustomWindow/Sort_1", 60);
-		Assert.Equal("レベル", Text("Header Footer Camera/Anchor/CustomWindow/Sort_1/Label"));
-		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/CustomWindow/Sort_1"));
-		// the tab and the order are in the sort save
-		MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort = Menu_ItemListScript.SortType.Memoria_Favorite;
-		MenuCommon.LoadSort();
-		Assert.Equal(Menu_ItemListScript.SortType.Memoria_Lv, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].sort);
-		Assert.Equal(Menu_ItemListScript.FilterType.Item_Weapon, MenuCommon.Sort.FilterSortSetting[(int)MenuCommon.ItemCatalogCategory.ItemList].filter);
-
-		EngineLoop.RunFrames(30);
 		Until(() => Entry("i5") != null && Settled(), 120);
+
 		Assert.True(EngineLoop.Hold(Entry("i5"), 40));
 		const string Detail = "Header Footer Camera/Anchor/ItemDetailWindow/Detail/";
 		Until(() => Shown(Detail + "Name"), 60);
@@ -265,6 +285,25 @@ public class MenusTests : IDisposable
 		Until(() => (int)player.Data["point"]["gil"] == 5000 + price && MenuCommon.UserPoint.Gil == 5000 + price, 120);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), o => (string)o["id"] == "i6");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("i6"));
+
+		// the order by level and the materials' tab, then a new start of the program: the list opens as it was left
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		const string Sort = "Header Footer Camera/Anchor/CustomWindow/Sort_1";
+		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", Sort, 60);
+		Assert.Equal("レベル", Text(Sort + "/Label"));
+		Assert.False(Shown(Sort + "/Select"));
+		Assert.True(EngineLoop.Tap(Sort));
+		Until(() => !Shown(Sort) && Settled(), 60);
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Top/NewFilterList2/ListTab_3/ON/ListTab"));
+		Until(() => Entry("i7") != null, 120);
+		MenuCommon.Sort = null;	// a new process has none
+		StartToQuestMap(again: true);
+		Go(Footer + "2", PartyTop + "ItemButton");
+		Go(PartyTop + "ItemButton", List);
+		Until(() => Entry("i7") != null && Entry("i5") == null, 120);
+		Go("Header Footer Camera/Anchor_Top/FilterSort/FilterSortButton", Sort, 60);
+		Assert.True(Shown(Sort + "/Select"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -297,6 +336,14 @@ public class MenusTests : IDisposable
 		Assert.False(Shown(Quick + "CharacterSet"));
 		Go(Quick + "ItemSet/QuickMenuItem11", Yes, 120);
 		Assert.Contains("鉄の大剣", Text("Header Footer Camera/Anchor/Window_YESNO/TextFont"));
+		Go("Header Footer Camera/Anchor/Window_YESNO/NoButton/Button2", () => !Shown(Yes), 60);
+
+		// a long press on a member in the header shows the status of that memoria
+		Assert.True(EngineLoop.Hold("HeaderCharacter1", 40));
+		const string Status = "Main Menu/Menu_Party/Anchor/CharacterSlotEquipEdit/";
+		Until(() => Shown(Status + "Slot_0") && Settled(), 120);
+		Assert.Equal("拳士ミナ", Text(Status + "Text_CharaName"));
+		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
