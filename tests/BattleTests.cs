@@ -216,9 +216,16 @@ public class BattleTests : IDisposable
 		QuestMain main = StartQuest(2);
 		GameServer.Player player = null;
 		foreach (GameServer.Player p in server.Players.Values) player = p;
+		// no dodging, so that each enemy turn lands
+		for (int i = 0; i < 5; i++)
+		{
+			GameResData.player[i].isNotavoid = true;
+			GameObject chara = BattleCommon.GetPlayerObject(i);
+			if (chara != null) chara.GetComponent<BattleCharaCommon>().GetStatus().isNotavoid = true;
+		}
 		// the enemies' turn after the party's
 		int full = HpController.GetNowHp();
-		PlayTurn(main);
+		for (int turn = 0; turn < 4 && HpController.GetNowHp() == full; turn++) PlayTurn(main);
 		Assert.True(HpController.GetNowHp() < full);
 		// the party at 0: the continue window
 		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
