@@ -209,25 +209,26 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	[Fact]
-	public void EnemiesStrikeOnTheirTurnAndAFallenPartyContinuesForGemsOrGivesUp()
+	// quest 2 (three battles) from the main menu; its party does not dodge, so that each enemy turn lands
+	static QuestMain StartQuestTwoFromTheMenu()
 	{
-		// quest 2: three battles, in the first two one monster is left standing after the party's turn
-		QuestMain main = StartQuest(2);
-		GameServer.Player player = null;
-		foreach (GameServer.Player p in server.Players.Values) player = p;
-		// no dodging, so that each enemy turn lands
+		Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = 2;
+		MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, false);
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600));
 		for (int i = 0; i < 5; i++)
 		{
 			GameResData.player[i].isNotavoid = true;
 			GameObject chara = BattleCommon.GetPlayerObject(i);
 			if (chara != null) chara.GetComponent<BattleCharaCommon>().GetStatus().isNotavoid = true;
 		}
-		// the enemies' turn after the party's
-		int full = HpController.GetNowHp();
-		for (int turn = 0; turn < 4 && HpController.GetNowHp() == full; turn++) PlayTurn(main);
-		Assert.True(HpController.GetNowHp() < full);
-		// the party at 0: the continue window
+		return main;
+	}
+
+	// turns at 1 HP until an enemy's turn brings the party down
+	static void FallInBattle(QuestMain main)
+	{
 		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
 		{
 			HpController.SetHp(1);
@@ -236,14 +237,35 @@ public class BattleTests : IDisposable
 		Assert.Equal("continueWait", State(main));
 		Assert.Equal(0, HpController.GetNowHp());
 		Assert.True(GameObject.Find("Anchor/Picross/gobjContinueWindow").activeInHierarchy);
-		// without gems the server refuses it; the player may retry or cancel
+	}
+
+	[Fact]
+	public void EnemiesStrikeOnTheirTurnAndAFallenPartyContinuesForGemsOrGivesUp()
+	{
+		StartToMainMenu();
+		QuestMain main = StartQuestTwoFromTheMenu();
+		GameServer.Player player = null;
+		foreach (GameServer.Player p in server.Players.Values) player = p;
+		// the enemies' turn after the party's
+		int full = HpController.GetNowHp();
+		for (int turn = 0; turn < 4 && HpController.GetNowHp() == full; turn++) PlayTurn(main);
+		Assert.True(HpController.GetNowHp() < full);
+		// the party at 0: without gems the server refuses the continue; the player may retry or cancel
+		FallInBattle(main);
 		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/Yes"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UtilityWindow/Camera/Anchor/Window_YESNO/NoButton/Button2") != null, 120));
 		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/NoButton/Button2"));
 		EngineLoop.RunFrames(10);
 		Assert.Equal("continueWait", State(main));
 		Assert.Equal(0, (int)player.Data["point"]["gem"]);
-		// with gems (the test's own setting: billing stays unpaid) a continue costs quest_retry's 5
+		// the player gives up: back to the main menu, the quest dropped on the server
+		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/No"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		Assert.False(server.Quests.ContainsKey(player.Uuid));
+		// with gems (the test's own setting: billing stays unpaid) a continue costs quest_retry's 5 and heals the party
+		EngineLoop.RunFrames(120);
+		main = StartQuestTwoFromTheMenu();
+		FallInBattle(main);
 		player.Data["point"]["gem"] = 12;
 		MenuCommon.UserPoint.Gem = 12;
 		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/Yes"));
@@ -251,16 +273,6 @@ public class BattleTests : IDisposable
 		Assert.Equal(HpController.GetMaxHp(), HpController.GetNowHp());
 		Assert.Equal(7, (int)player.Data["point"]["gem"]);
 		Assert.Equal(7, (int)MenuCommon.UserPoint.Gem);
-		// fallen again, the player gives up: back to the main menu, the quest dropped on the server
-		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
-		{
-			HpController.SetHp(1);
-			PlayTurn(main);
-		}
-		Assert.Equal("continueWait", State(main));
-		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjContinueWindow/No"));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
-		Assert.False(server.Quests.ContainsKey(player.Uuid));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
