@@ -85,7 +85,7 @@ public class PlayerCharaController : MonoBehaviour
 			obj.transform.localPosition = new Vector3( charaDefaultPos[i, 0], charaDefaultPos[i, 1], obj.transform.localPosition.z );
 			obj.SetActive( true );
 			obj.GetComponent<PlayerChara>().Initialize( i, 0, gobjBattleController );
-			if( !GameResData.player[i].enable || GameResData.player[i].jobId == -1 ){
+			if( !GameResData.player[i].enable || ( GameResData.player[i].jobId == -1 && !QuestResData.IsExaSupport( i ) ) ){
 				obj.SetActive( false );
 			}
 		}

@@ -109,6 +109,8 @@ public class QuestMain : MonoBehaviour
 				battle.CheckBossEffect();
 				if( !battle.IsBossEffect() ) battle.CheckBgmChange();
 				battle.SetBattleStartSkill();
+				// [EXA]制限時間を動かす（開始スキルがあるときはその後で BattleMain が動かす）
+				if( GameResData.questData.isExa && !battle.IsPlaySing() ) ExaTimer.TimerActive( true );
 				gobjEnemyController.GetComponent<EnemyController>().SetScene( false );
 				SaveResume();
 				mState = eState.question;
@@ -234,6 +236,10 @@ public class QuestMain : MonoBehaviour
 			mIsPaintInit = true;
 		}
 		question.FieldReset();
+		// ヒント0の列（×の列）は最初から×で埋まっている：揃った列として数える（完成判定は列の揃いで見る）
+		for( int x = 0; x < mPrs.Width; x++ ){
+			if( mPrs.analizeV[ x ].hints[ 0 ].num == 0 ) question.UpdateField( x, 0, Analize.eAnalizeState.Batu );
+		}
 		gameObject.GetComponent<HintController>().UpdateHintNum( mPrs );
 		gameObject.GetComponent<HintController>().UpdateHintColor( mPrs );
 		gobjBattleMain.GetComponent<BattleController>().SetTurnStart();
@@ -527,6 +533,7 @@ public class QuestMain : MonoBehaviour
 		mIsEndFast = false;
 		if( ExaTimer.thisObj != null ) ExaTimer.thisObj.GetComponent<ExaTimer>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
+		if( !gobjBattleMain.GetComponent<BattleMain>().IsPlaySing() ) ExaTimer.TimerActive( true );
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
 		mState = eState.question;
 	}
