@@ -531,6 +531,7 @@ public class QuestMain : MonoBehaviour
 	public void ExaRestart()
 	{
 		mIsEndFast = false;
+		MainMenuScript.SetExaMonster();		// 今のマッチから（リトライなら結果を送った後の残りHPで）
 		if( ExaTimer.thisObj != null ) ExaTimer.thisObj.GetComponent<ExaTimer>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
 		if( !gobjBattleMain.GetComponent<BattleMain>().IsPlaySing() ) ExaTimer.TimerActive( true );

@@ -182,6 +182,80 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	static string State(QuestMain quest)
+	{
+		return quest.GetType().GetField("mState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(quest).ToString();
+	}
+
+	// Solves each puzzle of the battle until the quest waits on the Exa result (a break or the time limit).
+	static void FightUntilExaWait(QuestMain quest)
+	{
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		for (int turn = 0; turn < 400 && State(quest) != "exaWait"; turn++)
+		{
+			if (State(quest) == "puzzle") puzzle.DebugPictClear();
+			EngineLoop.RunFrames(30);
+		}
+		Assert.Equal("exaWait", State(quest));
+	}
+
+	// The continue window's buttons open after the time-up effect.
+	static void TapContinueWindow(string button)
+	{
+		string path = "ExaContinueWindow/" + button;
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<UIButton>().isEnabled, 300));
+		Assert.True(EngineLoop.Tap(path));
+	}
+
+	// The battle fought from the quest map: a break gives eP and the next monster's entry, whose start restarts the
+	// battle; the time limit opens the continue window, whose retry costs eP and fights on, and whose end sends the
+	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the menu.
+	[Fact]
+	public void AnExaBattleIsFoughtThroughABreakAndItsTimeLimitToTheSuccessScene()
+	{
+		StartToExaEntry();
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));	// gravide 2: a quarter of the HP
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_OP/gobjTapStartMsg") != null, 900));
+		QuestMain quest = UnityEngine.Object.FindObjectOfType<QuestMain>();
+		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
+		Assert.True(EngineLoop.RunUntil(() => quest.enabled && State(quest) == "puzzle", 600));
+		Assert.Equal(750, GameResData.enemy[0].hp);
+
+		FightUntilExaWait(quest);
+		Assert.Equal(0, GameResData.enemy[0].hp);
+		Assert.True(EngineLoop.RunUntil(() => JalvodexUtility.getResultStat() == 102, 300));
+		Assert.Equal(1, Play.BreakNum);
+		TapWhenShown("Exa_Entry_Root(Clone)/Camera/Anchor/ItemGetWindow/gobjNextBtn");
+		Assert.True(EngineLoop.RunUntil(() => Text("Exa_Entry(Clone)/monster_name") == "鉄の巨人 Lv12", 300));
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle" && GameResData.enemy[0].hp == 2000, 600));
+
+		FightUntilExaWait(quest);
+		int ep = Play.Ep;
+		float hp = GameResData.enemy[0].hp;
+		Assert.True(hp > 0);
+		TapContinueWindow("gobjBtnRetry");
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle", 600));
+		Assert.Equal(ep - 30, Play.Ep);
+		Assert.Equal(hp, GameResData.enemy[0].hp);
+
+		FightUntilExaWait(quest);
+		TapContinueWindow("gobjBtnEnd");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Exa_Success", 600));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/qcIw/textItemName") != null && Text("Exa_Success/qcIw/textItemName") != "", 60));
+		Assert.Equal("ヒュージプレートの欠片2枚", Text("Exa_Success/qcIw/textItemName"));
+		TapWhenShown("Exa_Success/qcIw/gobjNextBtn");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/achieveWindow/ScrollGrid/Contents0/title") != null, 120));
+		Assert.Equal("はじめての撃破", Text("Exa_Success/achieveWindow/ScrollGrid/Contents0/title"));
+		TapWhenShown("Exa_Success/achieveWindow/NextButton");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	void StartToExaEntry()
 	{
 		StartToQuestMap();
