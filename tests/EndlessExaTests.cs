@@ -149,6 +149,41 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// The block fought in the quest: each won battle but the last offers the next floor on the floor map (the second
+	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu.
+	[Fact]
+	public void TheTowersBlockIsFoughtFloorByFloorToTheEndScreenAndBackToTheMenu()
+	{
+		StartEndlessBlock();
+		QuestMain quest = null;
+		Assert.True(EngineLoop.RunUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null, 600));
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		for (int floor = 1; floor <= 3; floor++)
+		{
+			for (int turn = 0; turn < 100 && State(quest) != "endlessWait" && State(quest) != "end"; turn++)
+			{
+				if (State(quest) == "puzzle") puzzle.DebugPictClear();
+				EngineLoop.RunFrames(30);
+			}
+			if (floor == 3) break;
+			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 300));
+			if (floor == 2) Assert.Contains(Menu_Endless.achieveList, a => a.title == "2階到達");
+			EngineLoop.RunFrames(2);
+			Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/epNum"));
+			Assert.True(EngineLoop.Tap("Endless_NextBattle(Clone)/goEnterBtn"));
+			Assert.True(EngineLoop.RunUntil(() => State(quest) == "question" || State(quest) == "puzzle", 600));
+			Assert.Equal(floor, Play.Floor);
+		}
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Endless_End", 600));
+		Assert.Equal(1, Play.Block);
+		Assert.Equal(0, Play.Floor);
+		Assert.Equal(1, Play.MaxBlock[0]);
+		TapWhenShown("Endless_End/achieveWindow/OKButton");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		Assert.False(Menu_PartyScript.IsEndless);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// From the Exa top to the entry with a support item, the start of the battle and the opening that starts
 	// the quest scene loaded under it.
 	[Fact]
