@@ -186,7 +186,7 @@ public class QuestMain : MonoBehaviour
 		}
 		else{
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
-			QuestResData.resumeBattle.IsPlaying = true;
+			QuestResData.resumeBattle.IsPlaying = !GameResData.questData.isExa;	// [EXA]中断データを持たない（SaveResume と同じ）
 		}
 		if( GameResData.enemy == null ){
 			GameResData.enemy = new GameResData.CharaStatus[Define.EnemyMax];

@@ -150,7 +150,7 @@ public class EndlessExaTests : IDisposable
 	}
 
 	// The block fought in the quest: each won battle but the last offers the next floor on the floor map (the second
-	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu.
+	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu and the next block's check point.
 	[Fact]
 	public void TheTowersBlockIsFoughtFloorByFloorToTheEndScreenAndBackToTheMenu()
 	{
@@ -180,7 +180,9 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal(1, Play.MaxBlock[0]);
 		TapWhenShown("Endless_End/achieveWindow/OKButton");
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
-		Assert.False(Menu_PartyScript.IsEndless);
+		EngineLoop.RunFrames(600);
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_CheckPoint(Clone)/goEnterBtn") != null, 300));	// the next block's check point
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -288,6 +290,8 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal("はじめての撃破", Text("Exa_Success/achieveWindow/ScrollGrid/Contents0/title"));
 		TapWhenShown("Exa_Success/achieveWindow/NextButton");
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		EngineLoop.RunFrames(600);
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
