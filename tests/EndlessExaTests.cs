@@ -246,7 +246,8 @@ public class EndlessExaTests : IDisposable
 
 	// The battle fought from the quest map: a break gives eP and the next monster's entry, whose start restarts the
 	// battle; the time limit opens the continue window, whose retry costs eP and fights on, and whose end sends the
-	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the menu.
+	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the Exa top,
+	// whose break reward list holds the monster broken.
 	[Fact]
 	public void AnExaBattleIsFoughtThroughABreakAndItsTimeLimitToTheSuccessScene()
 	{
@@ -290,7 +291,14 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal("はじめての撃破", Text("Exa_Success/achieveWindow/ScrollGrid/Contents0/title"));
 		TapWhenShown("Exa_Success/achieveWindow/NextButton");
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
-		EngineLoop.RunFrames(600);
+
+		// back on the Exa top: the break reward of the monster broken is listed and taken
+		TapWhenShown("Exa_Top(Clone)/BreakRewardButton");
+		const string Row = "Exa_BreakReward(Clone)/ScrollGrid/Contents0";
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Row + "/monsterName") != null, 300));
+		Assert.Equal("[ffd200]大角獣の王 No.121", Text(Row + "/monsterName"));
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.True(EngineLoop.RunUntil(() => Play.Gem == 5, 300));
 		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
 		Assert.Empty(EngineLoop.Errors);
 	}

@@ -24,6 +24,7 @@ public class UIButtonMessage : MonoBehaviour
 	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
+		if (!ReferenceEquals(target, null) && target == null) target = EngineLoop.ButtonReceiver(gameObject, functionName);
 		GameObject go = target != null ? target : gameObject;
 		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}

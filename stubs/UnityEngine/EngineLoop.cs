@@ -839,6 +839,16 @@ namespace UnityEngine
 
 		/// <summary>The button message that a prefab or a scene would give the object: its target is the nearest object at or
 		/// above it whose scripts define the function, else an active object whose scripts define it.</summary>
+		/// <summary>A table button's receiver again, for a prefab's button whose receiver in an earlier scene is gone: the
+		/// nearest ancestor with a script that defines the function, else an active script that does.</summary>
+		public static GameObject ButtonReceiver(GameObject button, string function)
+		{
+			Func<Component, bool> defines = c => c is MonoBehaviour && !c.destroyed && Methods(c.GetType(), function).Length > 0;
+			for (Transform t = button.tr; t != null; t = t.parent)
+				if (t.gameObject.components.Any(defines)) return t.gameObject;
+			return (FindActive(typeof(MonoBehaviour)).Cast<Component>().FirstOrDefault(defines))?.gameObject;
+		}
+
 		static void AddButton(GameObject button, string function)
 		{
 			Type bm = FindType("UIButtonMessage");
