@@ -31,13 +31,12 @@ public class DataStartTests : IDisposable
 			Input.TypeText("Tester");
 			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
 		}
-		// FlowPhase is static: on a second start it is still End from the first until the download scene wakes.
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
-	public void FirstStartCreatesAPlayerDownloadsTheDataAndReachesTheMainMenu()
+	public void AFirstStartCreatesAPlayerAndAReturningPlayerLogsInWithTheSavedDataAndMaster()
 	{
 		StartToMainMenu(false, true);
 
@@ -48,12 +47,6 @@ public class DataStartTests : IDisposable
 		Assert.Equal(3, MasterData.AssetData.Count);
 		Assert.Equal(2, MenuCommon.UserUnit.PossData.Count);
 		Assert.Equal(player.Uuid, SaveLoadUtility.LoadBinary<UserData.Save>(UserData.SaveDataFileName, UserData.SaveDataCryptoKey).Uuid);
-	}
-
-	[Fact]
-	public void AReturningPlayerLogsInChecksForUpdatesAndUsesTheMasterDataItKept()
-	{
-		StartToMainMenu(false, true);
 		server.Calls.Clear();
 
 		StartToMainMenu(true, false);
