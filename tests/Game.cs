@@ -23,7 +23,9 @@ public static class Game
 				if (f.FieldType == typeof(string) && dataPath != null && f.GetValue(null) is string v && v.StartsWith(dataPath))
 					f.SetValue(null, data + v.Substring(dataPath.Length));
 		dataPath = data;
-		// The sound driver's lists and its playing BGM are static; a new process starts without them.
+		// The sound driver's lists and its playing BGM are static; a new process starts without them (nor with the native
+		// driver's banks, which each start registers again: it is released, and made again by SoundDrv's Awake).
+		GameType("SoundDrv")?.GetMethod("FinalizePlugin", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
 		foreach (FieldInfo f in GameType("SoundDrv")?.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static) ?? new FieldInfo[0])
 			if (f.Name == "bgmList" || f.Name == "seList" || f.Name == "playBgmId" || f.Name == "mPlaySoundId")
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
