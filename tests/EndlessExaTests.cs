@@ -303,6 +303,29 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// A board whose column has the hint 0 starts with that column crossed out: painting the other cells completes it.
+	[Fact]
+	public void ABoardWithACrossedOutColumnIsCompleteOncePainted()
+	{
+		StartToExaEntry();
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_OP/gobjTapStartMsg") != null, 900));
+		QuestMain quest = UnityEngine.Object.FindObjectOfType<QuestMain>();
+		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
+		Assert.True(EngineLoop.RunUntil(() => quest.enabled && State(quest) == "puzzle", 600));
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		puzzle.DebugPictClear();
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "battle", 10));
+		quest.SetLoadQuestion("Pict_Exa_Shinan_02");	// its 5th column is empty
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle", 1800));
+		PaintController paint = quest.GetComponent<PaintController>();
+		Assert.All(Enumerable.Range(0, 5), y => Assert.Equal(Analize.eAnalizeState.Batu, paint.GetState(4, y)));
+		puzzle.DebugPictClear();
+		Assert.True(puzzle.IsComplate());
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "battle", 10));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	void StartToExaEntry()
 	{
 		StartToQuestMap();
