@@ -111,6 +111,8 @@ public class QuestMain : MonoBehaviour
 				battle.CheckBossEffect();
 				if( !battle.IsBossEffect() ) battle.CheckBgmChange();
 				battle.SetBattleStartSkill();
+				// [EXA]制限時間を動かす（開始スキルがあるときはその後で BattleMain が動かす）
+				if( GameResData.questData.isExa && !battle.IsPlaySing() ) ExaTimer.TimerActive( true );
 				gobjEnemyController.GetComponent<EnemyController>().SetScene( false );
 				SaveResume();
 				mState = eState.question;
@@ -194,7 +196,7 @@ public class QuestMain : MonoBehaviour
 		}
 		else{
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
-			QuestResData.resumeBattle.IsPlaying = true;
+			QuestResData.resumeBattle.IsPlaying = !GameResData.questData.isExa;	// [EXA]中断データを持たない（SaveResume と同じ）
 		}
 		if( GameResData.enemy == null ){
 			GameResData.enemy = new GameResData.CharaStatus[Define.EnemyMax];
@@ -535,8 +537,10 @@ public class QuestMain : MonoBehaviour
 	public void ExaRestart()
 	{
 		mIsEndFast = false;
+		MainMenuScript.SetExaMonster();		// 今のマッチから（リトライなら結果を送った後の残りHPで）
 		if( ExaTimer.thisObj != null ) ExaTimer.thisObj.GetComponent<ExaTimer>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
+		if( !gobjBattleMain.GetComponent<BattleMain>().IsPlaySing() ) ExaTimer.TimerActive( true );
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( gobjBattleMain.GetComponent<BattleController>().GetNowBattleId() );
 		mState = eState.question;
 	}

@@ -149,6 +149,43 @@ public class EndlessExaTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// The block fought in the quest: each won battle but the last offers the next floor on the floor map (the second
+	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu and the next block's check point.
+	[Fact]
+	public void TheTowersBlockIsFoughtFloorByFloorToTheEndScreenAndBackToTheMenu()
+	{
+		StartEndlessBlock();
+		QuestMain quest = null;
+		Assert.True(EngineLoop.RunUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null, 600));
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		for (int floor = 1; floor <= 3; floor++)
+		{
+			for (int turn = 0; turn < 100 && State(quest) != "endlessWait" && State(quest) != "end"; turn++)
+			{
+				if (State(quest) == "puzzle") puzzle.DebugPictClear();
+				EngineLoop.RunFrames(30);
+			}
+			if (floor == 3) break;
+			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 300));
+			if (floor == 2) Assert.Contains(Menu_Endless.achieveList, a => a.title == "2階到達");
+			EngineLoop.RunFrames(2);
+			Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/epNum"));
+			Assert.True(EngineLoop.Tap("Endless_NextBattle(Clone)/goEnterBtn"));
+			Assert.True(EngineLoop.RunUntil(() => State(quest) == "question" || State(quest) == "puzzle", 600));
+			Assert.Equal(floor, Play.Floor);
+		}
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Endless_End", 600));
+		Assert.Equal(1, Play.Block);
+		Assert.Equal(0, Play.Floor);
+		Assert.Equal(1, Play.MaxBlock[0]);
+		TapWhenShown("Endless_End/achieveWindow/OKButton");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+		EngineLoop.RunFrames(600);
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_CheckPoint(Clone)/goEnterBtn") != null, 300));	// the next block's check point
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// From the Exa top to the entry with a support item, the start of the battle and the opening that starts
 	// the quest scene loaded under it.
 	[Fact]
@@ -179,6 +216,90 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
 		Assert.True(EngineLoop.RunUntil(() => quest.enabled, 300));
 		Assert.Equal("1500", Text("Exa_OP/Monster/textNowHp"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	static string State(QuestMain quest)
+	{
+		return quest.GetType().GetField("mState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(quest).ToString();
+	}
+
+	// Solves each puzzle of the battle until the quest waits on the Exa result (a break or the time limit).
+	static void FightUntilExaWait(QuestMain quest)
+	{
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		for (int turn = 0; turn < 400 && State(quest) != "exaWait"; turn++)
+		{
+			if (State(quest) == "puzzle") puzzle.DebugPictClear();
+			EngineLoop.RunFrames(30);
+		}
+		Assert.Equal("exaWait", State(quest));
+	}
+
+	// The continue window's buttons open after the time-up effect.
+	static void TapContinueWindow(string button)
+	{
+		string path = "ExaContinueWindow/" + button;
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<UIButton>().isEnabled, 300));
+		Assert.True(EngineLoop.Tap(path));
+	}
+
+	// The battle fought from the quest map: a break gives eP and the next monster's entry, whose start restarts the
+	// battle; the time limit opens the continue window, whose retry costs eP and fights on, and whose end sends the
+	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the Exa top,
+	// whose break reward list holds the monster broken.
+	[Fact]
+	public void AnExaBattleIsFoughtThroughABreakAndItsTimeLimitToTheSuccessScene()
+	{
+		StartToExaEntry();
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));	// gravide 2: a quarter of the HP
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_OP/gobjTapStartMsg") != null, 900));
+		QuestMain quest = UnityEngine.Object.FindObjectOfType<QuestMain>();
+		Assert.True(EngineLoop.Tap("Exa_OP/TouchPanel"));
+		Assert.True(EngineLoop.RunUntil(() => quest.enabled && State(quest) == "puzzle", 600));
+		Assert.Equal(750, GameResData.enemy[0].hp);
+
+		FightUntilExaWait(quest);
+		Assert.Equal(0, GameResData.enemy[0].hp);
+		Assert.True(EngineLoop.RunUntil(() => JalvodexUtility.getResultStat() == 102, 300));
+		Assert.Equal(1, Play.BreakNum);
+		TapWhenShown("Exa_Entry_Root(Clone)/Camera/Anchor/ItemGetWindow/gobjNextBtn");
+		Assert.True(EngineLoop.RunUntil(() => Text("Exa_Entry(Clone)/monster_name") == "鉄の巨人 Lv12", 300));
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle" && GameResData.enemy[0].hp == 2000, 600));
+
+		FightUntilExaWait(quest);
+		int ep = Play.Ep;
+		float hp = GameResData.enemy[0].hp;
+		Assert.True(hp > 0);
+		TapContinueWindow("gobjBtnRetry");
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle", 600));
+		Assert.Equal(ep - 30, Play.Ep);
+		Assert.Equal(hp, GameResData.enemy[0].hp);
+
+		FightUntilExaWait(quest);
+		TapContinueWindow("gobjBtnEnd");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Exa_Success", 600));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/qcIw/textItemName") != null && Text("Exa_Success/qcIw/textItemName") != "", 60));
+		Assert.Equal("ヒュージプレートの欠片2枚", Text("Exa_Success/qcIw/textItemName"));
+		TapWhenShown("Exa_Success/qcIw/gobjNextBtn");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/achieveWindow/ScrollGrid/Contents0/title") != null, 120));
+		Assert.Equal("はじめての撃破", Text("Exa_Success/achieveWindow/ScrollGrid/Contents0/title"));
+		TapWhenShown("Exa_Success/achieveWindow/NextButton");
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
+
+		// back on the Exa top: the break reward of the monster broken is listed and taken
+		TapWhenShown("Exa_Top(Clone)/BreakRewardButton");
+		const string Row = "Exa_BreakReward(Clone)/ScrollGrid/Contents0";
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Row + "/monsterName") != null, 300));
+		Assert.Equal("[ffd200]大角獣の王 No.121", Text(Row + "/monsterName"));
+		Assert.True(EngineLoop.Tap(Row));
+		Assert.True(EngineLoop.RunUntil(() => Play.Gem == 5, 300));
+		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
