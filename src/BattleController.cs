@@ -130,8 +130,10 @@ public class BattleController : MonoBehaviour
 	public bool IsBossBattle()
 	{
 		if( GameResData.questData.isChocoboDungeon ) return GameResData.chocoboData != null && GameResData.chocoboData.isBoss;
-		if( GameResData.questBattleData == null || GameResData.questBattleData.Length <= mBattleId ) return false;
-		return GameResData.questBattleData[mBattleId].kind == 1;
+		// 勝ったバトルの後（ドロップ表示の終わり）は、次のバトルがボスか
+		int battleId = mIsBattleEnd ? mBattleId + 1 : mBattleId;
+		if( GameResData.questBattleData == null || GameResData.questBattleData.Length <= battleId ) return false;
+		return GameResData.questBattleData[battleId].kind == 1;
 	}
 
 	//------------------------------------------------------------------------

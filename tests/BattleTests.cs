@@ -337,6 +337,9 @@ public class BattleTests : IDisposable
 		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
 		{
 			HpController.SetHp(1);
+			// the enemies healed, so that the party's attacks (their criticals are random) do not end the battle first
+			for (int i = 0; i < 6; i++)
+				if (GameResData.enemy[i] != null && GameResData.enemy[i].hp > 0) GameResData.enemy[i].hp = GameResData.enemy[i].maxHp;
 			PlayTurn(main);
 		}
 		Assert.Equal("continueWait", State(main));

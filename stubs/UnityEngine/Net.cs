@@ -65,7 +65,7 @@ namespace UnityEngine
 		static readonly List<WWW> pending = new List<WWW>();
 		readonly Task<HttpResponseMessage> task;
 		readonly Stopwatch clock = Stopwatch.StartNew();
-		bool finished;
+		bool finished, settled;
 		byte[] body;
 		string failure;
 		int cacheVersion = -1;
@@ -120,13 +120,15 @@ namespace UnityEngine
 			{
 				long left = WaitBudget - w.clock.ElapsedMilliseconds;
 				if (left > 0) try { w.task.Wait(TimeSpan.FromMilliseconds(left)); } catch (AggregateException) { }
-				if (w.task.IsCompleted || left <= 0) lock (pending) pending.Remove(w);
+				if (w.task.IsCompleted || left <= 0) { w.settled = true; lock (pending) pending.Remove(w); }
 			}
 		}
 
+		// A reply is seen from the frame after the one that waited for it, however soon it came: the frames a
+		// request takes do not hang on how fast the machine is.
 		void Finish()
 		{
-			if (finished || task == null || !task.IsCompleted) return;
+			if (finished || task == null || !settled || !task.IsCompleted) return;
 			finished = true;
 			if (task.IsFaulted || task.IsCanceled) { failure = task.Exception?.GetBaseException().Message ?? "Request cancelled"; return; }
 			HttpResponseMessage res = task.Result;

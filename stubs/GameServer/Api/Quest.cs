@@ -7,6 +7,7 @@ using System.Text.Json.Nodes;
 
 public partial class GameServer
 {
+	readonly Random dropRandom = new Random(11);	// the drops' rolls, the same for each server started
 	/// <summary>The quest a player is in: group, level and the battle ids of its route.</summary>
 	public class QuestPlay
 	{
@@ -85,7 +86,7 @@ public partial class GameServer
 		int[] battles = QuestBattles(group, lv);
 		Quests[req.Player.Uuid] = new QuestPlay { Group = group, Lv = lv, Special = special, Battles = battles };
 
-		Random rnd = new Random();
+		Random rnd = dropRandom;
 		JsonArray drops = new JsonArray();
 		JsonArray gil = new JsonArray();
 		JsonArray ele = new JsonArray();
