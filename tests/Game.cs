@@ -57,6 +57,9 @@ public static class Game
 			GameType("MasterData")?.GetField(battleMaster)?.SetValue(null, null);
 		GameType("Menu_QuestScript")?.GetProperty("SelectMapID")?.SetValue(null, 0);
 		GameType("Menu_QuestScript")?.GetProperty("SelectQuestID")?.SetValue(null, 0);
+		// A mansion quest's fixed party is static as well (its flag stays set after the quest's menu).
+		GameType("Menu_PartyScript")?.GetField("UseFixParty")?.SetValue(null, false);
+		GameType("Menu_PartyScript")?.GetMethod("InitFixParty")?.Invoke(null, null);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
