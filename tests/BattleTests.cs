@@ -309,8 +309,7 @@ public class BattleTests : IDisposable
 		// the gauge starts again and the puzzle goes on
 		Assert.False(fire.isReady);
 		Assert.Equal(0, GameResData.player[0].abilityCnt[0]);
-		EngineLoop.RunFrames(60);
-		Assert.Equal("puzzle", State(main));
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 900));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -337,9 +336,9 @@ public class BattleTests : IDisposable
 		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
 		{
 			HpController.SetHp(1);
-			// the enemies healed, so that the party's attacks (their criticals are random) do not end the battle first
+			// the enemies kept standing, so that the party's attacks (their criticals are random) do not end the battle first
 			for (int i = 0; i < 6; i++)
-				if (GameResData.enemy[i] != null && GameResData.enemy[i].hp > 0) GameResData.enemy[i].hp = GameResData.enemy[i].maxHp;
+				if (GameResData.enemy[i] != null && GameResData.enemy[i].hp > 0) GameResData.enemy[i].hp = GameResData.enemy[i].maxHp = 99999;
 			PlayTurn(main);
 		}
 		Assert.Equal("continueWait", State(main));

@@ -47,7 +47,7 @@ public partial class GameServer
 	public string Url { get; private set; }
 	public readonly object Lock = new object();
 	public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();	// by UUID
-	public readonly List<string> Calls = new List<string>();									// the API paths called, in order
+	public readonly System.Collections.Concurrent.ConcurrentQueue<string> Calls = new System.Collections.Concurrent.ConcurrentQueue<string>();	// the API paths called, in order (added on the server's threads)
 
 	readonly Dictionary<string, MethodInfo> handlers = new Dictionary<string, MethodInfo>();
 	readonly Dictionary<string, ApiAttribute> options = new Dictionary<string, ApiAttribute>();
@@ -186,7 +186,7 @@ public partial class GameServer
 	public byte[] Answer(string path, Dictionary<string, string> form, out int status)
 	{
 		status = 200;
-		lock (Lock) Calls.Add(path);
+		Calls.Enqueue(path);
 		if (path.StartsWith(new Uri(DefineURL.AssetBundleURL).AbsolutePath))
 		{
 			// An asset bundle: no art is shipped, any bytes stand for it; one whose text assets are shipped
