@@ -313,7 +313,8 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// quest 2 (three battles) from the main menu; its party does not dodge, so that each enemy turn lands
+	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
+	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
 	{
 		Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = 2;
@@ -323,9 +324,13 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600));
 		for (int i = 0; i < 5; i++)
 		{
-			GameResData.player[i].isNotavoid = true;
-			GameObject chara = BattleCommon.GetPlayerObject(i);
-			if (chara != null) chara.GetComponent<BattleCharaCommon>().GetStatus().isNotavoid = true;
+			foreach (GameResData.CharaStatus status in new[] { GameResData.player[i], BattleCommon.GetPlayerObject(i)?.GetComponent<BattleCharaCommon>().GetStatus() })
+			{
+				if (status == null) continue;
+				status.isNotavoid = true;
+				status.strength = status.baseStr = status.intelligence = status.baseInt = 1;
+				status.critical = 0;
+			}
 		}
 		return main;
 	}
@@ -336,9 +341,6 @@ public class BattleTests : IDisposable
 		for (int turn = 0; turn < 5 && State(main) == "puzzle"; turn++)
 		{
 			HpController.SetHp(1);
-			// the enemies kept standing, so that the party's attacks (their criticals are random) do not end the battle first
-			for (int i = 0; i < 6; i++)
-				if (GameResData.enemy[i] != null && GameResData.enemy[i].hp > 0) GameResData.enemy[i].hp = GameResData.enemy[i].maxHp = 99999;
 			PlayTurn(main);
 		}
 		Assert.Equal("continueWait", State(main));
