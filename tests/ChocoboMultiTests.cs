@@ -102,14 +102,7 @@ public class ChocoboMultiTests : IDisposable
 
 	GameServer.Player StartToQuestMap()
 	{
-		Game.Start();
-		Assert.True(EngineLoop.Tap(null));
-		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-		Input.TypeText("Tester");
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		Game.StartAsNewPlayer();
 		CloseInformation();
 		Until(() => Game.QuestRow("はじまりの森") != null, 300);
 		return server.Players.Values.Single();

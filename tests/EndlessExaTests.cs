@@ -43,14 +43,7 @@ public class EndlessExaTests : IDisposable
 	void StartToQuestMap()
 	{
 		ResetModes();
-		Game.Start();
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-		Input.TypeText("Tester");
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		Game.StartAsNewPlayer();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));	// the download scene loads the asset packs

@@ -67,6 +67,20 @@ public static class Game
 		EngineLoop.RunFrames(1);
 	}
 
+	/// <summary>A first start as a new player: the logo, the title's start and the name "Tester" entered; the
+	/// download scene goes on from there.</summary>
+	public static void StartAsNewPlayer()
+	{
+		Start();
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+		Input.TypeText("Tester");
+		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+	}
+
 	static Type GameType(string name) { return Type.GetType(name + ", Game"); }
 
 	/// <summary>The path of the quest map's row (an area or a quest) that shows this place, null while none does.</summary>

@@ -30,14 +30,7 @@ public class MenusSocialTests : IDisposable
 
 	static void ToMainMenu()
 	{
-		Game.Start();
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-		Input.TypeText("Tester");
-		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+		Game.StartAsNewPlayer();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 	}
 
