@@ -84,6 +84,9 @@ public class ChocoboLvUp : MonoBehaviour {
 
 	}
 	public void EndUpdate() {
+		//最後のレベルアップ後の経験値も引き継ぐ（小数の誤差は丸める）
+		GameResData.chocoboData.baseExp[mId] += Mathf.RoundToInt(mAddExp);
+		SetNextData();
 	}
 
 	private void UpdateGauge() {

@@ -256,6 +256,9 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
 		Assert.Equal("3", Label(UI + "party/memberItem0/MemoriaLv"));
 		Assert.Equal("3", Label(UI + "party/memberItem4/MemoriaLv"));
+		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));		// the status: 40 experience, 20 to level 4 (60)
+		Assert.Equal("20", Label(UI + "memoriaStatus/restExpLabel"));
+		Assert.True(EngineLoop.Tap(UI + "closeButton"));
 		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
 		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
 		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
@@ -356,10 +359,9 @@ public class ChocoboMultiTests : IDisposable
 	[Fact]
 	public void AGilQuestIsOpenedForItsGilFromRankThirtyAndThenStartedLikeAQuest()
 	{
-		GameServer.Player player = StartToQuestMap();
-		player.Data["core"]["rank"] = 30;
-		player.Data["point"]["gil"] = 5000;
-		ComeBackToQuestMap();
+		server.NewRank = 30;
+		server.NewGil = 5000;
+		GameServer.Player player = StartToQuestMap();		// the first start's login shows the gil tab too
 		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
 		Assert.Equal("黄金の洞窟", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/Place"));
 		Assert.Equal("3000", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/GilNum"));
