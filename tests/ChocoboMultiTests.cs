@@ -215,7 +215,7 @@ public class ChocoboMultiTests : IDisposable
 	const string UI = "ChocoboMap(Clone)/UI/";
 
 	[Fact]
-	public void AMonsterBesideTheChocoboIsFoughtToItsEndThePartyLevelsUpAndAnItemFromTheBoxIsUsedOnTheMap()
+	public void AMonsterBesideTheChocoboIsFoughtThePartyLevelsUpAnItemIsUsedAndFloorOnePassedIsAMissionOnTheResult()
 	{
 		GameServer.Player player = StartToQuestMap();
 		QuestMain main;
@@ -269,13 +269,26 @@ public class ChocoboMultiTests : IDisposable
 		Walk(map, 8, 1);							// the walk takes the balloons away
 		Assert.False(Shown(Pop));
 
-		// out by the exit: the result shows the levels, and the menu opens (not the interrupted quest's title)
-		Walk(map, 8, 3, 8, 5, 6, 5, 4, 5);
-		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		// down the stairway (10,5), where the monster stood, to floor 2, and out by its exit (1,3)
+		Walk(map, 10, 1, 10, 3);
+		Assert.True(EngineLoop.Tap(Grid + "Chip10_5"));
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the stairway's question");
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => run.Floor == 2 && map.miniMap.ulFloorNum.text == "2" && map.choFade.GetStat == ChocoboFade.FadeStat.in_end && State(main) == "chocoboMap", 1200, "floor 2");
+		EngineLoop.RunFrames(2);
+		Assert.True(EngineLoop.Tap(Grid + "Chip1_3"));
 		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
 		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+
+		// the result: the floor, the levels, then the mission cleared (floor 1 passed), and the menu opens (not the
+		// interrupted quest's title)
 		Until(() => EngineLoop.ActiveSceneName == "ChocoboResult" && server.Calls.Any(c => c.EndsWith("chocobo/dungeon/clear")) && !API_Access.AccessSemaphore, 900, "the result");
+		Assert.Equal("2F 到達", Label("ChocoboResult/floorLabel"));
+		Assert.Equal("LV 3", Label("ChocoboResult/memberStatus/ListParent/memberTemplate(Clone)/lvLabel"));
 		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap("ChocoboResult"));
+		Assert.Equal("1層を突破する", Label("ChocoboResult/missionWindow/listParent/itemTemplate(Clone)/titleLabel"));
+		Assert.Equal(new[] { 1 }, run.ClearMission);
 		Assert.True(EngineLoop.Tap("ChocoboResult"));
 		Until(() => EngineLoop.ActiveSceneName == "MainMenu" && Shown("Main Menu/Menu_Quest/chocoboPlate"), 900, "the menu, back on the special quests");
 		Assert.Empty(EngineLoop.Errors);
