@@ -529,9 +529,16 @@ public static class Scenes
 			"UI/cancelButton>pushCancelButton", "UI/overlayBackMask>selectOverlayBackMask",
 			"UI/itemDetail/YesButton>itemDetailYes", "UI/itemDetail/NoButton>itemDetailNo",
 			"UI/itemBox=ItemBoxTop", "UI/itemBox/itemTemplate=ItemBoxItemTemplate", "UI/itemBox/itemTemplate>selectItem",
+			"UI/itemBox/itemTemplate#listParentPickup=UI/itemBox/listParentPickup",
 			"UI/itemShortcut=ChocoboItemShortcut", "UI/itemShortcut/itemTemplate=ShortcutItemTemplate", "UI/itemShortcut/itemTemplate>selectItem",
 			"UI/party=ChocoboParty", "UI/party/memberItem0=ChocoboPartyItem", "UI/party/memberItem0>selectItem", "OverFusionIcon[5]", "Slot[5]",
 			"UI/memoriaStatus=ChocoboMemoriaStatus", "UI/memoriaStatus/slotSetting0=SlotSet", "UI/memoriaStatus/slotSetting0>selectSlot",
+			// each slot shows its own item's name
+			"UI/memoriaStatus/slotSetting1=SlotSet", "UI/memoriaStatus/slotSetting2=SlotSet", "UI/memoriaStatus/slotSetting3=SlotSet", "UI/memoriaStatus/slotSetting4=SlotSet",
+			"UI/memoriaStatus/slotSetting1@SlotSet.slotIndex=1", "UI/memoriaStatus/slotSetting2@SlotSet.slotIndex=2", "UI/memoriaStatus/slotSetting3@SlotSet.slotIndex=3", "UI/memoriaStatus/slotSetting4@SlotSet.slotIndex=4",
+			"UI/memoriaStatus/slotSetting0#itemName=UI/memoriaStatus/slotSetting0/itemName", "UI/memoriaStatus/slotSetting1#itemName=UI/memoriaStatus/slotSetting1/itemName",
+			"UI/memoriaStatus/slotSetting2#itemName=UI/memoriaStatus/slotSetting2/itemName", "UI/memoriaStatus/slotSetting3#itemName=UI/memoriaStatus/slotSetting3/itemName",
+			"UI/memoriaStatus/slotSetting4#itemName=UI/memoriaStatus/slotSetting4/itemName",
 			"UI/option=ChocoboOption", "UI/option/BgmButton>selectBGM", "UI/option/SeButton>selectSE", "UI/option/SuspendButton>selectSuspend" } },
 		// the room's member list: one template panel (a party: four memoria, five support slots), copied for each member
 		{ "Prefab/Multi_Matching", new[] { "=MultiPlayMenu.Menu_MultiMatching,PhotonView", "PTListOrgObj=MultiPlayMenu.Menu_MultiPartyData",

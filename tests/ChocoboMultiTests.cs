@@ -215,7 +215,7 @@ public class ChocoboMultiTests : IDisposable
 	const string UI = "ChocoboMap(Clone)/UI/";
 
 	[Fact]
-	public void AMonsterBesideTheChocoboIsFoughtThePartyLevelsUpAnItemIsUsedAndFloorOnePassedIsAMissionOnTheResult()
+	public void AMonsterBesideTheChocoboIsFoughtThePartyLevelsUpUsesAnItemTakesASwordAndFloorOnePassedIsAMissionOnTheResult()
 	{
 		GameServer.Player player = StartToQuestMap();
 		QuestMain main;
@@ -276,6 +276,21 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
 		Until(() => run.Floor == 2 && map.miniMap.ulFloorNum.text == "2" && map.choFade.GetStat == ChocoboFade.FadeStat.in_end && State(main) == "chocoboMap", 1200, "floor 2");
 		EngineLoop.RunFrames(2);
+
+		// the treasure beside the start holds a sword: the first member takes it in its weapon slot (the status's slot,
+		// then the sword the box marks)
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_1"));
+		Until(() => run.Bag.Any(b => (int)b["type"] == (int)Define.eItemType.weapon) && !API_Access.AccessSemaphore && !map.isChocoboMove, 600, "the sword in the bag");
+		EngineLoop.RunFrames(60);
+		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
+		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));
+		Assert.True(EngineLoop.Tap(UI + "memoriaStatus/slotSetting0"));
+		Assert.True(EngineLoop.Tap(UI + "itemBox/listParentPickup/itemTemplate(Clone)(Clone)"));
+		Until(() => ChocoboUI.Instance.memoriaStatus.slotSetting[0].itemName.getLabel.text == "鉄の大剣", 300, "the sword in the slot");
+		Assert.Equal(run.Bag.Single(b => (int)b["type"] == (int)Define.eItemType.weapon)["id"].ToString(), run.Equip[0, 0]);
+		Assert.True(EngineLoop.Tap(UI + "closeButton"));
+		Assert.True(EngineLoop.Tap(UI + "backButton"));
+		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.Tap(Grid + "Chip1_3"));
 		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
 		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
