@@ -532,6 +532,7 @@ public static class Scenes
 			"UI/itemBox/itemTemplate#listParentPickup=UI/itemBox/listParentPickup",
 			"UI/itemShortcut=ChocoboItemShortcut", "UI/itemShortcut/itemTemplate=ShortcutItemTemplate", "UI/itemShortcut/itemTemplate>selectItem",
 			"UI/party=ChocoboParty", "UI/party/memberItem0=ChocoboPartyItem", "UI/party/memberItem0>selectItem", "OverFusionIcon[5]", "Slot[5]",
+			"UI/party/memberItem0/Slot0=ItemIcon", "UI/party/memberItem0/Slot0/itemName=UILabel",		// the members' item icons' own name label
 			"UI/memoriaStatus=ChocoboMemoriaStatus", "UI/memoriaStatus/slotSetting0=SlotSet", "UI/memoriaStatus/slotSetting0>selectSlot",
 			// each slot shows its own item's name
 			"UI/memoriaStatus/slotSetting1=SlotSet", "UI/memoriaStatus/slotSetting2=SlotSet", "UI/memoriaStatus/slotSetting3=SlotSet", "UI/memoriaStatus/slotSetting4=SlotSet",

@@ -286,7 +286,7 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));
 		Assert.True(EngineLoop.Tap(UI + "memoriaStatus/slotSetting0"));
 		Assert.True(EngineLoop.Tap(UI + "itemBox/listParentPickup/itemTemplate(Clone)(Clone)"));
-		Until(() => ChocoboUI.Instance.memoriaStatus.slotSetting[0].itemName.getLabel.text == "鉄の大剣", 300, "the sword in the slot");
+		Until(() => EngineLoop.Show(UI + "memoriaStatus/slotSetting0").Contains("itemName @0,0 \"鉄の大剣\""), 300, "the sword in the slot");
 		Assert.Equal(run.Bag.Single(b => (int)b["type"] == (int)Define.eItemType.weapon)["id"].ToString(), run.Equip[0, 0]);
 		Assert.True(EngineLoop.Tap(UI + "closeButton"));
 		Assert.True(EngineLoop.Tap(UI + "backButton"));
