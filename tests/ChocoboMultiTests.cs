@@ -215,7 +215,7 @@ public class ChocoboMultiTests : IDisposable
 	const string UI = "ChocoboMap(Clone)/UI/";
 
 	[Fact]
-	public void AMonsterBesideTheChocoboIsFoughtToItsEndThePartyLevelsUpAndAnItemFromTheBoxIsUsedOnTheMap()
+	public void AMonsterBesideTheChocoboIsFoughtThePartyLevelsUpUsesAnItemTakesASwordAndFloorOnePassedIsAMissionOnTheResult()
 	{
 		GameServer.Player player = StartToQuestMap();
 		QuestMain main;
@@ -256,6 +256,9 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
 		Assert.Equal("3", Label(UI + "party/memberItem0/MemoriaLv"));
 		Assert.Equal("3", Label(UI + "party/memberItem4/MemoriaLv"));
+		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));		// the status: 40 experience, 20 to level 4 (60)
+		Assert.Equal("20", Label(UI + "memoriaStatus/restExpLabel"));
+		Assert.True(EngineLoop.Tap(UI + "closeButton"));
 		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
 		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
 		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
@@ -266,13 +269,41 @@ public class ChocoboMultiTests : IDisposable
 		Walk(map, 8, 1);							// the walk takes the balloons away
 		Assert.False(Shown(Pop));
 
-		// out by the exit: the result shows the levels, and the menu opens (not the interrupted quest's title)
-		Walk(map, 8, 3, 8, 5, 6, 5, 4, 5);
-		Assert.True(EngineLoop.Tap(Grid + "Chip3_5"));
+		// down the stairway (10,5), where the monster stood, to floor 2, and out by its exit (1,3)
+		Walk(map, 10, 1, 10, 3);
+		Assert.True(EngineLoop.Tap(Grid + "Chip10_5"));
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the stairway's question");
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => run.Floor == 2 && map.miniMap.ulFloorNum.text == "2" && map.choFade.GetStat == ChocoboFade.FadeStat.in_end && State(main) == "chocoboMap", 1200, "floor 2");
+		EngineLoop.RunFrames(2);
+
+		// the treasure beside the start holds a sword: the first member takes it in its weapon slot (the status's slot,
+		// then the sword the box marks)
+		Assert.True(EngineLoop.Tap(Grid + "Chip3_1"));
+		Until(() => run.Bag.Any(b => (int)b["type"] == (int)Define.eItemType.weapon) && !API_Access.AccessSemaphore && !map.isChocoboMove, 600, "the sword in the bag");
+		EngineLoop.RunFrames(60);
+		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
+		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));
+		Assert.True(EngineLoop.Tap(UI + "memoriaStatus/slotSetting0"));
+		Assert.True(EngineLoop.Tap(UI + "itemBox/listParentPickup/itemTemplate(Clone)(Clone)"));
+		Until(() => EngineLoop.Show(UI + "memoriaStatus/slotSetting0").Contains("itemName @0,0 \"鉄の大剣\""), 300, "the sword in the slot");
+		Assert.Equal(run.Bag.Single(b => (int)b["type"] == (int)Define.eItemType.weapon)["id"].ToString(), run.Equip[0, 0]);
+		Assert.True(EngineLoop.Tap(UI + "closeButton"));
+		Assert.True(EngineLoop.Tap(UI + "backButton"));
+		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap(Grid + "Chip1_3"));
 		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_YESNO"), 600, "the exit's question");
 		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+
+		// the result: the floor, the levels, then the mission cleared (floor 1 passed), and the menu opens (not the
+		// interrupted quest's title)
 		Until(() => EngineLoop.ActiveSceneName == "ChocoboResult" && server.Calls.Any(c => c.EndsWith("chocobo/dungeon/clear")) && !API_Access.AccessSemaphore, 900, "the result");
+		Assert.Equal("2F 到達", Label("ChocoboResult/floorLabel"));
+		Assert.Equal("LV 3", Label("ChocoboResult/memberStatus/ListParent/memberTemplate(Clone)/lvLabel"));
 		EngineLoop.RunFrames(30);
+		Assert.True(EngineLoop.Tap("ChocoboResult"));
+		Assert.Equal("1層を突破する", Label("ChocoboResult/missionWindow/listParent/itemTemplate(Clone)/titleLabel"));
+		Assert.Equal(new[] { 1 }, run.ClearMission);
 		Assert.True(EngineLoop.Tap("ChocoboResult"));
 		Until(() => EngineLoop.ActiveSceneName == "MainMenu" && Shown("Main Menu/Menu_Quest/chocoboPlate"), 900, "the menu, back on the special quests");
 		Assert.Empty(EngineLoop.Errors);
@@ -356,10 +387,9 @@ public class ChocoboMultiTests : IDisposable
 	[Fact]
 	public void AGilQuestIsOpenedForItsGilFromRankThirtyAndThenStartedLikeAQuest()
 	{
-		GameServer.Player player = StartToQuestMap();
-		player.Data["core"]["rank"] = 30;
-		player.Data["point"]["gil"] = 5000;
-		ComeBackToQuestMap();
+		server.NewRank = 30;
+		server.NewGil = 5000;
+		GameServer.Player player = StartToQuestMap();		// the first start's login shows the gil tab too
 		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
 		Assert.Equal("黄金の洞窟", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/Place"));
 		Assert.Equal("3000", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/GilNum"));
