@@ -55,6 +55,7 @@ public static class Scenes
 			"Header Footer Camera/Anchor/ItemDetailWindow/Detail/Favorite=FavoriteSetting_Item,BoxCollider",
 			"Header Footer Camera/Anchor/ItemDetailWindow/Detail/Favorite>setFavorite",
 			"Header Footer Camera/Anchor/LeaderSetting/SelectButton>pushLeaderSelectButton",
+			"Main Menu/announceObject=EventAnnounce", "Main Menu/announceObject/mask>ClickMask",
 			"Main Menu/QuickMenuObject=QuickMenu", "QuickMenuItem[15]",
 			"Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem0=QuickMenu_Item,BoxCollider",
 			"Main Menu/QuickMenuObject/CharacterSet/QuickMenuItem0>selectMemoria_LevelUp",
@@ -257,7 +258,10 @@ public static class Scenes
 			"Menu_DailyQuest/acceptButton>pushAccept", "Menu_DailyQuest/rewardButton>pushReward" } },
 		{ "Menu_EventRewardWindow", new[] { "Menu_EventRewardWindow=Menu_EventRewardWindow", "Menu_EventRewardWindow/Anchor=UIAnchor",
 			"Menu_EventRewardWindow/AcceptButton>pushAcceptButton", "Menu_EventRewardWindow/AcceptButton2>pushAcceptButton2" } },
-		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor" } },
+		{ "Menu_CollaboReward", new[] { "Menu_CollaboReward=Menu_CollaboRewardScript", "Menu_CollaboReward/Anchor=UIAnchor",
+			"Menu_CollaboReward/overlayWindow=CollaboRewardOverlayWindow", "Menu_CollaboReward/overlayWindow#closeEventObject=Menu_CollaboReward",
+			"Menu_CollaboReward/overlayWindow@CollaboRewardOverlayWindow.closeEventMethod=pushWindowOK",
+			"Menu_CollaboReward/overlayWindow/windowPanel/OKButton>scaleClose" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor", "Menu_DailyBonus/overlayWindow/windowPanel/OKButton>pushWindowOK" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]" } },
 		// the plate's performance shown over the menu after a search (its script is not in the first commit)
@@ -297,7 +301,8 @@ public static class Scenes
 			"Menu_Quest/chocoboPlate>selectMenuItem", "Menu_Quest/dailyQuestPlate=MenuItemUtility,BoxCollider,UIButton",
 			"Menu_Quest/dailyQuestPlate@MenuItemUtility.type=Quest", "Menu_Quest/dailyQuestPlate>selectMenuItem",
 			"Menu_Quest/yakataPlate=MenuItemUtility,BoxCollider,UIButton", "Menu_Quest/yakataPlate@MenuItemUtility.type=Quest",
-			"Menu_Quest/yakataPlate>selectMenuItem", "Menu_Quest/QuestInfoWindow/Tab_Reward/OFF>pushRewardTab",
+			"Menu_Quest/yakataPlate>selectMenuItem", "Menu_Quest/CollaborationItemTemplate=CollaboBanner,UISprite,BoxCollider",
+			"Menu_Quest/CollaborationItemTemplate>selectBanner", "Menu_Quest/QuestInfoWindow/Tab_Reward/OFF>pushRewardTab",
 			"Menu_Quest/QuestInfoWindow/Tab_Story/OFF>pushStoryTab", "Menu_Quest/QuestInfoWindow/Tab_Mission/OFF>pushMissionTab" } },
 		{ "Menu_Party", new[] {
 			"Menu_Party=Menu_PartyScript", "Menu_Party/Anchor=UIAnchor",
@@ -435,6 +440,8 @@ public static class Scenes
 	/// (as in the scene table, with paths from the prefab's root).</summary>
 	public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 	{
+		// the event announcement's bundle (data/social.json "announce"): a child that plays in, then out
+		{ "announce_1", new[] { "Announce=Animation", "Announce@UnityEngine.Animation.animations=In,Out" } },
 		// エンドレス
 		{ "Prefab/Endless_Entrance", new[] { "=Menu_EndlessEntrance", "titlePict=Menu_EndlessTitlePict", "entryBtn>ClickEntry", "eventInfoBtn>ClickEventInfo",
 			"rankingBtn>ClickRanking", "rightBtn>ClickRightBtn", "leftBtn>ClickLeftBtn", "webBtn>ClickWebInfo" } },

@@ -314,6 +314,10 @@ public partial class MainMenuScript : MonoBehaviour
     {
         closeMenuInputMaskAlpha( );
 
+        // イベント告知を取得する(届いたらUpdateで始める)
+        announceChecking = true;
+        announceObject.GetEventAnnounce();
+
         ////---チュートリアルはテキスト表示タイミングを操作している為、フェードは通常処理---////
         ////BGM関連当たり判定が怪しかったので一旦スキップフラグ立ててここだけ通常のフェード入力
         if (!tutorialFadeSkil)

@@ -14,6 +14,13 @@ public partial class MainMenuScript : MonoBehaviour
         if( !exaCheckFlag && !initCheckSkip )
             return;
 
+        // イベント告知の取得が終わったら始める
+        if( announceChecking && !EventAnnounce.announceChecking )
+        {
+            announceChecking = false;
+            announceObject.StartEventAnnounce();
+        }
+
         // 非同期で利用する背景を読み込んでいるか？
         if( isBgLoading )
         {

@@ -43,6 +43,8 @@ public partial class GameServer
 	public bool Verbose;		// prints each call and its return code
 	public int NewRank, NewGil;	// a new player's rank and gil instead of those of its data file (0: as there)
 	public bool LoginBonus;		// gives the daily login bonus (data/social.json "login_bonus")
+	public bool Collaboration;	// holds the collaboration of data/social.json: its banner on the special quests, its reward
+	public bool Announce;		// sends the event announcements (data/social.json "announce")
 
 	public string Url { get; private set; }
 	public readonly object Lock = new object();

@@ -190,7 +190,13 @@ namespace UnityEngine
 		public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
 		public AnimationClip GetClip(string name) { return states.TryGetValue(name, out AnimationState s) ? s.clip : null; }
 		public int GetClipCount() { return states.Count; }
-		public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (AnimationClip c in animations ?? new AnimationClip[0]) if (!states.ContainsKey(c.name)) AddClip(c, c.name);
+			return states.Values.GetEnumerator();
+		}
+		/// <summary>The clips a prefab gives the animation (its list of animations, blank clips), as the prefab table names them.</summary>
+		AnimationClip[] animations;
 	}
 
 	public class Animator : Behaviour

@@ -780,7 +780,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A value that a scene or a prefab would give a script's field or property ("Type.field=Value": a number,
-		/// true/false, an enum name, a text, or x,y,z for a vector, e.g. UnityEngine.Transform.localPosition); the object gets
+		/// true/false, an enum name, a text, x,y,z for a vector, e.g. UnityEngine.Transform.localPosition, or names a,b for
+		/// clips, e.g. UnityEngine.Animation.animations); the object gets
 		/// the script when it lacks it.</summary>
 		static void SetValue(GameObject go, string assignment)
 		{
@@ -808,6 +809,7 @@ namespace UnityEngine
 			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
 			float[] xyz = mt == typeof(Vector3) ? text.Split(',').Select(x => float.Parse(x, inv)).ToArray() : null;
 			object value = text == "null" && !mt.IsValueType ? null	// a reference left empty (None)
+				: mt == typeof(AnimationClip[]) ? text.Split(',').Select(n => new AnimationClip { name = n }).ToArray()	// blank clips by name
 				: xyz != null ? new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f)
 				: mt.IsEnum ? Enum.Parse(mt, text)
 				: mt == typeof(string) ? text

@@ -61,12 +61,12 @@ public partial class GameServer
 		return new Reply().Set("exa_stat", ExaOpen ? 1 : 0).Set("mystic_stat", EndlessOpen ? 1 : 0).Set("chocobo_stat", 1);
 	}
 
-	// The footer's check of the link the app was opened with: it is never opened through a link, so no collaboration
-	// reward comes with it.
+	// The footer's check of the link the app was opened with: it is never opened through a link; a collaboration
+	// reward taken on its page comes with it.
 	[Api("EventParam_checkurl")]
 	Reply EventParamCheckUrl(Request req)
 	{
-		return new Reply();
+		return CollaborationReward(req, new Reply());
 	}
 
 	// The member list's call for the memoria achievements; the client reads nothing from the reply.

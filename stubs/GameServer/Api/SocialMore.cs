@@ -121,12 +121,36 @@ public partial class GameServer
 	{
 		JsonObject c = SocialOf(req.Player).Source["collaboration"].AsObject();
 		if (DataInt(req, "event_id", -1) != (int)c["event_id"]) return new Reply().Set("errorCode", (int)Collaboration_information.CollaboErrorCode.NoEvent);
+		// the reward page (outside the game) hands the reward over: it comes with the next link check
+		if (req.Player.Data["collabo_reward"] == null) req.Player.Data["collabo_reward"] = 1;
 		return new Reply().Set("url", (string)c["reward_url"]).Set("message", (string)c["reward_message"]);
 	}
 
-	// No collaboration banner on the quest map: the list is not sent.
+	// The collaboration's banner on the special quests while it is held (its id and its banner's bundle id).
 	[Api("COLLABORATION_CHECK")]
-	Reply CollaborationCheck(Request req) { return new Reply(); }
+	Reply CollaborationCheck(Request req)
+	{
+		if (!Collaboration) return new Reply();
+		JsonObject c = SocialOf(req.Player).Source["collaboration"].AsObject();
+		return new Reply().Set("collabo_list", new JsonArray(((int)c["event_id"]).ToString()))
+			.Set("asset_list", new JsonArray(((int)c["asset_id"]).ToString()));
+	}
+
+	// The link check after the reward page: the collaboration's rewards, given once ("collabo" of EventParam_checkurl).
+	Reply CollaborationReward(Request req, Reply r)
+	{
+		Player p = req.Player;
+		if (p.Data["collabo_reward"] == null || (int)p.Data["collabo_reward"] != 1) return r;
+		p.Data["collabo_reward"] = 2;
+		JsonArray list = new JsonArray(), items = new JsonArray();
+		foreach (JsonNode w in SocialOf(p).Source["collaboration"]["reward"].AsArray())
+		{
+			Give(p, SocialOf(p), new JsonObject { ["c"] = (int)w["type"], ["i"] = (int)w["id"], ["q"] = (int)w["amount"] }, items);
+			list.Add(new JsonObject { ["item_type"] = (int)w["type"], ["item_id"] = (int)w["id"], ["item_amount"] = (int)w["amount"], ["message"] = (string)w["message"] });
+		}
+		JsonObject num = new JsonObject { ["gil"] = (int)p.Data["point"]["gil"], ["gem"] = (int)p.Data["point"]["gem"] };
+		return r.Set("collabo", new JsonObject { ["reward_list"] = list, ["reward_item"] = items, ["num_data"] = num });
+	}
 
 	// The daily missions the player holds (none are issued unless the player's data has some).
 	[Api("DAILYMISSION_CHECK")]
@@ -195,7 +219,7 @@ public partial class GameServer
 	[Api("EVENT_ANNOUNCE_GET")]
 	Reply EventAnnounceGet(Request req)
 	{
-		return new Reply().Set("returnData", SocialOf(req.Player).Source["announce"].DeepClone());
+		return new Reply().Set("returnData", Announce ? SocialOf(req.Player).Source["announce"].DeepClone() : new JsonArray());
 	}
 
 	// The plate and plate-puzzle notices and the scrip trade notice.
