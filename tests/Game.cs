@@ -43,6 +43,9 @@ public static class Game
 			else if (f.Name == "bodyMenuAsyncOperation" || f.Name == "activeBodySceneObject" || f.Name == "asyncChangeAnimationObject")
 				f.SetValue(null, null);
 		GameType("MenuCommon")?.GetField("DispInitInformation")?.SetValue(null, false);
+		// The quest map's tab (normal, special, gil) is static as well.
+		FieldInfo category = GameType("MenuCommon")?.GetField("nowQuestCategorie");
+		category?.SetValue(null, Enum.ToObject(category.FieldType, 0));
 		// The download scene's phase (a new process starts at the login).
 		GameType("Menu_DownloadingScript")?.GetField("FlowPhase")?.SetValue(null, 0);
 		// The chosen guest (a friend's memoria helping in a quest) is static as well.
@@ -60,6 +63,10 @@ public static class Game
 		// A mansion quest's fixed party is static as well (its flag stays set after the quest's menu).
 		GameType("Menu_PartyScript")?.GetField("UseFixParty")?.SetValue(null, false);
 		GameType("Menu_PartyScript")?.GetMethod("InitFixParty")?.Invoke(null, null);
+		// The collaboration rewards waiting to be shown and the event announcements' state are static as well.
+		GameType("Menu_CollaboRewardScript")?.GetProperty("RewardList")?.SetValue(null, null);
+		foreach (string announce in new[] { "haveAnnounce", "isAnnounce", "announceChecking" })
+			GameType("EventAnnounce")?.GetField(announce)?.SetValue(null, false);
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();

@@ -291,16 +291,60 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// The collaboration's banner on the special quests, its missions, its reward page; the reward comes with the next
+	// footer tap (once).
 	[Fact]
 	public void ACollaborationRewardShowsItsMissionsAndHandsTheRewardPage()
 	{
-		ToBodyMenu(MenuCommon.MenuType.Quest);
-		MainMenuScript.changeBodyMenu("Menu_EventRewardWindow", Menu_EventRewardWindow.MenuEventRewardWindowScriptObject, "checkCollaboration", 1, false, true);
-		Settle();
+		server.Collaboration = true;
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Quest);
+		Tap("Header Footer Camera/Anchor_Top/QuestTab/Special");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Main Menu/Menu_Quest/itemListObject/collabo1") != null, 300));
+		Tap("Main Menu/Menu_Quest/itemListObject/collabo1");
 		Assert.Contains("コラボイベント", EngineLoop.Show());
 		Assert.Contains("ランク5に到達", EngineLoop.Show());
 		Tap("Menu_EventRewardWindow/AcceptButton");
 		Assert.Contains("報酬を受け取ってください", EngineLoop.Show());
+		Tap(Yes);
+		Tap("Window_YESNO/NoButton/Button2");
+
+		int gem = (int)player.Data["point"]["gem"];
+		Tap("FooterButton1");
+		Assert.Contains("Label2 \"「ジェム5個」を獲得!!\"", EngineLoop.Show());
+		Tap("Menu_CollaboReward/overlayWindow/windowPanel/OKButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Main Menu/Menu_Quest") != null, 300));
+		Assert.Equal(gem + 5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(gem + 5, MenuCommon.UserPoint.Gem);
+		// given once
+		Tap("FooterButton1");
+		Assert.Null(GameObject.Find("Main Menu/Menu_CollaboReward"));
+		Assert.Equal(gem + 5, (int)player.Data["point"]["gem"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// An event announcement plays over the menu until tapped, and once: a seen one is not played at the next start.
+	[Fact]
+	public void AnEventAnnouncementPlaysOnceUntilTapped()
+	{
+		const string Clone = "Main Menu/announceObject/parent/announce_1(Clone)";
+		server.Announce = true;
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find(Clone) != null, 300));
+		Assert.True(GameObject.Find("Main Menu/announceObject/mask").activeInHierarchy);
+		EngineLoop.RunFrames(30);
+		Assert.NotNull(GameObject.Find(Clone));
+		Tap("Main Menu/announceObject/mask");
+		Assert.Null(GameObject.Find(Clone));
+		Assert.Null(GameObject.Find("Main Menu/announceObject/mask"));
+
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
+		Settle();
+		Assert.False(EventAnnounce.announceChecking);
+		Assert.Null(GameObject.Find(Clone));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

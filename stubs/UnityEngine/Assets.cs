@@ -196,7 +196,7 @@ namespace UnityEngine
 			return states.Values.GetEnumerator();
 		}
 		/// <summary>The clips a prefab gives the animation (its list of animations, blank clips), as the prefab table names them.</summary>
-		AnimationClip[] animations;
+		AnimationClip[] animations = null;
 	}
 
 	public class Animator : Behaviour
