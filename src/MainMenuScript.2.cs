@@ -314,9 +314,8 @@ public partial class MainMenuScript : MonoBehaviour
     {
         closeMenuInputMaskAlpha( );
 
-        // イベント告知を取得する(届いたらUpdateで始める)
-        announceChecking = true;
-        announceObject.GetEventAnnounce();
+        // イベント告知を取得する(本体の切り替えと通信が済んでからUpdateで)
+        announceGetFlag = true;
 
         ////---チュートリアルはテキスト表示タイミングを操作している為、フェードは通常処理---////
         ////BGM関連当たり判定が怪しかったので一旦スキップフラグ立ててここだけ通常のフェード入力

@@ -14,8 +14,14 @@ public partial class MainMenuScript : MonoBehaviour
         if( !exaCheckFlag && !initCheckSkip )
             return;
 
-        // イベント告知の取得が終わったら始める
-        if( announceChecking && !EventAnnounce.announceChecking )
+        // イベント告知を取得し、届いたら始める
+        if( announceGetFlag && !bodySceneChangeFlag && !API_Access.AccessSemaphore )
+        {
+            announceGetFlag = false;
+            announceChecking = true;
+            announceObject.GetEventAnnounce();
+        }
+        else if( announceChecking && !EventAnnounce.announceChecking )
         {
             announceChecking = false;
             announceObject.StartEventAnnounce();

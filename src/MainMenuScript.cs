@@ -80,6 +80,8 @@ public partial class MainMenuScript : MonoBehaviour
     /// is created.
     /// </summary>
     private bool announceChecking;
+    // イベント告知の取得待ち
+    private bool announceGetFlag;
 	/// <summary>
 	/// Public so it can be assigned in the inspector. It may be null if left unassigned.
 	/// </summary>
