@@ -14,6 +14,19 @@ public partial class MainMenuScript : MonoBehaviour
         if( !exaCheckFlag && !initCheckSkip )
             return;
 
+        // イベント告知を取得し、届いたら始める
+        if( announceGetFlag && !bodySceneChangeFlag && !API_Access.AccessSemaphore )
+        {
+            announceGetFlag = false;
+            announceChecking = true;
+            announceObject.GetEventAnnounce();
+        }
+        else if( announceChecking && !EventAnnounce.announceChecking )
+        {
+            announceChecking = false;
+            announceObject.StartEventAnnounce();
+        }
+
         // 非同期で利用する背景を読み込んでいるか？
         if( isBgLoading )
         {
