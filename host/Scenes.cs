@@ -145,6 +145,7 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear=QuestClearMain",
 			"Anchor/Picross/gobjQuestClear/gobjCharaController=QuestClearCharaController",
 			"Anchor/Picross/gobjQuestClear/gobjDropItemWindow=DropItemWindow",
+			"Anchor/Picross/gobjQuestClear/gobjDropItemWindow/gobjItemCopyBase=DropItemAbility", "Anchor/Picross/gobjQuestClear/gobjDropItemWindow/gobjItemCopyBase/gobjItemName=UILabel,AutoScaleLabel",
 			"Anchor/Picross/gobjQuestClear/gobjRankUpWindow=QuestClearRankUpWindow",
 			"Anchor/Picross/gobjQuestClear/gobjMissionWindow=QuestClearMissionWindow", "Anchor/Picross/gobjQuestClear/gobjMissionWindow/ConfirmButton>pushConfirmButton",
 			"Anchor/Picross/gobjQuestClear/gobjGroupMissionWindow=QuestClearGroupMissionWindow",

@@ -412,7 +412,7 @@ public partial class Enemy : MonoBehaviour
 				GameResData.OpOutAttack attack = op.outData.attack;
 				arg.exParam = attack != null ? attack.attackNum : 1;
 				if( op.outId == Define.eCharaOpOut.counter || ( attack != null && attack.isFirst ) ){
-					BattleCommon.InsertBattleController( gameObject, target, BattleController.ActionType.attack, 1.0f, true, arg );
+					BattleCommon.InsertBattleController( gameObject, target, BattleController.ActionType.attack, 1.0f, false, arg );
 				}
 				else{
 					BattleCommon.EntryBattleController( gameObject, target, BattleController.ActionType.attack, 1.0f, arg );

@@ -60,6 +60,9 @@ public static class Game
 		// A mansion quest's fixed party is static as well (its flag stays set after the quest's menu).
 		GameType("Menu_PartyScript")?.GetField("UseFixParty")?.SetValue(null, false);
 		GameType("Menu_PartyScript")?.GetMethod("InitFixParty")?.Invoke(null, null);
+		// The party's battle bonus (the chocobo map's gysahl greens raise HP, strength… by it) and the greens it comes from.
+		GameType("QuestResData")?.GetField("partyBonus")?.SetValue(null, Activator.CreateInstance(GameType("QuestResData+PartyBonusData")));
+		GameType("ChocoboCommon")?.GetProperty("ItemBuffData")?.SetValue(null, Activator.CreateInstance(GameType("ChocoboCommon").GetProperty("ItemBuffData").PropertyType));
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
