@@ -306,6 +306,38 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// quest 1's second battle: its monster (master operation 2) counters a normal attack once
+	[Fact]
+	public void AMonsterCountersItsAttackerRightAfterTheHit()
+	{
+		QuestMain main = StartQuest(1);
+		BattleController bc = GameObject.Find("BattleMain").GetComponent<BattleController>();
+		while (bc.GetNowBattleId() == 0) PlayTurn(main);
+		GameResData.CharaOperation counter = GameResData.enemy[0].operationData.Find(op => op.outId == Define.eCharaOpOut.counter);
+		Assert.Equal(1, counter.validNum);
+		int hp = HpController.GetNowHp();
+		// the actions as they start: the party's first attack, then the monster's counter at that character, the party's next
+		var started = new List<(GameObject actor, BattleController.ActionArg arg, int hp)>();
+		object last = null;
+		main.GetComponent<QuestionController>().DebugPictClear();
+		EngineLoop.RunUntil(() =>
+		{
+			object now = Field(bc, "mNowAction");
+			if (now != null && now != last) started.Add(((GameObject)Field(now, "actor"), (BattleController.ActionArg)Field(now, "arg"), HpController.GetNowHp()));
+			last = now;
+			return started.Count == 3;
+		}, 900);
+		Assert.Equal(3, started.Count);
+		Assert.True(started[0].actor.GetComponent<BattleCharaCommon>().IsPlayer());
+		Assert.Equal(0, started[1].actor.GetComponent<Enemy>().GetId());
+		Assert.Equal(Define.eCharaOpOut.counter, GameResData.enemy[0].operationData[started[1].arg.operationIndex].outId);
+		Assert.Same(started[0].actor, started[1].arg.targetObject);
+		Assert.True(started[2].actor.GetComponent<BattleCharaCommon>().IsPlayer());
+		Assert.True(started[2].hp < hp);
+		Assert.Equal(0, counter.validNum);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
 	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
