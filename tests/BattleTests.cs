@@ -319,9 +319,11 @@ public class BattleTests : IDisposable
 		// the actions as they start: the party's first attack, then the monster's counter at that character, the party's next
 		var started = new List<(GameObject actor, BattleController.ActionArg arg, int hp)>();
 		object last = null;
+		bool said = false;
 		main.GetComponent<QuestionController>().DebugPictClear();
 		EngineLoop.RunUntil(() =>
 		{
+			said |= GameObject.Find("MsgWindow/gobjMessage")?.GetComponent<UILabel>().text == "反撃！";	// the operation's battle message
 			object now = Field(bc, "mNowAction");
 			if (now != null && now != last) started.Add(((GameObject)Field(now, "actor"), (BattleController.ActionArg)Field(now, "arg"), HpController.GetNowHp()));
 			last = now;
@@ -334,6 +336,7 @@ public class BattleTests : IDisposable
 		Assert.Same(started[0].actor, started[1].arg.targetObject);
 		Assert.True(started[2].actor.GetComponent<BattleCharaCommon>().IsPlayer());
 		Assert.True(started[2].hp < hp);
+		Assert.True(said);
 		Assert.Equal(0, counter.validNum);
 		Assert.Empty(EngineLoop.Errors);
 	}
