@@ -67,6 +67,9 @@ public static class Game
 		GameType("Menu_CollaboRewardScript")?.GetProperty("RewardList")?.SetValue(null, null);
 		foreach (string announce in new[] { "haveAnnounce", "isAnnounce", "announceChecking" })
 			GameType("EventAnnounce")?.GetField(announce)?.SetValue(null, false);
+		// The party's battle bonus (the chocobo map's gysahl greens raise HP, strength… by it) and the greens it comes from.
+		GameType("QuestResData")?.GetField("partyBonus")?.SetValue(null, Activator.CreateInstance(GameType("QuestResData+PartyBonusData")));
+		GameType("ChocoboCommon")?.GetProperty("ItemBuffData")?.SetValue(null, Activator.CreateInstance(GameType("ChocoboCommon").GetProperty("ItemBuffData").PropertyType));
 		PlayerPrefs.Reload();
 		EngineLoop.Errors.Clear();
 		Scenes.Install();
