@@ -77,6 +77,12 @@ public class Item_spalchemy : API_ActionBase
 			MenuCommon.getScripForLocal(ret_data);
 		}
 		cleanup();
+		// ミスティック作成(ロゼッタ石の封印解除)はミスティックの画面へ戻って演出する
+		if (Menu_PartyScript.IsCreateMystic)
+		{
+			Menu_Mystic.MenuMysticScriptObject.GetComponent<Menu_Mystic>().finishCreateMystic();
+			return;
+		}
 		Menu_PartyScript.MenuPartyScriptObject.GetComponent<Menu_PartyScript>().finishAlchemyServer(false);
 	}
 

@@ -280,11 +280,25 @@ public partial class GameServer
 	[Api("Item_spalchemy")]
 	Reply ItemSpAlchemy(Request req)
 	{
+		// a recipe the master lacks, or a target or material the player does not hold, is refused
+		JsonObject recipe = (DataFile("master.json")["RecipeAlchemyData"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+			.FirstOrDefault(r => (int)r["id"] == Int(req.Get("recipe_id")));
+		if (recipe == null) return new Reply().Set("errorCode", 1);
+		foreach (string key in new[] { "material_character_id", "material_item_id", "target_id" })
+			foreach (string id in (req.Get(key) ?? string.Empty).Split(',', System.StringSplitOptions.RemoveEmptyEntries))
+				if (FindById(req.Player.Data[key == "material_character_id" ? "unit" : "item"], id) == null && (key != "target_id" || req.Get("is_item") == "1"))
+					return new Reply().Set("errorCode", 1);
 		RemoveIds(req.Player.Data["unit"], req.Get("material_character_id"));
 		RemoveIds(req.Player.Data["item"], req.Get("material_item_id"));
 		if (req.Get("is_item") == "1") RemoveIds(req.Player.Data["item"], req.Get("target_id"));
-		return new Reply();
+		// the made item (weapon, ability or material) is the player's under a new id
+		int kind = (int)recipe["res_kind"] == 2 ? 0 : (int)recipe["res_kind"] == 4 ? 2 : (int)recipe["res_kind"] == 9 ? 3 : -1;
+		if (kind < 0) return new Reply();
+		JsonObject item = new JsonObject { ["id"] = "a" + (alchemyItemSeq++), ["uid"] = req.Player.NativeUserId, ["iid"] = (int)recipe["res_id"], ["kind"] = kind, ["exp"] = 0, ["lv"] = 1 };
+		req.Player.Data["item"].AsArray().Add(item.DeepClone());
+		return new Reply().Set("item", item);
 	}
+	int alchemyItemSeq = 1;
 
 	[Api("Item_removeadditional")]
 	Reply ItemRemoveAdditional(Request req)
