@@ -380,6 +380,42 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// Making a mystic weapon: the rosetta stone's seal is undone with the recipe's material, not without it.
+	[Fact]
+	public void AMysticWeaponIsMadeFromTheRosettaStoneOnlyWithItsMaterial()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		void Give(string item)
+		{
+			System.Text.Json.Nodes.JsonObject o = System.Text.Json.Nodes.JsonNode.Parse(item).AsObject();
+			MenuCommon.getItemForLocal(o.ToDictionary(p => p.Key, p => (object)p.Value.ToString()));
+			player.Data["item"].AsArray().Add(o);
+		}
+		void ChooseWeapon()
+		{
+			MainMenuScript.changeBodyMenu("Menu_Mystic", Menu_Mystic.MenuMysticScriptObject, "dispCreateMenu", null, false, true);
+			Settle();
+			Tap("Menu_Mystic/createMenu/weaponObjectList0");
+		}
+		Give("{\"id\":\"m9\",\"uid\":0,\"iid\":1152,\"kind\":3,\"exp\":0,\"lv\":1}");
+		ChooseWeapon();
+		Assert.Contains("ErrorText \"素材が不足しています\"", EngineLoop.Show());
+		Assert.False(GameObject.Find("Menu_Party").transform.Find("Anchor/Alchemy/FusionButton").GetComponent<UIButton>().isEnabled);
+
+		Give("{\"id\":\"m8\",\"uid\":0,\"iid\":1,\"kind\":3,\"exp\":0,\"lv\":1}");
+		ChooseWeapon();
+		Tap("Menu_Party/Anchor/Alchemy/FusionButton");
+		Tap(Yes);
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("TextFont \"封印がとけました\""), 600));
+
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "m9" || (string)i["id"] == "m8");
+		string made = (string)player.Data["item"].AsArray().Single(i => (int)i["iid"] == 4 && (int)i["kind"] == 0)["id"];
+		Assert.True(MenuCommon.UserItem.PossData.ContainsKey(made));
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m9"));
+		Assert.True(GameObject.Find("Menu_Mystic").transform.Find("noRosetta").gameObject.activeSelf);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// Weapon mastery: a weapon given to the memoria of all weapons raises its learning of that weapon's kind.
 	[Fact]
 	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearning()
