@@ -326,6 +326,8 @@ public static class Scenes
 			"Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton@MenuItemUtility.type=AlchemyTop", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton@MenuItemUtility.id=3", "Menu_Party/Anchor/PartyMenu_AlchemyMain/MysticButton>selectMenuItem",
 			"Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton@MenuItemUtility.type=MysticMain", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton@MenuItemUtility.id=1", "Menu_Party/Anchor/PartyMenu_MysticMain/TreeButton>selectMenuItem",
 			"Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton@MenuItemUtility.type=MysticMain", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton@MenuItemUtility.id=2", "Menu_Party/Anchor/PartyMenu_MysticMain/CreateButton>selectMenuItem",
+			"Menu_Party/Anchor/PartyMenu_FusionMain/ExFusionButton=MenuItemUtility,BoxCollider", "Menu_Party/Anchor/PartyMenu_FusionMain/ExFusionButton@MenuItemUtility.type=FusionTop",
+			"Menu_Party/Anchor/PartyMenu_FusionMain/ExFusionButton@MenuItemUtility.id=2", "Menu_Party/Anchor/PartyMenu_FusionMain/ExFusionButton>selectMenuItem",
 			"Menu_Party/Anchor/Alchemy/FusionButton=MenuItemUtility,BoxCollider,UIButton", "Menu_Party/Anchor/Alchemy/FusionButton@MenuItemUtility.type=AlchemyDetail",
 			"Menu_Party/Anchor/Alchemy/FusionButton@MenuItemUtility.id=-1", "Menu_Party/Anchor/Alchemy/FusionButton>selectMenuItem",
 			"Menu_Party/Anchor/PartyEditMain/Plate_0=MenuItemUtility,BoxCollider,UIButton,CatalogItemOption",
