@@ -39,6 +39,7 @@ public partial class GameServer
 	public bool BadHash;
 	public int DelayMs;
 	public string NewPlayerFile = "new_player.json";	// the data file a new player's data is made from
+	public string MasterAddFile;						// a data file whose tables' rows are added to the master's
 	public string StoreUrl = "http://store.example/app";
 	public bool Verbose;		// prints each call and its return code
 	public int NewRank, NewGil;	// a new player's rank and gil instead of those of its data file (0: as there)

@@ -6,7 +6,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --new-rank N --new-gil N --login-bonus (typed while running: --no-faults --expire-sessions)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --master-add FILE (rows added to the master's tables) --new-rank N --new-gil N --login-bonus (typed while running: --no-faults --expire-sessions)";
 
 	public static int Main(string[] args)
 	{
@@ -43,6 +43,7 @@ public static class Program
 				case "--delay-ms": server.DelayMs = int.Parse(args[++i]); break;
 				case "--no-events": server.ExaOpen = server.EndlessOpen = false; break;
 				case "--player": server.NewPlayerFile = args[++i]; break;
+				case "--master-add": server.MasterAddFile = args[++i]; break;
 				case "--new-rank": server.NewRank = int.Parse(args[++i]); break;
 				case "--new-gil": server.NewGil = int.Parse(args[++i]); break;
 				case "--login-bonus": server.LoginBonus = true; break;
