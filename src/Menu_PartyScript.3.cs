@@ -481,7 +481,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 				}
 				// アイテム
-				else if (TempMaterialBox[i].ItemData.Id == id)
+				else if (TempMaterialBox[i].IsItem && TempMaterialBox[i].ItemData.Id == id)
 				{
 					result = i;
 					break;
