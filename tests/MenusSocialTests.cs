@@ -334,6 +334,15 @@ public class MenusSocialTests : IDisposable
 		Assert.Contains("見習い", EngineLoop.Show());
 		Assert.Contains("冒険者", EngineLoop.Show());
 
+		// the name screen's title choice: the one title held, chosen again, is taken off
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false);
+		Settle();
+		Tap("Menu_Others/Anchor/Others_NameChange/titleSelect/TitleButton");
+		Tap("titleItemTemplate(Clone)");
+		Tap("Menu_Others/Anchor/Others_NameChange/OKButton");
+		Assert.Equal(0, MenuCommon.UserCore.NowTitle);
+		Assert.Equal(0, (int)player.Data["now_title"]);
+
 		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
 		Settle();
 		int before = player.Data["unit"].AsArray().Count;

@@ -62,7 +62,7 @@ public partial class GameServer
 		if (name.Length > 10) return new Reply().Set("errorCode", 1);
 		if (name.Length == 0 && title == null) return Reply.Error(0);
 		if (name.Length > 0) { req.Player.Name = name; req.Player.Data["core"]["name"] = name; }
-		if (title != null) req.Player.Data["core"]["now_title"] = DataInt(req, "title");
+		if (title != null) req.Player.Data["now_title"] = DataInt(req, "title");	// beside "title", where the restore reads it
 		return new Reply().Set("name", req.Player.Name);
 	}
 
