@@ -337,13 +337,6 @@ public class Menu_DownloadingScript : MonoBehaviour
 
 	private IEnumerator DLAsset()
 	{
-		// チュートリアル前はオープニングへ(オープニングがダウンロードの終わりを待つ)
-		if (MenuCommon.Tutorial2.Progress == 0)
-		{
-			SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
-			SeqList.TitleOP.EntryLoading();
-			yield break;
-		}
 		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd())
 		{
 			if (AssetLoadWindow.IsError())
