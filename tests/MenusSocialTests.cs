@@ -326,7 +326,7 @@ public class MenusSocialTests : IDisposable
 	}
 
 	[Fact]
-	public void TheTitleListShowsEveryTitleAndTheRookieBonusGivesTheSeriesMemoria()
+	public void TheTitleListShowsEveryTitleAndTheTitleHeldIsTakenOff()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
 		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setTitleList", null, false, true);
@@ -342,17 +342,24 @@ public class MenusSocialTests : IDisposable
 		Tap("Menu_Others/Anchor/Others_NameChange/OKButton");
 		Assert.Equal(0, MenuCommon.UserCore.NowTitle);
 		Assert.Equal(0, (int)player.Data["now_title"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
 
-		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
+	// The rookie bonus: a player with no memoria chooses a series at the first tutorial step and gets its memoria.
+	[Fact]
+	public void APlayerWithoutMemoriasChoosesASeriesAndGetsItsMemoria()
+	{
+		server.NewPlayerFile = "rookie_player.json";
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("TitleDesignation") != null && TitleDesignation.TitleDesignationObject.transform.Find("seriesSet").gameObject.activeSelf, 600));
 		Settle();
-		int before = player.Data["unit"].AsArray().Count;
-		TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().setReadyTitle(0);
-		Settle();
-		MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().RookieBonusConfirmWindow.pushYes();
-		Settle();
+		Tap("TitleDesignation/seriesSet/OkButton");
+		Assert.Contains("「剣士アルト」を", EngineLoop.Show());
+		Tap("Main Menu/RookieBonusConfirmWindow/YesButton");
 
-		Assert.Equal(before + 1, player.Data["unit"].AsArray().Count);
-		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
+		GameServer.Player player = server.Players.Values.Single();
+		Assert.Equal(1, (int)player.Data["unit"].AsArray().Single()["cid"]);
+		Assert.StartsWith("r", MenuCommon.UserUnit.PossData.Keys.Single());
 		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
 		Assert.Empty(EngineLoop.Errors);
 	}
