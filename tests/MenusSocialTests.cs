@@ -370,7 +370,7 @@ public class MenusSocialTests : IDisposable
 	}
 
 	[Fact]
-	public void TheTitleListShowsEveryTitleAndTheRookieBonusGivesTheSeriesMemoria()
+	public void TheTitleListShowsEveryTitleAndTheTitleHeldIsTakenOff()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
 		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setTitleList", null, false, true);
@@ -378,16 +378,32 @@ public class MenusSocialTests : IDisposable
 		Assert.Contains("見習い", EngineLoop.Show());
 		Assert.Contains("冒険者", EngineLoop.Show());
 
-		MainMenuScript.changeBodyMenu("TitleDesignation", TitleDesignation.TitleDesignationObject, "settingTitle", null, true, true);
+		// the name screen's title choice: the one title held, chosen again, is taken off
+		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false);
 		Settle();
-		int before = player.Data["unit"].AsArray().Count;
-		TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().setReadyTitle(0);
-		Settle();
-		MainMenuScript.MainMenuScriptObject.GetComponent<MainMenuScript>().RookieBonusConfirmWindow.pushYes();
-		Settle();
+		Tap("Menu_Others/Anchor/Others_NameChange/titleSelect/TitleButton");
+		Tap("titleItemTemplate(Clone)");
+		Tap("Menu_Others/Anchor/Others_NameChange/OKButton");
+		Assert.Equal(0, MenuCommon.UserCore.NowTitle);
+		Assert.Equal(0, (int)player.Data["now_title"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
 
-		Assert.Equal(before + 1, player.Data["unit"].AsArray().Count);
-		Assert.Contains(MenuCommon.UserUnit.PossData.Keys, id => id.StartsWith("r"));
+	// The rookie bonus: a player with no memoria chooses a series at the first tutorial step and gets its memoria.
+	[Fact]
+	public void APlayerWithoutMemoriasChoosesASeriesAndGetsItsMemoria()
+	{
+		server.NewPlayerFile = "rookie_player.json";
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("TitleDesignation") != null && TitleDesignation.TitleDesignationObject.transform.Find("seriesSet").gameObject.activeSelf, 600));
+		Settle();
+		Tap("TitleDesignation/seriesSet/OkButton");
+		Assert.Contains("「剣士アルト」を", EngineLoop.Show());
+		Tap("Main Menu/RookieBonusConfirmWindow/YesButton");
+
+		GameServer.Player player = server.Players.Values.Single();
+		Assert.Equal(1, (int)player.Data["unit"].AsArray().Single()["cid"]);
+		Assert.StartsWith("r", MenuCommon.UserUnit.PossData.Keys.Single());
 		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
 		Assert.Empty(EngineLoop.Errors);
 	}
@@ -421,6 +437,42 @@ public class MenusSocialTests : IDisposable
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m9"));
 		Assert.True(MenuCommon.UserItem.PossData["i1"].isLearningAdditional(1));
 		Assert.Equal("Mystic_Frame_1", GameObject.Find("AdditionalNo1").GetComponent<AdditionalItem>().Window.spriteName);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// Making a mystic weapon: the rosetta stone's seal is undone with the recipe's material, not without it.
+	[Fact]
+	public void AMysticWeaponIsMadeFromTheRosettaStoneOnlyWithItsMaterial()
+	{
+		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
+		void Give(string item)
+		{
+			System.Text.Json.Nodes.JsonObject o = System.Text.Json.Nodes.JsonNode.Parse(item).AsObject();
+			MenuCommon.getItemForLocal(o.ToDictionary(p => p.Key, p => (object)p.Value.ToString()));
+			player.Data["item"].AsArray().Add(o);
+		}
+		void ChooseWeapon()
+		{
+			MainMenuScript.changeBodyMenu("Menu_Mystic", Menu_Mystic.MenuMysticScriptObject, "dispCreateMenu", null, false, true);
+			Settle();
+			Tap("Menu_Mystic/createMenu/weaponObjectList0");
+		}
+		Give("{\"id\":\"m9\",\"uid\":0,\"iid\":1152,\"kind\":3,\"exp\":0,\"lv\":1}");
+		ChooseWeapon();
+		Assert.Contains("ErrorText \"素材が不足しています\"", EngineLoop.Show());
+		Assert.False(GameObject.Find("Menu_Party").transform.Find("Anchor/Alchemy/FusionButton").GetComponent<UIButton>().isEnabled);
+
+		Give("{\"id\":\"m8\",\"uid\":0,\"iid\":1,\"kind\":3,\"exp\":0,\"lv\":1}");
+		ChooseWeapon();
+		Tap("Menu_Party/Anchor/Alchemy/FusionButton");
+		Tap(Yes);
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("TextFont \"封印がとけました\""), 600));
+
+		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "m9" || (string)i["id"] == "m8");
+		string made = (string)player.Data["item"].AsArray().Single(i => (int)i["iid"] == 4 && (int)i["kind"] == 0)["id"];
+		Assert.True(MenuCommon.UserItem.PossData.ContainsKey(made));
+		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("m9"));
+		Assert.True(GameObject.Find("Menu_Mystic").transform.Find("noRosetta").gameObject.activeSelf);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
