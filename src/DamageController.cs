@@ -146,6 +146,8 @@ public class DamageController : MonoBehaviour
 			// 攻撃力
 			float str = player.strength + player.mementoParam.str + player.skillBonus.strUp;
 			str = LeaderSkill.GetCalcParam( Define.eLeaderSkillOut.lo002_StrUp, str );
+			// 攻撃力アップの状態（アビリティ）はリーダースキルの後に足す（PlayerChara のスキルの力と同じ）
+			str += AbilityStateController.GetStateValue( true, Define.eAbilityEffectType.atk, 0 );
 			if( player.strMul > 0f ) str *= player.strMul;
 			str *= Rate( aStatus.atkBuffRate ) + aStatus.atkEnCourageRate + player.skillBonus.strRate / 100f;
 			str *= 1f + optNum * c_LineRate;

@@ -22,10 +22,13 @@ public partial class PlayerChara : MonoBehaviour
 		CharaMgr chara = gobjCharaPosition.GetComponent<CharaMgr>();
 		if( mIsAttack && !mIsAnimDefault && ( mAnimStat == EAnim.Attack || mAnimStat == EAnim.SpAttack ) ){
 			// 通常攻撃（SetAttack）はアニメの終わりで行動を終える。ダメージはアニメのユーザーデータ「Damage」で
-			// 入るので、それが来ないまま終わったアニメ（アニメデータが無いとき）は終わりにダメージを入れる
+			// 入るので、それが来ないまま終わったアニメ（アニメデータが無いとき）は終わりにスキル効果とダメージを入れる
 			if( chara.IsPlaying() || mMoveData.isActive ) return;
 			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
 			if( !mIsAttackDamageSent ){
+				// 攻撃アニメのユーザーデータ「SkillEffect」（熱血などのジョブスキルの効果、1と2）も来ていない
+				SetSkillEffect( 1 );
+				SetSkillEffect( 2 );
 				AttackEffectController.ReceiveData data = new AttackEffectController.ReceiveData();
 				data.str = "Damage";
 				data.num = 0;
@@ -84,9 +87,12 @@ public partial class PlayerChara : MonoBehaviour
 			SendEffectData( "NextTarget", 0 );
 			SendEffectData( "DamageSetId", 1 );
 		}
+		else if( data.isSet ){
+			// 回復・強化・弱体アビリティ：効果のユーザーデータも届かないので、効果の種類のものを送る
+			SendAbilityEffectData( data );
+		}
 		mIsCaPlay = false;
 		if( data.isSet ){
-			SetAbilityData( data );
 			string name = gobjAttackEffect.GetComponent<AttackEffectController>().GetAbilityName( data.data.id, data.data.type );
 			if( name != null ){
 				Vector3 target = gobjTargetObject != null ? gobjTargetObject.transform.localPosition : GameResData.battleFieldCenter;
@@ -99,6 +105,27 @@ public partial class PlayerChara : MonoBehaviour
 		ChangeAnim( EAnim.Attack );
 		mIsAttack = true;
 		mIsAnimDefault = true;
+	}
+
+	// アビリティの効果の種類に当たるユーザーデータ（回復量は「Heal」が mDamageParam[0] から読む）
+	private void SendAbilityEffectData( GameResData.CharaAbilityData data )
+	{
+		switch( data.data.effectType ){
+		case Define.eAbilityEffectType.heal:
+		case Define.eAbilityEffectType.hpHeal:
+			mDamageParam[0].damage = DamageController.CalcAbilityValue( data, gameObject, gameObject, 1.0f ).damageNum;
+			SendEffectData( "Heal", 0 );
+			break;
+		case Define.eAbilityEffectType.atk:			SendEffectData( "AttackUp", 0 );	break;
+		case Define.eAbilityEffectType.def:			SendEffectData( "Guard", 0 );		break;
+		case Define.eAbilityEffectType.mdef:		SendEffectData( "Shell", 0 );		break;
+		case Define.eAbilityEffectType.mgc:			SendEffectData( "MagicUp", 0 );		break;
+		case Define.eAbilityEffectType.turnHeal:	SendEffectData( "Regenerate", 0 );	break;
+		case Define.eAbilityEffectType.slow:
+			// 敵側の状態（EnemyController が行動の溜まりを減らす）
+			AbilityStateController.SetState( false, data, mId );
+			break;
+		}
 	}
 
 	private void SendEffectData( string str, int num )

@@ -251,14 +251,16 @@ public class u_character
 	public m_unit_job_skill getUnitJobSkill( List<u_item> items, out bool changed )
 	{
 		changed = false;
-		if( !MasterData.UnitJobSkillData.ContainsKey( this.SkillID ) ) {
+		// 習得した技が無ければキャラクターのマスターの技（リーダースキルと同じ）
+		int id = ( this.SkillID > 0 ) ? this.SkillID : getUnitData().SkillID;
+		if( !MasterData.UnitJobSkillData.ContainsKey( id ) ) {
 			return null;
 		}
-		m_unit_job_skill skill = MasterData.UnitJobSkillData[this.SkillID];
+		m_unit_job_skill skill = MasterData.UnitJobSkillData[id];
 		if( items == null || MasterData.UnitJobSkillChangeData == null ) {
 			return skill;
 		}
-		foreach( m_unit_job_skill_change change in m_unit_job_skill_change.getJobSkillChange( this.SkillID ) )
+		foreach( m_unit_job_skill_change change in m_unit_job_skill_change.getJobSkillChange( id ) )
 		{
 			foreach( u_item item in items )
 			{
