@@ -96,10 +96,12 @@ public static class Scenes
 			"Input=PrsInput", "Input#gobjQuestion=Anchor/Picross", "Input#uiCamera=PuzzleCamera", "Anchor/Picross#gobjInput=Input",
 			"PuzzleCamera=Camera", "PuzzleCamera@UnityEngine.Camera.orthographicSize=568",
 			// the battle: the flow, the action queue, damage numbers, messages
-			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController,RecoveryController",
+			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController",
 			"BattleMain/gobjDamageNum=DamageNum", 
 			// the damage number's digits, each a sprite that plays its pop animation
 			"BattleMain/gobjDamageNum/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum4/Num=UISprite,UnityEngine.Animation", 
+			// the heal numbers: RecoveryController's pool (its children) made from its template, digits as the damage number's
+			"BattleMain/gobjRecovery=RecoveryController", "BattleMain/gobjRecovery/gobjCopyObject=RecoveryNum", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum4/Num=UISprite,UnityEngine.Animation",
 			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
 			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",

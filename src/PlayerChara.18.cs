@@ -26,9 +26,7 @@ public partial class PlayerChara : MonoBehaviour
 			if( chara.IsPlaying() || mMoveData.isActive ) return;
 			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
 			if( !mIsAttackDamageSent ){
-				// 攻撃アニメのユーザーデータ「SkillEffect」（熱血などのジョブスキルの効果、1と2）も来ていない
-				SetSkillEffect( 1 );
-				SetSkillEffect( 2 );
+				SendSkillEffectData();
 				AttackEffectController.ReceiveData data = new AttackEffectController.ReceiveData();
 				data.str = "Damage";
 				data.num = 0;
@@ -47,6 +45,7 @@ public partial class PlayerChara : MonoBehaviour
 		case EAnim.SpAttack:
 			// 攻撃アニメの終了（アニメのイベントで呼ばれる処理）
 			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
+			SendSkillEffectData();
 			SetBaseAnim();
 			break;
 		case EAnim.In:
@@ -126,6 +125,13 @@ public partial class PlayerChara : MonoBehaviour
 			AbilityStateController.SetState( false, data, mId );
 			break;
 		}
+	}
+
+	// 攻撃アニメのユーザーデータ「SkillEffect」（熱血などのジョブスキルの効果、番号1と2）。アニメデータが無いので終わりに送る
+	private void SendSkillEffectData()
+	{
+		SetSkillEffect( 1 );
+		SetSkillEffect( 2 );
 	}
 
 	private void SendEffectData( string str, int num )

@@ -220,6 +220,8 @@ public class QuestMain : MonoBehaviour
 		gobjAttrChara.GetComponent<AttrCharaController>().Initialize();
 		gobjPlayerController.GetComponent<PlayerCharaController>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().Initialize();
+		// 回復量の表示（RecoveryController.SetRecovery の静的な窓口が使う）
+		gobjBattleMain.transform.Find( "gobjRecovery" ).GetComponent<RecoveryController>().Initialize();
 		int battleId = gobjBattleMain.GetComponent<BattleController>().GetNowBattleId();
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );

@@ -306,6 +306,31 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	[Fact]
+	public void TheLeaderSkillJobSkillAndHealAndBuffAbilitiesRunInTheBattle()
+	{
+		QuestMain main = StartQuest(2);
+		// the leader's skill (力の号令, level 1: +10%) raises the party's strength from the battle's start
+		Assert.True(GameResData.player[0].leaderSkillData.isActive);
+		Assert.Equal(1.1f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_StrUp), 3);
+		// the swordsman's job skill (熱血, the master character's skill) adds 10% of his attack with each attack he makes in a turn
+		Assert.Equal(Define.eSkill.s001_OverPower, GameResData.player[0].skillData.id);
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Assert.True(EngineLoop.RunUntil(() => GameResData.player[0].skillBonus.strUp > 0, 600));
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 1500));
+		// the second member's heal ability, charged by the puzzle, gives back the party's HP
+		HpController.SetHp(HpController.GetMaxHp() / 2);
+		int hp = HpController.GetNowHp();
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara1/gobjChara"));
+		Assert.True(EngineLoop.RunUntil(() => HpController.GetNowHp() > hp, 600), string.Join("\n", EngineLoop.Errors));
+		// a buff ability (ブレイブ: strength +30 for 3 turns) puts its state on the party
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 900));
+		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 3);
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
+		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) == 30f, 600));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
 	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
