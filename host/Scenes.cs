@@ -132,7 +132,7 @@ public static class Scenes
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",
 			// a tap on a portrait uses its ability
-			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
+			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjPremiumSkillBtn>OnPremiumSkillBtn", "GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter>OnPlayPremiumSkill", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
 			"GameObj/AttributeChara/gobjChara2/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara3/gobjChara>OnCharaTouch",
 			"GameObj/AttributeChara/gobjChara4/gobjChara>OnCharaTouch",
 			"gobjSkillIconAnime[2]",
@@ -141,7 +141,7 @@ public static class Scenes
 			"GameObj/Memento=Memento,MementoMultiInput", "GameObj/Memento/gobjChangeBtn>OnOptimaChangeBtn",
 			"Gauge/BreakGauge=BreakGauge", "Gauge/Hp=HpController",
 			"MsgWindow=MsgWindow", "MsgWindow/gobjMessage=UILabel", "gobjIcon[6]", "MsgWindow/gobjIcon0=UISprite", "MsgWindow/gobjIcon1=UISprite", "MsgWindow/gobjIcon2=UISprite", "MsgWindow/gobjIcon3=UISprite", "MsgWindow/gobjIcon4=UISprite", "MsgWindow/gobjIcon5=UISprite", 
-			"AbilityState=AbilityStateController",
+			"AbilityState=AbilityStateController", "playerList[9]", "enemyList[9]",
 			// defeat and victory
 			"Anchor/Picross/gobjContinueWindow/Yes>OnContinueYes", "Anchor/Picross/gobjContinueWindow/No>OnContinueNo",
 			"Anchor/Picross/gobjQuestClear=QuestClearMain",

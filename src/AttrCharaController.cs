@@ -335,7 +335,7 @@ public class AttrCharaController : MonoBehaviour
 			else
 			{
 				bool flag2 = this.gobjCharaController.GetComponent<PlayerCharaController>().IsPlayPremiumSkill(i);
-				// The argument is true when the player is not already playing a special skill.
+				// The argument (isProhibition) is true when the player can't play a special skill now.
 				this.gobjChara[i].GetComponent<AttrCharaObj>().SetPremiumSkill(!flag2);
 			}
 		}

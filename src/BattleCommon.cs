@@ -90,6 +90,8 @@ public class BattleCommon : MonoBehaviour
 		if( player == null ) return;
 		InsertBattleController( player, null, BattleController.ActionType.premium );
 		StartBattleController();
+		// 使ったゲージは空に
+		if( AttrCharaController.thisObj != null ) AttrCharaController.thisObj.GetComponent<AttrCharaController>().ResetPremiumGauge( id );
 	}
 
 	// エナジーシェア中に完成したラインのキャラへプレミアムゲージを渡す

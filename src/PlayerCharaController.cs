@@ -577,10 +577,11 @@ public class PlayerCharaController : MonoBehaviour
 
 	//------------------------------------------------------------------------
 	// プレミアムスキル
+	// 発動できるか（AttrCharaController が false のキャラを禁止にする）：発動中でないこと
 	public bool IsPlayPremiumSkill( int id )
 	{
 		PlayerChara chara = Chara( id );
-		return chara != null && chara.IsPlayPremiumSkill();
+		return chara != null && !chara.IsPlayPremiumSkill();
 	}
 
 	public void ChangePremiumSkill( int id )

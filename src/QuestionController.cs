@@ -22,10 +22,10 @@ public class QuestionController : MonoBehaviour {
 
 	private void Update() {
 		// Timers count frames at 60 per second. mAddPremCnt = 90 delays the premium gauge update
-		// by about 1.5 s.
+		// by about 1.5 s (at a steady 60 fps the count reaches 0 exactly).
 		if( mAddPremCnt > 0 ) {
 			mAddPremCnt -= ( Time.deltaTime * 60 );
-			if( mAddPremCnt < 0 ) {
+			if( mAddPremCnt <= 0 ) {
 				gobjAttrChara.GetComponent<AttrCharaController>().SetPremiumGauge( mAddPremPoint );
 			
 				mAddPremCnt = 0;

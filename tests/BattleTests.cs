@@ -307,7 +307,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void TheLeaderSkillJobSkillAndHealAndBuffAbilitiesRunInTheBattle()
+	public void TheLeaderSkillJobSkillAbilitiesAndPremiumSkillRunInTheBattle()
 	{
 		QuestMain main = StartQuest(2);
 		// the leader's skill (力の号令, level 1: +10%) raises the party's strength from the battle's start
@@ -328,6 +328,15 @@ public class BattleTests : IDisposable
 		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 3);
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
 		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) == 30f, 600));
+		// the swordsman's premium skill (剣聖の一撃): each solved puzzle fills its gauge; full, the skill button and a tap on
+		// his portrait's filter use it (its animation comes in a bundle that is not shipped; its damage lands)
+		for (int turn = 0; turn < 3 && !GameResData.player[0].premiumData.isPlay; turn++) PlayTurn(main);
+		Assert.Equal(100, GameResData.player[0].premiumData.point);
+		float before = EnemyHp();
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjPremiumSkillBtn"));
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
+		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
+		Assert.Equal(0, GameResData.player[0].premiumData.point);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
