@@ -128,6 +128,8 @@ public static class Scenes
 			"gobjAnimList[3]", "gobjDamageNum[5]", "gobjIconSet[6]", "gobjElements[6]", "gobjHpNumber[6]",
 			// the portraits beside the puzzle, the optima button, the gauges
 			"GameObj/AttributeChara=AttrCharaController", "gobjChara[5]", "gobjHideFilter[5]",
+			// the covers of the portraits that can't use a premium skill, shown only while the skill button is on
+			"!GameObj/AttributeChara/gobjHideFilter0", "!GameObj/AttributeChara/gobjHideFilter1", "!GameObj/AttributeChara/gobjHideFilter2", "!GameObj/AttributeChara/gobjHideFilter3", "!GameObj/AttributeChara/gobjHideFilter4",
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",

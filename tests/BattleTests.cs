@@ -337,6 +337,7 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
 		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
 		Assert.Equal(0, GameResData.player[0].premiumData.point);
+		Assert.Null(GameObject.Find("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
