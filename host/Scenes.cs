@@ -97,10 +97,12 @@ public static class Scenes
 			"Input=PrsInput", "Input#gobjQuestion=Anchor/Picross", "Input#uiCamera=PuzzleCamera", "Anchor/Picross#gobjInput=Input",
 			"PuzzleCamera=Camera", "PuzzleCamera@UnityEngine.Camera.orthographicSize=568",
 			// the battle: the flow, the action queue, damage numbers, messages
-			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController,RecoveryController",
+			"BattleMain=BattleMain,BattleController,BattleCommon,BattleMsg,DamageController",
 			"BattleMain/gobjDamageNum=DamageNum", 
 			// the damage number's digits, each a sprite that plays its pop animation
 			"BattleMain/gobjDamageNum/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjDamageNum/gobjDamageNum4/Num=UISprite,UnityEngine.Animation", 
+			// the heal numbers: RecoveryController's pool (its children) made from its template, digits as the damage number's
+			"BattleMain/gobjRecovery=RecoveryController", "BattleMain/gobjRecovery/gobjCopyObject=RecoveryNum", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum4/Num=UISprite,UnityEngine.Animation",
 			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
 			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
@@ -127,11 +129,13 @@ public static class Scenes
 			"gobjAnimList[3]", "gobjDamageNum[5]", "gobjIconSet[6]", "gobjElements[6]", "gobjHpNumber[6]",
 			// the portraits beside the puzzle, the optima button, the gauges
 			"GameObj/AttributeChara=AttrCharaController", "gobjChara[5]", "gobjHideFilter[5]",
+			// the covers of the portraits that can't use a premium skill, shown only while the skill button is on
+			"!GameObj/AttributeChara/gobjHideFilter0", "!GameObj/AttributeChara/gobjHideFilter1", "!GameObj/AttributeChara/gobjHideFilter2", "!GameObj/AttributeChara/gobjHideFilter3", "!GameObj/AttributeChara/gobjHideFilter4",
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",
 			// a tap on a portrait uses its ability
-			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
+			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjPremiumSkillBtn>OnPremiumSkillBtn", "GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter>OnPlayPremiumSkill", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
 			"GameObj/AttributeChara/gobjChara2/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara3/gobjChara>OnCharaTouch",
 			"GameObj/AttributeChara/gobjChara4/gobjChara>OnCharaTouch",
 			"gobjSkillIconAnime[2]",
@@ -140,7 +144,7 @@ public static class Scenes
 			"GameObj/Memento=Memento,MementoMultiInput", "GameObj/Memento/gobjChangeBtn>OnOptimaChangeBtn",
 			"Gauge/BreakGauge=BreakGauge", "Gauge/Hp=HpController",
 			"MsgWindow=MsgWindow", "MsgWindow/gobjMessage=UILabel", "gobjIcon[6]", "MsgWindow/gobjIcon0=UISprite", "MsgWindow/gobjIcon1=UISprite", "MsgWindow/gobjIcon2=UISprite", "MsgWindow/gobjIcon3=UISprite", "MsgWindow/gobjIcon4=UISprite", "MsgWindow/gobjIcon5=UISprite", 
-			"AbilityState=AbilityStateController",
+			"AbilityState=AbilityStateController", "playerList[9]", "enemyList[9]",
 			// defeat and victory
 			"Anchor/Picross/gobjContinueWindow/Yes>OnContinueYes", "Anchor/Picross/gobjContinueWindow/No>OnContinueNo",
 			"Anchor/Picross/gobjQuestClear=QuestClearMain",

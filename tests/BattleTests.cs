@@ -341,6 +341,41 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	[Fact]
+	public void TheLeaderSkillJobSkillAbilitiesAndPremiumSkillRunInTheBattle()
+	{
+		QuestMain main = StartQuest(2);
+		// the leader's skill (力の号令, level 1: +10%) raises the party's strength from the battle's start
+		Assert.True(GameResData.player[0].leaderSkillData.isActive);
+		Assert.Equal(1.1f, LeaderSkill.GetRate(Define.eLeaderSkillOut.lo002_StrUp), 3);
+		// the swordsman's job skill (熱血, the master character's skill) adds 10% of his attack with each attack he makes in a turn
+		Assert.Equal(Define.eSkill.s001_OverPower, GameResData.player[0].skillData.id);
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Assert.True(EngineLoop.RunUntil(() => GameResData.player[0].skillBonus.strUp > 0, 600));
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 1500));
+		// the second member's heal ability, charged by the puzzle, gives back the party's HP
+		HpController.SetHp(HpController.GetMaxHp() / 2);
+		int hp = HpController.GetNowHp();
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara1/gobjChara"));
+		Assert.True(EngineLoop.RunUntil(() => HpController.GetNowHp() > hp, 600), string.Join("\n", EngineLoop.Errors));
+		// a buff ability (ブレイブ: strength +30 for 3 turns) puts its state on the party
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 900));
+		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 3);
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
+		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) == 30f, 600));
+		// the swordsman's premium skill (剣聖の一撃): each solved puzzle fills its gauge; full, the skill button and a tap on
+		// his portrait's filter use it (its animation comes in a bundle that is not shipped; its damage lands)
+		for (int turn = 0; turn < 3 && !GameResData.player[0].premiumData.isPlay; turn++) PlayTurn(main);
+		Assert.Equal(100, GameResData.player[0].premiumData.point);
+		float before = EnemyHp();
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjPremiumSkillBtn"));
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
+		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
+		Assert.Equal(0, GameResData.player[0].premiumData.point);
+		Assert.Null(GameObject.Find("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
 	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
