@@ -313,6 +313,9 @@ public class BattleTests : IDisposable
 		QuestMain main = StartQuest(1);
 		BattleController bc = GameObject.Find("BattleMain").GetComponent<BattleController>();
 		while (bc.GetNowBattleId() == 0) PlayTurn(main);
+		HitSoftly();
+		// the swordsman's hits with his job skill (熱血) are a job skill's, which this counter does not answer
+		GameResData.player[0].skillData.id = Define.eSkill.none;
 		GameResData.CharaOperation counter = GameResData.enemy[0].operationData.Find(op => op.outId == Define.eCharaOpOut.counter);
 		Assert.Equal(1, counter.validNum);
 		int hp = HpController.GetNowHp();
@@ -320,6 +323,7 @@ public class BattleTests : IDisposable
 		var started = new List<(GameObject actor, BattleController.ActionArg arg, int hp)>();
 		object last = null;
 		bool said = false;
+		int at = -1;
 		main.GetComponent<QuestionController>().DebugPictClear();
 		EngineLoop.RunUntil(() =>
 		{
@@ -327,15 +331,16 @@ public class BattleTests : IDisposable
 			object now = Field(bc, "mNowAction");
 			if (now != null && now != last) started.Add(((GameObject)Field(now, "actor"), (BattleController.ActionArg)Field(now, "arg"), HpController.GetNowHp()));
 			last = now;
-			return started.Count == 3;
+			at = started.FindIndex(action => !action.actor.GetComponent<BattleCharaCommon>().IsPlayer());
+			return at >= 0 && started.Count == at + 2;
 		}, 900);
-		Assert.Equal(3, started.Count);
-		Assert.True(started[0].actor.GetComponent<BattleCharaCommon>().IsPlayer());
-		Assert.Equal(0, started[1].actor.GetComponent<Enemy>().GetId());
-		Assert.Equal(Define.eCharaOpOut.counter, GameResData.enemy[0].operationData[started[1].arg.operationIndex].outId);
-		Assert.Same(started[0].actor, started[1].arg.targetObject);
-		Assert.True(started[2].actor.GetComponent<BattleCharaCommon>().IsPlayer());
-		Assert.True(started[2].hp < hp);
+		Assert.True(at > 0 && started.Count == at + 2);
+		Assert.True(started[at - 1].actor.GetComponent<BattleCharaCommon>().IsPlayer());
+		Assert.Equal(0, started[at].actor.GetComponent<Enemy>().GetId());
+		Assert.Equal(Define.eCharaOpOut.counter, GameResData.enemy[0].operationData[started[at].arg.operationIndex].outId);
+		Assert.Same(started[at - 1].actor, started[at].arg.targetObject);
+		Assert.True(started[at + 1].actor.GetComponent<BattleCharaCommon>().IsPlayer());
+		Assert.True(started[at + 1].hp < hp);
 		Assert.True(said);
 		Assert.Equal(0, counter.validNum);
 		Assert.Empty(EngineLoop.Errors);
@@ -385,6 +390,13 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
 		QuestMain main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600));
+		HitSoftly();
+		return main;
+	}
+
+	// the party hits at strength 1, so that the enemies stand through the turns a test needs
+	static void HitSoftly()
+	{
 		for (int i = 0; i < 5; i++)
 		{
 			foreach (GameResData.CharaStatus status in new[] { GameResData.player[i], BattleCommon.GetPlayerObject(i)?.GetComponent<BattleCharaCommon>().GetStatus() })
@@ -395,7 +407,6 @@ public class BattleTests : IDisposable
 				status.critical = 0;
 			}
 		}
-		return main;
 	}
 
 	// turns at 1 HP until an enemy's turn brings the party down
