@@ -525,6 +525,12 @@ public class ChocoboMultiTests : IDisposable
 		PhotonCloud.LeaveRemote(other);
 		o.Left = true;
 		Until(() => mp.GetPhase(1) == PffMultiPlay.ePffmpPhase.Disconnect, 60, "the other gone");
+
+		// this client plays on alone and ends the battle: the second goblin falls from the HP the other left it
+		Until(() => State(main) == "puzzle", 900, "the puzzle alone");
+		main.GetComponent<QuestionController>().DebugPictClear();
+		Until(() => State(main) == "clear" && QuestClearMain.questClearAPIFinished, 1800, "the clear");
+		Assert.Equal(0, (int)GameResData.enemy[1].hp);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
