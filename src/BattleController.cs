@@ -249,8 +249,7 @@ public class BattleController : MonoBehaviour
 	public int SetCharacter( int id, int ofs )
 	{
 		GameObject player = BattleCommon.GetPlayerObject( id );
-		// パーティにいない枠（前のクエストの能力値が残る）は出陣しない
-		if( player == null || !GameResData.player[id].enable || GameResData.player[id].jobId == -1 ) return 0;
+		if( player == null ) return 0;
 		PlayerChara chara = player.GetComponent<PlayerChara>();
 		mSortieCnt++;
 		chara.SetPanelNum( ofs, mSortieCnt );

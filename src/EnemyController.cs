@@ -1013,6 +1013,7 @@ public class EnemyController : MonoBehaviour {
 				mpManager.AddQueueEnemy(pId, 0);
 				Utility.Log("Entry SetBattleEnd");
 			}else {
+				mpManager.SetActionResult( HpController.GetNowHp(), HpController.GetMonsterHp() );
 				mpManager.ClearActiveClient();
 				mpManager.SetPhaseEnd(pId);
 			}

@@ -671,7 +671,7 @@ public partial class MainMenuScript : MonoBehaviour
                 {
                     // メモリア配置なし.
 
-                    GameResData.player[i].enable = false;
+                    GameResData.player[i] = new GameResData.CharaStatus();
 					GameResData.player[i].premiumData.Initialize();
                 }
 			}
@@ -1226,7 +1226,7 @@ public partial class MainMenuScript : MonoBehaviour
                 }
                 else {
                     // メモリア配置なし.
-                    GameResData.player[ i ].enable = false;
+                    GameResData.player[ i ] = new GameResData.CharaStatus();
 					GameResData.player[i].premiumData.Initialize();
                 }
 			}

@@ -144,6 +144,7 @@ public class QuestMain : MonoBehaviour
 				TutorialCommon.SetBattleEnd();
 				if( ctrl.IsBattleEnd() ){
 					// 敵全滅：ドロップ表示の後 BattleMain から次のバトルかクリアが呼ばれる
+					mMultiBattleWon = mMultiTurnEnd;
 					mState = eState.battleNext;
 					return;
 				}
@@ -237,6 +238,7 @@ public class QuestMain : MonoBehaviour
 	private void StartQuestion()
 	{
 		QuestionController question = gameObject.GetComponent<QuestionController>();
+		mMultiTurnEnd = false;		// 前のターンの終わりは送った（ターン終了の動作が送ることもある）
 		TutorialCommon.SetRandomMondai();
 		mPrs = question.LoadQuestion( mLoadQuestion, gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() );
 		mLoadQuestion = string.Empty;
@@ -786,12 +788,14 @@ public class QuestMain : MonoBehaviour
 
 	//------------------------------------------------------------------------
 	// マルチプレイ：部屋の全員のフェーズをそろえる
-	//	マスターは全員がフェーズを終えたら次のフェーズへ進め（行動後のジョブスキル効果の次は次のターンの行動前へ戻す）、
+	//	マスターは全員がフェーズを終えたら次のフェーズへ進め（行動後のジョブスキル効果の次は次のターンの行動前へ、
+	//	バトルに勝ったターンの後は次のバトルの戦闘開始へ戻す）、
 	//	行動の順番（アクティブ）を、まだフェーズを終えていないプレイヤーへ番号順に渡す。
 	//	戦闘開始（StartSet）、敵の戦闘開始時の動作、ターン開始（パズルの開始で敵のターン開始の動作）はそれぞれの処理が
 	//	フェーズを終える。プレイヤー行動は自分のパズルと戦闘（最後の同期待ちは順番が来て終わる）の後に結果を送って
 	//	順番を返し、することのないフェーズ（メメント選択、敵の行動、行動後のジョブスキル効果）はすぐに終える
 	private bool				mMultiTurnEnd;		// このターンのパズルと戦闘を終えた
+	private bool				mMultiBattleWon;	// バトルに勝った（このターンの後は次のバトルの開始へ）
 
 	private bool IsMultiPhase( PffMultiPlay.ePffmpPhase phase )
 	{
@@ -808,7 +812,8 @@ public class QuestMain : MonoBehaviour
 		if( mp.isMasterClient && !isOver ){
 			if( mp.IsPhaseEndAll() ){
 				if( mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectAfterAction ){
-					mp.ClearPhaseStatAll( PffMultiPlay.ePffmpPhase.JsEffectBeforeAction );
+					mp.ClearPhaseStatAll( mMultiBattleWon ? PffMultiPlay.ePffmpPhase.BattleStartPlayer : PffMultiPlay.ePffmpPhase.JsEffectBeforeAction );
+					mMultiBattleWon = false;
 				}
 				else if( mp.MyPhase < PffMultiPlay.ePffmpPhase.JsEffectAfterAction ){
 					mp.SetPhaseNextAll();
@@ -836,6 +841,10 @@ public class QuestMain : MonoBehaviour
 		case PffMultiPlay.ePffmpPhase.MementSelect:
 			mp.SetMementoDecide( mp.myPlayerID );
 			EndMultiPhase( mp );
+			break;
+		case PffMultiPlay.ePffmpPhase.BattleStartPlayer:
+			// 次のバトル：敵ができたら終える（最初のバトルは StartSet が終える）
+			if( mState == eState.question ) EndMultiPhase( mp );
 			break;
 		case PffMultiPlay.ePffmpPhase.ActionEnemy:
 		case PffMultiPlay.ePffmpPhase.JsEffectAfterAction:

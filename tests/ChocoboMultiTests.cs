@@ -473,7 +473,7 @@ public class ChocoboMultiTests : IDisposable
 	}
 
 	[Fact]
-	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsTheQuestStartsForTwoAndItsTurnsAreKeptInStepUntilTheOtherLeaves()
+	public void AMultiPlayRoomIsMadeAnotherPlayerJoinsAndBothBattlesAreKeptInStepUntilTheOtherLeavesAndTheQuestClears()
 	{
 		GameServer.Player player = StartToQuestMap();
 		string room;
@@ -508,27 +508,35 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal(PffMultiPlay.ePffmpPhase.MementSelect, mp.MyPhase);
 		Assert.Equal("load", State(main));
 		OtherClient o = new OtherClient(other, mp);
-		Until(() => { o.Step(); return State(main) == "puzzle" && mp.MyPhase == PffMultiPlay.ePffmpPhase.ActionPlayer; }, 900, "the first puzzle");
-		Assert.Equal(PffMultiPlay.ePffmpPhase.ActionPlayer, mp.GetPhase(1));
-		Until(() => mp.ActiveClient == 0, 5, "this client's turn first");
+		BattleController battle = UnityEngine.Object.FindObjectOfType<BattleController>();
+		Func<bool> myPuzzle = () => { o.Step(); return State(main) == "puzzle" && mp.MyPhase == PffMultiPlay.ePffmpPhase.ActionPlayer && mp.ActiveClient == 0; };
 
-		// this client's turn first: its puzzle defeats the first goblin; then the other's turn: its action leaves the
-		// second one at 100 HP on this client's screen
-		main.GetComponent<QuestionController>().DebugPictClear();
-		o.Action = () => "[0,100,0,0,0,0]";
-		Until(() => { o.Step(); return o.Action == null; }, 1800, "the other's turn");
-		Assert.Equal(0, (int)GameResData.enemy[0].hp);
-		Until(() => GameResData.enemy[1].hp == 100, 10, "the other's damage");
-
-		// the next turn: the other leaves, and its place is marked so
-		Until(() => { o.Step(); return mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectBeforeAction; }, 900, "the next turn");
-		PhotonCloud.LeaveRemote(other);
-		o.Left = true;
-		Until(() => mp.GetPhase(1) == PffMultiPlay.ePffmpPhase.Disconnect, 60, "the other gone");
-
-		// this client plays on alone and ends the battle: the second goblin falls from the HP the other left it
-		Until(() => State(main) == "puzzle", 900, "the puzzle alone");
-		main.GetComponent<QuestionController>().DebugPictClear();
+		// two battles of two goblins: in each, this client's turn first: its puzzle defeats the first goblin; then the
+		// other's turn: its action leaves the second one at 100 HP on this client's screen
+		for (int b = 0; b < 2; b++)
+		{
+			Until(myPuzzle, 1800, "the puzzle of battle " + b);
+			Assert.Equal(b, battle.GetNowBattleId());
+			Assert.Equal(PffMultiPlay.ePffmpPhase.ActionPlayer, mp.GetPhase(1));
+			Assert.Equal(300, (int)GameResData.enemy[1].hp);
+			main.GetComponent<QuestionController>().DebugPictClear();
+			o.Action = () => "[0,100,0,0,0,0]";
+			Until(() => { o.Step(); return o.Action == null; }, 1800, "the other's turn");
+			Assert.Equal(0, (int)GameResData.enemy[0].hp);
+			Until(() => GameResData.enemy[1].hp == 100, 10, "the other's damage");
+			Until(() => { o.Step(); return mp.MyPhase == PffMultiPlay.ePffmpPhase.JsEffectBeforeAction; }, 900, "the next turn");
+			if (b == 1)
+			{
+				// in the second battle the other leaves: its place is marked so, and this client plays on alone
+				PhotonCloud.LeaveRemote(other);
+				o.Left = true;
+				Until(() => mp.GetPhase(1) == PffMultiPlay.ePffmpPhase.Disconnect, 60, "the other gone");
+			}
+			// this client's next puzzle defeats the second goblin from the HP the other left it
+			Until(myPuzzle, 900, "the next puzzle");
+			main.GetComponent<QuestionController>().DebugPictClear();
+			Until(() => GameResData.enemy[1].hp == 0, 900, "the second goblin");
+		}
 		Until(() => State(main) == "clear" && QuestClearMain.questClearAPIFinished, 1800, "the clear");
 		Assert.Equal(0, (int)GameResData.enemy[1].hp);
 		Assert.Empty(EngineLoop.Errors);
