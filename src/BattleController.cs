@@ -408,7 +408,8 @@ public class BattleController : MonoBehaviour
 			break;
 		case ActionType.premium:
 			if( chara == null ) return false;
-			chara.PlayPremiumSkill();
+			// カットイン（登場）から、その終わりにスキル（PlayerChara の Update）
+			chara.PlayCutInPlremiumSkill();
 			break;
 		case ActionType.eventAction:
 			common.SetEventCommon( data.target, data.optNum, data.arg );

@@ -20,6 +20,18 @@ public partial class PlayerChara : MonoBehaviour
 		UpdateMove();
 
 		CharaMgr chara = gobjCharaPosition.GetComponent<CharaMgr>();
+		if( mIsPlayPremiumSkill && mPremiumSkillState == (int)eAbilityState.playCommandAction ){
+			// プレミアムスキルのカットイン（登場）が終わったらスキル
+			if( chara.IsPlaying() || mMoveData.isActive ) return;
+			UpdatePremiumSkill();
+			return;
+		}
+		if( mIsPlayPremiumSkill && mPremiumSkillState == (int)eAbilityState.playCommandEnd ){
+			// スキルの演出が終わったら戦闘位置に戻って終了
+			if( gobjPremiumSkill.GetComponent<JobSkillController>().IsPlaying() ) return;
+			EndPremiumSkill();
+			return;
+		}
 		if( mIsAttack && !mIsAnimDefault && ( mAnimStat == EAnim.Attack || mAnimStat == EAnim.SpAttack ) ){
 			// 通常攻撃（SetAttack）はアニメの終わりで行動を終える。ダメージはアニメのユーザーデータ「Damage」で
 			// 入るので、それが来ないまま終わったアニメ（アニメデータが無いとき）は終わりにスキル効果とダメージを入れる
@@ -104,6 +116,25 @@ public partial class PlayerChara : MonoBehaviour
 		ChangeAnim( EAnim.Attack );
 		mIsAttack = true;
 		mIsAnimDefault = true;
+	}
+
+	// プレミアムスキルの発動：演出のユーザーデータ「Damage」（ダメージの表示）はアニメデータが無いので、ここで送る
+	private void UpdatePremiumSkill()
+	{
+		mPremiumSkillState = (int)eAbilityState.playCommandEnd;
+		PlayPremiumSkill();
+		if( gobjTargetObject != null && !gobjPremiumSkill.GetComponent<JobSkillController>().IsPlaying() ) SendEffectData( "Damage", 0 );
+	}
+
+	private void EndPremiumSkill()
+	{
+		mPremiumSkillState = (int)eAbilityState.init;
+		mIsPlayPremiumSkill = false;
+		mIsAnimDefault = false;
+		mIsResetPosition = true;
+		gobjCharaPosition.transform.localPosition = Vector3.zero;
+		SetStealMove();
+		ChangeAnim( mIsDown ? EAnim.Down : EAnim.Stand );
 	}
 
 	// アビリティの効果の種類に当たるユーザーデータ（回復量は「Heal」が mDamageParam[0] から読む）
