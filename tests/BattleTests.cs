@@ -376,6 +376,9 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjPremiumSkillBtn"));
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
 		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
+		// the cut-in came first (it counts the skills used, kept in the resume save); the skill's hit shows its number
+		Assert.Equal(1, QuestResData.resumeBattle.premiumSkillCnt);
+		Assert.NotNull(GameObject.Find("BattleMain/gobjDamageNum(Clone)"));
 		Assert.Equal(0, GameResData.player[0].premiumData.point);
 		Assert.Null(GameObject.Find("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
 		Assert.Empty(EngineLoop.Errors);
