@@ -113,7 +113,7 @@ public static class Scenes
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjAttackEffect=AttackEffectController",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjJobSkill=JobSkillController",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjPremiumSkill=JobSkillController",
-			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjDebuffController=PlayerCharaDebuffController",
+			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjDebuffController=PlayerCharaDebuffController", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjDebuffController#gobjAttrCharaController=GameObj/AttributeChara",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjStateHitEffect=StateHitEffectController",
 			// the enemies: one template, copied for the six
 			"BattleMain/EnemyController=EnemyController",

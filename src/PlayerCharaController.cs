@@ -903,6 +903,7 @@ public class PlayerCharaController : MonoBehaviour
 	{
 		foreach( PlayerChara chara in Members() ){
 			chara.SetPanelNum( -1, -1 );
+			chara.ResetSkillBattleNext();
 		}
 		DispelResetAll( -1 );
 	}

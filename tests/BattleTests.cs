@@ -384,6 +384,41 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// quest 2's last monster (大角獣) poisons the member it hits (its master atk_addition 1: poison, 10 damage, rate 100);
+	// the poison hurts the party at the turn's end
+	[Fact]
+	public void AMonstersHitPoisonsAndThePoisonHurtsAtTheTurnsEnd()
+	{
+		QuestMain main = StartQuest(2);
+		BattleController bc = GameObject.Find("BattleMain").GetComponent<BattleController>();
+		for (int turn = 0; turn < 20 && bc.GetNowBattleId() < 2; turn++) PlayTurn(main);
+		Assert.Equal(2, bc.GetNowBattleId());
+		HitSoftly();
+		PlayerChara Poisoned() => Array.Find(BattleCommon.GetPlayerObjects(0, false, 0, false), p => p.GetComponent<PlayerChara>().GetDebuffDataOne(Define.eStateEffectId.poison).isActive)?.GetComponent<PlayerChara>();
+		Assert.Null(Poisoned());
+		// the monster's turn comes at its gauge; a turn's HP losses, frame by frame: its hit, then the poison at the turn's end
+		var drops = new List<int>();
+		PlayerChara poisoned = null;
+		for (int turn = 0; turn < 4 && poisoned == null; turn++)
+		{
+			drops.Clear();
+			int last = HpController.GetNowHp();
+			main.GetComponent<QuestionController>().DebugPictClear();
+			Assert.True(EngineLoop.RunUntil(() => State(main) != "puzzle", 60));
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				int hp = HpController.GetNowHp();
+				if (hp < last) drops.Add(last - hp);
+				last = hp;
+				poisoned ??= Poisoned();
+				return State(main) == "puzzle";
+			}, 1500), State(main));
+		}
+		Assert.NotNull(poisoned);
+		Assert.Equal(new[] { 10 }, drops.GetRange(1, drops.Count - 1));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
 	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
