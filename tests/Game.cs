@@ -62,6 +62,9 @@ public static class Game
 		GameType("Menu_QuestScript")?.GetProperty("SelectQuestID")?.SetValue(null, 0);
 		// A mansion quest's fixed party is static as well (its flag stays set after the quest's menu).
 		GameType("Menu_PartyScript")?.GetField("UseFixParty")?.SetValue(null, false);
+		// The quest modes' flags are static too (a test that ends in an endless, Exa, dungeon or mansion quest leaves them set).
+		foreach (string mode in new[] { "IsEndless", "IsExabattlia", "IsChocoboDungeon", "IsYakata" })
+			GameType("Menu_PartyScript")?.GetField(mode)?.SetValue(null, false);
 		GameType("Menu_PartyScript")?.GetMethod("InitFixParty")?.Invoke(null, null);
 		// The collaboration rewards waiting to be shown and the event announcements' state are static as well.
 		GameType("Menu_CollaboRewardScript")?.GetProperty("RewardList")?.SetValue(null, null);
