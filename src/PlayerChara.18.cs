@@ -93,8 +93,8 @@ public partial class PlayerChara : MonoBehaviour
 		int memento = (int)QuestResData.memento.type;
 		GameResData.CharaAbilityData data = GameResData.player[mId].abilityData[memento];
 		mIsAbilityIn = false;
-		if( data.isSet && data.data.effectType == Define.eAbilityEffectType.damage && data.data.attackType != Define.eAbilityAttackType.heal ){
-			// 攻撃アビリティ：効果のユーザーデータ（対象を決めてダメージ、その表示）が届かないので、ここで送る
+		if( data.isSet && ( data.data.effectType == Define.eAbilityEffectType.damage || data.data.effectType == Define.eAbilityEffectType.poison ) && data.data.attackType != Define.eAbilityAttackType.heal ){
+			// 攻撃アビリティ（毒は当たった敵に猛毒も）：効果のユーザーデータ（対象を決めてダメージ、その表示）が届かないので、ここで送る
 			SendEffectData( "NextTarget", 0 );
 			SendEffectData( "DamageSetId", 1 );
 		}

@@ -803,7 +803,7 @@ public partial class PlayerChara : MonoBehaviour
 
 				// ダメージ計算
 				mNowAttackType = _abiData.data.effectArea;
-				mIsPoison = false;
+				mIsPoison = _abiData.data.effectType == Define.eAbilityEffectType.poison;
 				if (mIsPremAbility)
 				{
 					_abiData.data.attackType = Define.eAbilityAttackType.premBlack;
