@@ -44,6 +44,18 @@ public class Character_initcharacter : API_ActionBase
 				MenuCommon.getItemForLocal(i);
 			}
 		}
+		// メモリアが入ったパーティー(チュートリアルのクエストはこのパーティーで出撃する)
+		if (ret_data.ContainsKey("party"))
+		{
+			Dictionary<string, object> p = (Dictionary<string, object>)ret_data["party"];
+			u_user_party party = MenuCommon.UserUnit.getParty(Convert.ToInt32(p["pid"]));
+			for (int i = 0; i < 4; i++)
+			{
+				party.chara[i] = Convert.ToString(p["chara" + i]);
+				for (int j = 0; j < 5; j++) party.equip[i][j] = Convert.ToString(p["memoria" + i + "_slot" + j]);
+			}
+			party.LeaderIndex = Convert.ToInt32(p["l_index"]);
+		}
 		MenuCommon.getNumForLocal(ret_data);
 		cleanup();
 

@@ -405,6 +405,19 @@ public class MenusSocialTests : IDisposable
 		Assert.Equal(1, (int)player.Data["unit"].AsArray().Single()["cid"]);
 		Assert.StartsWith("r", MenuCommon.UserUnit.PossData.Keys.Single());
 		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
+
+		// the memoria leads the party (with its weapon), and the tutorial's first quest starts with it
+		string memoria = MenuCommon.UserUnit.PossData.Keys.Single();
+		Assert.Equal(memoria, MenuCommon.UserUnit.getCurrentParty().chara[0]);
+		Assert.Equal(memoria, (string)player.Data["party"][0]["chara0"]);
+		Tap("MapItem0");
+		Tap("QuestItem1");
+		Tap("QuestNextButton");
+		Assert.Contains("Text_CharaName \"剣士アルト\"", EngineLoop.Show());
+		Assert.True(EngineLoop.Tap("Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
+		Assert.Equal(memoria, GameResData.player[0].id);
+		Assert.Equal(1, GameResData.player.Count(c => c != null && c.enable));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

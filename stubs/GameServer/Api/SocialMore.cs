@@ -90,10 +90,16 @@ public partial class GameServer
 			["hp"] = (int)m["hp"], ["str"] = (int)m["str"], ["agi"] = (int)m["agi"], ["int"] = (int)m["int"], ["luk"] = (int)m["luk"],
 			["premium_skill_id"] = (int)bonus["premium_skill_id"],
 		};
-		JsonObject weapon = new JsonObject { ["id"] = "r" + (s.NextId++), ["uid"] = p.NativeUserId, ["iid"] = (int)bonus["weapon"], ["kind"] = 0, ["exp"] = 0, ["lv"] = 1 };
+		JsonObject weapon = new JsonObject { ["id"] = "r" + (s.NextId++), ["uid"] = p.NativeUserId, ["iid"] = (int)bonus["weapon"], ["kind"] = 0, ["exp"] = 0, ["lv"] = 1,
+			["owner_id"] = (string)chara["id"], ["equip_slot"] = 0 };
 		p.Data["unit"].AsArray().Add(chara.DeepClone());
 		p.Data["item"].AsArray().Add(weapon.DeepClone());
-		return new Reply().Set("char_data", new JsonArray(chara)).Set("item_data", new JsonArray(weapon));
+		// the memoria leads the current party with its weapon (the tutorial's first quest goes with it)
+		JsonObject party = Party(p, p.Data["current_party"] == null ? 0 : (int)p.Data["current_party"]);
+		party["chara0"] = (string)chara["id"];
+		party["memoria0_slot0"] = (string)weapon["id"];
+		party["l_index"] = 0;
+		return new Reply().Set("char_data", new JsonArray(chara)).Set("item_data", new JsonArray(weapon)).Set("party", party.DeepClone());
 	}
 }
 
