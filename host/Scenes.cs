@@ -87,7 +87,12 @@ public static class Scenes
 			"Main Menu/QuickMenuObject/ScripSet/QuickMenuItem13>selectScrip_ScripShop",
 			"Main Menu/QuickMenuObject/ScripSet/QuickMenuItem14=QuickMenu_Item,BoxCollider",
 			"Main Menu/QuickMenuObject/ScripSet/QuickMenuItem14>selectScrip_Cancel" } },
-		{ "Opening", new[] { "Opening=TitleOPScript" } },
+		{ "Opening", new[] {
+			// the first start's opening: its texts fade in one after another (each tween's end starts the next)
+			"Opening=TitleOPScript", "texts[3]",
+			"Opening/texts0=UILabel,TweenColor", "Opening/texts0#eventReceiver=Opening", "Opening/texts0@TweenColor.callWhenFinished=StartDispText", "Opening/texts0@TweenColor.enabled=False",
+			"Opening/texts1=UILabel,TweenColor", "Opening/texts1#eventReceiver=Opening", "Opening/texts1@TweenColor.callWhenFinished=StartDispText", "Opening/texts1@TweenColor.enabled=False",
+			"Opening/texts2=UILabel,TweenColor", "Opening/texts2#eventReceiver=Opening", "Opening/texts2@TweenColor.callWhenFinished=StartDispText", "Opening/texts2@TweenColor.enabled=False" } },
 		{ "QuestMain", new[] {
 			// the puzzle and the quest's flow
 			"Anchor/Picross=QuestMain,QuestionController,QuestionCreater,PaintController,HintController",

@@ -59,11 +59,8 @@ public class Character_initcharacter : API_ActionBase
 		MenuCommon.getNumForLocal(ret_data);
 		cleanup();
 
-		// キャラ選択が済んだのでチュートリアルはクエスト出撃へ
-		MenuCommon.Tutorial2.Progress = (int)TutorialCommon.eTutorial.stageSelect1;
-		MenuCommon.SaveTutorial();
-		Menu_QuestScript.IsQuestSelect = false;
-		MainMenuScript.changeBodyMenu("Menu_Quest", Menu_QuestScript.MenuQuestScriptObject, "genMapItem", null, true, true);
+		// キャラ選択が済んだのでオープニングへ(その終わりでチュートリアルはクエスト選択へ進む)
+		SeqList.TitleOP.EntryLoading();
 	}
 
 	void createFailure(Dictionary<string, object> ret_data)

@@ -404,7 +404,15 @@ public class MenusSocialTests : IDisposable
 		GameServer.Player player = server.Players.Values.Single();
 		Assert.Equal(1, (int)player.Data["unit"].AsArray().Single()["cid"]);
 		Assert.StartsWith("r", MenuCommon.UserUnit.PossData.Keys.Single());
-		Assert.Equal((int)TutorialCommon.eTutorial.stageSelect1, MenuCommon.Tutorial2.Progress);
+		// the first start's opening follows the series choice; its end (a tap once its texts are shown) takes the
+		// tutorial on to the quest map
+		Assert.Equal("Opening", EngineLoop.ActiveSceneName);
+		Assert.Equal((int)TutorialCommon.eTutorial.charaSelect, MenuCommon.Tutorial2.Progress);
+		EngineLoop.RunFrames(300);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MapItem0") != null, 600));
+		Settle();
+		Assert.Equal((int)TutorialCommon.eTutorial.quest1, MenuCommon.Tutorial2.Progress);
 
 		// the memoria leads the party (with its weapon), and the tutorial's first quest starts with it
 		string memoria = MenuCommon.UserUnit.PossData.Keys.Single();

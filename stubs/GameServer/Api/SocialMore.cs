@@ -74,6 +74,13 @@ public partial class GameServer
 		return new Reply().Set("item_data", weapon.DeepClone());
 	}
 
+	// The mystic top's call for the item achievements; the client reads nothing from the reply.
+	[Api("Info_itemachieve")]
+	Reply ItemAchieve(Request req)
+	{
+		return new Reply();
+	}
+
 	// The rookie bonus of the series chosen: its memoria and weapon.
 	[Api("Character_initcharacter")]
 	Reply CharacterInit(Request req)
