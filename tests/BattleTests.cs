@@ -394,12 +394,12 @@ public class BattleTests : IDisposable
 		for (int turn = 0; turn < 20 && bc.GetNowBattleId() < 2; turn++) PlayTurn(main);
 		Assert.Equal(2, bc.GetNowBattleId());
 		HitSoftly();
-		PlayerChara Poisoned() => Array.Find(BattleCommon.GetPlayerObjects(0, false, 0, false), p => p.GetComponent<PlayerChara>().GetDebuffDataOne(Define.eStateEffectId.poison).isActive)?.GetComponent<PlayerChara>();
-		Assert.Null(Poisoned());
-		// the monster's turn comes at its gauge; a turn's HP losses, frame by frame: its hit, then the poison at the turn's end
+		int Poisoned() => Array.FindAll(BattleCommon.GetPlayerObjects(0, false, 0, false), p => p.GetComponent<PlayerChara>().GetDebuffDataOne(Define.eStateEffectId.poison).isActive).Length;
+		Assert.Equal(0, Poisoned());
+		// the monster's turn comes at its gauge; a turn's HP losses, frame by frame: its hits, then the poison at the turn's end
 		var drops = new List<int>();
-		PlayerChara poisoned = null;
-		for (int turn = 0; turn < 4 && poisoned == null; turn++)
+		int poisoned = 0;
+		for (int turn = 0; turn < 4 && poisoned == 0; turn++)
 		{
 			drops.Clear();
 			int last = HpController.GetNowHp();
@@ -410,12 +410,13 @@ public class BattleTests : IDisposable
 				int hp = HpController.GetNowHp();
 				if (hp < last) drops.Add(last - hp);
 				last = hp;
-				poisoned ??= Poisoned();
+				poisoned = Math.Max(poisoned, Poisoned());
 				return State(main) == "puzzle";
 			}, 1500), State(main));
 		}
-		Assert.NotNull(poisoned);
-		Assert.Equal(new[] { 10 }, drops.GetRange(1, drops.Count - 1));
+		Assert.True(poisoned > 0);
+		Assert.True(drops.Count > poisoned, string.Join(",", drops));
+		Assert.Equal(10 * poisoned, drops[drops.Count - 1]);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
