@@ -167,8 +167,8 @@ public partial class Enemy : MonoBehaviour
 		PlayerChara chara = hit.target.GetComponent<PlayerChara>();
 		if( chara == null ) return;
 		chara.SetDamage( hit.damage, hit.type, mAttackDamageType, gameObject, hit.abiId );
-		// 当たった攻撃の追加効果（毒、暗闇など：マスターの atk_addition）
-		if( hit.damage < 0 ) return;
+		// 当たった攻撃の追加効果（毒、暗闇など：マスターの atk_addition）。パーティーにいないキャラ（空きの枠）には付けない
+		if( hit.damage < 0 || !GameResData.player[chara.GetId()].enable ) return;
 		foreach( m_unit_attack_addition addition in GetAttackAdditional( hit.abiId != -1 ) ){
 			AtkAdditionCommon.CheckEnemyAttackAddition( addition, hit.target, hit.damage );
 		}
