@@ -278,6 +278,8 @@ public static class Scenes
 			"Menu_CollaboReward/overlayWindow@CollaboRewardOverlayWindow.closeEventMethod=pushWindowOK",
 			"Menu_CollaboReward/overlayWindow/windowPanel/OKButton>scaleClose" } },
 		{ "Menu_DailyBonus", new[] { "Menu_DailyBonus=Menu_DailyBonusScript", "Menu_DailyBonus/Anchor=UIAnchor", "Menu_DailyBonus/overlayWindow/windowPanel/OKButton>pushWindowOK" } },
+		{ "Menu_FestaBonus", new[] { "Menu_FestaBonus=Menu_FestaBonusScript", "Menu_FestaBonus/Anchor=UIAnchor", "Menu_FestaBonus/panel/label=UILabel",
+			"Menu_FestaBonus/panel/label@UILabel.text=フェスタボーナス ジェムX個", "Menu_FestaBonus#label=Menu_FestaBonus/panel/label", "Menu_FestaBonus/panel/OKButton>EndBonus" } },
 		{ "TitleDesignation", new[] { "TitleDesignation=TitleDesignation", "TitleDesignation/Anchor=UIAnchor", "illust[5]", "button[14]",
 			"TitleDesignation/seriesSet/button0=SeriesNumber,BoxCollider", "TitleDesignation/seriesSet/button0>selectButton",
 			"TitleDesignation/seriesSet/OkButton>selectOk" } },

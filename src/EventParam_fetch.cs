@@ -240,6 +240,8 @@ public class EventParam_fetch : API_ActionBase
 		// exa_stat, mystic_festa and mystic_stat are all required.
 		if (downloadMenu != null)
 		{
+			// フェスタ開催中ならメインメニューでフェスタボーナスを表示する
+			MenuCommon.DispFestaBonus = System.Convert.ToInt32(ret_data["festa"]) == 1;
 			downloadMenu.finishCheckEvent ();
 		}
 		else

@@ -458,6 +458,12 @@ public partial class MainMenuScript : MonoBehaviour
                 dispFooterInputMask();
                 changeBodyMenu("Menu_DailyBonus", Menu_DailyBonusScript.MenuDailyBonusScriptObject, "dispDailyBonus", null, true, true);
             }
+            else if (MenuCommon.DispFestaBonus)
+            {
+                // フェスタボーナスを表示する。
+                dispFooterInputMask();
+                changeBodyMenu("Menu_FestaBonus", Menu_FestaBonusScript.MenuFestaBonusScriptObject, "dispFestaBonus", null, true, true);
+            }
             else if (!MenuCommon.DispInitInformation)
             {
                 dispFooterInputMask();

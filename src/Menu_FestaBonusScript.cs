@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,7 @@ public class Menu_FestaBonusScript : BodyMenuBase
 	private static GameObject menuFestaBonusScriptObject = null;
 	private Login_getFestaBonus getBonus = null;
 	public UILabel	label;
+	private string labelText;
 	public GameObject panel;
 
 	public static GameObject MenuFestaBonusScriptObject
@@ -22,6 +24,7 @@ public class Menu_FestaBonusScript : BodyMenuBase
 	void Awake()
 	{
 		menuFestaBonusScriptObject = this.gameObject;
+		labelText = label.text;
 	}
 
 	void Start()
@@ -37,13 +40,21 @@ public class Menu_FestaBonusScript : BodyMenuBase
 
 	private void dispFestaBonus()
 	{
+		getBonus = new GameObject("login_getfestabonus_apiobj").AddComponent<Login_getFestaBonus>();
+		getBonus.startGetFestaBonus(this);
+	}
+
+	// 受け取り済み(errorCode)なら画面を閉じる
+	private IEnumerator SetEnd()
+	{
+		EndBonusNoSE();
+		yield break;
 	}
 
 	public void SetText(int gem)
 	{
-		// Replaces every "X" in the label's current text with the gem count. A second call will
-		// find no "X" left once the first has replaced it.
-		label.text = label.text.Replace("X",gem.ToString());
+		// Replaces every "X" in the label's text as the screen was made with the gem count.
+		label.text = labelText.Replace("X",gem.ToString());
 		
 		panel.SetActive(true);
 	}

@@ -291,6 +291,32 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// During the festa the main menu opens the festa bonus: its gems on the screen and in the header, OK goes on to the
+	// news; started again the same day, the server answers an errorCode and the screen ends at once.
+	[Fact]
+	public void TheFestaBonusGivesItsGemsOnceADay()
+	{
+		server.Festa = true;
+		ToMainMenu();
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("label \"フェスタボーナス ジェム5個\""), 600));
+		GameServer.Player player = server.Players.Values.Single();
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_FestaBonus/panel/OKButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
+		Assert.False(MenuCommon.DispFestaBonus);
+
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
+		Assert.False(MenuCommon.DispFestaBonus);
+		Assert.Equal(2, server.Calls.Count(c => c.EndsWith("get-festa-bonus")));
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// The collaboration's banner on the special quests, its missions, its reward page; the reward comes with the next
 	// footer tap (once).
 	[Fact]

@@ -6,7 +6,7 @@ using System.Threading;
 
 public static class Program
 {
-	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --master-add FILE (rows added to the master's tables) --new-rank N --new-gil N --login-bonus --collabo --announce (typed while running: --no-faults --expire-sessions)";
+	const string Usage = "options: --port N (default 8080) --maintenance --min-version X.Y.Z --master-version N --bad-hash --delay-ms N --no-events --player FILE (a new player's data, a file of data/) --master-add FILE (rows added to the master's tables) --new-rank N --new-gil N --login-bonus --collabo --announce --festa (typed while running: --no-faults --expire-sessions)";
 
 	public static int Main(string[] args)
 	{
@@ -49,6 +49,7 @@ public static class Program
 				case "--login-bonus": server.LoginBonus = true; break;
 				case "--collabo": server.Collaboration = true; break;
 				case "--announce": server.Announce = true; break;
+				case "--festa": server.Festa = true; break;
 				case "--no-faults": server.Maintenance = server.BadHash = false; server.DelayMs = 0; break;
 				case "--expire-sessions": foreach (GameServer.Player p in server.Players.Values) p.Session = null; break;
 				default: return false;

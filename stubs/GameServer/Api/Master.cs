@@ -33,6 +33,7 @@ public partial class GameServer
 			if (kv.Key != "returnData") r.Set(kv.Key, kv.Value.DeepClone());
 		if (ExaOpen) r.Set("exa_stat", 1);
 		if (EndlessOpen) r.Set("mystic_stat", 1);
+		if (Festa) r.Set("festa", 1);
 		return r;
 	}
 }

@@ -1,6 +1,6 @@
 // The game server's stand-in: the guests offered for a quest (friends first marked as friends, then the other
 // users), favourites, a mystic weapon's added effect, the first memoria (rookie bonus), collaboration rewards and
-// the daily missions. What the calls change is kept in the player's data.
+// the daily missions, the festa bonus. What the calls change is kept in the player's data.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -227,6 +227,22 @@ public partial class GameServer
 			["bonus"] = 1, ["login_num"] = num, ["login_count"] = count, ["type"] = (int)prize["type"], ["id"] = (int)prize["id"],
 			["amount"] = (int)prize["amount"], ["prize"] = prizes.DeepClone(),
 		});
+	}
+
+	public bool Festa;	// the Exa festa is running (the event parameters' "festa"): its bonus is handed out
+
+	// The festa bonus (while Festa is on): the first call of a day gives data/social.json "festa_bonus" gems; a later
+	// call that day answers an errorCode.
+	[Api("FESTABONUS_GET")]
+	Reply FestaBonusGet(Request req)
+	{
+		Player p = req.Player;
+		string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+		if (!Festa || (string)p.Data["festa_bonus"] == today) return new Reply().Set("errorCode", 1);
+		p.Data["festa_bonus"] = today;
+		int gem = (int)SocialOf(p).Source["festa_bonus"];
+		p.Data["point"]["gem"] = (int)p.Data["point"]["gem"] + gem;
+		return new Reply().Set("getGem", gem).Set("gem", (int)p.Data["point"]["gem"]);
 	}
 
 	[Api("EVENT_ANNOUNCE_GET")]
