@@ -376,8 +376,47 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjPremiumSkillBtn"));
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
 		Assert.True(EngineLoop.RunUntil(() => EnemyHp() < before, 600));
+		// the cut-in came first (it counts the skills used, kept in the resume save); the skill's hit shows its number
+		Assert.Equal(1, QuestResData.resumeBattle.premiumSkillCnt);
+		Assert.NotNull(GameObject.Find("BattleMain/gobjDamageNum(Clone)"));
 		Assert.Equal(0, GameResData.player[0].premiumData.point);
 		Assert.Null(GameObject.Find("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	// quest 2's last monster (大角獣) poisons the member it hits (its master atk_addition 1: poison, 10 damage, rate 100);
+	// the poison hurts the party at the turn's end
+	[Fact]
+	public void AMonstersHitPoisonsAndThePoisonHurtsAtTheTurnsEnd()
+	{
+		QuestMain main = StartQuest(2);
+		BattleController bc = GameObject.Find("BattleMain").GetComponent<BattleController>();
+		for (int turn = 0; turn < 20 && bc.GetNowBattleId() < 2; turn++) PlayTurn(main);
+		Assert.Equal(2, bc.GetNowBattleId());
+		HitSoftly();
+		int Poisoned() => Array.FindAll(BattleCommon.GetPlayerObjects(0, false, 0, false), p => p.GetComponent<PlayerChara>().GetDebuffDataOne(Define.eStateEffectId.poison).isActive).Length;
+		Assert.Equal(0, Poisoned());
+		// the monster's turn comes at its gauge; a turn's HP losses, frame by frame: its hits, then the poison at the turn's end
+		var drops = new List<int>();
+		int poisoned = 0;
+		for (int turn = 0; turn < 4 && poisoned == 0; turn++)
+		{
+			drops.Clear();
+			int last = HpController.GetNowHp();
+			main.GetComponent<QuestionController>().DebugPictClear();
+			Assert.True(EngineLoop.RunUntil(() => State(main) != "puzzle", 60));
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				int hp = HpController.GetNowHp();
+				if (hp < last) drops.Add(last - hp);
+				last = hp;
+				poisoned = Math.Max(poisoned, Poisoned());
+				return State(main) == "puzzle";
+			}, 1500), State(main));
+		}
+		Assert.True(poisoned > 0);
+		Assert.True(drops.Count > poisoned, string.Join(",", drops));
+		Assert.Equal(10 * poisoned, drops[drops.Count - 1]);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
