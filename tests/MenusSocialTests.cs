@@ -34,6 +34,15 @@ public class MenusSocialTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 	}
 
+	// A new start of the program on the same data, up to the title's start button.
+	static void StartAgain()
+	{
+		Game.Start(keepData: true);
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
+	}
+
 	// Frames until no request is under way and the body menu stands still.
 	static void Settle(int frames = 30)
 	{
@@ -191,10 +200,7 @@ public class MenusSocialTests : IDisposable
 		// a new start (a new process has no plates) registers them again at the login
 		int[] plates = MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray();
 		MenuCommon.PlateDataDict.Clear();
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 		Assert.Equal(plates, MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray());
 		Assert.Empty(EngineLoop.Errors);
@@ -281,10 +287,7 @@ public class MenusSocialTests : IDisposable
 		Assert.False(MenuCommon.DispDailyBonus);
 
 		MenuCommon.DispInitInformation = false;
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
 		Assert.False(MenuCommon.DispDailyBonus);
 		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
@@ -306,10 +309,7 @@ public class MenusSocialTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
 		Assert.False(MenuCommon.DispFestaBonus);
 
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
 		Assert.False(MenuCommon.DispFestaBonus);
 		Assert.Equal(2, server.Calls.Count(c => c.EndsWith("get-festa-bonus")));
@@ -363,10 +363,7 @@ public class MenusSocialTests : IDisposable
 		Assert.Null(GameObject.Find(Clone));
 		Assert.Null(GameObject.Find("Main Menu/announceObject/mask"));
 
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
 		Settle();
 		Assert.False(EventAnnounce.announceChecking);
@@ -560,10 +557,7 @@ public class MenusSocialTests : IDisposable
 	// The same player starts again and logs in from the save.
 	static void Relogin()
 	{
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 		Settle();
 		EngineLoop.Errors.Clear();
