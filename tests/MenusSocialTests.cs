@@ -271,11 +271,14 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// The day's login bonus: its card and prize at the first login of the day, then the news; none at the next login.
+	// The day's bonuses at the first login of the day: the login bonus's card and prize, then (during the festa) the
+	// festa bonus's gems on the screen and in the header, then the news; at the next login the same day neither shows
+	// (the festa's call answers an errorCode and its screen ends at once).
 	[Fact]
-	public void TheLoginBonusShowsTheDaysPrizeOnceADay()
+	public void TheLoginAndFestaBonusesShowOnceADay()
 	{
 		server.LoginBonus = true;
+		server.Festa = true;
 		ToMainMenu();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("「1000ギル」プレゼント!!"), 600));
 		Assert.Contains("totalDay \"1\"", EngineLoop.Show());
@@ -283,36 +286,21 @@ public class MenusSocialTests : IDisposable
 		GameServer.Player player = server.Players.Values.Single();
 		Assert.Equal(2000, MenuCommon.UserPoint.Gil);
 		Assert.True(EngineLoop.Tap("Menu_DailyBonus/overlayWindow/windowPanel/OKButton"));
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
-		Assert.False(MenuCommon.DispDailyBonus);
-
-		MenuCommon.DispInitInformation = false;
-		StartAgain();
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
-		Assert.False(MenuCommon.DispDailyBonus);
-		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
-		Assert.Empty(EngineLoop.Errors);
-	}
-
-	// During the festa the main menu opens the festa bonus: its gems on the screen and in the header, OK goes on to the
-	// news; started again the same day, the server answers an errorCode and the screen ends at once.
-	[Fact]
-	public void TheFestaBonusGivesItsGemsOnceADay()
-	{
-		server.Festa = true;
-		ToMainMenu();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.Show().Contains("label \"フェスタボーナス ジェム5個\""), 600));
-		GameServer.Player player = server.Players.Values.Single();
+		Assert.False(MenuCommon.DispDailyBonus);
 		Assert.Equal(5, MenuCommon.UserPoint.Gem);
 		Assert.Equal(5, (int)player.Data["point"]["gem"]);
 		Assert.True(EngineLoop.Tap("Main Menu/Menu_FestaBonus/panel/OKButton"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 600));
 		Assert.False(MenuCommon.DispFestaBonus);
 
+		MenuCommon.DispInitInformation = false;
 		StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
+		Assert.False(MenuCommon.DispDailyBonus);
 		Assert.False(MenuCommon.DispFestaBonus);
 		Assert.Equal(2, server.Calls.Count(c => c.EndsWith("get-festa-bonus")));
+		Assert.Equal(2000, (int)player.Data["point"]["gil"]);
 		Assert.Equal(5, (int)player.Data["point"]["gem"]);
 		Assert.Empty(EngineLoop.Errors);
 	}
