@@ -39,11 +39,7 @@ public partial class PlayerChara : MonoBehaviour
 			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
 			if( !mIsAttackDamageSent ){
 				SendSkillEffectData();
-				AttackEffectController.ReceiveData data = new AttackEffectController.ReceiveData();
-				data.str = "Damage";
-				data.num = 0;
-				data.masterAbiId = -1;
-				ReceiveMessage( data );
+				SendEffectData( "Damage", 0 );
 			}
 			SetBaseAnim();
 			return;
