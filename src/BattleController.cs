@@ -249,7 +249,8 @@ public class BattleController : MonoBehaviour
 	public int SetCharacter( int id, int ofs )
 	{
 		GameObject player = BattleCommon.GetPlayerObject( id );
-		if( player == null ) return 0;
+		// 空きの枠は出陣しない
+		if( player == null || !GameResData.player[id].enable ) return 0;
 		PlayerChara chara = player.GetComponent<PlayerChara>();
 		mSortieCnt++;
 		chara.SetPanelNum( ofs, mSortieCnt );

@@ -905,7 +905,6 @@ public class PlayerCharaController : MonoBehaviour
 			chara.SetPanelNum( -1, -1 );
 			chara.ResetSkillBattleNext();
 		}
-		DispelResetAll( -1 );
 	}
 
 	// 戦場から下がる

@@ -43,6 +43,9 @@ public class BattleTests : IDisposable
 		{
 			EngineLoop.RunUntil(() => Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear", 600);
 			if (Field(main, "mState").ToString() == "puzzle") puzzle.DebugPictClear();
+			if (turn == 0)	// each member's row sends it out; the empty slots' rows send no one
+				for (int i = 0; i < Define.PartyMax; i++)
+					Assert.Equal(GameResData.player[i].enable, BattleCommon.GetPlayerObject(i).GetComponent<PlayerChara>().GetSortieNum() > 0);
 			EngineLoop.RunFrames(30);
 			if (GameResData.enemy[0].hp < first) hit = true;
 		}
@@ -417,6 +420,7 @@ public class BattleTests : IDisposable
 		Assert.True(poisoned > 0);
 		Assert.True(drops.Count > poisoned, string.Join(",", drops));
 		Assert.Equal(10 * poisoned, drops[drops.Count - 1]);
+		Assert.True(Poisoned() > 0);	// at the next turn's puzzle the poison is still on: it lasts its turns (3)
 		Assert.Empty(EngineLoop.Errors);
 	}
 

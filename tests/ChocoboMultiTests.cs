@@ -542,7 +542,10 @@ public class ChocoboMultiTests : IDisposable
 		Func<bool> myPuzzle = () => { o.Step(); return State(main) == "puzzle" && mp.MyPhase == PffMultiPlay.ePffmpPhase.ActionPlayer && mp.ActiveClient == 0; };
 
 		// two battles of two goblins: in each, this client's turn first: its puzzle defeats the first goblin; then the
-		// other's turn: its action leaves the second one at 100 HP on this client's screen
+		// other's turn: its action leaves the second one at 100 HP on this client's screen (the swordsman hits softly:
+		// when his hit alone took the first goblin, the next member's went to the second)
+		foreach (GameResData.CharaStatus s in new[] { GameResData.player[0], BattleCommon.GetPlayerObject(0).GetComponent<BattleCharaCommon>().GetStatus() })
+			s.strength = s.baseStr = s.intelligence = s.baseInt = 1;
 		for (int b = 0; b < 2; b++)
 		{
 			Until(myPuzzle, 1800, "the puzzle of battle " + b);

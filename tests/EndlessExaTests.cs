@@ -274,7 +274,7 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal(ep - 30, Play.Ep);
 		Assert.Equal(hp, GameResData.enemy[0].hp);
 
-		FightUntilExaWait(quest);
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "exaWait", 6000));	// the time runs out on an unsolved puzzle
 		TapContinueWindow("gobjBtnEnd");
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Exa_Success", 600));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/qcIw/textItemName") != null && Text("Exa_Success/qcIw/textItemName") != "", 60));
