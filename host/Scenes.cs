@@ -159,7 +159,8 @@ public static class Scenes
 			"Anchor/Picross/gobjQuestClear/gobjRankUpWindow=QuestClearRankUpWindow",
 			"Anchor/Picross/gobjQuestClear/gobjMissionWindow=QuestClearMissionWindow", "Anchor/Picross/gobjQuestClear/gobjMissionWindow/ConfirmButton>pushConfirmButton",
 			"Anchor/Picross/gobjQuestClear/gobjGroupMissionWindow=QuestClearGroupMissionWindow",
-			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow",
+			"Anchor/Picross/gobjQuestClear/gobjSerialMailWindow=QuestClearSerialMailWindow", "!Anchor/Picross/gobjQuestClear/gobjMissionWindow",
+			"!Anchor/Picross/gobjQuestClear/gobjGroupMissionWindow", "!Anchor/Picross/gobjQuestClear/gobjSerialMailWindow",
 			"Anchor/Picross/gobjQuestClear/gobjFriendRequest=QuestClearFriendRequest",
 			"Anchor/Picross/gobjQuestClear/gobjNextBtn>OnNextBtn",
 			// the endless tower's and the Exa battle's parts: the start after the opening, the time limit and its result
