@@ -44,7 +44,8 @@ public partial class PlayerChara : MonoBehaviour
 			SetBaseAnim();
 			return;
 		}
-		if( !mIsAnimDefault ) return;
+		// 戦場に出ているキャラのアビリティ（SetIn が登場を飛ばす）も登場の終わりで発動する
+		if( !mIsAnimDefault && !( mIsCaPlay && mAnimStat == EAnim.In ) ) return;
 		if( chara.IsPlaying() ) return;
 		if( mMoveData.isActive ) return;
 

@@ -371,6 +371,12 @@ public class BattleTests : IDisposable
 		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 3);
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
 		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) == 30f, 600));
+		// a debuff ability (スロウ: the enemies' action gauge fills 0.3 a turn slower, for 3 turns) puts its state on the enemies
+		// by the swordsman again in the same turn: already on the field, he does not come in again
+		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle" && !GameObject.Find("BattleMain").GetComponent<BattleController>().IsAction(), 900));
+		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 4);
+		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
+		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(false, Define.eAbilityEffectType.slow) == 3f, 600));
 		// the swordsman's premium skill (剣聖の一撃): each solved puzzle fills its gauge; full, the skill button and a tap on
 		// his portrait's filter use it (its animation comes in a bundle that is not shipped; its damage lands)
 		for (int turn = 0; turn < 3 && !GameResData.player[0].premiumData.isPlay; turn++) PlayTurn(main);
