@@ -111,7 +111,7 @@ public static class Scenes
 			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
 			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
-			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjPlayerController=BattleMain/PlayerChara",
+			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjPlayerController=BattleMain/PlayerChara", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjBreakGauge=Gauge/BreakGauge",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,UnityEngine.BoxCollider",
 			// the character's animation objects, each holding its SpriteStudio root as the prefabs do
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList0/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList1/Root=Script_SpriteStudio_Root", "BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition/gobjAnimList2/Root=Script_SpriteStudio_Root",

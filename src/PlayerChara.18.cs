@@ -52,9 +52,10 @@ public partial class PlayerChara : MonoBehaviour
 		switch( mAnimStat ){
 		case EAnim.Attack:
 		case EAnim.SpAttack:
-			// 攻撃アニメの終了（アニメのイベントで呼ばれる処理）
+			// 攻撃アニメの終了（アニメのイベントで呼ばれる処理）。通常攻撃のダメージ（ユーザーデータ「Damage」）も
 			if( gobjAttackEffect.GetComponent<AttackEffectController>().IsPlaying() ) return;
 			SendSkillEffectData();
+			if( mIsAttack && !mIsCaPlay && !mIsAttackDamageSent ) SendEffectData( "Damage", 0 );
 			SetBaseAnim();
 			break;
 		case EAnim.In:

@@ -199,6 +199,10 @@ public class QuestMain : MonoBehaviour
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
 			QuestResData.resumeBattle.IsPlaying = !GameResData.questData.isExa;	// [EXA]中断データを持たない（SaveResume と同じ）
 		}
+		// 選んでいるメメントの効果（ブレイクゲージの溜まりなど）。切り替え（Memento）と同じくマスターの行を使う
+		if( QuestResData.mementoData != null && (int)QuestResData.memento.type < QuestResData.mementoData.Length ){
+			QuestResData.memento = QuestResData.mementoData[(int)QuestResData.memento.type];
+		}
 		if( GameResData.enemy == null ){
 			GameResData.enemy = new GameResData.CharaStatus[Define.EnemyMax];
 			for( int i = 0; i < GameResData.enemy.Length; i++ ) GameResData.enemy[i] = new GameResData.CharaStatus();

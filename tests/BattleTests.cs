@@ -38,10 +38,10 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => Field(main, "mState").ToString() == "puzzle", 600));
 		Assert.True(GameResData.enemy[0].hp > 0);
 		float first = GameResData.enemy[0].hp;
-		bool hit = false;
+		bool hit = false, gauge = false;
 		for (int turn = 0; turn < 30 && Field(main, "mState").ToString() != "clear"; turn++)
 		{
-			EngineLoop.RunUntil(() => Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear", 600);
+			EngineLoop.RunUntil(() => { gauge |= BreakGauge.GetBreakRate() > 0; return Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear"; }, 600);
 			if (Field(main, "mState").ToString() == "puzzle") puzzle.DebugPictClear();
 			if (turn == 0)	// each member's row sends it out; the empty slots' rows send no one
 				for (int i = 0; i < Define.PartyMax; i++)
@@ -50,6 +50,7 @@ public class BattleTests : IDisposable
 			if (GameResData.enemy[0].hp < first) hit = true;
 		}
 		Assert.True(hit);
+		Assert.True(gauge);	// the party's hits fill the break gauge
 		Assert.Equal("clear", Field(main, "mState").ToString());
 		Assert.True(EngineLoop.RunUntil(() => QuestClearMain.questClearAPIFinished, 600));
 		Assert.Empty(EngineLoop.Errors);
