@@ -73,15 +73,21 @@ public class Memento : MonoBehaviour
 		SetEnablePremiumBtn( isEnable );
 	}
 
+	// メメントの種類と、その効果（マスターの行）を選ぶ
+	public static void SetMemento( int type )
+	{
+		if( QuestResData.mementoData != null && type < QuestResData.mementoData.Length && QuestResData.mementoData[type] != null ){
+			QuestResData.memento = QuestResData.mementoData[type];
+		}
+		QuestResData.memento.type = (Define.eMemento)type;
+	}
+
 	// オプティマの切り替え（力→知恵→祈り→守り）
 	private void OnOptimaChangeBtn()
 	{
 		if( !mIsActive || mIsRollLock ) return;
 		int type = ( (int)QuestResData.memento.type + 1 ) % (int)Define.eMemento.max;
-		if( QuestResData.mementoData != null && type < QuestResData.mementoData.Length && QuestResData.mementoData[type] != null ){
-			QuestResData.memento = QuestResData.mementoData[type];
-		}
-		QuestResData.memento.type = (Define.eMemento)type;
+		SetMemento( type );
 		QuestResData.resumeBattle.Memento = type;
 		SoundDrv.PlaySe( "se1001" );
 		gobjAttrChara.GetComponent<AttrCharaController>().ChangeMemento();

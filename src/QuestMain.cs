@@ -188,7 +188,7 @@ public class QuestMain : MonoBehaviour
 		if( GameResData.questData.isResume ){
 			QuestSave.Load( false );
 			QuestSave.LoadDropData();
-			QuestResData.memento.type = (Define.eMemento)QuestResData.resumeBattle.Memento;
+			Memento.SetMemento( QuestResData.resumeBattle.Memento );
 			// 中断までのバトルで得たギルと属性
 			QuestResData.dropData.gil = QuestResData.resumeBattle.gil;
 			for( int i = 0; i < QuestResData.dropData.element.Length && i < QuestResData.resumeBattle.element.Length; i++ ){
@@ -198,10 +198,8 @@ public class QuestMain : MonoBehaviour
 		else{
 			QuestResData.resumeBattle = new ResumeData.BattleResume();
 			QuestResData.resumeBattle.IsPlaying = !GameResData.questData.isExa;	// [EXA]中断データを持たない（SaveResume と同じ）
-		}
-		// 選んでいるメメントの効果（ブレイクゲージの溜まりなど）。切り替え（Memento）と同じくマスターの行を使う
-		if( QuestResData.mementoData != null && (int)QuestResData.memento.type < QuestResData.mementoData.Length ){
-			QuestResData.memento = QuestResData.mementoData[(int)QuestResData.memento.type];
+			// 選んでいるメメントの効果（ブレイクゲージの溜まりなど）
+			Memento.SetMemento( (int)QuestResData.memento.type );
 		}
 		if( GameResData.enemy == null ){
 			GameResData.enemy = new GameResData.CharaStatus[Define.EnemyMax];
