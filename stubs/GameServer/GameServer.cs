@@ -2,7 +2,9 @@
 // path a job calls with the reply the client's code parses: "returnCode", "returnData" and, on a success, the
 // keyed hash that API_Access checks (HMAC-SHA256 over the reply text before the hash key, with the salt, keyed
 // with the game's own key bytes as shipped: Utility.getByte). It keeps what the calls store (players, names,
-// parties) in memory and serves the master data from small files in data/. It holds no game rules.
+// parties) in memory and serves the master data from small files in data/. It holds the rules that the game's
+// server keeps, in their plainest form (a quest's drops, the plates' draws, the chocobo's levels, the purchase limit
+// by age, the multi-play hate table); the client computes the rest.
 // Handlers: a method with [Api("DefineURL field")] in any file of this class (Api/<Area>.cs).
 using System;
 using System.Collections.Generic;
