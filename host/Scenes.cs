@@ -315,6 +315,7 @@ public static class Scenes
 		// body menus of the party, items and quests (part menus), and the fusion result shown over the menu
 		{ "Menu_Quest", new[] {
 			"Menu_Quest=Menu_QuestScript", "Menu_Quest/Anchor=UIAnchor", "dailyMissionBanners[5]",
+			"Menu_Quest/dailyMissionList/dailyMissionBanners0=DailyMissionBanner,BoxCollider", "Menu_Quest/dailyMissionList/dailyMissionBanners0>selectItem", "Menu_Quest/dailyMissionList/dailyMissionBanners1=DailyMissionBanner,BoxCollider", "Menu_Quest/dailyMissionList/dailyMissionBanners1>selectItem", "Menu_Quest/dailyMissionList/dailyMissionBanners2=DailyMissionBanner,BoxCollider", "Menu_Quest/dailyMissionList/dailyMissionBanners2>selectItem", "Menu_Quest/dailyMissionList/dailyMissionBanners3=DailyMissionBanner,BoxCollider", "Menu_Quest/dailyMissionList/dailyMissionBanners3>selectItem", "Menu_Quest/dailyMissionList/dailyMissionBanners4=DailyMissionBanner,BoxCollider", "Menu_Quest/dailyMissionList/dailyMissionBanners4>selectItem",
 			"Menu_Quest/mapItemTemplate=MenuItemUtility,BoxCollider,UIButton",
 			"Menu_Quest/mapItemTemplate@MenuItemUtility.type=Quest", "Menu_Quest/mapItemTemplate>selectMenuItem",
 			"Menu_Quest/gilMapItemTemplate=MenuItemUtility,BoxCollider,UIButton",

@@ -366,10 +366,11 @@ public class MenusSocialTests : IDisposable
 		player.Data["daily_mission"] = System.Text.Json.Nodes.JsonNode.Parse(
 			"[{\"difficulty\":1,\"state\":3,\"gid\":1,\"lv\":2,\"text1\":\"ボスを倒す\",\"reward\":{\"gil\":1000,\"ep\":0,\"ele0\":0,\"ele1\":0,\"ele2\":0,\"ele3\":0,\"ele4\":0,\"ele5\":0}}]");
 		int gil = (int)player.Data["point"]["gil"];
-		Menu_DailyMission.displayMissionDifficulty = 1;
-		MainMenuScript.changeBodyMenu("Menu_DailyQuest", Menu_DailyMission.MenuDailyMissionScriptObject, "startCheck");
-		Settle();
-		Assert.Contains("報酬受取可能", EngineLoop.Show());
+		// the quest map gets the mission, its plate lists the missions and the mission's banner opens it
+		Tap("Header Footer Camera/Anchor_Bottom/Footer/FooterButton1");
+		Tap("Menu_Quest/dailyQuestPlate");
+		Tap("dailyMissionList/dailyMissionBanners1");
+		Assert.Contains("stateText \"報酬受取可能\"", EngineLoop.Show());
 		Tap("Menu_DailyQuest/rewardButton");
 
 		Assert.Equal(gil + 1000, (int)player.Data["point"]["gil"]);
