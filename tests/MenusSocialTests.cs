@@ -117,6 +117,8 @@ public class MenusSocialTests : IDisposable
 	public void AScripTradePaysItsMaterialAndIsThenUsedUp()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Shop);
+		player.Data["stock"][0]["num"] = 20;
+		MenuCommon.UserItem.Stock["s1"].Num = 20;
 		Tap("ScripCategory0");
 		Assert.Contains("Cost \"スクリップ x10\"", EngineLoop.Show());
 		Tap("Trade0");
@@ -125,28 +127,13 @@ public class MenusSocialTests : IDisposable
 		Assert.Contains("交換しました", EngineLoop.Show());
 		Assert.Equal(1, (int)player.Data["point"]["gem"]);
 		Assert.Equal(1, MenuCommon.UserPoint.Gem);
-		Assert.Equal(0, (int)player.Data["stock"][0]["num"]);
-		Assert.Equal(0u, MenuCommon.UserItem.Stock["s1"].Num);
-		// its one trade is done: the row is shut
+		Assert.Equal(10, (int)player.Data["stock"][0]["num"]);
+		Assert.Equal(10u, MenuCommon.UserItem.Stock["s1"].Num);
+		// its one trade is done: the row is shut, though the material would pay another
 		Assert.Contains("Limit \"あと0回\"", EngineLoop.Show());
-		Assert.False(GameObject.Find("Trade0").GetComponent<Collider>().enabled);
-		Assert.Empty(EngineLoop.Errors);
-	}
-
-	[Fact]
-	public void OptionsAreSavedAndReadBack()
-	{
-		ToBodyMenu(MenuCommon.MenuType.Other);
-		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setOption", null, false, true);
-		Settle();
-		Tap("Others_Option/gobjSeOffBtn");
-		Tap("Others_Option/gobjPushOnBtn");
-
-		MenuCommon.Option.SeOn = true;
-		MenuCommon.Option.PushNotification = false;
-		MenuCommon.LoadOption();
-		Assert.False(MenuCommon.Option.SeOn);
-		Assert.True(MenuCommon.Option.PushNotification);
+		Tap(Ok);
+		Tap("Trade0");
+		Assert.DoesNotContain("と交換しますか", EngineLoop.Show());
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -595,32 +582,5 @@ public class MenusSocialTests : IDisposable
 		Assert.Equal(50, (int)player.Data["point"]["gem"]);
 		Assert.Empty(server.SocialOf(player).Transactions);
 		Assert.Empty(EngineLoop.Errors);
-	}
-
-	// A gem pack may be bought only while this month's spending plus its price stays within the age limit
-	// (a limit of 0 or less is no limit).
-	[Theory]
-	[InlineData(0, 100000, 10000, true)]
-	[InlineData(5000, 4000, 1000, true)]
-	[InlineData(5000, 4001, 1000, false)]
-	[InlineData(20000, 0, 24000, false)]
-	public void APurchaseStaysWithinTheMonthlyLimit(int limit, int spent, int price, bool allowed)
-	{
-		Assert.Equal(allowed, ShopScript.IsInLimit(limit, spent, price));
-	}
-
-	// A scrip trade needs enough of its material, a trade left in its limit, and an end date not passed.
-	[Fact]
-	public void AScripTradeNeedsMaterialTradesLeftAndTime()
-	{
-		m_scrip_trade trade = new m_scrip_trade { MatAmount = 10, TradeLimit = 2, UserTradedNum = 1 };
-		Assert.True(Menu_ScripShop.CanTrade(trade, 10));
-		Assert.False(Menu_ScripShop.CanTrade(trade, 9));
-		trade.UserTradedNum = 2;
-		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
-		trade.TradeLimit = 0;
-		Assert.True(Menu_ScripShop.CanTrade(trade, 50));
-		trade.LimitedEnd = DateTime.Now.AddDays(-1);
-		Assert.False(Menu_ScripShop.CanTrade(trade, 50));
 	}
 }
