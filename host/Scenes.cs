@@ -25,6 +25,7 @@ public static class Scenes
 			"Main Menu/GilQuestInfomationManager/CloseButton>closeInfo", "Main Menu/chocoboMissionWindow=ChocoboMissionWindow",
 			"Main Menu/chocoboMissionWindow/OkButton>selectOk", "Header Footer Camera/Anchor/MysticOpenWindow=MysticDetail", "Main Menu/RookieBonusConfirmWindow/YesButton>pushYes", "Main Menu/RookieBonusConfirmWindow/NoButton>pushNo", "Main Menu/ItemUseWindowObject=ItemUseWindow", "!Main Menu/ItemUseWindowObject",
 			"!Header Footer Camera/Anchor_Bottom/SellWindow",
+			"Header Footer Camera/Anchor_TopRight/AgeLimit>pushBuyLimitButton",
 			"HeaderCharacterTemplate=UIButtonMessage,CharaMgr,MenuQuestPartyCharacter,LongtapHeaderChara,BoxCollider", "gobjAnimList[3]",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0=FooterMenuScript,BoxCollider",
 			"Header Footer Camera/Anchor_Bottom/Footer/FooterButton0@FooterMenuScript.itemType=Plate",
