@@ -332,12 +332,13 @@ public class Menu_DownloadingScript : MonoBehaviour
 	{
 		setStatus("追加データをダウンロードしています");
 		AssetLoader.LoadStart();	// メニューとバトルのアセット(キャラ・アイテム・モンスター)
+		SoundLoader.LoadStart(1);	// 効果音のパック
 		StartCoroutine(DLAsset());
 	}
 
 	private IEnumerator DLAsset()
 	{
-		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd())
+		while (AssetLoadWindow.IsActive() || !AssetLoader.IsLoadEnd() || !SoundLoader.isLoadFinished())
 		{
 			if (AssetLoadWindow.IsError())
 			{

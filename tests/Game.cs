@@ -34,6 +34,8 @@ public static class Game
 				f.SetValue(null, f.Name == "playBgmId" ? (object)string.Empty : f.Name == "mPlaySoundId" ? (object)(-1) : null);
 		// The sound driver's banks and sounds (native, a fixed number of them) go with the process as well.
 		GameType("SoundDrv")?.GetMethod("FinalizePlugin", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
+		// So is the sound loader's download in flight (a test may end in the middle of one).
+		GameType("SoundLoader")?.GetField("mIsLoading", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, false);
 		// The main menu's screen change and window state, and whether the news were shown, are static too (a test may
 		// end in the middle of a change).
 		Type menu = GameType("MainMenuScript");
