@@ -109,6 +109,13 @@ public class Menu_DownloadingScript : MonoBehaviour
 			delegate(Dictionary<string, object> ret_data)
 			{
 				endIndicator();
+				if (ret_data.ContainsKey("errorCode"))
+				{
+					// 使えない名前:入れ直し
+					dispNameInput();
+					setStatus("その名前は使えません");
+					return;
+				}
 				MenuCommon.UserCore.UserName = name;
 				if (TitleScript.IsNewPictlogicker)
 				{

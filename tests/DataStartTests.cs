@@ -27,6 +27,12 @@ public class DataStartTests : IDisposable
 		if (newPlayer)
 		{
 			Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
+			// a name the server refuses (more than 10 letters) is not taken: the window comes back for another
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
+			Input.TypeText("Abcdefghijklm");
+			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("DownLoading/nameInputWindow") != null, 300));
+			Assert.NotEqual("Abcdefghijklm", MenuCommon.UserCore.UserName);
 			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
 			Input.TypeText("Tester");
 			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
