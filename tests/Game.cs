@@ -52,7 +52,7 @@ public static class Game
 		GameType("Menu_DownloadingScript")?.GetField("FlowPhase")?.SetValue(null, 0);
 		// The chosen guest (a friend's memoria helping in a quest) is static as well.
 		GameType("Menu_GuestSelectScript")?.GetMethod("guestDataInit")?.Invoke(null, null);
-		// The engine's random numbers start from the same seed as in a new process of the stand-in.
+		// The engine's random numbers start from the tests' own seed (a new process seeds them from the clock).
 		UnityEngine.Random.InitState(0);
 		// The quest being played (its data, the enemies, the chosen quest, the battle master that comes with it) is static too; a battle resumed after a new
 		// start has none of it but what the save holds.

@@ -297,11 +297,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The engine's random numbers: a seeded generator (InitState or seed), the same sequence for the same seed.</summary>
+	/// <summary>The engine's random numbers: a seeded generator (InitState or seed), the same sequence for the same seed;
+	/// seeded from the clock at the start, as the engine is.</summary>
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
-		static int currentSeed;
+		static int currentSeed = Environment.TickCount;
+		static System.Random rng = new System.Random(currentSeed);
 		public static int seed { get { return currentSeed; } set { InitState(value); } }
 		public static void InitState(int s) { currentSeed = s; rng = new System.Random(s); }
 		public static float value { get { return (float)rng.NextDouble(); } }
