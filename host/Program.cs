@@ -89,7 +89,10 @@ public static class Program
 	{
 		string[] a = arg.Split(new[] { ' ' }, 3);
 		if (a.Length < 2) { Console.WriteLine(Help); return; }
-		using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(a[0]))
+		System.Drawing.Bitmap picture;
+		try { picture = new System.Drawing.Bitmap(a[0]); }
+		catch (ArgumentException) { Console.WriteLine("can't read the bitmap: " + a[0]); return; }
+		using (System.Drawing.Bitmap bmp = picture)
 		{
 			PrsEditor.PrsSize size = PrsEditor.PrsSize.FromSize(bmp.Width, bmp.Height);
 			if (size == null) { Console.WriteLine("a puzzle is 5x5, 10x10 or 15x15, not " + bmp.Width + "x" + bmp.Height); return; }
