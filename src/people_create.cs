@@ -81,10 +81,6 @@ public class people_create : API_ActionBase
         {
             MenuCommon.funcFriendInvite = Convert.ToInt32(ret_data["friendinvite"]) == 1;
         }
-        if (ret_data.ContainsKey("gilquest"))
-        {
-            MenuCommon.funcGilQuest = Convert.ToInt32(ret_data["gilquest"]) == 1;
-        }
         if (ret_data.ContainsKey("support"))
         {
             MenuCommon.isSupportMemoriaEnabled = Convert.ToInt32(ret_data["support"]) == 1;

@@ -389,7 +389,8 @@ public class ChocoboMultiTests : IDisposable
 	{
 		server.NewRank = 30;
 		server.NewGil = 5000;
-		GameServer.Player player = StartToQuestMap();		// the first start's login shows the gil tab too
+		GameServer.Player player = StartToQuestMap();
+		ComeBackToQuestMap();		// the returning player's login shows the gil tab
 		Go("Header Footer Camera/Anchor_Top/QuestTab/Gil", "Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet");
 		Assert.Equal("黄金の洞窟", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/Place"));
 		Assert.Equal("3000", Label("Main Menu/Menu_Quest/itemListObject/MapItem0/GilSet/GilNum"));
