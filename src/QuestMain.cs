@@ -244,7 +244,8 @@ public class QuestMain : MonoBehaviour
 		QuestionController question = gameObject.GetComponent<QuestionController>();
 		mMultiTurnEnd = false;		// 前のターンの終わりは送った（ターン終了の動作が送ることもある）
 		TutorialCommon.SetRandomMondai();
-		mPrs = question.LoadQuestion( mLoadQuestion, gobjBattleMain.GetComponent<BattleMain>().IsBossEffect() );
+		if( mLoadQuestion == string.Empty ) gameObject.GetComponent<QuestionCreater>().QuestionCreateReq();
+		mPrs = question.LoadQuestion( mLoadQuestion );
 		mLoadQuestion = string.Empty;
 		if( !mIsPaintInit ){
 			gameObject.GetComponent<PaintController>().Initialize();

@@ -39,9 +39,18 @@ public class BattleTests : IDisposable
 		Assert.True(GameResData.enemy[0].hp > 0);
 		float first = GameResData.enemy[0].hp;
 		bool hit = false, gauge = false;
+		// the next board (the first after the tutorial's) is a fever board at the master's rate: full at 100
+		m_battle_pictlogica row = MasterData.BattlePictlogicaData[main.GetComponent<QuestionCreater>().GetDifficulty()];
+		int rate = row.FeverRate;
+		row.FeverRate = 100;
 		for (int turn = 0; turn < 30 && Field(main, "mState").ToString() != "clear"; turn++)
 		{
 			EngineLoop.RunUntil(() => { gauge |= BreakGauge.GetBreakRate() > 0; return Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear"; }, 600);
+			if (turn == 1)
+			{
+				for (int i = 0; i < 25; i++) Assert.True(((PrsEditor.Prs_Play)Field(main, "mPrs")).GetIsNuri(i % 5, i / 5));
+				row.FeverRate = rate;
+			}
 			if (Field(main, "mState").ToString() == "puzzle") puzzle.DebugPictClear();
 			if (turn == 0)	// each member's row sends it out; the empty slots' rows send no one
 				for (int i = 0; i < Define.PartyMax; i++)
