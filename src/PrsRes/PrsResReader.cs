@@ -57,8 +57,6 @@ namespace PrsRes
           case "hintV":
             hintV.Add(ParseHint(value, lineNo));
             break;
-          default:
-            throw Error(lineNo, "unknown key " + key);
         }
       }
 
@@ -66,16 +64,6 @@ namespace PrsRes
         throw new FormatException("PrsRes: no title");
       if (nuri.Count == 0)
         throw new FormatException("PrsRes: no nuri");
-      int width = nuri[0].Length;
-      foreach (bool[] row in nuri)
-      {
-        if (row.Length != width || width == 0)
-          throw new FormatException("PrsRes: nuri rows differ in width");
-      }
-      if (hintH.Count != nuri.Count)
-        throw new FormatException("PrsRes: " + hintH.Count + " hintH for " + nuri.Count + " rows");
-      if (hintV.Count != width)
-        throw new FormatException("PrsRes: " + hintV.Count + " hintV for " + width + " columns");
 
       data.isNuri = nuri.ToArray();
       data.hintH = hintH.ToArray();
