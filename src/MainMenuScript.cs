@@ -1284,9 +1284,17 @@ public partial class MainMenuScript : MonoBehaviour
     #endregion
     #region 画面切り替え
     /// <summary>
+    /// 本体画面を切り替える(戻るスタックは空にする:フッターなどのトップ画面)
+    /// </summary>
+    public static void changeBodyMenu(string scene_name, GameObject event_receiver, string event_method)
+    {
+        changeBodyMenu(scene_name, event_receiver, event_method, null, true, true);
+    }
+
+    /// <summary>
     /// 本体画面を切り替える。未読み込みのシーンは加算読み込みし、LateUpdateで差し替える
     /// </summary>
-    public static void changeBodyMenu(string scene_name, GameObject event_receiver, string event_method, object argument = null, bool reset_return = true, bool push_return = true)
+    public static void changeBodyMenu(string scene_name, GameObject event_receiver, string event_method, object argument, bool reset_return = false, bool push_return = true)
     {
         // 切り替え中の要求は受け付けない
         if (bodySceneChangeFlag)

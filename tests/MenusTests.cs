@@ -145,6 +145,9 @@ public class MenusTests : IDisposable
 	{
 		StartToQuestMap();
 		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
+		Input.PressKey(KeyCode.Escape);	// back from the list: the map
+		Until(() => Row("はじまりの森") != null && Settled(), 120);
+		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
 		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
 		Assert.Equal("はじまりの森 1", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/TextFont"));
 		Assert.Equal("3", Text("Main Menu/Menu_Quest/QuestInfoWindow/QuestName/StaminaNum"));
