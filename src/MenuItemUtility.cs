@@ -1232,6 +1232,10 @@ public class MenuItemUtility : MonoBehaviour {
 							else if( Menu_PartyScript.IsEndless ){
 								MainMenuScript.changeBodyMenu( "Menu_Endless" , Menu_Endless.GoMyself , "startEntry" , null , true , true ); //top menu 
 							}
+							else if( MenuCommon.UserCore.Stamina < Utility.getQuestStageData( Menu_QuestScript.SelectMapID , Menu_QuestScript.SelectQuestID ).Stamina ){
+								//スタミナ不足:ジェムで回復するか聞く
+								MainMenuScript.dispMenuWindow( MenuCommon.WindowType.YES_NO , string.Format(MenuCommon.WindowTextDataDict[60],Define.getUseGemNum(Define.eUseGemDefine.STAMINA_RECOVERY)) , Vector2.zero , MainMenuScript.MainMenuScriptObject , "runStaminaRecovery" );
+							}
 							else{
 								MainMenuScript.QuestStageInitialize();
 								//終わった時にUpdateDeckしてるのでそのままendに飛ばす

@@ -401,18 +401,28 @@ public class MenusTests : IDisposable
 	}
 
 	[Fact]
-	public void AQuestStartTheServerRefusesForLackOfStaminaStaysOnTheMenu()
+	public void AQuestStartedWithTooLittleStaminaOffersItsRecoveryForGems()
 	{
 		StartToQuestMap();
 		player.Data["core"]["stamina"] = 2;
+		player.Data["point"]["gem"] = 10;
+		Restore();
 		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
 		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
-		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
-		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
-		Until(() => Shown("Header Footer Camera/Anchor/Window_OK"), 120);
-		EngineLoop.RunFrames(60);
-		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+		const string Start = "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton", No = "Header Footer Camera/Anchor/Window_YESNO/NoButton/Button2";
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", Start);
+		Go(Start, No, 60);
+		Go(No, () => !Shown(No), 60);
 		Assert.Equal(2, (int)player.Data["core"]["stamina"]);
+		Assert.Equal(2, MenuCommon.UserCore.Stamina);
+		Go(Start, Yes, 60);
+		Go(Yes, () => MenuCommon.UserCore.Stamina == 20, 120);
+		Assert.Equal(20, (int)player.Data["core"]["stamina"]);
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.DoesNotContain(GameServer.PathOf("Quest_start"), server.Calls);
+		Assert.True(EngineLoop.Tap(Start));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 300);
+		Assert.Equal(17, (int)player.Data["core"]["stamina"]);
 		Assert.Empty(EngineLoop.Errors);
 	}
 }
