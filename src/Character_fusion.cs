@@ -17,7 +17,7 @@ public class Character_fusion : API_ActionBase
 		targetId = target_id;
 		materialIds = material_ids;
 		u_character target = MenuCommon.UserUnit.PossData[target_id];
-		int exp = target.Exp + calcFusionExp(material_ids);
+		int exp = target.Exp + calcFusionExp(material_ids, target.Cid);
 		m_unit_character unit = target.getUnitData();
 		int lv = MenuCommon.calcLv(unit.ExpId, exp, unit.LimitLv);
 		int cost = (int)(target.Lv * MasterData.FusionDefineData.MulGilLevel);
@@ -40,15 +40,16 @@ public class Character_fusion : API_ActionBase
 	}
 
 	/// <summary>
-	/// 素材から得る経験値(素材の基本経験値 + 素材の積んだ経験値 / DivAccumExp、イベント倍率つき)
+	/// 素材から得る経験値(素材の基本経験値 + 素材の積んだ経験値 / DivAccumExp、同じキャラクターなら MulSameCharacter 倍、イベント倍率つき)
 	/// </summary>
-	public static int calcFusionExp(List<string> material_ids)
+	public static int calcFusionExp(List<string> material_ids, int cid)
 	{
 		int sum = 0;
 		foreach (string id in material_ids)
 		{
 			u_character mat = MenuCommon.UserUnit.PossData[id];
-			sum += mat.getUnitData().BaseExp + (int)((float)mat.Exp / MasterData.FusionDefineData.DivAccumExp);
+			int exp = mat.getUnitData().BaseExp + (int)((float)mat.Exp / MasterData.FusionDefineData.DivAccumExp);
+			sum += (mat.Cid == cid) ? (int)((float)exp * MasterData.FusionDefineData.MulSameCharacter) : exp;
 		}
 		return (int)((decimal)sum * MenuCommon.EventParameter.FusionExp);
 	}

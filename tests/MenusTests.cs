@@ -220,6 +220,9 @@ public class MenusTests : IDisposable
 	public void AMemoriaLevelsUpOnAMaterialAndBreaksItsLimitOnTheSameMemoriaThroughTheServer()
 	{
 		StartToQuestMap(true);
+		Unit("c1")["lv"] = 2;
+		Unit("c1")["exp"] = 160;	// a material of the same character gives 150 (100 x 1.5): level 3 at 300
+		Restore();
 		Go(Footer + "2", PartyTop + "CharacterButton");
 		Go(PartyTop + "CharacterButton", List);
 		Pick("c1");
@@ -228,13 +231,13 @@ public class MenusTests : IDisposable
 		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/Materials/Material0"));
 		Pick("c4");
 		Go("Header Footer Camera/Anchor_Bottom/MatSelectWindow/OKButton", "Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton");
-		Assert.Equal("Lv.2", Text("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/PowerUpInfo/LvInfo/Text_NextLv"));
+		Assert.Equal("Lv.3", Text("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/PowerUpInfo/LvInfo/Text_NextLv"));
 		Go("Main Menu/Menu_Party/Anchor/FusionConfirm_Ex/FusionButton", Yes, 30);
 		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
-		Assert.Equal("1 → [00FF00]2[-]", Text("Deploy on Menu/Menu_Fusion/Lv"));
-		Assert.Equal(2, (int)Unit("c1")["lv"]);
+		Assert.Equal("2 → [00FF00]3[-]", Text("Deploy on Menu/Menu_Fusion/Lv"));
+		Assert.Equal(3, (int)Unit("c1")["lv"]);
 		Assert.Null(Unit("c4"));
-		Assert.Equal(4900, (int)player.Data["point"]["gil"]);
+		Assert.Equal(4800, (int)player.Data["point"]["gil"]);
 		Go("Deploy on Menu/Menu_Fusion/OKButton", PartyTop + "CharacterButton");
 
 		// the limit break of a premium swordsman on the other one: it asks for the consent box, then costs 1000 gil
@@ -252,7 +255,7 @@ public class MenusTests : IDisposable
 		Go(Yes, "Deploy on Menu/Menu_Fusion/OKButton");
 		Assert.Equal(1, (int)Unit("c6")["over_fusion_num"]);
 		Assert.Null(Unit("c7"));
-		Assert.Equal(3900, (int)player.Data["point"]["gil"]);
+		Assert.Equal(3800, (int)player.Data["point"]["gil"]);
 		Assert.Equal("0 → [00FF00]1[-]", Text("Deploy on Menu/Menu_Fusion/Lv"));
 		Assert.Empty(EngineLoop.Errors);
 	}
