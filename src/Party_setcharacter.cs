@@ -60,7 +60,7 @@ public class Party_setcharacter : API_ActionBase
 	}
 
 	/// <summary>
-	/// 枠にメモリアを置く。同じパーティーの別の枠にいればその枠には今の枠のメモリアを回す
+	/// 枠にメモリアを置く。同じパーティーの別の枠にいればその枠には今の枠のメモリアを回す。各枠の装備はそのメモリアの装備になる
 	/// </summary>
 	public static void setParty(u_user_party party, string chara_id, int slot_no)
 	{
@@ -74,6 +74,14 @@ public class Party_setcharacter : API_ActionBase
 			}
 		}
 		party.chara[slot_no] = chara_id;
+		for (int i = 0; i < party.chara.Count; i++)
+		{
+			for (int j = 0; j < party.equip[i].Count; j++)
+			{
+				u_item item = MenuCommon.UserItem.getItemData(party.chara[i], j);
+				party.equip[i][j] = item != null ? item.Id : string.Empty;
+			}
+		}
 	}
 
 	private void setFailure(Dictionary<string, object> ret_data)

@@ -46,7 +46,7 @@ public class MenusTests : IDisposable
 				{""id"":""c6"",""uid"":0,""exp"":0,""cid"":1,""rare"":4,""lv"":1,""hp"":420,""str"":130,""agi"":85,""int"":60,""luk"":55},
 				{""id"":""c7"",""uid"":0,""exp"":0,""cid"":1,""rare"":4,""lv"":1,""hp"":420,""str"":130,""agi"":85,""int"":60,""luk"":55}]").AsArray().ToList())
 				player.Data["unit"].AsArray().Add(u.DeepClone());
-			foreach (JsonNode i in JsonNode.Parse(@"[{""id"":""i4"",""uid"":0,""exp"":0,""iid"":3,""kind"":0,""lv"":1,""owner_id"":""c3"",""equip_slot"":0},
+			foreach (JsonNode i in JsonNode.Parse(@"[{""id"":""i4"",""uid"":0,""exp"":0,""iid"":3,""kind"":0,""lv"":1,""owner_id"":""c3"",""equip_slot"":0,""hp"":30},
 				{""id"":""i5"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":"""",""hp"":50,""str"":40}, {""id"":""i6"",""uid"":0,""exp"":0,""iid"":2,""kind"":0,""lv"":1,""owner_id"":""""},
 				{""id"":""i7"",""uid"":0,""exp"":0,""iid"":1,""kind"":3,""lv"":1,""owner_id"":""""}, {""id"":""i8"",""uid"":0,""exp"":0,""iid"":1,""kind"":0,""lv"":1,""owner_id"":""c6"",""equip_slot"":0}]").AsArray().ToList())
 				player.Data["item"].AsArray().Add(i.DeepClone());
@@ -173,6 +173,14 @@ public class MenusTests : IDisposable
 		Until(() => (string)player.Data["party"][0]["chara2"] == "c3", 120);
 		Until(() => Shown("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"), 120);
 		Assert.Equal("術士リラ", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
+		Assert.True(Shown("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Slot_1/SlotIcon"));	// his weapon
+		Assert.Equal("1245", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/PartyParam/Text_TotalHPNum"));
+		// a member placed in another slot changes places with its member, each with his weapon
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0"));
+		Pick("c3");
+		Until(() => (string)player.Data["party"][0]["chara0"] == "c3" && (string)player.Data["party"][0]["chara2"] == "c1" && Settled(), 120);
+		Assert.Equal("剣士アルト", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
+		Assert.Equal("1245", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/PartyParam/Text_TotalHPNum"));
 
 		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
 		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));

@@ -127,6 +127,15 @@ public partial class GameServer
 		for (int i = 0; i < 4; i++)
 			if (id.Length > 0 && i.ToString() != slot && (string)party["chara" + i] == id) party["chara" + i] = before;
 		party["chara" + slot] = id;
+		// each slot holds the equipment of its member
+		for (int i = 0; i < 4; i++)
+			for (int j = 0; j < 5; j++)
+			{
+				string chara = (string)party["chara" + i];
+				JsonObject item = (req.Player.Data["item"] as JsonArray).OfType<JsonObject>()
+					.FirstOrDefault(o => chara.Length > 0 && (string)o["owner_id"] == chara && ((int?)o["equip_slot"] ?? 0) == j);
+				party["memoria" + i + "_slot" + j] = item != null ? (string)item["id"] : string.Empty;
+			}
 		return new Reply();
 	}
 
