@@ -1423,14 +1423,17 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		MainMenuScript.closeMenuWindow();
 		MainMenuScript.dispMenuInputMask();
 		int price = 0;
+		int point = 0;
 		foreach (string id in sellIDList)
 		{
 			price += MenuCommon.UserItem.PossData.ContainsKey(id) ? MenuCommon.CalcSellPrice_Item(MenuCommon.UserItem.PossData[id]) : MenuCommon.CalcSellPrice_Character(MenuCommon.UserUnit.PossData[id]);
+			point += MenuCommon.UserItem.PossData.ContainsKey(id) ? 0 : MenuCommon.CalcSellPoint_Character(MenuCommon.UserUnit.PossData[id]);
 		}
-		// 売った後の所持ギルも送ってサーバーに保存させる
+		// 売った後の所持ギルとモーグリ勲章も送ってサーバーに保存させる
 		Dictionary<string, object> post = new Dictionary<string, object>();
 		post.Add(key, string.Join(",", sellIDList.ToArray()));
 		post.Add("gil", MenuCommon.UserPoint.Gil + price);
+		post.Add("mog_point", MenuCommon.UserPoint.MogPoint + point);
 		API_Access access = gameObject.AddComponent<API_Access>();
 		access.StartAccess(url, post, sellSuccess, sellFailure, false, false);
 	}
@@ -1443,10 +1446,23 @@ public partial class Menu_ItemListScript : BodyMenuBase
 		{
 			MenuCommon.UserItem.PossData.Remove(id);
 			MenuCommon.UserUnit.PossData.Remove(id);
+			// 売ったメモリアの装備は外れる
+			foreach (u_item item in MenuCommon.UserItem.PossData.Values)
+			{
+				if (item.OwnerId == id)
+				{
+					item.OwnerId = string.Empty;
+					item.EquipSlot = 0;
+				}
+			}
 		}
 		if (ret_data.ContainsKey("gil"))
 		{
 			MenuCommon.UserPoint.Gil = Convert.ToInt32(ret_data["gil"]);
+		}
+		if (ret_data.ContainsKey("mog_point"))
+		{
+			MenuCommon.UserPoint.MogPoint = Convert.ToInt32(ret_data["mog_point"]);
 		}
 		MainMenuScript.MenuUINumUpdate = true;
 		if (isSellMode)

@@ -347,8 +347,13 @@ public partial class GameServer
 	Reply CharacterSell(Request req)
 	{
 		RemoveIds(req.Player.Data["unit"], req.Get("character_id"));
+		// the sold memoria's equipment is free
+		string[] ids = (req.Get("character_id") ?? string.Empty).Split(',');
+		foreach (JsonObject item in (req.Player.Data["item"] as JsonArray).OfType<JsonObject>())
+			if (ids.Contains((string)item["owner_id"])) { item["owner_id"] = string.Empty; item["equip_slot"] = 0; }
 		req.Player.Data["point"]["gil"] = Int(req.Get("gil"));
-		return new Reply().Set("gil", Int(req.Get("gil")));
+		req.Player.Data["point"]["mog_point"] = Int(req.Get("mog_point"));
+		return new Reply().Set("gil", Int(req.Get("gil"))).Set("mog_point", Int(req.Get("mog_point")));
 	}
 
 	[Api("Item_sell")]
