@@ -43,12 +43,13 @@ public partial class GameServer
 		return party;
 	}
 
-	static JsonObject FindQuest(int gid, int lv)
+	// A quest of the master or of the rows the --master-add file adds.
+	JsonObject FindQuest(int gid, int lv)
 	{
-		JsonObject master = DataFile("master.json").AsObject();
-		foreach (string table in new[] { "QuestRData", "QuestSData" })
-			foreach (JsonObject q in (master[table] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-				if ((int)q["gid"] == gid && (int)q["lv"] == lv) return q;
+		foreach (JsonNode master in new[] { "master.json", MasterAddFile }.Where(f => f != null).Select(DataFile))
+			foreach (string table in new[] { "QuestRData", "QuestSData" })
+				foreach (JsonObject q in (master[table] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+					if ((int)q["gid"] == gid && (int)q["lv"] == lv) return q;
 		return null;
 	}
 
