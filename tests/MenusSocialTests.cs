@@ -501,10 +501,10 @@ public class MenusSocialTests : IDisposable
 	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearning()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
-		// the player has that memoria (its masteries, none learned yet) and a spare sword
+		// the player has that memoria (its sword learned up to 950 of 1000) and a spare sword (100: learning stops at 1000)
 		player.Data["unit"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
 			"{\"id\":\"g1\",\"uid\":0,\"cid\":294,\"rare\":5,\"exp\":0,\"lv\":1,\"hp\":100,\"str\":10,\"agi\":10,\"int\":10,\"luk\":10}"));
-		player.Data["gilgamesh"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"g1\",\"weapon\":0,\"lerning\":0,\"skill\":0,\"exp\":0}]");
+		player.Data["gilgamesh"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"g1\",\"weapon\":0,\"lerning\":950,\"skill\":0,\"exp\":0}]");
 		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"w9\",\"uid\":0,\"iid\":1,\"kind\":0,\"exp\":0,\"lv\":1}"));
 		Relogin();
 		MasterData.UnitCharacterData[294] = new m_unit_character { Id = 294, Cid = 294, Name = "ギルガメッシュ", StrWeapon = new System.Collections.Generic.List<int> { 0 } };
@@ -523,8 +523,8 @@ public class MenusSocialTests : IDisposable
 		Tap("Menu_Gilgamesh/okButton");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
 
-		Assert.Equal(100, (int)player.Data["gilgamesh"][0]["lerning"]);
-		Assert.Equal(100, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
+		Assert.Equal(1000, (int)player.Data["gilgamesh"][0]["lerning"]);
+		Assert.Equal(1000, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "w9");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w9"));
 		Assert.Empty(EngineLoop.Errors);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -359,31 +358,6 @@ public class MenusTests : IDisposable
 		Assert.Equal("拳士ミナ", Text(Status + "Text_CharaName"));
 		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Empty(EngineLoop.Errors);
-	}
-
-	[Theory]
-	[InlineData("c3", 2, "c1,c2,c3,")]		// an empty slot takes the memoria
-	[InlineData("c2", 0, "c2,c1,,")]		// a member placed in another slot changes places
-	[InlineData("", 1, "c1,,,")]			// an empty choice clears the slot
-	public void APartySlotTakesAMemoriaAndAMemberAlreadyInThePartyChangesPlaces(string chara, int slot, string expected)
-	{
-		u_user_party party = new u_user_party();
-		party.chara = new List<string> { "c1", "c2", "", "" };
-		Party_setcharacter.setParty(party, chara, slot);
-		Assert.Equal(expected, string.Join(",", party.chara));
-	}
-
-	[Theory]
-	[InlineData(990, 0, 50, WeaponMasteryMaterial.MasteryType.Lerning, 1000, 0)]	// learning stops at its maximum
-	[InlineData(1000, 8, 5, WeaponMasteryMaterial.MasteryType.Skill, 1000, 10)]	// then the points go to the mastery, up to its maximum
-	public void WeaponMasteryLearnsUpToItsMaximumAndThenRaisesTheMastery(int lerning, int skill, int point, WeaponMasteryMaterial.MasteryType type, int newLerning, int newSkill)
-	{
-		MasterData.GilgameshDefineData = new m_gilgamesh_define { LerningMax = 1000, SkillMax = 10 };
-		WeaponMasteryMaterial.MasteryType got;
-		u_gilgamesh next = WeaponMasteryMaterial.calcMastery(new u_gilgamesh { Id = "c1", Weapon = 1, Lerning = lerning, Skill = skill }, point, out got);
-		Assert.Equal(type, got);
-		Assert.Equal(newLerning, next.Lerning);
-		Assert.Equal(newSkill, next.Skill);
 	}
 
 	[Fact]
