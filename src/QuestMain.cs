@@ -22,6 +22,7 @@ public class QuestMain : MonoBehaviour
 	public GameObject			gobjMsgWindow;		// バトルのメッセージ
 	public UILabel				textContinue;		// コンティニュー確認の文言
 	public GameObject			gobjChocoboLvUp;	// チョコボダンジョンの経験値とレベルアップ
+	public GameObject			gobjChocoboEscape;	// チョコボダンジョンの戦闘の逃走ボタン
 
 	private enum eState
 	{
@@ -609,6 +610,7 @@ public class QuestMain : MonoBehaviour
 		if( GameResData.chocoboData == null ) GameResData.chocoboData = new GameResData.ChocoboData();
 		SceneEnable( false );
 		gobjChocoboLvUp.SetActive( false );
+		gobjChocoboEscape.SetActive( true );
 		ChocoboBase.evEnemyBattleTap += OnChocoboBattleTap;
 		ChocoboBase.evBattlePosition += OnChocoboBattlePosition;
 		ChocoboBase.evMapClear += OnChocoboMapClear;
@@ -624,6 +626,8 @@ public class QuestMain : MonoBehaviour
 		ChocoboBase.evMapClear -= OnChocoboMapClear;
 		ChocoboBase.evAfterBattleAnimEnd -= OnChocoboAfterBattle;
 		Dungeon_use.evItemUse -= OnChocoboItemUse;
+		// マルチプレイ：クエストを終えたら部屋を出る（次のマッチングは接続からやり直す）
+		if( PhotonNetwork.inRoom ) PhotonNetwork.Disconnect();
 	}
 
 	// 階層の開始（初めはパーティを送る、next で次の層）
