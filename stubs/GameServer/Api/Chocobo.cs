@@ -122,8 +122,8 @@ public partial class GameServer
 				?? p.Data["unit"].AsArray().FirstOrDefault(m => (string)m["id"] == id);
 			if (src == null) continue;
 			JsonObject m = src.DeepClone().AsObject();
-			m["lv"] = 1;
 			m["exp"] = 0;
+			GainExp(m, 0, d);
 			run.Memoria[id] = m;
 		}
 		EnterFloor(run, d, 1);
@@ -294,6 +294,8 @@ public partial class GameServer
 			.Set("party_before_lv", beforeLv).Set("party_before_exp", beforeExp).Set("get_exp", getExp);
 	}
 
+	/// <summary>The experience and the level it reaches, with that level's stats as the master's growth gives them
+	/// (base + growth x (level - 1), as MenuCommon.calcMemoriaStatus).</summary>
 	static void GainExp(JsonObject m, int exp, JsonObject d)
 	{
 		int total = (int)m["exp"] + exp;
@@ -302,6 +304,9 @@ public partial class GameServer
 			if ((int)row["exp"] <= total) lv = Math.Max(lv, (int)row["lv"]);
 		m["exp"] = total;
 		m["lv"] = lv;
+		JsonNode unit = DataFile("master.json")["UnitCharacterData"].AsArray().First(u => (int)u["cid"] == (int)m["cid"] && (int)u["rare"] == (int)m["rare"]);
+		foreach (string k in new[] { "hp", "str", "agi", "int", "luk" })
+			m[k] = (int)unit[k] + (int)((unit["up_" + k] == null ? 0f : (float)unit["up_" + k]) * (lv - 1));
 	}
 
 	[Api("DUNGEON_USE")]
@@ -358,7 +363,8 @@ public partial class GameServer
 		return new Reply().Set("chocobo_user_data", UserData(run));
 	}
 
-	/// <summary>The end of a run: the floor reached, what goes home (the bag's take_back items), the missions cleared now.</summary>
+	/// <summary>The end of a run: the floor reached, what goes home (the bag's take_back items), the missions cleared now
+	/// (their rewards credited).</summary>
 	[Api("DUNGEON_CLEAR")]
 	Reply DungeonClear(Request req)
 	{
@@ -376,6 +382,13 @@ public partial class GameServer
 		if (takeBack.Any(t => (int)t["iid"] == 4)) cleared.Add(3);
 		List<int> now = cleared.Where(m => !run.ClearMission.Contains(m)).ToList();
 		run.ClearMission.AddRange(now);
+		// the rewards of the missions cleared now (gil, gems) go to the player
+		JsonObject point = req.Player.Data["point"].AsObject();
+		foreach (JsonNode m in d["m_chocobo_mission"].AsArray().Where(m => now.Contains((int)m["id"])))
+		{
+			string key = (int)m["reward_category"] == (int)Define.eItemType.gil ? "gil" : (int)m["reward_category"] == (int)Define.eItemType.gem ? "gem" : null;
+			if (key != null) point[key] = (int)point[key] + (int)m["reward_quantity"];
+		}
 		int floor = run.Floor;
 		run.Playing = false;
 		run.Bag.Clear();

@@ -87,14 +87,20 @@ public partial class GameServer
 	public readonly Dictionary<string, int> YakataPlaying = new Dictionary<string, int>();
 
 	/// <summary>The clear of a mansion quest (Quest_clear with yakata=1): it stands cleared, its reward to be
-	/// fetched; the reply carries "yakata", which the client reads as the short result.</summary>
+	/// fetched, its monsters' gil credited; the reply carries "yakata", which the client reads as the short result.</summary>
 	Reply YakataClear(Request req)
 	{
 		int id;
 		if (!YakataPlaying.TryGetValue(req.Player.Uuid, out id)) return Reply.Error(2);
 		YakataPlaying.Remove(req.Player.Uuid);
-		Dictionary<int, int> state = YakataOf(req.Player, DataFile("yakata.json").AsObject());
+		JsonObject d = DataFile("yakata.json").AsObject();
+		Dictionary<int, int> state = YakataOf(req.Player, d);
 		if (state[id] == (int)m_yakata.Status.None) state[id] = (int)m_yakata.Status.Clear;
+		// the gil of the route's monsters, which the client's result shows, goes to the player
+		JsonObject point = req.Player.Data["point"].AsObject();
+		foreach (JsonNode b in d["yakata_data"].AsArray().First(x => (int)x["id"] == id)["route"].AsArray())
+			for (int i = 0; i < 6; i++)
+				point["gil"] = (int)point["gil"] + Int(MonsterRow(Int(BattleRow((int)b)["monster" + i]))?["gil"]);
 		return new Reply().Set("yakata", id);
 	}
 
