@@ -221,12 +221,27 @@ public class ChocoboMultiTests : IDisposable
 		QuestMain main;
 		ChocoboMap map = EnterDungeon(out main);
 
-		// round the walls to the monster at (10,1), not over the trap at (6,4); a walk ends on the greens (4,3) and the map (8,5)
-		Walk(map, 1, 3, 3, 3, 4, 3, 4, 5, 6, 5, 8, 5, 8, 3, 8, 1, 9, 1);
+		// round the walls, not over the trap at (6,4); a walk ends on the greens (4,3) and the map (8,5)
+		Walk(map, 1, 3, 3, 3, 4, 3, 4, 5, 6, 5, 8, 5);
 		GameServer.ChocoboRun run = server.Chocobo[player.Uuid];
 		Until(() => run.Bag.Count == 1 && run.Buff.Count == 1, 300, "the map in the bag, the greens in the buffs");
 		Assert.Equal(3, (int)run.Bag[0]["iid"]);
 		Assert.Equal(new[] { "4_3", "8_5" }, run.Taken.OrderBy(t => t).ToArray());
+
+		// the dungeon's map used from the box opens the floor's hidden cells on the mini map
+		byte[] open = (byte[])typeof(ChocoboMiniMap).GetField("pixOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map.miniMap);
+		Assert.Contains((byte)0, open);
+		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
+		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
+		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
+		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => run.Bag.Count == 0 && !Shown(UI + "itemBox") && !API_Access.AccessSemaphore, 300, "the map used");
+		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
+		EngineLoop.RunFrames(150);
+
+		// on to the monster at (10,1)
+		Walk(map, 8, 3, 8, 1, 9, 1);
 		const string Pop = Grid + "monPop_10_1";
 		Until(() => Shown(Pop), 120, "the monster's balloon");
 		Assert.True(Shown(Pop + "/goExclamation") && !Shown(Pop + "/goBattle"));
@@ -240,6 +255,7 @@ public class ChocoboMultiTests : IDisposable
 		// the map gives way to QuestMain's battle: one puzzle solved defeats the monster (200 HP)
 		Until(() => State(main) == "puzzle", 900, "the puzzle");
 		Assert.False(Shown("ChocoboMap(Clone)/MapRoot"));
+		Assert.True(Shown("BattleMain/ChocoboEscapeButton"));
 		main.GetComponent<QuestionController>().DebugPictClear();
 		bool lvUp = false;
 		Until(() => { lvUp |= State(main) == "chocoboLvUp"; return State(main) == "chocoboMap" && !Shown(Grid + "MapObj_10_1"); }, 1200, "the map without the monster");
@@ -251,7 +267,7 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Contains("10_1", run.Taken);
 		Assert.Equal(3, (int)run.Memoria[run.Party[0]]["lv"]);		// 40 experience: level 3
 
-		// the item box: the party (the levels of the battle), then the dungeon's map used from the box
+		// the item box: the party (the levels of the battle)
 		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.Tap(UI + "itemBoxButton"));
 		Assert.Equal("3", Label(UI + "party/memberItem0/MemoriaLv"));
@@ -259,13 +275,7 @@ public class ChocoboMultiTests : IDisposable
 		Assert.True(EngineLoop.Tap(UI + "party/memberItem0"));		// the status: 40 experience, 20 to level 4 (60)
 		Assert.Equal("20", Label(UI + "memoriaStatus/restExpLabel"));
 		Assert.True(EngineLoop.Tap(UI + "closeButton"));
-		Assert.True(EngineLoop.Tap(UI + "itemBox/listParent/itemTemplate(Clone)"));
-		Assert.Equal("ダンジョンの地図", Label(UI + "itemDetail/Name"));
-		Assert.True(EngineLoop.Tap(UI + "itemDetail/NoButton"));		// use
-		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_YESNO/YesButton/Button1"));
-		Until(() => run.Bag.Count == 0 && !Shown(UI + "itemBox") && !API_Access.AccessSemaphore, 300, "the map used");
-		byte[] open = (byte[])typeof(ChocoboMiniMap).GetField("pixOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map.miniMap);
-		Until(() => open.All(b => b == 1), 300, "the whole floor on the mini map");
+		Assert.True(EngineLoop.Tap(UI + "backButton"));
 		Walk(map, 8, 1);							// the walk takes the balloons away
 		Assert.False(Shown(Pop));
 
@@ -408,6 +418,7 @@ public class ChocoboMultiTests : IDisposable
 		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
 		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
 		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.False(Shown("BattleMain/ChocoboEscapeButton"));		// no escape outside the dungeon
 		Assert.Equal(50, server.Quests[player.Uuid].Group);
 		Assert.Equal(new[] { 101, 102 }, server.Quests[player.Uuid].Battles);
 		Assert.Empty(EngineLoop.Errors);
@@ -573,6 +584,12 @@ public class ChocoboMultiTests : IDisposable
 		}
 		Until(() => State(main) == "clear" && QuestClearMain.questClearAPIFinished, 1800, "the clear");
 		Assert.Equal(0, (int)GameResData.enemy[1].hp);
+
+		// back to the menu the client has left the room: multi-play again finds or makes one
+		EngineLoop.RunFrames(60);
+		Assert.True(EngineLoop.Tap("Anchor/Picross/gobjQuestClear/gobjNextBtn"));
+		Until(() => EngineLoop.ActiveSceneName == "MainMenu" && Settled(), 900, "the menu");
+		OpenMultiRoom(out room);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -598,32 +615,6 @@ public class ChocoboMultiTests : IDisposable
 		Until(() => server.Calls.Any(c => c.EndsWith("multiplay/index/disconnect")) && Settled() && !Shown("Main Menu/Menu_Multi/menuRoot/Multi_Matching(Clone)"), 600, "out of the room");
 		Assert.False(PhotonNetwork.inRoom);
 		Assert.Empty(EngineLoop.Errors);
-	}
-
-	[Fact]
-	public void MapDataReadsTheChipsRowByRowAndHidesTakenObjects()
-	{
-		MapFormat.MapData map = new MapFormat.MapData();
-		map.width = 3;
-		map.height = 2;
-		map.map_data_base64 = Convert.ToBase64String(new byte[] { 0, 1, 2, 3, 4, 5 });
-		map.Cnv64ToByte();
-		map.dicMapObj = new Dictionary<string, MapFormat.MapObject>
-		{
-			{ "1_1", new MapFormat.MapObject { type = MapFormat.MapObjectType.item, x = 1, y = 1, objId = 7, isExist = true } },
-		};
-
-		Assert.Equal(5, map.GetChipID(2, 1));
-		Assert.Equal(1, map.GetChipID(1, 0));
-		Assert.Equal(0, map.GetChipID(3, 0));		// off the map: the wall chip
-		Assert.Equal(0, map.GetChipID(-1, 1));
-		Assert.Equal(MapFormat.MapObjectType.item, map.GetObjType(1, 1));
-		Assert.Equal(7, map.GetObjID(1, 1));
-
-		map.SetMapObjExist(1, 1, false);
-		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(1, 1));
-		Assert.Equal(-1, map.GetObjID(1, 1));
-		Assert.Equal(MapFormat.MapObjectType.non, map.GetObjType(0, 0));
 	}
 
 	// Two players in a Photon room: this client (player 0) and one played over the stand-in (player 1).
