@@ -37,10 +37,11 @@ public partial class GameServer
 		public int SideOpen;
 		public readonly int[] MaxBlock = new int[2], MaxFloor = new int[2];
 		public bool Entry;
-		public int Side, Block, Floor;
+		public int Side, Block, Floor, Kills;
 		bool playing, lost;
 		string questItems = "[]";
 		readonly HashSet<int> endlessAchieved = new HashSet<int>();
+		readonly List<Dictionary<string, object>> achieveUnshown = new List<Dictionary<string, object>>();	// 区画クリアの画面で見せるまで
 
 		// ---------------------------------------------------------------- the Exa battle
 		readonly Dictionary<string, object> exa;
@@ -139,7 +140,8 @@ public partial class GameServer
 
 		// ================================================================ the tower
 
-		int FloorNum(int block, int floor) { return block * blockFloor + floor; }
+		// 階は区画ごとに10階（クライアントの数え方、Menu_EndlessCheckPoint）
+		int FloorNum(int block, int floor) { return block * 10 + floor; }
 
 		/// <summary>The party the run is fixed to: the player's current party with its memoria and items, and the guest the
 		/// client chose (its "guestinfo").</summary>
@@ -209,13 +211,27 @@ public partial class GameServer
 			if (FloorNum(Block, Floor) > FloorNum(MaxBlock[Side], MaxFloor[Side])) { MaxBlock[Side] = Block; MaxFloor[Side] = Floor; }
 		}
 
-		/// <summary>The missions whose floor has now been reached for the first time.</summary>
+		/// <summary>The missions reached and not yet shown, with those whose floor has now been reached for the first time
+		/// (their rewards credited).</summary>
 		Dictionary<string, object>[] NewAchieve()
 		{
-			List<Dictionary<string, object>> got = new List<Dictionary<string, object>>();
 			foreach (Dictionary<string, object> m in List(endless, "missions"))
-				if ((int)m["floor"] <= FloorNum(Block, Floor) + 1 && endlessAchieved.Add((int)m["id"])) got.Add(Row(m));
-			return got.ToArray();
+				if ((int)m["floor"] <= FloorNum(Block, Floor) + 1 && endlessAchieved.Add((int)m["id"]))
+				{
+					achieveUnshown.Add(Row(m));
+					if (m["reward_script"] == null) Credit((int)m["reward_category"], (int)m["reward_quantity"]);
+					else
+						using (JsonDocument doc = JsonDocument.Parse((string)m["reward_script"]))
+							foreach (JsonElement e in doc.RootElement.EnumerateArray()) Credit(e.GetProperty("c").GetInt32(), e.GetProperty("q").GetInt32());
+				}
+			return achieveUnshown.ToArray();
+		}
+
+		/// <summary>A mission's reward: gil (7) or gems (8).</summary>
+		void Credit(int category, int quantity)
+		{
+			string key = category == 7 ? "gil" : category == 8 ? "gem" : null;
+			if (key != null) player.Data["point"][key] = (int)player.Data["point"][key] + quantity;
 		}
 
 		Dictionary<string, object>[] NotAchieved()
@@ -259,7 +275,10 @@ public partial class GameServer
 				case "get-ranking-list":
 					return Ok(endless["ranking"]);
 				case "get-ranking-data":
-					return Ok(Ranking(endless, FloorNum(MaxBlock[0], MaxFloor[0]), form));
+				{
+					bool kills = List(endless, "ranking").Any(k => (int)k["ranking_id"] == Int(form, "ranking_id") && (string)k["chk_column"] == "break_num");
+					return Ok(Ranking(endless, kills ? Kills : FloorNum(MaxBlock[0], MaxFloor[0]), form));
+				}
 				case "get-mission-list":
 					return Ok(endless["reward"]);
 				case "get-mission-ranking-list":
@@ -294,7 +313,7 @@ public partial class GameServer
 						int cost = entryEp, skip = Math.Max(0, MaxBlock[Side] - Block);
 						Dictionary<string, object>[] master = List(endless, "item");
 						foreach (int[] it in items.Where(i => i[1] != -1))
-							cost += (int)master[it[0]]["price"] * (it[0] == 1 ? skip : 1);
+							cost += (int)master[it[0]]["price"] * (it[0] == 1 ? skip : it[0] == 2 ? it[1] + 1 : 1);	// 育成スクロールはレベル分
 						if (cost > Ep) return Error(222, "ePが足りません");
 						Ep -= cost;
 						if (items.Any(i => i[0] == 1 && i[1] != -1)) { Block = MaxBlock[Side]; Floor = 0; }
@@ -331,6 +350,7 @@ public partial class GameServer
 					if (stat == 3)
 					{
 						lost = false;
+						Kills += ((object[])List(endless, "battle")[Floor]["monster"]).Count(m => (int)m != 0);
 						if (Floor + 1 >= blockFloor)
 						{
 							// 区画クリア：次の区画の入口へ
@@ -356,6 +376,7 @@ public partial class GameServer
 					r["quest"] = QuestDict();
 					r["entry_ep"] = epDef[0];
 					r["achieve"] = NewAchieve();
+					if (status == 3 || status == 5) achieveUnshown.Clear();	// 区画クリアの画面が見せる
 					r["friend_floor"] = endless["friend_floor"];
 					r["reward_not_achived"] = NotAchieved().Select(m => { Dictionary<string, object> d = Row(m); d["floor"] = m["floor"]; return d; }).ToArray();
 					r["last_floor"] = LastFloor();
@@ -379,7 +400,7 @@ public partial class GameServer
 					}
 					r["ep"] = Ep;
 					r["e_stat"] = new Dictionary<string, object> { { "n_floor", Floor } };
-					r["achieve"] = new Dictionary<string, object>[0];
+					r["achieve"] = achieveUnshown.ToArray();
 					r["last_floor"] = LastFloor();
 					return Ok(r);
 				}
@@ -601,7 +622,10 @@ public partial class GameServer
 				{
 					if (MatchStat != 1) return Error(99, "出撃していません");
 					string[] damage = Str(form, "damage", "0").Split(',', StringSplitOptions.RemoveEmptyEntries);
-					for (int i = 0; i < damage.Length && i < Hp.Length; i++) Hp[i] = Math.Max(0, Hp[i] - int.Parse(damage[i]));
+					int[] left = Hp.Select((h, i) => i < damage.Length ? Math.Max(0, h - int.Parse(damage[i])) : h).ToArray();
+					int cost = (int)((Dictionary<string, object>)exa["dat"])["retry_ep"];
+					if (Int(form, "retry") == 1 && left.Any(h => h > 0) && cost > Ep) return Error(111, "ePが足りません");	// 断ったリトライは何も残さない
+					Hp = left;
 					TotalDamage += damage.Sum(x => long.Parse(x));
 					BattleNum++;
 					if (Hp.All(h => h <= 0))
@@ -626,8 +650,6 @@ public partial class GameServer
 					}
 					if (Int(form, "retry") == 1)
 					{
-						int cost = (int)((Dictionary<string, object>)exa["dat"])["retry_ep"];
-						if (cost > Ep) return Error(111, "ePが足りません");
 						Ep -= cost;
 						Times++;
 						r["monster"] = MonsterDict(); r["match"] = MatchDict(); r["monsterDats"] = List(Monster, "dat");
