@@ -489,6 +489,7 @@ public partial class Enemy : MonoBehaviour
 		if( hp < 0 ) hp = 0;
 		GameResData.enemy[mId].hp = hp;
 		QuestResData.resumeBattle.monsterHp[mId] = hp;
+		if( GameResData.questData.isExa ) GameResData.exaData.totalDamage += setDamage;
 
 		// ダメージ数値
 		Vector3 pos = GetHpGaugeTrans();

@@ -143,7 +143,8 @@ public class ExaContinueWindow : MonoBehaviour {
         }
 
         // While a retry is pending, state handling waits until the shared result status reports 1
-        // or 2. Any other value keeps waiting.
+        // or 2, or 7 (eP short: the shop opens, and the choice is given back). Any other value
+        // keeps waiting.
         if(mIsRetry)
         {
             int isEnd = JalvodexUtility.getResultStat();
@@ -163,6 +164,13 @@ public class ExaContinueWindow : MonoBehaviour {
                     GameResData.exaData.totalDamage = 0;
                     mIsRetry = false;
                     mIsEnable = false;
+                    break;
+
+                case 7:
+                    //eP不足：ショップの後でもう一度選べる
+                    mIsRetry = false;
+                    mIsShop = true;
+                    SetEnable(true);
                     break;
 
                 default:

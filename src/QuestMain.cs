@@ -546,6 +546,9 @@ public class QuestMain : MonoBehaviour
 	{
 		mIsEndFast = false;
 		MainMenuScript.SetExaMonster();		// 今のマッチから（リトライなら結果を送った後の残りHPで）
+		gameObject.GetComponent<QuestionController>().QuestionSystemInitialize();	// 問題の難易度も今のマッチの
+		MenuExaOpeningMonster opening = FindObjectOfType<MenuExaOpeningMonster>();
+		if( opening != null ) opening.SendMessage( "Start" );		// 開始パネルも今のモンスターに
 		if( ExaTimer.thisObj != null ) ExaTimer.thisObj.GetComponent<ExaTimer>().Initialize();
 		gobjBattleMain.GetComponent<BattleMain>().ExaReStart( true );
 		if( !gobjBattleMain.GetComponent<BattleMain>().IsPlaySing() ) ExaTimer.TimerActive( true );

@@ -143,7 +143,8 @@ public class EndlessExaTests : IDisposable
 	}
 
 	// The block fought in the quest: each won battle but the last offers the next floor on the floor map (the second
-	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu and the next block's check point.
+	// reaching the 2nd floor's mission); the last clears the block and ends on the end screen, back to the menu and the next block's check point,
+	// whose event info opens its second mission list.
 	[Fact]
 	public void TheTowersBlockIsFoughtFloorByFloorToTheEndScreenAndBackToTheMenu()
 	{
@@ -176,6 +177,12 @@ public class EndlessExaTests : IDisposable
 		EngineLoop.RunFrames(600);
 		Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_CheckPoint(Clone)/goEnterBtn") != null, 300));	// the next block's check point
+		TapWhenShown("Endless_CheckPoint(Clone)/goEventInfoBtn");	// the event info's second mission list
+		Transform row = null;
+		Assert.True(EngineLoop.RunUntil(() => (row = GameObject.Find("Endless_EventInfo(Clone)/ScrollGrid")?.transform.Cast<Transform>()
+			.FirstOrDefault(t => t.Find("listName").GetComponent<UILabel>().text == "撃破ミッション")) != null, 300));
+		Assert.True(EngineLoop.Tap("Endless_EventInfo(Clone)/ScrollGrid/" + row.name));
+		Assert.True(EngineLoop.RunUntil(() => Text("Header Footer Camera/Anchor_Top/SubCategory/Text") == "撃破ミッション", 300));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -237,8 +244,9 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap(path));
 	}
 
-	// The battle fought from the quest map: a break gives eP and the next monster's entry, whose start restarts the
-	// battle; the time limit opens the continue window, whose retry costs eP and fights on, and whose end sends the
+	// The battle fought from the quest map (on the textbook's boards): a break gives eP and the next monster's entry, whose
+	// start restarts the battle with its own boards; the time limit opens the continue window (the two monsters' damage),
+	// whose retry short of eP opens the shop and then the window again, whose retry costs eP and fights on, and whose end sends the
 	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the Exa top,
 	// whose break reward list holds the monster broken.
 	[Fact]
@@ -247,6 +255,7 @@ public class EndlessExaTests : IDisposable
 		StartToExaEntry();
 		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));	// gravide 2: a quarter of the HP
 		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn1"));
+		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goItemBtn2"));	// the textbook's boards
 		EngineLoop.RunFrames(2);
 		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_OP/gobjTapStartMsg") != null, 900));
@@ -268,7 +277,13 @@ public class EndlessExaTests : IDisposable
 		FightUntilExaWait(quest);
 		int ep = Play.Ep;
 		float hp = GameResData.enemy[0].hp;
-		Assert.True(hp > 0);
+		Assert.True(hp > 0 && hp < 2000);
+		Assert.Equal(((int)(2000 - hp + 2500 - GameResData.enemy[1].hp)).ToString(), Text("ExaContinueWindow/textTotalDamage"));
+		Play.Ep = 10;
+		TapContinueWindow("gobjBtnRetry");	// short of eP: the shop, then the choice again
+		Assert.True(EngineLoop.RunUntil(() => MEnu_ExaEpWindow.IsMenuOpen(), 300));
+		Play.Ep = ep;
+		Assert.True(EngineLoop.Tap("MEnu_ExaEpWindow/windowParent/CloseButton"));
 		TapContinueWindow("gobjBtnRetry");
 		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle", 600));
 		Assert.Equal(ep - 30, Play.Ep);
