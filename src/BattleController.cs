@@ -302,6 +302,8 @@ public class BattleController : MonoBehaviour
 	// パズル完成：ターン終了の流れを開始する
 	public void SetTurnEnd()
 	{
+		// ブレイクゲージは次のパズルの最初のタッチまで減らない
+		gobjBreakGauge.GetComponent<BreakGauge>().NextStartWait();
 		if( mNext != ActionNext.none ) return;
 		mNext = ActionNext.playerWait;
 		StartAction();

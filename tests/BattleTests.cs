@@ -38,14 +38,15 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => Field(main, "mState").ToString() == "puzzle", 600));
 		Assert.True(GameResData.enemy[0].hp > 0);
 		float first = GameResData.enemy[0].hp;
-		bool hit = false, gauge = false;
+		QuestResData.memento.gaugeUp = 25;	// four hits fill the break gauge in this short quest
+		bool hit = false, broke = false;
 		// the next board (the first after the tutorial's) is a fever board at the master's rate: full at 100
 		m_battle_pictlogica row = MasterData.BattlePictlogicaData[main.GetComponent<QuestionCreater>().GetDifficulty()];
 		int rate = row.FeverRate;
 		row.FeverRate = 100;
 		for (int turn = 0; turn < 30 && Field(main, "mState").ToString() != "clear"; turn++)
 		{
-			EngineLoop.RunUntil(() => { gauge |= BreakGauge.GetBreakRate() > 0; return Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear"; }, 600);
+			EngineLoop.RunUntil(() => { broke |= BreakGauge.IsBreakActive(); return Field(main, "mState").ToString() == "puzzle" || Field(main, "mState").ToString() == "clear"; }, 600);
 			if (turn == 1)
 			{
 				for (int i = 0; i < 25; i++) Assert.True(((PrsEditor.Prs_Play)Field(main, "mPrs")).GetIsNuri(i % 5, i / 5));
@@ -59,7 +60,7 @@ public class BattleTests : IDisposable
 			if (GameResData.enemy[0].hp < first) hit = true;
 		}
 		Assert.True(hit);
-		Assert.True(gauge);	// the party's hits fill the break gauge
+		Assert.True(broke);	// the party's hits fill the break gauge, and a full gauge breaks
 		Assert.Equal("clear", Field(main, "mState").ToString());
 		Assert.True(EngineLoop.RunUntil(() => QuestClearMain.questClearAPIFinished, 600));
 		Assert.Empty(EngineLoop.Errors);
