@@ -52,6 +52,7 @@ public class QuestMain : MonoBehaviour
 	private bool				mIsClear;
 	private bool				mIsPaintInit;
 	private bool				mIsPremiumScene;
+	private bool				mIsPremiumPlay;		// プレミアムスキルの再生中（終われば入力を戻す）
 	private Quest_continue		mContinueApi;
 	private Quest_tonzura		mGiveUpApi;
 
@@ -131,6 +132,10 @@ public class QuestMain : MonoBehaviour
 			break;
 
 		case eState.puzzle:
+			if( mIsPremiumPlay && !BattleCommon.IsActiveBattleController() ){
+				mIsPremiumPlay = false;
+				SceneEnable( true );
+			}
 			// パズルが完成するか、敵が全滅したらターン終了へ
 			if( !gameObject.GetComponent<QuestionController>().IsComplate() && !mIsEndFast ) return;
 			EndQuestion();
@@ -344,6 +349,7 @@ public class QuestMain : MonoBehaviour
 			return true;
 		}
 		mIsPremiumScene = false;
+		mIsPremiumPlay = isPlay;
 		gameObject.GetComponent<QuestionController>().SetTimeEnable( true );
 		if( !isPlay && mState == eState.puzzle ) SceneEnable( true );
 		return true;

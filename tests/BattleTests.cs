@@ -392,6 +392,7 @@ public class BattleTests : IDisposable
 		// his portrait's filter use it (its animation comes in a bundle that is not shipped; its damage lands)
 		for (int turn = 0; turn < 3 && !GameResData.player[0].premiumData.isPlay; turn++) PlayTurn(main);
 		Assert.Equal(100, GameResData.player[0].premiumData.point);
+		HitSoftly();	// its enemy stands the skill
 		float before = EnemyHp();
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjPremiumSkillBtn"));
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
@@ -401,6 +402,9 @@ public class BattleTests : IDisposable
 		Assert.NotNull(GameObject.Find("BattleMain/gobjDamageNum(Clone)"));
 		Assert.Equal(0, GameResData.player[0].premiumData.point);
 		Assert.Null(GameObject.Find("GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter"));
+		// after the skill the puzzle takes input again and the turn goes on
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Input") != null, 600));
+		PlayTurn(main);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
