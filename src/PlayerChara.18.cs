@@ -99,6 +99,7 @@ public partial class PlayerChara : MonoBehaviour
 		else if( data.isSet ){
 			// 回復・強化・弱体アビリティ：効果のユーザーデータも届かないので、効果の種類のものを送る
 			SendAbilityEffectData( data );
+			mIsAttackDamageSent = true;	// 敵には当てない（攻撃の終わりのダメージを送らない）
 		}
 		mIsCaPlay = false;
 		if( data.isSet ){
