@@ -107,7 +107,8 @@ public class BattleController : MonoBehaviour
 	// 次のバトルへ
 	public void NextInit( bool isChocobo )
 	{
-		if( !isChocobo ){
+		// 再開したボス戦は登場演出の終わりにここへ来る（バトルはまだ終わっていない）：そのバトルのまま
+		if( !isChocobo && mIsBattleEnd ){
 			mBattleId++;
 		}
 		QuestResData.resumeBattle.BattleNum = mBattleId;

@@ -93,9 +93,37 @@ public class PlayerCharaController : MonoBehaviour
 				obj.SetActive( false );
 			}
 		}
+		if( GameResData.questData.isResume ) ResumeParty();
 		mIsLoadEnd = false;
 		mEndPhase = eEndPhaseStat.none;
 		mPraiseSkill = -1;
+	}
+
+	// 中断からの再開：アビリティの溜まり、ジョブスキルの効果、パーティの状態を中断データから戻す
+	private void ResumeParty()
+	{
+		ResumeData.BattleResume save = QuestResData.resumeBattle;
+		foreach( PlayerChara chara in Members() ){
+			int i = chara.GetId();
+			GameResData.CharaStatus player = GameResData.player[i];
+			for( int j = 0; j < player.abilityCnt.Length && j < save.playerAbility[i].Length; j++ ){
+				player.abilityCnt[j] = save.playerAbility[i][j];
+				player.abilityData[j].isReady = player.abilityData[j].isSet && player.abilityCnt[j] >= player.abilityData[j].invocSet;
+			}
+			player.skillBonus.skillQuest = save.skillQuest[i];
+			player.skillBonus.skillTurn = save.skillTurn[i];
+			player.skillBonus.skillPlayCnt = save.skillPlayCnt[i];
+			player.skillBonus.singExtension = save.skillSingExtension[i];
+			chara.SkillResumeCheck();
+		}
+		foreach( GameResData.StateEffect state in save.playerAbilityState ){
+			if( !state.enable || !MasterData.UnitAbilityData.ContainsKey( state.masterId ) ) continue;
+			GameResData.CharaAbilityData data = new GameResData.CharaAbilityData();
+			data.Import( MasterData.UnitAbilityData[state.masterId] );
+			data.data.effectTurn = state.turn;	// 残りのターン
+			AbilityStateController.SetState( true, data, state.charaId, state.isExtension, state.option );
+		}
+		UpdateAttrAll();
 	}
 
 	// キャラのデータ読み込み終了（読み込みを進める）

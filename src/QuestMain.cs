@@ -371,7 +371,8 @@ public class QuestMain : MonoBehaviour
 	public void SetNextBattle( int battleId )
 	{
 		mIsEndFast = false;
-		GameResData.questData.isResume = false;
+		// 再開したボス戦（登場演出の終わり、バトルの途中）は中断データの敵のまま
+		if( mState != eState.question && mState != eState.puzzle ) GameResData.questData.isResume = false;
 		gobjEnemyController.GetComponent<EnemyController>().InitCharacter( battleId );
 		gobjBattleBg.GetComponent<BattleBgController>().BgChange( battleId );
 		TutorialCommon.SetStart( battleId );
@@ -908,6 +909,22 @@ public class QuestMain : MonoBehaviour
 			QuestResData.resumeBattle.monsterHp[i] = (int)GameResData.enemy[i].hp;
 			QuestResData.resumeBattle.monsterHpMax[i] = (int)GameResData.enemy[i].maxHp;
 			QuestResData.resumeBattle.monsterActCnt[i] = GameResData.enemy[i].actCount;
+		}
+		// ブレイクゲージ、パーティのプレミアムゲージ・アビリティの溜まり・ジョブスキル、パーティの状態
+		QuestResData.resumeBattle.gaugeNum = BreakGauge.GetBreakRate();
+		for( int i = 0; i < Define.PartyMax; i++ ){
+			GameResData.CharaStatus player = GameResData.player[i];
+			QuestResData.resumeBattle.premiumGaugePoint[i] = player.premiumData.point;
+			QuestResData.resumeBattle.playerAbility[i] = (int[])player.abilityCnt.Clone();
+			QuestResData.resumeBattle.skillQuest[i] = player.skillBonus.skillQuest;
+			QuestResData.resumeBattle.skillTurn[i] = player.skillBonus.skillTurn;
+			QuestResData.resumeBattle.skillPlayCnt[i] = player.skillBonus.skillPlayCnt;
+			QuestResData.resumeBattle.skillSingExtension[i] = player.skillBonus.singExtension;
+		}
+		for( int i = 0; i < QuestResData.resumeBattle.playerAbilityState.Length && i < GameResData.playerPartyEffect.Length; i++ ){
+			GameResData.StateEffect state = GameResData.playerPartyEffect[i];
+			if( state.enable ) state.turn = AbilityStateController.GetActiveAbilityTurn( true, i );	// 残りのターン（アイコンが数える）
+			QuestResData.resumeBattle.playerAbilityState[i] = state;
 		}
 		gobjEnemyController.GetComponent<EnemyController>().SaveDebuffData();
 		QuestSave.SaveAll( Menu_PartyScript.IsEndless );

@@ -165,12 +165,12 @@ public class BattleTests : IDisposable
 
 	static string State(QuestMain main) { return Field(main, "mState").ToString(); }
 
-	// Starts quest 1-1 from the main menu and plays turns (each puzzle solved) until the state asked for.
-	static QuestMain FightUntil(Func<QuestMain, bool> done, bool start = true)
+	// Starts quest 1-quest from the main menu and plays turns (each puzzle solved) until the state asked for.
+	static QuestMain FightUntil(Func<QuestMain, bool> done, bool start = true, int quest = 1)
 	{
 		if (start)
 		{
-			Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = 1;
+			Menu_QuestScript.SelectMapID = 1; Menu_QuestScript.SelectQuestID = quest;
 			MenuItemUtility.itemPushFunc(MenuCommon.MenuType.StartingQuest, -1, null, false);
 		}
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 600));
@@ -224,10 +224,14 @@ public class BattleTests : IDisposable
 	public void ABattleQuitMidwayIsResumedAtTheNextStart()
 	{
 		StartToMainMenu();
-		// the first battle won (its two monsters' elements gained); the second battle's first puzzle is up and the battle saved
-		QuestMain main = FightUntil(m => State(m) == "puzzle" && QuestResData.resumeBattle.BattleNum == 1);
-		Assert.Equal(500, GameResData.enemy[0].hp);
-		int partyHp = HpController.GetNowHp();
+		// quest 2: two battles won (their monsters' elements gained); the boss battle's first puzzle is up and the battle saved,
+		// with the premium gauge, the ability charges, the break gauge and the job skill's gains the party has
+		QuestMain main = FightUntil(m => State(m) == "puzzle" && QuestResData.resumeBattle.BattleNum == 2, true, 2);
+		Assert.Equal(1500, GameResData.enemy[0].hp);
+		int partyHp = HpController.GetNowHp(), premium = GameResData.player[0].premiumData.point, strUp = GameResData.player[0].skillBonus.strUp;
+		int[] charges = (int[])GameResData.player[1].abilityCnt.Clone();
+		float gauge = BreakGauge.GetBreakRate();
+		Assert.True(premium > 0 && charges[0] > 0 && gauge > 0 && strUp > 0);
 		// the program quits; a new start logs in again and goes back into the battle
 		Game.Start(keepData: true);
 		Assert.True(EngineLoop.Tap(null));
@@ -237,14 +241,18 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "QuestMain", 1200), string.Join("\n", EngineLoop.Errors));
 		main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600), State(main) + string.Join("\n", EngineLoop.Errors));
-		Assert.Equal(1, GameObject.Find("BattleMain").GetComponent<BattleController>().GetNowBattleId());
-		Assert.Equal(500, GameResData.enemy[0].hp);
+		Assert.Equal(2, GameObject.Find("BattleMain").GetComponent<BattleController>().GetNowBattleId());
+		Assert.Equal(1500, GameResData.enemy[0].hp);
 		Assert.Equal(partyHp, HpController.GetNowHp());
-		Assert.Equal(2, (int)QuestResData.dropData.element[1]);
+		Assert.Equal(premium, GameResData.player[0].premiumData.point);
+		Assert.Equal(charges, GameResData.player[1].abilityCnt);
+		Assert.Equal(gauge, BreakGauge.GetBreakRate());
+		Assert.Equal(strUp, GameResData.player[0].skillBonus.strUp);	// the job skill's gains (熱血)
+		Assert.Equal(3, (int)QuestResData.dropData.element[1]);
 		// and is fought on to the clear
 		FightUntil(m => State(m) == "clear", false);
 		Assert.True(EngineLoop.RunUntil(() => QuestClearMain.questClearAPIFinished, 600));
-		Assert.Equal(new[] { 0, 2, 1, 0, 0, 0 }, Array.ConvertAll(QuestResData.dropData.element, e => (int)e));
+		Assert.Equal(new[] { 0, 3, 1, 1, 0, 0 }, Array.ConvertAll(QuestResData.dropData.element, e => (int)e));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
