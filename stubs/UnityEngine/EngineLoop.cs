@@ -394,13 +394,14 @@ namespace UnityEngine
 		static bool IsScript(Type t) { return ScriptAssemblies.Contains(t.Assembly.GetName().Name); }
 
 		/// <summary>A component that a placeholder object lacks, made on first use. On a placeholder that stands for a
-		/// scene reference, a script that the scene already holds is the one handed back.</summary>
+		/// scene reference, a script that the scene already holds is the one handed back, but not one that stands under
+		/// another object's placeholder (a lookup under an object finds what is under that object).</summary>
 		internal static Component MakePlaceholderComponent(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
 			if (go.fieldPlaceholder && IsScript(type))
 			{
-				Object existing = FindActive(type).FirstOrDefault();
+				Object existing = FindActive(type).FirstOrDefault(c => { Transform t = ((Component)c).transform; while (t != null && !t.gameObject.fieldPlaceholder) t = t.parent; return t == null || t.parent == go.tr.parent; });
 				if (existing != null) return (Component)existing;
 			}
 			return AddComponent(go, type, true);
