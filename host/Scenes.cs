@@ -140,6 +140,12 @@ public static class Scenes
 			"GameObj/AttributeChara/gobjChara0=AttrCharaObj", "GameObj/AttributeChara/gobjChara1=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara2=AttrCharaObj", "GameObj/AttributeChara/gobjChara3=AttrCharaObj",
 			"GameObj/AttributeChara/gobjChara4=AttrCharaObj",
+			// the charge count is a label under its base, hidden with it while the ability is ready
+			"GameObj/AttributeChara/gobjChara0/gobjChargeNumBase/textChargeNum=UILabel", "GameObj/AttributeChara/gobjChara0#textChargeNum=GameObj/AttributeChara/gobjChara0/gobjChargeNumBase/textChargeNum",
+			"GameObj/AttributeChara/gobjChara1/gobjChargeNumBase/textChargeNum=UILabel", "GameObj/AttributeChara/gobjChara1#textChargeNum=GameObj/AttributeChara/gobjChara1/gobjChargeNumBase/textChargeNum",
+			"GameObj/AttributeChara/gobjChara2/gobjChargeNumBase/textChargeNum=UILabel", "GameObj/AttributeChara/gobjChara2#textChargeNum=GameObj/AttributeChara/gobjChara2/gobjChargeNumBase/textChargeNum",
+			"GameObj/AttributeChara/gobjChara3/gobjChargeNumBase/textChargeNum=UILabel", "GameObj/AttributeChara/gobjChara3#textChargeNum=GameObj/AttributeChara/gobjChara3/gobjChargeNumBase/textChargeNum",
+			"GameObj/AttributeChara/gobjChara4/gobjChargeNumBase/textChargeNum=UILabel", "GameObj/AttributeChara/gobjChara4#textChargeNum=GameObj/AttributeChara/gobjChara4/gobjChargeNumBase/textChargeNum",
 			// a tap on a portrait uses its ability
 			"GameObj/AttributeChara/gobjChara0/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjPremiumSkillBtn>OnPremiumSkillBtn", "GameObj/AttributeChara/gobjChara0/gobjPremiumSkillFilter>OnPlayPremiumSkill", "GameObj/AttributeChara/gobjChara1/gobjChara>OnCharaTouch",
 			"GameObj/AttributeChara/gobjChara2/gobjChara>OnCharaTouch", "GameObj/AttributeChara/gobjChara3/gobjChara>OnCharaTouch",
