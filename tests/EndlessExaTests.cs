@@ -273,6 +273,7 @@ public class EndlessExaTests : IDisposable
 		EngineLoop.RunFrames(2);
 		Assert.True(EngineLoop.Tap("Exa_Entry(Clone)/goEntryBtn"));
 		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle" && GameResData.enemy[0].hp == 2000, 600));
+		QuestResData.memento.gaugeUp = 0;	// no break (its damage rate): the monster stands until the time runs out
 
 		FightUntilExaWait(quest);
 		int ep = Play.Ep;
