@@ -467,6 +467,9 @@ public partial class PlayerChara : MonoBehaviour {
 				// The strength boost is recalculated instead of read from the save. The visual
 				// effect is turned back on only in the chocobo dungeon.
 				GameResData.player[ mId ].skillBonus.strUp = UpdateOverPowerStr();//再計算
+				// 上限（攻撃中の加算と同じ）
+				int up = (int)(GameResData.player[ mId ].atk * (GameResData.player[ mId ].skillData.param1 / 100f - 1));
+				if (GameResData.player[ mId ].skillBonus.strUp > up) GameResData.player[ mId ].skillBonus.strUp = up;
 				if (GameResData.questData.isChocoboDungeon)
 				{
 					EnableOverPowerEffect(true);
