@@ -309,6 +309,13 @@ public partial class GameServer
 			m[k] = (int)unit[k] + (int)((unit["up_" + k] == null ? 0f : (float)unit["up_" + k]) * (lv - 1));
 	}
 
+	/// <summary>A mission's reward credited to the player's points: gil or gems (Define.eItemType); others are not kept.</summary>
+	static void Credit(JsonNode point, int category, int quantity)
+	{
+		string key = category == (int)Define.eItemType.gil ? "gil" : category == (int)Define.eItemType.gem ? "gem" : null;
+		if (key != null) point[key] = (int)point[key] + quantity;
+	}
+
 	[Api("DUNGEON_USE")]
 	Reply DungeonUse(Request req)
 	{
@@ -383,12 +390,8 @@ public partial class GameServer
 		List<int> now = cleared.Where(m => !run.ClearMission.Contains(m)).ToList();
 		run.ClearMission.AddRange(now);
 		// the rewards of the missions cleared now (gil, gems) go to the player
-		JsonObject point = req.Player.Data["point"].AsObject();
 		foreach (JsonNode m in d["m_chocobo_mission"].AsArray().Where(m => now.Contains((int)m["id"])))
-		{
-			string key = (int)m["reward_category"] == (int)Define.eItemType.gil ? "gil" : (int)m["reward_category"] == (int)Define.eItemType.gem ? "gem" : null;
-			if (key != null) point[key] = (int)point[key] + (int)m["reward_quantity"];
-		}
+			Credit(req.Player.Data["point"], (int)m["reward_category"], (int)m["reward_quantity"]);
 		int floor = run.Floor;
 		run.Playing = false;
 		run.Bag.Clear();

@@ -219,19 +219,12 @@ public partial class GameServer
 				if ((int)m["floor"] <= FloorNum(Block, Floor) + 1 && endlessAchieved.Add((int)m["id"]))
 				{
 					achieveUnshown.Add(Row(m));
-					if (m["reward_script"] == null) Credit((int)m["reward_category"], (int)m["reward_quantity"]);
+					if (m["reward_script"] == null) Credit(player.Data["point"], (int)m["reward_category"], (int)m["reward_quantity"]);
 					else
 						using (JsonDocument doc = JsonDocument.Parse((string)m["reward_script"]))
-							foreach (JsonElement e in doc.RootElement.EnumerateArray()) Credit(e.GetProperty("c").GetInt32(), e.GetProperty("q").GetInt32());
+							foreach (JsonElement e in doc.RootElement.EnumerateArray()) Credit(player.Data["point"], e.GetProperty("c").GetInt32(), e.GetProperty("q").GetInt32());
 				}
 			return achieveUnshown.ToArray();
-		}
-
-		/// <summary>A mission's reward: gil (7) or gems (8).</summary>
-		void Credit(int category, int quantity)
-		{
-			string key = category == 7 ? "gil" : category == 8 ? "gem" : null;
-			if (key != null) player.Data["point"][key] = (int)player.Data["point"][key] + quantity;
 		}
 
 		Dictionary<string, object>[] NotAchieved()
