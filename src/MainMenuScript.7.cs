@@ -290,6 +290,11 @@ public partial class MainMenuScript : MonoBehaviour {
 	{
 		closeMenuWindow();
 		SoundDrv.PlaySe("se1001");
+		if (MenuCommon.UserPoint.Gem < Define.getUseGemNum(Define.eUseGemDefine.STAMINA_RECOVERY))
+		{
+			dispMenuWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[14], Vector2.zero);
+			return;
+		}
 
 		// Every category other than Normal is sent as multi.
 		bool isMulti;

@@ -390,7 +390,7 @@ public class MenusTests : IDisposable
 	{
 		StartToQuestMap();
 		player.Data["core"]["stamina"] = 2;
-		player.Data["point"]["gem"] = 10;
+		player.Data["point"]["gem"] = 2;
 		Restore();
 		Go(Row("はじまりの森"), () => Row("はじまりの森 1") != null);
 		Go(Row("はじまりの森 1"), "Main Menu/Menu_Quest/QuestInfoWindow");
@@ -400,6 +400,18 @@ public class MenusTests : IDisposable
 		Go(No, () => !Shown(No), 60);
 		Assert.Equal(2, (int)player.Data["core"]["stamina"]);
 		Assert.Equal(2, MenuCommon.UserCore.Stamina);
+		// fewer gems than the recovery costs (5): refused, nothing sent or taken
+		const string Ok = "Header Footer Camera/Anchor/Window_OK";
+		Go(Start, Yes, 60);
+		Go(Yes, Ok, 60);
+		Assert.Equal("ジェムが足りません", Text(Ok + "/TextFont"));
+		Go(Ok + "/OKButton/Button1", () => !Shown(Ok), 60);
+		Assert.DoesNotContain(GameServer.PathOf("Param_staminarecovery"), server.Calls);
+		Assert.Equal(2, MenuCommon.UserPoint.Gem);
+		Assert.Equal(2, (int)player.Data["point"]["gem"]);
+		Assert.Equal(2, (int)player.Data["core"]["stamina"]);
+		player.Data["point"]["gem"] = 10;
+		Restore();
 		Go(Start, Yes, 60);
 		Go(Yes, () => MenuCommon.UserCore.Stamina == 20, 120);
 		Assert.Equal(20, (int)player.Data["core"]["stamina"]);
