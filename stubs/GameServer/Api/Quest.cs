@@ -20,14 +20,16 @@ public partial class GameServer
 	int questItemSeq = 700000;
 	public readonly Dictionary<string, QuestPlay> Quests = new Dictionary<string, QuestPlay>();	// by UUID
 
-	static JsonArray QuestTable(bool special)
+	// The quest table of the master, with the rows the --master-add file adds.
+	IEnumerable<JsonNode> QuestTable(bool special)
 	{
-		return DataFile("master.json")[special ? "QuestSData" : "QuestRData"].AsArray();
+		string table = special ? "QuestSData" : "QuestRData";
+		return new[] { "master.json", MasterAddFile }.Where(f => f != null).SelectMany(f => DataFile(f)[table] as JsonArray ?? new JsonArray());
 	}
 
 	// A quest is found by its group and level, as the client finds it (Utility.getQuestStageData: the flag's table
 	// first, then the other); the menu sends special=1 for every category but events.
-	static JsonObject FindQuest(bool special, int group, int lv)
+	JsonObject FindQuest(bool special, int group, int lv)
 	{
 		foreach (bool table in new[] { special, !special })
 			foreach (JsonNode q in QuestTable(table))
@@ -35,11 +37,10 @@ public partial class GameServer
 		return null;
 	}
 
-	// The battles of a quest, in route order, from the quest's battle table.
-	static int[] QuestBattles(int group, int lv)
+	// The battles of a quest, in route order, from the quest's battle table or the --master-add file's QuestRoute.
+	int[] QuestBattles(int group, int lv)
 	{
-		JsonObject route = DataFile("quest_battle.json")["QuestRoute"].AsObject();
-		JsonNode ids = route[group + "_" + lv];
+		JsonNode ids = new[] { "quest_battle.json", MasterAddFile }.Where(f => f != null).Select(f => DataFile(f)["QuestRoute"]?[group + "_" + lv]).FirstOrDefault(n => n != null);
 		return ids == null ? new int[0] : ids.AsArray().Select(n => (int)n).ToArray();
 	}
 
