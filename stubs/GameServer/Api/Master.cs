@@ -11,11 +11,10 @@ public partial class GameServer
 		JsonObject tables = req.Form.TryGetValue("master_version", out sent) && sent == MasterVersion.ToString()
 			? new JsonObject()
 			: DataFile("master.json").AsObject();
-		// the rows of the --master-add file are added to their tables (its QuestRoute is the quest start's: Api/Quest.cs)
+		// the rows of the --master-add file are added to their tables
 		if (MasterAddFile != null && tables.Count > 0)
 			foreach (var kv in DataFile(MasterAddFile).AsObject())
-				if (tables[kv.Key] is JsonArray table)
-					foreach (JsonNode row in kv.Value.AsArray()) table.Add(row.DeepClone());
+				foreach (JsonNode row in kv.Value.AsArray()) tables[kv.Key].AsArray().Add(row.DeepClone());
 		return new Reply().Set("returnData", tables).Set("master_version", MasterVersion.ToString());
 	}
 

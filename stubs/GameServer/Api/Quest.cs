@@ -37,11 +37,13 @@ public partial class GameServer
 		return null;
 	}
 
-	// The battles of a quest, in route order, from the quest's battle table or the --master-add file's QuestRoute.
-	int[] QuestBattles(int group, int lv)
+	// The battles of a quest, in route order, from the quest's battle table; a quest without a route there (one that
+	// --master-add adds) gets its round's count of the table's battles, in order.
+	static int[] QuestBattles(JsonObject quest, int group, int lv)
 	{
-		JsonNode ids = new[] { "quest_battle.json", MasterAddFile }.Where(f => f != null).Select(f => DataFile(f)["QuestRoute"]?[group + "_" + lv]).FirstOrDefault(n => n != null);
-		return ids == null ? new int[0] : ids.AsArray().Select(n => (int)n).ToArray();
+		JsonObject route = DataFile("quest_battle.json")["QuestRoute"].AsObject();
+		JsonNode ids = route[group + "_" + lv];
+		return ids == null ? DataFile("quest_battle.json")["QuestBattleData"].AsArray().Take(Int(quest["round"])).Select(b => (int)b["bid"]).ToArray() : ids.AsArray().Select(n => (int)n).ToArray();
 	}
 
 	// The battle master that the client reads at the start (battles, monsters, their behaviour).
@@ -84,7 +86,7 @@ public partial class GameServer
 		if (stamina < 0) return new Reply().Set("errorCode", 1);
 		core["stamina"] = stamina;
 
-		int[] battles = QuestBattles(group, lv);
+		int[] battles = QuestBattles(quest, group, lv);
 		Quests[req.Player.Uuid] = new QuestPlay { Group = group, Lv = lv, Special = special, Battles = battles };
 
 		Random rnd = dropRandom;
