@@ -462,7 +462,9 @@ public static class Scenes
 			"Menu_Party/Anchor/OverFusionMaterialWindow/OverFusionButton>selectMenuItem",
 			"Menu_Party/weaponMasteryMaterial=WeaponMasteryMaterial", "Menu_Party/weaponMasteryMaterial/okButton>pushOKButton",
 			"Menu_Party/weaponMasteryTop=WeaponMasteryTop", "Menu_Party/weaponMasteryTop/LerningTemplate=WeaponMasteryRecipe_Lerning,BoxCollider",
-			"Menu_Party/weaponMasteryTop/LerningTemplate>selectItem" } },
+			"Menu_Party/weaponMasteryTop/LerningTemplate>selectItem",
+			"Menu_Party/weaponMasteryTop/SkillTemplate=WeaponMasteryRecipe_Skill,BoxCollider,ItemTemplateEnabledManager",
+			"Menu_Party/weaponMasteryTop/SkillTemplate>selectItem" } },
 		{ "Menu_ItemList", new[] {
 			"Menu_ItemList=Menu_ItemListScript", "Menu_ItemList/Anchor=UIAnchor",
 			"Menu_ItemList/itemListParent=UIPanel,UIDraggablePanel,BodyCommonDraggableSetting",

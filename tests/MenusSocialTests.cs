@@ -496,9 +496,10 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
-	// Weapon mastery: a weapon given to the memoria of all weapons raises its learning of that weapon's kind.
+	// Weapon mastery: a weapon given to the memoria of all weapons raises its learning of that weapon's kind; once learned,
+	// the next one trains its mastery up to the maximum, where the row shows its master mark.
 	[Fact]
-	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearning()
+	public void AWeaponGivenToTheMemoriaOfAllWeaponsRaisesItsLearningThenItsMastery()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Party);
 		// the player has that memoria (its sword learned up to 950 of 1000) and a spare sword (100: learning stops at 1000)
@@ -506,6 +507,7 @@ public class MenusSocialTests : IDisposable
 			"{\"id\":\"g1\",\"uid\":0,\"cid\":294,\"rare\":5,\"exp\":0,\"lv\":1,\"hp\":100,\"str\":10,\"agi\":10,\"int\":10,\"luk\":10}"));
 		player.Data["gilgamesh"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"g1\",\"weapon\":0,\"lerning\":950,\"skill\":0,\"exp\":0}]");
 		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"w9\",\"uid\":0,\"iid\":1,\"kind\":0,\"exp\":0,\"lv\":1}"));
+		player.Data["item"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse("{\"id\":\"w8\",\"uid\":0,\"iid\":1,\"kind\":0,\"exp\":0,\"lv\":1}"));
 		Relogin();
 		MasterData.UnitCharacterData[294] = new m_unit_character { Id = 294, Cid = 294, Name = "ギルガメッシュ", StrWeapon = new System.Collections.Generic.List<int> { 0 } };
 		MasterData.UnitWeaponData[1].GilgameshExp = 100;
@@ -527,6 +529,22 @@ public class MenusSocialTests : IDisposable
 		Assert.Equal(1000, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
 		Assert.DoesNotContain(player.Data["item"].AsArray(), i => (string)i["id"] == "w9");
 		Assert.False(MenuCommon.UserItem.PossData.ContainsKey("w9"));
+
+		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
+		Settle();
+		Assert.Contains("Title \"【剣】カテゴリの鍛錬\"", EngineLoop.Show());
+		Tap("SkillTemplate(Clone)");
+		Tap("weaponMasteryMaterial/grid/w8");
+		Tap("weaponMasteryMaterial/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
+		Settle();
+		Tap("Menu_Gilgamesh/okButton");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+		Assert.Equal(10, (int)player.Data["gilgamesh"][0]["skill"]);
+		Assert.Equal(10, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Skill);
+		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
+		Settle();
+		Assert.NotNull(GameObject.Find("SkillTemplate(Clone)/SkillMaster"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
