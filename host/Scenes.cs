@@ -280,6 +280,8 @@ public static class Scenes
 			"Menu_Others/addLinkItemTemplate=AddLinkIndex,BoxCollider", "!Menu_Others/addLinkItemTemplate", "Menu_Others/addLinkItemTemplate>selectAddLink",
 			"Menu_Others/Anchor/Others_Information/TitleListButton>pushTitleList",
 			"Menu_Others/Anchor/Others_GemCheck/OKButton>pushGemRemainOK",
+			"Menu_Others/Anchor/Others_InputSerialCode/Window/Button1=UIButton,BoxCollider", "Menu_Others/Anchor/Others_InputSerialCode/Window/Button1>pushSerialCdeInputSubmitButton",
+			"Menu_Others/Anchor/Others_GetItem/OKButton>pushItemGetSubmitButton",
 			"Menu_Others/Anchor/Others_Information/OKButton=MenuItemUtility,BoxCollider",
 			"Menu_Others/Anchor/Others_Information/OKButton@MenuItemUtility.type=Information",
 			"Menu_Others/Anchor/Others_Information/OKButton>selectMenuItem" } },

@@ -236,8 +236,9 @@ public class MenusSocialTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// The others menu: the name is changed (a long one is refused); a serial code gives its prizes once, then is refused.
 	[Fact]
-	public void TheNameIsChangedAndALongOneIsRefused()
+	public void TheNameIsChangedAndASerialCodeIsTakenOnce()
 	{
 		GameServer.Player player = ToBodyMenu(MenuCommon.MenuType.Other);
 		MainMenuScript.changeBodyMenu("Menu_Others", Menu_OthersScript.MenuOtherScriptObject, "setNameChange", null, false, true);
@@ -255,6 +256,29 @@ public class MenusSocialTests : IDisposable
 		Tap("Others_NameChange/OKButton");
 		Assert.Equal("Wakka", player.Name);
 		Assert.NotNull(GameObject.Find("NGWarning"));
+
+		int items = player.Data["item"].AsArray().Count;
+		for (int round = 0; round < 2; round++)
+		{
+			FooterMenuScript.footerFunc(MenuCommon.MenuType.Other);
+			Settle();
+			Tap("Menu_Others/Anchor/Others_Top/defaultItemList/SerialCodeButton");
+			Tap("Others_InputSerialCode/Window/CodeInputWindow");
+			Type("ABCD1234");
+			Tap("Others_InputSerialCode/Window/Button1");
+			if (round == 1) break;
+			Assert.Contains("GetItemString1 \"5ジェム\"", EngineLoop.Show());
+			Tap("Others_GetItem/OKButton");
+			Assert.Contains("GetItemString1 \"鉄の大剣\"", EngineLoop.Show());
+			Tap("Others_GetItem/OKButton");
+			Assert.NotNull(GameObject.Find("Others_Top"));
+		}
+		Assert.Contains("TextFont \"シリアルコードが正しくありません\"", EngineLoop.Show());
+		Assert.Null(GameObject.Find("Others_GetItem"));
+		Assert.Equal(5, (int)player.Data["point"]["gem"]);
+		Assert.Equal(5, MenuCommon.UserPoint.Gem);
+		Assert.Equal(items + 1, player.Data["item"].AsArray().Count);
+		Assert.True(MenuCommon.UserItem.PossData.ContainsKey((string)player.Data["item"][items]["id"]));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

@@ -1,7 +1,7 @@
 // The game server's stand-in: friends (list, requests and their answer, search, invite code), mail and gifts, the
 // shop (gem packs with the age check and the month's limit, transactions and their receipts, the gem balance, scrip
-// trades), news, links, the name and title, the rookie bonus. Each player's friends, mail and shop state are kept in
-// memory, first read from data/social.json; gems go to the player's point data.
+// trades), news, links, the name and title, the rookie bonus, serial codes. Each player's friends, mail and shop state
+// are kept in memory, first read from data/social.json; gems go to the player's point data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -407,4 +407,29 @@ public partial class GameServer
 
 	[Api("RoonkieBonus_fetch")]
 	Reply RookieBonusFetch(Request req) { return new Reply().Set("rookie_bonus", SocialOf(req.Player).Source["rookie_bonus"].DeepClone()); }
+
+	// A serial code of social.json "serial_codes" gives its prizes (as a mail's gifts) once; an unknown or used code is
+	// refused with bridgeCode 404.
+	[Api("BridgeNoLogin_game_serialcode_update")]
+	Reply SerialcodeUpdate(Request req)
+	{
+		SocialState s = SocialOf(req.Player);
+		JsonObject codes = s.Source["serial_codes"].AsObject();
+		string code = req.Get("serialCode") ?? string.Empty;
+		if (!codes.TryGetPropertyValue(code, out JsonNode gifts)) return new Reply().Set("bridgeCode", 404).Set("returnData", "no such serial code");
+		codes.Remove(code);
+		JsonArray prizes = new JsonArray();
+		foreach (JsonNode g in gifts.AsArray())
+		{
+			JsonArray items = new JsonArray();
+			Give(req.Player, s, g, items);
+			foreach (JsonNode item in items)
+			{
+				foreach (string k in new[] { "equip_slot", "hp", "str", "agi", "inte", "luk", "def" }) item[k] = 0;
+				prizes.Add(new JsonObject { ["prize_kind"] = (int)g["c"], ["prize_id"] = (int)g["i"], ["prize_amount"] = 1, ["prize_data"] = item.DeepClone() });
+			}
+			if (items.Count == 0) prizes.Add(new JsonObject { ["prize_kind"] = (int)g["c"], ["prize_id"] = (int)g["i"], ["prize_amount"] = (int)g["q"] });
+		}
+		return new Reply().Set("bridgeCode", 200).Set("prize_array", prizes);
+	}
 }
