@@ -584,7 +584,7 @@ public static class Scenes
 		{ "Prefab/Shop_AgeWindow", new[] { "=Shop_AgeWindow", "scrollTemplate=Shop_AgeScrollContents,BoxCollider", "scrollTemplate>Click_ScrollContents",
 			"okButton>EditWindow_Click_OK", "EditWindow/CancelButton>EditWindow_Click_Cancel", "CheckWindow/CloseButton>CheckWindow_Click_Close" } },
 		// chocobo, multi-play
-		{ "Prefab/ChocoboMap", new[] { "MapRoot=ChocoboMap",
+		{ "Prefab/ChocoboMap", new[] { "MapRoot=ChocoboMap", "MapRoot/apiAcs=API_Access",
 			// the screen's corners and those of the map's view (640x960 screen, the map in its upper part)
 			"MapRoot/goAncTL@UnityEngine.Transform.localPosition=-320,480,0", "MapRoot/goAncBR@UnityEngine.Transform.localPosition=320,-480,0",
 			"MapRoot/goAncTLMap@UnityEngine.Transform.localPosition=-320,400,0", "MapRoot/goAncBRMap@UnityEngine.Transform.localPosition=320,-220,0",

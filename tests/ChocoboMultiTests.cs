@@ -209,6 +209,20 @@ public class ChocoboMultiTests : IDisposable
 		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.Tap("ChocoboResult"));
 		Until(() => EngineLoop.ActiveSceneName == "MainMenu", 900, "the menu");
+
+		// a second run in the session: the map's pickups reach the server (the map's calls went through the first
+		// run's floor-start object, whose call never ended) and it walks on
+		const string Entrance = "Main Menu/Menu_ChocoboEntrance/", Party = "Main Menu/Menu_ChocoboParty/";
+		Go("Main Menu/Menu_Quest/chocoboPlate", Entrance + "StartButton");
+		Go(Entrance + "StartButton", Party + "chocoboPartyEditObj/StartButton");
+		Go(Party + "chocoboPartyEditObj/StartButton", "Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1");
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/Window_YESNO/YesButton/Button1"));
+		Until(() => (map = UnityEngine.Object.FindObjectOfType<ChocoboMap>()) != null && map.choFade.GetStat == ChocoboFade.FadeStat.in_end && run.Playing, 900, "the second run's map");
+		EngineLoop.RunFrames(2);
+		Walk(map, 1, 3, 4, 3, 4, 5, 8, 5);
+		Until(() => run.Bag.Count == 1 && !API_Access.AccessSemaphore, 300, "the map in the bag");
+		Assert.Equal(3, (int)run.Bag[0]["iid"]);
+		Walk(map, 8, 3);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
