@@ -40,6 +40,12 @@ public class Menu_Yakata : BodyMenuBase
 
 	private void startCheck()
 	{
+		// 館のクエストから戻った：館の固定パーティを解き、プレイヤーのパーティに戻す
+		if (Menu_PartyScript.IsYakata)
+		{
+			Menu_PartyScript.ReturnFixParty();
+		}
+
 		MainMenuScript.changeCategory(MenuCommon.MenuType.Quest);
 		MainMenuScript.setUI(MenuCommon.UI.Categorie | MenuCommon.UI.ReturnButton | MenuCommon.UI.ScrollBar, MenuCommon.UI2.None);
 		MainMenuScript.setSubCategoryName("秘伝の書", false);

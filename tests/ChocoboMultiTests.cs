@@ -367,6 +367,18 @@ public class ChocoboMultiTests : IDisposable
 		QuestSave.Reset();					// as the result's "next" does (QuestClearMain.OnNextBtn)
 		SeqList.MainMenu.EntryLoading();
 		Until(() => Shown(Yakata + "YakataItem1/Clear") && Settled(), 900, "the mansion, quest 2 cleared");
+
+		// back to the quest map: a quest from the list starts with the player's own party, as a quest
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor_Bottom/Footer/FooterButton1"));
+		Until(() => Game.QuestRow("はじまりの森") != null && Settled(), 300, "the quest map");
+		Go(Game.QuestRow("はじまりの森"), "Main Menu/Menu_Quest/itemListObject/QuestItem0");
+		Go("Main Menu/Menu_Quest/itemListObject/QuestItem0", "Header Footer Camera/Anchor_BottomRight/QuestNextButton");
+		Go("Header Footer Camera/Anchor_BottomRight/QuestNextButton", "Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
+		Assert.Equal("855", Label("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/PartyParam/Text_TotalHPNum"));
+		Assert.True(EngineLoop.Tap("Main Menu/Menu_Party/Anchor/PartyEditQuestStarting/GoButton"));
+		Until(() => EngineLoop.ActiveSceneName == "QuestMain", 600, "QuestMain");
+		Assert.Contains(GameServer.PathOf("Quest_start"), server.Calls);
+		Assert.Single(server.Calls, c => c.EndsWith("yakata/start"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
