@@ -80,7 +80,7 @@ public partial class Enemy : MonoBehaviour
 
 		mMaxHp		= (int)GameResData.enemy[mId].maxHp;
 		mCheckHp	= (int)GameResData.enemy[mId].hp;
-		if( mCheckHp <= 0 && !GameResData.questData.isResume ){
+		if( mCheckHp <= 0 && !GameResData.questData.isResume && !GameResData.questData.isExa ){
 			mCheckHp = mMaxHp;
 			GameResData.enemy[mId].hp = mMaxHp;
 		}

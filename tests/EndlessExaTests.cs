@@ -246,7 +246,8 @@ public class EndlessExaTests : IDisposable
 
 	// The battle fought from the quest map (on the textbook's boards): a break gives eP and the next monster's entry, whose
 	// start restarts the battle with its own boards; the time limit opens the continue window (the two monsters' damage),
-	// whose retry short of eP opens the shop and then the window again, whose retry costs eP and fights on, and whose end sends the
+	// whose retry short of eP opens the shop and then the window again, whose retry costs eP and fights on (a monster fallen stays
+	// down through the next retry, and the total only grows), and whose end sends the
 	// result: with a break behind it, the success scene shows the plate fragments and the new medal, then the Exa top,
 	// whose break reward list holds the monster broken.
 	[Fact]
@@ -290,8 +291,24 @@ public class EndlessExaTests : IDisposable
 		Assert.Equal(ep - 30, Play.Ep);
 		Assert.Equal(hp, GameResData.enemy[0].hp);
 
+		// the first monster falls, the time runs out on the second; a retry keeps the fallen one down and adds to the total
+		QuestionController puzzle = quest.GetComponent<QuestionController>();
+		for (int turn = 0; turn < 400 && GameResData.enemy[0].hp > 0 && State(quest) != "exaWait"; turn++)
+		{
+			if (State(quest) == "puzzle") puzzle.DebugPictClear();
+			EngineLoop.RunFrames(30);
+		}
+		Assert.Equal(0, GameResData.enemy[0].hp);
 		Assert.True(EngineLoop.RunUntil(() => State(quest) == "exaWait", 6000));	// the time runs out on an unsolved puzzle
+		TapContinueWindow("gobjBtnRetry");
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "puzzle", 600));
+		long total = Play.TotalDamage;
+		Assert.Equal(0, GameResData.enemy[0].hp);
+		puzzle.DebugPictClear();
+		Assert.True(EngineLoop.RunUntil(() => State(quest) == "exaWait", 6000));
 		TapContinueWindow("gobjBtnEnd");
+		Assert.True(EngineLoop.RunUntil(() => Play.TotalDamage > total, 300));
+		Assert.Equal(0, Play.Hp[0]);
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Exa_Success", 600));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Exa_Success/qcIw/textItemName") != null && Text("Exa_Success/qcIw/textItemName") != "", 60));
 		Assert.Equal("ヒュージプレートの欠片2枚", Text("Exa_Success/qcIw/textItemName"));
