@@ -219,12 +219,18 @@ public partial class GameServer
 				if ((int)m["floor"] <= FloorNum(Block, Floor) + 1 && endlessAchieved.Add((int)m["id"]))
 				{
 					achieveUnshown.Add(Row(m));
-					if (m["reward_script"] == null) Credit(player.Data["point"], (int)m["reward_category"], (int)m["reward_quantity"]);
-					else
-						using (JsonDocument doc = JsonDocument.Parse((string)m["reward_script"]))
-							foreach (JsonElement e in doc.RootElement.EnumerateArray()) Credit(player.Data["point"], e.GetProperty("c").GetInt32(), e.GetProperty("q").GetInt32());
+					CreditMission(m);
 				}
 			return achieveUnshown.ToArray();
+		}
+
+		/// <summary>A mission's reward (its category and quantity, or each of its script's) credited to the player's data.</summary>
+		void CreditMission(Dictionary<string, object> m)
+		{
+			if (m["reward_script"] == null) Credit(player.Data["point"], (int)m["reward_category"], (int)m["reward_quantity"]);
+			else
+				using (JsonDocument doc = JsonDocument.Parse((string)m["reward_script"]))
+					foreach (JsonElement e in doc.RootElement.EnumerateArray()) Credit(player.Data["point"], e.GetProperty("c").GetInt32(), e.GetProperty("q").GetInt32());
 		}
 
 		Dictionary<string, object>[] NotAchieved()
@@ -636,7 +642,7 @@ public partial class GameServer
 						Ep += 10;
 						r["break"] = 1; r["bp"] = 100; r["add_ep"] = 10; r["fp"] = Ep;
 						Dictionary<string, object> first = List(exa, "missions")[0];
-						if (exaAchieved.Add((int)first["id"])) r["achieve"] = new[] { Row(first) };
+						if (exaAchieved.Add((int)first["id"])) { r["achieve"] = new[] { Row(first) }; CreditMission(first); }
 						MatchIndex = (MatchIndex + 1) % List(exa, "monsters").Length;
 						ResetMatch();
 						return Ok(r);
