@@ -974,13 +974,13 @@ public class PlayerCharaController : MonoBehaviour
 		return true;
 	}
 
-	// ターン終了（状態異常のターン経過）
+	// ターン終了（状態異常と両陣営のアビリティ状態のターン経過）
 	public void TurnEnd()
 	{
 		foreach( PlayerChara chara in Members() ){
 			chara.TurnUpdate();
 		}
-		AbilityStateController.AddTurn( true, -1 );
+		FindObjectOfType<AbilityStateController>().UpdateTurn();
 	}
 
 	//------------------------------------------------------------------------
