@@ -81,6 +81,11 @@ public class PlayerCharaController : MonoBehaviour
 			}
 		}
 		for( int i = 0; i < Define.PartyMax; i++ ){
+			// 新しいクエストは溜まりなし、ジョブスキルの効果なしで始まる（キャラの状態はクエストをまたいで使い回される。再開は ResumeParty が戻す）
+			if( !GameResData.questData.isResume ){
+				System.Array.Clear( GameResData.player[i].abilityCnt, 0, GameResData.player[i].abilityCnt.Length );
+				GameResData.player[i].skillBonus = new GameResData.SkillBonus();
+			}
 			// アビリティの発動に要る溜まり（装備で決まった発動回数）
 			for( int j = 0; j < GameResData.player[i].abilityData.Length; j++ ){
 				if( GameResData.player[i].abilityData[j].isSet ) GameResData.player[i].abilityData[j].invocSet = GameResData.player[i].abilityData[j].data.invocCount;
