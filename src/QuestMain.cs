@@ -910,7 +910,7 @@ public class QuestMain : MonoBehaviour
 			QuestResData.resumeBattle.monsterHpMax[i] = (int)GameResData.enemy[i].maxHp;
 			QuestResData.resumeBattle.monsterActCnt[i] = GameResData.enemy[i].actCount;
 		}
-		// ブレイクゲージ、パーティのプレミアムゲージ・アビリティの溜まり・ジョブスキル、パーティの状態
+		// ブレイクゲージ、パーティのプレミアムゲージ・アビリティの溜まり・ジョブスキル・状態異常、パーティの状態
 		QuestResData.resumeBattle.gaugeNum = BreakGauge.GetBreakRate();
 		for( int i = 0; i < Define.PartyMax; i++ ){
 			GameResData.CharaStatus player = GameResData.player[i];
@@ -920,6 +920,9 @@ public class QuestMain : MonoBehaviour
 			QuestResData.resumeBattle.skillTurn[i] = player.skillBonus.skillTurn;
 			QuestResData.resumeBattle.skillPlayCnt[i] = player.skillBonus.skillPlayCnt;
 			QuestResData.resumeBattle.skillSingExtension[i] = player.skillBonus.singExtension;
+			// 状態異常（場から下がったキャラのものも）
+			PlayerChara chara = gobjPlayerController.GetComponent<PlayerCharaController>().GetPlayerObject( i ).GetComponent<PlayerChara>();
+			QuestResData.resumeBattle.playerDebuffData[i] = (PlayerCharaDebuffController.DebuffData[])chara.GetDebuffData().Clone();
 		}
 		for( int i = 0; i < QuestResData.resumeBattle.playerAbilityState.Length && i < GameResData.playerPartyEffect.Length; i++ ){
 			GameResData.StateEffect state = GameResData.playerPartyEffect[i];
