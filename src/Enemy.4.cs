@@ -233,7 +233,6 @@ public partial class Enemy : MonoBehaviour
 		mAttackEffectWait = 10.0f;
 		mIsAnimDefault = true;
 		mIsAttackAction = true;
-		gobjBreakGauge.GetComponent<BreakGauge>().SetActive( false );
 		ChangeAnim( eEnemyAnim.Attack, true, true );
 		if( GameResData.questData.isMulti ){
 			PffMultiPlay.PffmpManager mp = PffMultiPlay.PffmpManager.GetPffmpManager();
