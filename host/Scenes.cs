@@ -10,9 +10,9 @@ public static class Scenes
 {
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
-		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
+		{ "Menu_MakerLogo", new[] { "MakerLogo=MakerLogoScript", "SoundDrv#SoundDrv=SoundDrv,SoundLoader", "AssetLoader#AssetLoader=AssetLoader", "AssetLoader/AssetLoadWindow=AssetLoadWindow", "AssetLoader/RookieIllustLoader=RookieIllustLoader", "AssetLoader/LoginBonusBgLoader=LoginBonusBgLoader" } },
 		{ "Title", new[] { "Title=TitleScript" } },
-		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader=CharacterLoader" } },
+		{ "Menu_DownLoading", new[] { "DownLoading=Menu_DownloadingScript", "CharaLoader#CharaLoader=CharacterLoader" } },
 		// the main menu: the header and footer, the windows, the quick menu
 		{ "MainMenu", new[] {
 			"Main Menu=MainMenuScript", "Deploy on Menu=DeployMenuScript", "Menu Body=", "Menu Body Scene Cache=",
@@ -111,7 +111,7 @@ public static class Scenes
 			"BattleMain/gobjRecovery=RecoveryController", "BattleMain/gobjRecovery/gobjCopyObject=RecoveryNum", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum0/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum1/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum2/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum3/Num=UISprite,UnityEngine.Animation", "BattleMain/gobjRecovery/gobjCopyObject/gobjDamageNum4/Num=UISprite,UnityEngine.Animation",
 			"BattleMain/gobjBattleTurn=BattleTurn", "BattleMain/gobjBattleTurn/gobjBattleTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleTurn/gobjEndlessTurnSet=UnityEngine.Animation", "BattleMain/gobjBattleBg=BattleBgController",
 			// the party: one template character, copied for the five
-			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader=CharacterLoader",
+			"BattleMain/PlayerChara=PlayerCharaController", "CharaLoader#CharaLoader=CharacterLoader",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara=PlayerChara,BattleCharaCommon", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjPlayerController=BattleMain/PlayerChara", "BattleMain/PlayerChara/gobjCopyObject/Chara#gobjBreakGauge=Gauge/BreakGauge",
 			"BattleMain/PlayerChara/gobjCopyObject/Chara/gobjCharaPosition=CharaMgr,UnityEngine.BoxCollider",
 			// the character's animation objects, each holding its SpriteStudio root as the prefabs do
