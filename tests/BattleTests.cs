@@ -228,7 +228,13 @@ public class BattleTests : IDisposable
 		// with the premium gauge, the ability charges, the break gauge and the job skill's gains the party has
 		QuestMain main = FightUntil(m => State(m) == "puzzle" && QuestResData.resumeBattle.BattleNum == 2, true, 2);
 		Assert.Equal(1500, GameResData.enemy[0].hp);
-		int partyHp = HpController.GetNowHp(), premium = GameResData.player[0].premiumData.point, strUp = GameResData.player[0].skillBonus.strUp;
+		// a member poisoned (as the boss's hits do) plays a turn: its end saves the poison with the turns it has left
+		PlayerChara first = BattleCommon.GetPlayerObject(0).GetComponent<PlayerChara>();
+		first.SetDebuffState(Define.eStateEffectId.poison, 3, 10);
+		PlayTurn(main);
+		PlayerCharaDebuffController.DebuffData poison = first.GetDebuffDataOne(Define.eStateEffectId.poison);
+		Assert.Equal(2, poison.turn);
+		int bossHp = (int)GameResData.enemy[0].hp, partyHp = HpController.GetNowHp(), premium = GameResData.player[0].premiumData.point, strUp = GameResData.player[0].skillBonus.strUp;
 		int[] charges = (int[])GameResData.player[1].abilityCnt.Clone();
 		float gauge = BreakGauge.GetBreakRate();
 		Assert.True(premium > 0 && charges[0] > 0 && gauge > 0 && strUp > 0);
@@ -242,8 +248,9 @@ public class BattleTests : IDisposable
 		main = GameObject.Find("Anchor/Picross").GetComponent<QuestMain>();
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 600), State(main) + string.Join("\n", EngineLoop.Errors));
 		Assert.Equal(2, GameObject.Find("BattleMain").GetComponent<BattleController>().GetNowBattleId());
-		Assert.Equal(1500, GameResData.enemy[0].hp);
+		Assert.Equal(bossHp, GameResData.enemy[0].hp);
 		Assert.Equal(partyHp, HpController.GetNowHp());
+		Assert.Equal(poison, BattleCommon.GetPlayerObject(0).GetComponent<PlayerChara>().GetDebuffDataOne(Define.eStateEffectId.poison));
 		Assert.Equal(premium, GameResData.player[0].premiumData.point);
 		Assert.Equal(charges, GameResData.player[1].abilityCnt);
 		Assert.Equal(gauge, BreakGauge.GetBreakRate());
@@ -396,6 +403,14 @@ public class BattleTests : IDisposable
 		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 4);
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
 		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(false, Define.eAbilityEffectType.slow) == 3f, 600));
+		// both sides' states count down a turn at each turn's end (their icons' numbers) and end at 0
+		HitSoftly();
+		int slow = Array.FindIndex(GameResData.enemyPartyEffect, e => e.enable && e.effectType == Define.eAbilityEffectType.slow);
+		PlayTurn(main);
+		Assert.Equal(2, AbilityStateController.GetActiveAbilityTurn(true, Define.eAbilityEffectType.atk));
+		Assert.Equal(2, AbilityStateController.GetActiveAbilityTurn(false, slow));
+		for (int turn = 0; turn < 3 && AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) > 0; turn++) PlayTurn(main);	// a turn that wins its battle has no turn end
+		Assert.Equal(0f, AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk));
 		// the swordsman's premium skill (剣聖の一撃): each solved puzzle fills its gauge; full, the skill button and a tap on
 		// his portrait's filter use it (its animation comes in a bundle that is not shipped; its damage lands)
 		for (int turn = 0; turn < 3 && !GameResData.player[0].premiumData.isPlay; turn++) PlayTurn(main);
@@ -519,7 +534,11 @@ public class BattleTests : IDisposable
 		Assert.False(server.Quests.ContainsKey(player.Uuid));
 		// with gems (the test's own setting: billing stays unpaid) a continue costs quest_retry's 5 and heals the party
 		EngineLoop.RunFrames(120);
+		// the next quest starts each member with no ability charges and no job skill gains (the first one left them)
+		Assert.True(GameResData.player[0].abilityCnt[0] > 0 && GameResData.player[0].skillBonus.skillQuest > 0);
 		main = StartQuestTwoFromTheMenu();
+		for (int i = 0; i < 2; i++) Assert.Equal(new int[4], GameResData.player[i].abilityCnt);
+		Assert.Equal(0, GameResData.player[0].skillBonus.skillQuest);
 		FallInBattle(main);
 		player.Data["point"]["gem"] = 12;
 		MenuCommon.UserPoint.Gem = 12;
