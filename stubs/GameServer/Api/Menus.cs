@@ -43,16 +43,6 @@ public partial class GameServer
 		return party;
 	}
 
-	// A quest of the master or of the rows the --master-add file adds.
-	JsonObject FindQuest(int gid, int lv)
-	{
-		foreach (JsonNode master in new[] { "master.json", MasterAddFile }.Where(f => f != null).Select(DataFile))
-			foreach (string table in new[] { "QuestRData", "QuestSData" })
-				foreach (JsonObject q in (master[table] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-					if ((int)q["gid"] == gid && (int)q["lv"] == lv) return q;
-		return null;
-	}
-
 	// ---------------------------------------------------------------- the menu's start and the quest map
 
 	// The chocobo dungeon is open; the Exa battle and the endless tower when the server opens them.
@@ -83,7 +73,7 @@ public partial class GameServer
 	{
 		int gid = Int(req.Get("group"));
 		int last = 0;
-		for (int lv = 1; FindQuest(gid, lv) != null; lv++) last = lv;
+		for (int lv = 1; FindQuest(false, gid, lv) != null; lv++) last = lv;
 		return new Reply().Set("bg_no", gid).Set("boss", new JsonArray(last));
 	}
 
@@ -92,7 +82,7 @@ public partial class GameServer
 	Reply QuestGetInfomation(Request req)
 	{
 		int gid = Int(req.Get("group")), lv = Int(req.Get("lv"));
-		JsonObject q = FindQuest(gid, lv);
+		JsonObject q = FindQuest(false, gid, lv);
 		if (q == null) return new Reply().Set("errorCode", 1);
 		JsonObject progress = (req.Player.Data["quest_progress"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
 			.FirstOrDefault(o => (int)o["group_id"] == gid && (int)o["lv"] == lv);

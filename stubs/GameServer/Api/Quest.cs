@@ -41,9 +41,9 @@ public partial class GameServer
 	// --master-add adds) gets its round's count of the table's battles, in order.
 	static int[] QuestBattles(JsonObject quest, int group, int lv)
 	{
-		JsonObject route = DataFile("quest_battle.json")["QuestRoute"].AsObject();
-		JsonNode ids = route[group + "_" + lv];
-		return ids == null ? DataFile("quest_battle.json")["QuestBattleData"].AsArray().Take(Int(quest["round"])).Select(b => (int)b["bid"]).ToArray() : ids.AsArray().Select(n => (int)n).ToArray();
+		JsonNode data = DataFile("quest_battle.json");
+		JsonNode ids = data["QuestRoute"][group + "_" + lv];
+		return ids == null ? data["QuestBattleData"].AsArray().Take(Int(quest["round"])).Select(b => (int)b["bid"]).ToArray() : ids.AsArray().Select(n => (int)n).ToArray();
 	}
 
 	// The battle master that the client reads at the start (battles, monsters, their behaviour).
