@@ -150,6 +150,8 @@ public partial class GameServer
 		leader["chara0"] = req.Get("character_id");
 		leader["memoria0_slot0"] = req.Get("weapon_id");
 		for (int i = 1; i <= 4; i++) leader["memoria0_slot" + i] = req.Get("slot" + i + "_id") ?? string.Empty;
+		req.Player.Data["leader_memoria_item"] = new JsonArray(Enumerable.Range(0, 5).Select(i => (string)leader["memoria0_slot" + i])
+			.Where((id, i) => i == 0 || !string.IsNullOrEmpty(id)).Select(id => (JsonNode)id).ToArray());
 		return new Reply();
 	}
 
