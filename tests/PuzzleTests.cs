@@ -379,7 +379,9 @@ public class PuzzleJobTests : IDisposable
 		Assert.Equal(new[] { "Pic_QNum_01", "Pic_QNum_01", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05" },
 			UnityEngine.Object.FindObjectsOfType<HintObj>().Select(h => h.GetComponentInChildren<UISprite>().spriteName).OrderBy(n => n));
 		Assert.StartsWith("ヒントの数字は", TutorialText());
-		Touch(10, 10);
+		// The touch that closes it, on a cell outside the middle row, paints nothing.
+		TouchBattleCell(4, 0);
+		Assert.Equal(Analize.eAnalizeState.Non, paint.GetState(4, 0));
 
 		// Only the middle row takes a touch now; when it is painted the line is complete and the tutorial goes on.
 		TouchBattleCell(2, 1);
