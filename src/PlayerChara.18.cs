@@ -95,11 +95,12 @@ public partial class PlayerChara : MonoBehaviour
 			// 攻撃アビリティ（毒は当たった敵に猛毒も）：効果のユーザーデータ（対象を決めてダメージ、その表示）が届かないので、ここで送る
 			SendEffectData( "NextTarget", 0 );
 			SendEffectData( "DamageSetId", 1 );
+			mIsAnimDefault = true;	// 攻撃の終わりにジョブスキルの効果（熱血など）を送る
 		}
 		else if( data.isSet ){
 			// 回復・強化・弱体アビリティ：効果のユーザーデータも届かないので、効果の種類のものを送る
 			SendAbilityEffectData( data );
-			mIsAttackDamageSent = true;	// 敵には当てない（攻撃の終わりのダメージを送らない）
+			mIsAttackDamageSent = true;	// 敵には当てない（攻撃の終わりにダメージもジョブスキルの効果も送らない）
 		}
 		mIsCaPlay = false;
 		if( data.isSet ){
@@ -114,7 +115,6 @@ public partial class PlayerChara : MonoBehaviour
 		}
 		ChangeAnim( EAnim.Attack );
 		mIsAttack = true;
-		mIsAnimDefault = true;
 	}
 
 	// プレミアムスキルの発動：演出のユーザーデータ「Damage」（ダメージの表示）はアニメデータが無いので、ここで送る

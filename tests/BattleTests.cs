@@ -394,6 +394,7 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => HpController.GetNowHp() > hp, 600), string.Join("\n", EngineLoop.Errors));
 		// a buff ability (ブレイブ: strength +30 for 3 turns) puts its state on the party
 		Assert.True(EngineLoop.RunUntil(() => State(main) == "puzzle", 900));
+		int stacks = GameResData.player[0].skillBonus.skillQuest;	// 熱血's count, which his own buff and debuff leave as they are
 		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 3);
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
 		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(true, Define.eAbilityEffectType.atk) == 30f, 600));
@@ -403,6 +404,9 @@ public class BattleTests : IDisposable
 		BattleCommon.GetPlayerController().GetComponent<PlayerCharaController>().SetCommandAbilityPoint(0, true, 4);
 		Assert.True(EngineLoop.Tap("GameObj/AttributeChara/gobjChara0/gobjChara"));
 		Assert.True(EngineLoop.RunUntil(() => AbilityStateController.GetStateValue(false, Define.eAbilityEffectType.slow) == 3f, 600));
+		Assert.True(EngineLoop.RunUntil(() => !GameObject.Find("BattleMain").GetComponent<BattleController>().IsAction(), 600));
+		Assert.True(stacks > 0);
+		Assert.Equal(stacks, GameResData.player[0].skillBonus.skillQuest);
 		// both sides' states count down a turn at each turn's end (their icons' numbers) and end at 0
 		HitSoftly();
 		int slow = Array.FindIndex(GameResData.enemyPartyEffect, e => e.enable && e.effectType == Define.eAbilityEffectType.slow);
