@@ -484,6 +484,20 @@ public partial class GameServer
 			return List(exa, "missions").Select(Row).ToArray();
 		}
 
+		/// <summary>The missions whose column (total damage or breaks) has now reached its value for the first time (their
+		/// rewards credited).</summary>
+		Dictionary<string, object>[] ExaAchieve()
+		{
+			List<Dictionary<string, object>> got = new List<Dictionary<string, object>>();
+			foreach (Dictionary<string, object> m in List(exa, "missions"))
+				if (((string)m["chk_column"] == "damage" ? TotalDamage : BreakNum) >= (int)m["chk_value"] && exaAchieved.Add((int)m["id"]))
+				{
+					got.Add(Row(m));
+					CreditMission(m);
+				}
+			return got.ToArray();
+		}
+
 		public Reply Exa(string action, Request form)
 		{
 			Dictionary<string, object> r = new Dictionary<string, object>();
@@ -641,8 +655,7 @@ public partial class GameServer
 						});
 						Ep += 10;
 						r["break"] = 1; r["bp"] = 100; r["add_ep"] = 10; r["fp"] = Ep;
-						Dictionary<string, object> first = List(exa, "missions")[0];
-						if (exaAchieved.Add((int)first["id"])) { r["achieve"] = new[] { Row(first) }; CreditMission(first); }
+						r["achieve"] = ExaAchieve();
 						MatchIndex = (MatchIndex + 1) % List(exa, "monsters").Length;
 						ResetMatch();
 						return Ok(r);
@@ -656,6 +669,7 @@ public partial class GameServer
 						return Ok(r);
 					}
 					r["break"] = 0; r["bp"] = 0; r["add_ep"] = 0; r["fp"] = Ep;
+					r["achieve"] = ExaAchieve();
 					return Ok(r);
 				}
 				case "buy-ep":
