@@ -215,13 +215,21 @@ public partial class GameServer
 		/// (their rewards credited).</summary>
 		Dictionary<string, object>[] NewAchieve()
 		{
-			foreach (Dictionary<string, object> m in List(endless, "missions"))
-				if ((int)m["floor"] <= FloorNum(Block, Floor) + 1 && endlessAchieved.Add((int)m["id"]))
+			achieveUnshown.AddRange(Reached(List(endless, "missions"), endlessAchieved, m => (int)m["floor"] <= FloorNum(Block, Floor) + 1));
+			return achieveUnshown.ToArray();
+		}
+
+		/// <summary>The missions reached now for the first time (their rewards credited), of the tower or of Exa.</summary>
+		List<Dictionary<string, object>> Reached(Dictionary<string, object>[] missions, HashSet<int> achieved, Func<Dictionary<string, object>, bool> reached)
+		{
+			List<Dictionary<string, object>> got = new List<Dictionary<string, object>>();
+			foreach (Dictionary<string, object> m in missions)
+				if (reached(m) && achieved.Add((int)m["id"]))
 				{
-					achieveUnshown.Add(Row(m));
+					got.Add(Row(m));
 					CreditMission(m);
 				}
-			return achieveUnshown.ToArray();
+			return got;
 		}
 
 		/// <summary>A mission's reward (its category and quantity, or each of its script's) credited to the player's data.</summary>
@@ -488,14 +496,7 @@ public partial class GameServer
 		/// rewards credited).</summary>
 		Dictionary<string, object>[] ExaAchieve()
 		{
-			List<Dictionary<string, object>> got = new List<Dictionary<string, object>>();
-			foreach (Dictionary<string, object> m in List(exa, "missions"))
-				if (((string)m["chk_column"] == "damage" ? TotalDamage : BreakNum) >= (int)m["chk_value"] && exaAchieved.Add((int)m["id"]))
-				{
-					got.Add(Row(m));
-					CreditMission(m);
-				}
-			return got.ToArray();
+			return Reached(List(exa, "missions"), exaAchieved, m => ((string)m["chk_column"] == "damage" ? TotalDamage : BreakNum) >= (int)m["chk_value"]).ToArray();
 		}
 
 		public Reply Exa(string action, Request form)
