@@ -536,6 +536,16 @@ public class MenusSocialTests : IDisposable
 		MasterData.UnitCharacterData[294] = new m_unit_character { Id = 294, Cid = 294, Name = "ギルガメッシュ", StrWeapon = new System.Collections.Generic.List<int> { 0 } };
 		MasterData.UnitWeaponData[1].GilgameshExp = 100;
 
+		// the material menu's OK gives the chosen weapon; the result window's OK closes it
+		void GiveMaterial()
+		{
+			Tap("weaponMasteryMaterial/okButton");
+			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
+			Settle();
+			Tap("Menu_Gilgamesh/okButton");
+			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+		}
+
 		Menu_PartyScript.FusionTarget = MenuCommon.UserUnit.PossData["g1"];
 		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
 		Settle();
@@ -543,11 +553,7 @@ public class MenusSocialTests : IDisposable
 		Tap("LerningTemplate(Clone)");
 		Tap("weaponMasteryMaterial/grid/w9");
 		Assert.Contains("pointLabel \"100\"", EngineLoop.Show());
-		Tap("weaponMasteryMaterial/okButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
-		Settle();
-		Tap("Menu_Gilgamesh/okButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+		GiveMaterial();
 
 		Assert.Equal(1000, (int)player.Data["gilgamesh"][0]["lerning"]);
 		Assert.Equal(1000, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Lerning);
@@ -559,11 +565,7 @@ public class MenusSocialTests : IDisposable
 		Assert.Contains("Title \"【剣】カテゴリの鍛錬\"", EngineLoop.Show());
 		Tap("SkillTemplate(Clone)");
 		Tap("weaponMasteryMaterial/grid/w8");
-		Tap("weaponMasteryMaterial/okButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") != null, 300));
-		Settle();
-		Tap("Menu_Gilgamesh/okButton");
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Menu_Gilgamesh") == null, 300));
+		GiveMaterial();
 		Assert.Equal(10, (int)player.Data["gilgamesh"][0]["skill"]);
 		Assert.Equal(10, MenuCommon.UserUnit.PossData["g1"].getWeaponMastery(0).Skill);
 		MainMenuScript.changeBodyMenu("Menu_Party", Menu_PartyScript.MenuPartyScriptObject, "setWeaponMasteryTopMenu");
