@@ -881,6 +881,7 @@ public class TutorialController : MonoBehaviour {
                     //wait経過後入力受付
                     if (Input.GetMouseButtonDown(0))   //IPhone
                     {
+                        if (gobjInput != null) gobjInput.GetComponent<PrsInput>().InputOff();  //閉じたタッチでは塗らない(クエストのみ)
                         SetInputNext();  //入力待ち終了
                         SoundDrv.PlaySe("se1038");
                     }

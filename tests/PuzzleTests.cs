@@ -379,9 +379,10 @@ public class PuzzleJobTests : IDisposable
 		Assert.Equal(new[] { "Pic_QNum_01", "Pic_QNum_01", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_03", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05", "Pic_QNum_05" },
 			UnityEngine.Object.FindObjectsOfType<HintObj>().Select(h => h.GetComponentInChildren<UISprite>().spriteName).OrderBy(n => n));
 		Assert.StartsWith("ヒントの数字は", TutorialText());
-		// The touch that closes it, on a cell outside the middle row, paints nothing.
-		TouchBattleCell(4, 0);
-		Assert.Equal(Analize.eAnalizeState.Non, paint.GetState(4, 0));
+		// The touch that closes it paints nothing, even held over several frames on a cell of the middle row.
+		UnityEngine.Input.mousePosition = new UnityEngine.Vector3(Screen.width / 2f + 39 + 78 * 3, Screen.height / 2f - 39 - 78 * 2, 0f);
+		Assert.True(EngineLoop.Hold("Anchor/Picross/paintBox", 10));
+		Assert.Equal(Analize.eAnalizeState.Non, paint.GetState(3, 2));
 
 		// Only the middle row takes a touch now; when it is painted the line is complete and the tutorial goes on.
 		TouchBattleCell(2, 1);
