@@ -91,6 +91,13 @@ public class Item_setequip : API_ActionBase
 				}
 			}
 		}
+		// リーダーの印は、リーダーメモリアが今付けている装備に付ける(Party_setleader と同じ)
+		MenuCommon.UserItem.LeaderItemID = new List<string>();
+		for (int i = 0; i < 5; i++)
+		{
+			u_item leaderItem = MenuCommon.UserItem.getItemData(MenuCommon.UserUnit.LeaderID, i);
+			if (leaderItem != null) MenuCommon.UserItem.LeaderItemID.Add(leaderItem.Id);
+		}
 	}
 
 	private void setFailure(Dictionary<string, object> ret_data)

@@ -181,12 +181,8 @@ public class MenusTests : IDisposable
 		Assert.Equal("剣士アルト", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2/Page1/Text_CharaName"));
 		Assert.Equal("1245", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/PartyParam/Text_TotalHPNum"));
 
-		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
-		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
-		Pick("c3");
-		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
-
-		// the status of the swordsman (a long press in the member list), then a spare sword in his weapon slot
+		// the status of the swordsman, the leader (a long press in the member list), then a spare sword in his weapon slot:
+		// the leader's mark goes to it from his old one, at once and after a new start
 		Go(Footer + "2", PartyTop + "CharacterButton");
 		Go(PartyTop + "CharacterButton", List);
 		Until(() => Entry("c1") != null, 120);
@@ -200,6 +196,17 @@ public class MenusTests : IDisposable
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
 		Assert.Equal(string.Empty, (string)Item("i1")["owner_id"]);
 		Until(() => Shown(Status + "Slot_0") && Text(Status + "Slot_0/Text_ItemName") == "レザーグローブ", 120);
+		Func<bool> markMoved = () => MenuCommon.UserItem.PossData["i6"].isLeaderItem() && !MenuCommon.UserItem.PossData["i1"].isLeaderItem();
+		Assert.True(markMoved());
+		Restore();
+		Assert.True(markMoved());
+
+		Go(Footer + "2", PartyTop + "PartyButton");
+		Go(PartyTop + "PartyButton", "Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_2");
+		Go("Header Footer Camera/Anchor_Top/PartyPresetTab/Leader/Button", "Header Footer Camera/Anchor/LeaderSetting/SelectButton", 60);
+		Assert.True(EngineLoop.Tap("Header Footer Camera/Anchor/LeaderSetting/SelectButton"));
+		Pick("c3");
+		Until(() => (string)player.Data["leader_memoria"] == "c3" && MenuCommon.UserUnit.LeaderID == "c3", 120);
 
 		// the job change of the swordsman at his highest level: the recipe takes a memoria of his and a material
 		Unit("c1")["lv"] = 20;

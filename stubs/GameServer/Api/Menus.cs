@@ -182,6 +182,11 @@ public partial class GameServer
 					if (itemId.Length > 0 && (string)party["memoria" + i + "_slot" + j] == itemId) party["memoria" + i + "_slot" + j] = string.Empty;
 				if ((string)party["chara" + i] == chara) party["memoria" + i + "_slot" + slot] = itemId;
 			}
+		// the leader's items are the ones the leader memoria has on now, as Party_setleader keeps them
+		string leaderId = (string)req.Player.Data["leader_memoria"];
+		if (!string.IsNullOrEmpty(leaderId))
+			req.Player.Data["leader_memoria_item"] = new JsonArray((req.Player.Data["item"] as JsonArray).OfType<JsonObject>()
+				.Where(item => (string)item["owner_id"] == leaderId).Select(item => (JsonNode)(string)item["id"]).ToArray());
 		return new Reply();
 	}
 
