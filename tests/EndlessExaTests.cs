@@ -67,6 +67,9 @@ public class EndlessExaTests : IDisposable
 		TapWhenShown("Menu_Party/Anchor/PartyEditQuestStarting/GoButton");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_CheckPoint(Clone)") != null && !CharacterLoader.IsLoading(), 600));
 		Assert.Equal("[ffffff]100eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
+		Assert.True(EngineLoop.Tap("Endless_CheckPoint(Clone)/goItem1"));	// greyed out: a new player has nothing to skip
+		Assert.Equal(-1, Menu_Endless.itemList[1].option);
+		Assert.Equal("[ffffff]100eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
 		TapWhenShown("Endless_CheckPoint(Clone)/goItem2");
 		EngineLoop.RunFrames(2);
 		Assert.Equal("[ffffff]140eP", Text("Endless_CheckPoint(Clone)/ulEnterEp"));
@@ -99,7 +102,10 @@ public class EndlessExaTests : IDisposable
 		Assert.True(Menu_PartyScript.IsEndless);
 		Assert.Equal(3, MasterData.QuestBattleEndlessData.Count);
 		Assert.Contains(Menu_Endless.useitemList, i => i.id == 2 && i.opt == 0);
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)") != null, 10));
+		QuestMain quest = null;
+		Assert.True(EngineLoop.RunUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null && State(quest) == "puzzle", 900));
+		Menu_EndlessNextBattle next = GameObject.Find("Endless_NextBattle(Clone)").GetComponent<Menu_EndlessNextBattle>();
+		Assert.False(next.goEnterBtn.gameObject.activeInHierarchy || next.scrollFloorMap.gameObject.activeInHierarchy);	// until the battle ends
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -117,8 +123,8 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap("EndleseTest/NextButton"));
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 60));
 		EngineLoop.RunFrames(2);
-		Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/epNum"));
-		TapWhenShown("Endless_NextBattle(Clone)/goEnterBtn");
+		Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/goNextBattle/EntryUI/epNum"));
+		TapWhenShown("Endless_NextBattle(Clone)/goNextBattle/EntryUI/goEnterBtn");
 		Assert.True(EngineLoop.RunUntil(() => Text("EndleseTest/ulFloor") == "1 floor", 300));
 		Assert.Equal(1, Play.Floor);
 		Assert.Equal(130, MenuCommon.UserPoint.FriendPoint);
@@ -163,8 +169,8 @@ public class EndlessExaTests : IDisposable
 			Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Endless_NextBattle(Clone)/goNextBattle") != null, 300));
 			if (floor == 2) Assert.Contains(Menu_Endless.achieveList, a => a.title == "2階到達");
 			EngineLoop.RunFrames(2);
-			Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/epNum"));
-			Assert.True(EngineLoop.Tap("Endless_NextBattle(Clone)/goEnterBtn"));
+			Assert.Equal("[ffffff]30eP", Text("Endless_NextBattle(Clone)/goNextBattle/EntryUI/epNum"));
+			Assert.True(EngineLoop.Tap("Endless_NextBattle(Clone)/goNextBattle/EntryUI/goEnterBtn"));
 			Assert.True(EngineLoop.RunUntil(() => State(quest) == "question" || State(quest) == "puzzle", 600));
 			Assert.Equal(floor, Play.Floor);
 		}
