@@ -39,11 +39,18 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.Tap(path));
 	}
 
-	// A new player from the logo to the quest map (the news closed).
-	void StartToQuestMap()
+	// A new player from the logo to the quest map (the news closed); again: a new start of the program on the same data.
+	void StartToQuestMap(bool again = false)
 	{
 		ResetModes();
-		Game.StartAsNewPlayer();
+		if (!again) Game.StartAsNewPlayer();
+		else
+		{
+			Game.Start(keepData: true);
+			Assert.True(EngineLoop.Tap(null));
+			Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+			Assert.True(EngineLoop.Tap("Title/StartButton"));
+		}
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));	// the download scene loads the asset packs
@@ -106,6 +113,23 @@ public class EndlessExaTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null && State(quest) == "puzzle", 900));
 		Menu_EndlessNextBattle next = GameObject.Find("Endless_NextBattle(Clone)").GetComponent<Menu_EndlessNextBattle>();
 		Assert.False(next.goEnterBtn.gameObject.activeInHierarchy || next.scrollFloorMap.gameObject.activeInHierarchy);	// until the battle ends
+
+		// started again during the board: the entrance gives the run's party and guest back, and the check point resumes it
+		StartToQuestMap(again: true);
+		TapWhenShown("Menu_Quest/endlessPlate");
+		TapWhenShown("Endless_CheckPoint(Clone)/goEnterBtn");
+		Assert.True(EngineLoop.RunUntil(() => (quest = UnityEngine.Object.FindObjectOfType<QuestMain>()) != null && State(quest) == "puzzle", 900));
+		Assert.True(GameResData.player.Take(4).Sum(p => p.hp) > 0);
+		Assert.Equal(420, GameResData.player[4].hp);	// the guest's user's (data/social.json)
+		for (int turn = 0; turn < 100 && State(quest) != "endlessWait"; turn++)
+		{
+			if (State(quest) == "puzzle") quest.GetComponent<QuestionController>().DebugPictClear();
+			EngineLoop.RunFrames(30);
+		}
+		TapWhenShown("Endless_NextBattle(Clone)/goNextBattle/EntryUI/ReturnButton");	// the floor won is the highest reached
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Endless_End", 600));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("1", Text("Endless_End/ulMaxFloor"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 

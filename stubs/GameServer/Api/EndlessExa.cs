@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 public partial class GameServer
 {
@@ -16,6 +17,7 @@ public partial class GameServer
 	{
 		// ---------------------------------------------------------------- the player
 		Player player;
+		readonly SocialState social;	// the users the guest list offers
 		public int Ep
 		{
 			get { return (int)player.Data["point"]["friend_point"]; }
@@ -39,6 +41,8 @@ public partial class GameServer
 		public bool Entry;
 		public int Side, Block, Floor, Kills;
 		bool playing, lost;
+		Dictionary<string, object> runParty;	// the run's fixed party and guest, as entry gave them
+		string runGuest = "0";
 		string questItems = "[]";
 		readonly HashSet<int> endlessAchieved = new HashSet<int>();
 		readonly List<Dictionary<string, object>> achieveUnshown = new List<Dictionary<string, object>>();	// 区画クリアの画面で見せるまで
@@ -60,9 +64,10 @@ public partial class GameServer
 		readonly HashSet<int> exaAchieved = new HashSet<int>();
 		int nextRewardId = 1;
 
-		public EndlessExa(Player p)
+		public EndlessExa(Player p, SocialState socialState)
 		{
 			player = p;
+			social = socialState;
 			using (JsonDocument doc = JsonDocument.Parse(DataFile("endless_exa.json").ToJsonString()))
 			{
 				Dictionary<string, object> root = ToDict(doc.RootElement);
@@ -144,7 +149,7 @@ public partial class GameServer
 		int FloorNum(int block, int floor) { return block * 10 + floor; }
 
 		/// <summary>The party the run is fixed to: the player's current party with its memoria and items, and the guest the
-		/// client chose (its "guestinfo").</summary>
+		/// client chose (its "guestinfo"), with the level, stats and items the guest list offers for that user.</summary>
 		Dictionary<string, object> PartyOf(string guestInfo)
 		{
 			Dictionary<string, object> data;
@@ -164,21 +169,23 @@ public partial class GameServer
 					equips.Add((string)party[key]);
 				}
 			}
-			Dictionary<string, object> guest;
+			Dictionary<string, object> guest, user = null;
 			using (JsonDocument doc = JsonDocument.Parse(guestInfo)) guest = ToDict(doc.RootElement);
+			JsonObject offered = SocialUser(social, Convert.ToInt32(guest.ContainsKey("uid") ? guest["uid"] : "0"));
+			if (offered != null) using (JsonDocument doc = JsonDocument.Parse(offered.ToJsonString())) user = ToDict(doc.RootElement);
 			string mid = guest.ContainsKey("mid") ? Convert.ToString(guest["mid"]) : "";
 			return new Dictionary<string, object>
 			{
 				{ "u_party_setting", setting },
 				{ "u_charas", List(data, "unit").Where(u => members.Contains((string)u["id"])).ToArray() },
 				{ "u_items", List(data, "item").Where(it => equips.Contains((string)it["id"])).ToArray() },
-				{ "g_charas", new[] { new Dictionary<string, object>
+				{ "g_charas", user != null ? new[] { (Dictionary<string, object>)user["chara"] } : new[] { new Dictionary<string, object>
 				{
 					{ "id", mid }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "cid", guest.ContainsKey("cid") ? guest["cid"] : 1 },
 					{ "rare", guest.ContainsKey("rare") ? guest["rare"] : 1 }, { "skill_id", guest.ContainsKey("job") ? guest["job"] : 0 },
 					{ "premium_skill_id", guest.ContainsKey("premium") ? guest["premium"] : 0 },
 				} } },
-				{ "g_items", (guest.ContainsKey("items") ? (object[])guest["items"] : new object[0]).Cast<Dictionary<string, object>>().Select(it => new Dictionary<string, object>
+				{ "g_items", user != null ? user["items"] : (guest.ContainsKey("items") ? (object[])guest["items"] : new object[0]).Cast<Dictionary<string, object>>().Select(it => new Dictionary<string, object>
 				{
 					{ "id", it["id"] }, { "uid", guest.ContainsKey("uid") ? guest["uid"] : "0" }, { "iid", it["iid"] }, { "kind", 0 }, { "exp", 0 }, { "lv", 1 },
 					{ "owner_id", mid }, { "equip_slot", it["slot"] },
@@ -206,9 +213,10 @@ public partial class GameServer
 			return new Dictionary<string, object> { { "n", (FloorNum(Block, Floor) + 1).ToString() }, { "m", FloorNum(MaxBlock[Side], MaxFloor[Side]).ToString() } };
 		}
 
-		void Reach()
+		/// <summary>The current floor (or with won 1, the one after it) counted into the highest reached.</summary>
+		void Reach(int won = 0)
 		{
-			if (FloorNum(Block, Floor) > FloorNum(MaxBlock[Side], MaxFloor[Side])) { MaxBlock[Side] = Block; MaxFloor[Side] = Floor; }
+			if (FloorNum(Block, Floor + won) > FloorNum(MaxBlock[Side], MaxFloor[Side])) { MaxBlock[Side] = Block; MaxFloor[Side] = Floor + won; }
 		}
 
 		/// <summary>The missions reached and not yet shown, with those whose floor has now been reached for the first time
@@ -263,6 +271,12 @@ public partial class GameServer
 					r["bg"] = endless["bg"];
 					r["eP"] = Ep;
 					if (playing) r["quest"] = QuestDict();
+					if (Entry)
+					{
+						r["party"] = runParty;
+						if (runGuest != "0") r["guest"] = runGuest;
+						r["is_friend"] = social.Friends.Contains(Convert.ToInt32(runGuest)) ? 1 : 0;
+					}
 					if (Int(form, "get_monster") == 1) r["monsterData"] = endless["monsterData"];
 					Dictionary<string, object>[] next = NotAchieved();
 					if (next.Length > 0)
@@ -304,8 +318,9 @@ public partial class GameServer
 					Block = 0; Floor = 0;
 					playing = false; lost = false;
 					r["entry"] = EntryDict();
-					if (Str(form, "guest", "0") != "0") r["guest"] = Str(form, "guest", "0");
-					r["party"] = PartyOf(Str(form, "guestinfo", "{}"));
+					runGuest = Str(form, "guest", "0");
+					if (runGuest != "0") r["guest"] = runGuest;
+					r["party"] = runParty = PartyOf(Str(form, "guestinfo", "{}"));
 					r["bg"] = endless["bg"];
 					return Ok(r);
 				case "block-start":
@@ -366,7 +381,7 @@ public partial class GameServer
 							status = 3;
 							if (Side == 0 && SideOpen == 0 && Block >= (int)endless["side_open_block"]) { SideOpen = 1; status = 5; }
 						}
-						else status = 4;
+						else { Reach(1); status = 4; }
 					}
 					else if (stat == 2)
 					{
@@ -403,7 +418,7 @@ public partial class GameServer
 						if (cost > Ep) return Error(111, "ePが足りません");
 						Ep -= cost;
 						if (lost) { lost = false; r["status"] = 2; }
-						else { Floor++; Reach(); r["status"] = 1; }
+						else { Floor++; r["status"] = 1; }
 					}
 					r["ep"] = Ep;
 					r["e_stat"] = new Dictionary<string, object> { { "n_floor", Floor } };
@@ -722,7 +737,7 @@ public partial class GameServer
 	EndlessExa EndlessExaOf(Player p)
 	{
 		EndlessExa e;
-		if (!EndlessExaPlay.TryGetValue(p.Uuid, out e)) EndlessExaPlay[p.Uuid] = e = new EndlessExa(p);
+		if (!EndlessExaPlay.TryGetValue(p.Uuid, out e)) EndlessExaPlay[p.Uuid] = e = new EndlessExa(p, SocialOf(p));
 		return e;
 	}
 
