@@ -270,10 +270,7 @@ public class BattleTests : IDisposable
 		FightUntil(m => State(m) == "puzzle");
 		Assert.True(QuestResData.resumeBattle.IsPlaying);
 		server.Quests.Clear();
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Game.StartAgain();
 		// the server answers that the quest can't go on: the save is emptied and the menu opens
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 1200));
 		EngineLoop.RunFrames(120);

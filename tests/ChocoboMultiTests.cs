@@ -410,10 +410,7 @@ public class ChocoboMultiTests : IDisposable
 	// The player comes back (the server's data changed meanwhile): the logo, the title, the quest map again.
 	void ComeBackToQuestMap()
 	{
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		Game.StartAgain();
 		CloseInformation();
 		Until(() => Game.QuestRow("はじまりの森") != null && Settled(), 900, "the quest map");
 	}

@@ -43,14 +43,8 @@ public class EndlessExaTests : IDisposable
 	void StartToQuestMap(bool again = false)
 	{
 		ResetModes();
-		if (!again) Game.StartAsNewPlayer();
-		else
-		{
-			Game.Start(keepData: true);
-			Assert.True(EngineLoop.Tap(null));
-			Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-			Assert.True(EngineLoop.Tap("Title/StartButton"));
-		}
+		if (again) Game.StartAgain();
+		else Game.StartAsNewPlayer();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu", 600));
 		EngineLoop.RunFrames(30);
 		Assert.True(EngineLoop.RunUntil(() => AssetLoader.IsLoadEnd(), 300));	// the download scene loads the asset packs

@@ -87,13 +87,27 @@ public static class Game
 	public static void StartAsNewPlayer()
 	{
 		Start();
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
+		TapTitleStart();
 		Assert.True(EngineLoop.RunUntil(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300));
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
 		Input.TypeText("Tester");
 		Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
+	}
+
+	/// <summary>A new start of the program on the saves of the previous start (a player coming back), up to the title's
+	/// start button.</summary>
+	public static void StartAgain()
+	{
+		Start(keepData: true);
+		TapTitleStart();
+	}
+
+	// The logo's tap and the title's start button.
+	static void TapTitleStart()
+	{
+		Assert.True(EngineLoop.Tap(null));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
+		Assert.True(EngineLoop.Tap("Title/StartButton"));
 	}
 
 	static Type GameType(string name) { return Type.GetType(name + ", Game"); }

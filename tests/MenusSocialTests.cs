@@ -34,15 +34,6 @@ public class MenusSocialTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 	}
 
-	// A new start of the program on the same data, up to the title's start button.
-	static void StartAgain()
-	{
-		Game.Start(keepData: true);
-		Assert.True(EngineLoop.Tap(null));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "Title", 5));
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
-	}
-
 	// Frames until no request is under way and the body menu stands still.
 	static void Settle(int frames = 30)
 	{
@@ -187,7 +178,7 @@ public class MenusSocialTests : IDisposable
 		// a new start (a new process has no plates) registers them again at the login
 		int[] plates = MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray();
 		MenuCommon.PlateDataDict.Clear();
-		StartAgain();
+		Game.StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 		Assert.Equal(plates, MenuCommon.PlateDataDict.Keys.OrderBy(k => k).ToArray());
 		Assert.Empty(EngineLoop.Errors);
@@ -306,7 +297,7 @@ public class MenusSocialTests : IDisposable
 		Assert.False(MenuCommon.DispFestaBonus);
 
 		MenuCommon.DispInitInformation = false;
-		StartAgain();
+		Game.StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
 		Assert.False(MenuCommon.DispDailyBonus);
 		Assert.False(MenuCommon.DispFestaBonus);
@@ -362,7 +353,7 @@ public class MenusSocialTests : IDisposable
 		Assert.Null(GameObject.Find(Clone));
 		Assert.Null(GameObject.Find("Main Menu/announceObject/mask"));
 
-		StartAgain();
+		Game.StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Others_Information") != null, 900));
 		Settle();
 		Assert.False(EventAnnounce.announceChecking);
@@ -577,7 +568,7 @@ public class MenusSocialTests : IDisposable
 	// The same player starts again and logs in from the save.
 	static void Relogin()
 	{
-		StartAgain();
+		Game.StartAgain();
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveSceneName == "MainMenu" && !API_Access.AccessSemaphore, 900));
 		Settle();
 		EngineLoop.Errors.Clear();

@@ -23,17 +23,8 @@ public class MenusTests : IDisposable
 	// again: the same player starts again on the saves of the previous start.
 	void StartToQuestMap(bool extra = false, bool again = false)
 	{
-		Game.Start(keepData: again);
-		Assert.True(EngineLoop.Tap(null));
-		Until(() => EngineLoop.ActiveSceneName == "Title", 5);
-		Assert.True(EngineLoop.Tap("Title/StartButton"));
-		if (!again)
-		{
-			Until(() => Menu_DownloadingScript.FlowPhase == Menu_DownloadingScript.DLMenuPhase.NameInput, 300);
-			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/Input"));
-			Input.TypeText("Tester");
-			Assert.True(EngineLoop.Tap("DownLoading/nameInputWindow/OkButton"));
-		}
+		if (again) Game.StartAgain();
+		else Game.StartAsNewPlayer();
 		// the first start of the process shows the information first
 		const string Info = "Main Menu/Menu_Others/Anchor/Others_Information/OKButton";
 		Until(() => Shown(Info) || Row("はじまりの森") != null, 900);
