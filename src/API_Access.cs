@@ -144,10 +144,22 @@ public class API_Access : MonoBehaviour
 		{
 			Utility.Log( "WWW TEXT : " + www.text );
 
-			return_tbl = JsonReader.Deserialize<Dictionary<string,object>>( www.text );
-			// A body without "returnCode" throws here; the exception ends the coroutine, so
-			// neither callback runs and the flag stays set until the object is disabled or
-			// destroyed.
+			try
+			{
+				return_tbl = JsonReader.Deserialize<Dictionary<string,object>>( www.text );
+			}
+			catch( Exception )
+			{
+				return_tbl = null;
+			}
+			// A body that is not JSON or lacks "returnCode" is replaced by a generic error table,
+			// so the failure callback runs.
+			if( return_tbl == null || return_tbl.ContainsKey( "returnCode" ) == false )
+			{
+				return_tbl = new Dictionary<string, object>();
+				return_tbl[ "returnCode" ] = 0;
+				return_tbl[ "isError" ] = 1;
+			}
 			this.errorCode = (  API_Access.AccessErrorCode )Convert.ToInt32( return_tbl[ "returnCode" ] );
 
 			if( this.errorCode != API_Access.AccessErrorCode.None ){
@@ -186,7 +198,7 @@ public class API_Access : MonoBehaviour
 				string json = www.text;
 				
 				//ハッシュキー以降の文字を削除して}部分を追加し、ソルトをくっつける
-				json = json.Remove( end ) + "}" + saltCode;
+				json = ( end >= 0 ? json.Remove( end ) : json ) + "}" + saltCode;
 				
 				//byteに変換
 				UTF8Encoding ue = new UTF8Encoding();
@@ -202,7 +214,7 @@ public class API_Access : MonoBehaviour
 				
 				Utility.Log ("WWW Hash : " + hash );
 				//JSONからGet
-				if( return_tbl.ContainsKey( hashkey ) == true )
+				if( end >= 0 && return_tbl.ContainsKey( hashkey ) == true )
 				{
 					string json_hash = return_tbl[ hashkey ].ToString();
 					
