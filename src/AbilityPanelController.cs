@@ -79,6 +79,7 @@ public class AbilityPanelController : MonoBehaviour
 					if (this.mSetCnt[i] == 0)
 					{
 						this.gobjAbilityPanels[i].GetComponent<AbilityPanel>().SetPanelIn(i, this.mIsBattleStart);
+						this.mPanelState[i] = AbilityPanelController.ePanelState.None;
 						// Only the first panel to arrive gets the battle-start flag. Panels queued
 						// after it animate normally.
 						this.mIsBattleStart = false;
