@@ -226,19 +226,20 @@ public class AbilityStateController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Always searches playerList whatever isPlayer says, so an enemy effect id is matched against
-	/// player icons.
+	/// Searches playerList or enemyList according to isPlayer, matching the effect id against
+	/// the icon ids.
 	/// </summary>
 	public void ResetPlayerState(int id , bool isPlayer , bool resetFast)
 	{
-        for (int c = 0; c < playerList.Length; ++c)
+        GameObject[] list = isPlayer ? playerList : enemyList;
+        for (int c = 0; c < list.Length; ++c)
         {
-            if (!playerList[c].activeSelf)
+            if (!list[c].activeSelf)
             {
                 continue;
             }
 
-            AbilityStateIcon ability_state = playerList[c].GetComponent<AbilityStateIcon>();
+            AbilityStateIcon ability_state = list[c].GetComponent<AbilityStateIcon>();
 
 
             if (ability_state.GetId() == id)
@@ -387,15 +388,16 @@ public class AbilityStateController : MonoBehaviour
 	/// </summary>
 	public bool IsPlaySkillStateSub(int id , bool isPlayer)
 	{
-		for (int c = 0; c < playerList.Length; ++c)
+		GameObject[] list = isPlayer ? playerList : enemyList;
+		for (int c = 0; c < list.Length; ++c)
 		{
-			if (!playerList[c].activeSelf)
+			if (!list[c].activeSelf)
 				continue;
 			
 			//idが一致していたらそこを上書き
-			if (playerList[c].GetComponent<AbilityStateIcon>().GetId() == id)
+			if (list[c].GetComponent<AbilityStateIcon>().GetId() == id)
 			{
-				return (playerList[c].GetComponent<AbilityStateIcon>().GetTurn() > 0);
+				return (list[c].GetComponent<AbilityStateIcon>().GetTurn() > 0);
 			}
 		}
 		return false;
@@ -716,7 +718,22 @@ public class AbilityStateController : MonoBehaviour
 
 	public void AddTurnNum(int id , int turn)
 	{
-		playerList[id].GetComponent<AbilityStateIcon>().AddTurnNum(turn);
+		AbilityStateIcon icon = FindIcon(true , id);
+		if (icon != null)
+		{
+			icon.AddTurnNum(turn);
+		}
+	}
+
+	AbilityStateIcon FindIcon(bool isPlayer , int id)
+	{
+		GameObject[] list = isPlayer ? playerList : enemyList;
+		for (int c = 0; c < list.Length; ++c)
+		{
+			if (list[c].activeSelf && list[c].GetComponent<AbilityStateIcon>().GetId() == id)
+				return list[c].GetComponent<AbilityStateIcon>();
+		}
+		return null;
 	}
 
 	//ターン延長処理
@@ -749,7 +766,11 @@ public class AbilityStateController : MonoBehaviour
 			if (effect[i].isExtension)
 				continue;
 
-			thisObj.GetComponent<AbilityStateController>().AddTurnNum(i , addTurnNum);
+			AbilityStateIcon icon = thisObj.GetComponent<AbilityStateController>().FindIcon(isPlayer , i);
+			if (icon != null)
+			{
+				icon.AddTurnNum(addTurnNum);
+			}
 
 			effect[i].isExtension = true;
 		}
@@ -973,8 +994,9 @@ public class AbilityStateController : MonoBehaviour
 
 			if (effect[i].effectType == type)
 			{
-                // Always reads playerList, even for the enemy side.
-                return playerList[i].GetComponent<AbilityStateIcon>().GetTurn();
+                // Reads the shown icon of the given side whose id matches the effect index.
+                AbilityStateIcon icon = FindIcon(isPlayer , i);
+                return (icon != null) ? icon.GetTurn() : 0;
 			}
 		}
 		return 0;
