@@ -67,6 +67,8 @@ public class AbilityStateIcon : MonoBehaviour {
 			SetEffectLv (nowLv);
 			NumAnimation();
 			IconUpdate(data);
+			mIsActive = true;
+			mHideCnt = 0;
 			return;
 		}
 		
