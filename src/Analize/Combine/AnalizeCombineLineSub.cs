@@ -402,6 +402,9 @@ namespace Analize.Combine
 				if (r != eApprovesSubRet.Unknown)
 				{
 					isChecked = true;
+					if (r == eApprovesSubRet.Collected && collect.isCollectAllApproves) {
+						collect.CollectApproved(analizeBlockRange.start, lib);
+					}
 					return MargeApprovesSubRet(ref ret, collect, r);
 				}
 				isChecked = true;
