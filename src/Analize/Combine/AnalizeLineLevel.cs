@@ -120,9 +120,8 @@ namespace Analize.Combine
 						if (m_lines[nextEm][nextLinePos] != eAnalizeState.Batu)
 						{
 							// A neighbour outside every block that is not Batu leaves the block
-							// open; the flag is cleared on nextEm, which for the left and right
-							// steps is emI plus 0.
-							checkBlocks[nextEm][blockI] = false;
+							// open; the flag is cleared on the cell's own row emI.
+							checkBlocks[emI][blockI] = false;
 							break;
 						}
 					}
