@@ -232,9 +232,9 @@ namespace Analize.Combine {
             }
 
             //余りを削る
-            for (int i = 0; i < 2; i++) {
+            for (int i = 0; i < 2 && nuriNum > m_number; i++) {
                 for (int n = 0; n < keta - 1; n++) {
-                    if (defaultFetch[i][n]) {
+                    if (defaultFetch[i][n] || !m_fetchedPattern[i][n]) {
                         continue;
                     }
                     m_fetchedPattern[i][n] = false;
