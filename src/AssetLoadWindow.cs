@@ -118,7 +118,7 @@ public class AssetLoadWindow : MonoBehaviour
 			mDispNum += 1;
 			SetGaugeValue();
 
-			if( mLoadStat == eLoadStat.download )
+			if( mDispNum.CompareTo( mMaxNum ) == 0 )
 			{
 				// The OK button appears only once the download stage's displayed count reaches the
 				// asset count, not after the sound and asset stages.
@@ -148,9 +148,9 @@ public class AssetLoadWindow : MonoBehaviour
 					mProgressCnt += 1.0f;
 					if( mProgressCnt > 600.0f )
 					{
-						// StopCoroutine by name only stops coroutines started with that same
-						// string, and LoadAssets is started by reference.
-						StopCoroutine("LoadAssets()");
+						// LoadAssets is started by reference, so every coroutine on this window is
+						// stopped here.
+						StopAllCoroutines();
 						mIsErrorWindow = true;
 						mLoadingWait = false;
 						mProgressCnt = 0.0f;

@@ -45,6 +45,10 @@ public class DataStartTests : IDisposable
 	public void AFirstStartCreatesAPlayerAndAReturningPlayerLogsInWithTheSavedDataAndMaster()
 	{
 		StartToMainMenu(false, true);
+		// The download window ends with its OK button, which closes it.
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("AssetLoader/AssetLoadWindow/gobjOkBtn") != null, 60));
+		Assert.True(EngineLoop.Tap("AssetLoader/AssetLoadWindow/gobjOkBtn"));
+		Assert.Null(GameObject.Find("AssetLoader/AssetLoadWindow/gobjMainWindow"));
 
 		GameServer.Player player = server.Players.Values.Single();
 		Assert.Equal("Tester", player.Name);
