@@ -232,9 +232,9 @@ public class AttackEffect : MonoBehaviour
 			mGuidedData[loop].playObject.transform.localPosition += mGuidedData[loop].moveVec;
 			Vector3 pos = mGuidedData[loop].playObject.transform.localPosition - mGuidedData[loop].targetPos;
 			float angle = Mathf.Atan2( pos.y, pos.x );
-			// The facing angle is Atan2 in radians times 90 rather than degrees, plus 90. For
-			// example, atan2 = pi/2 gives about 231 degrees.
-			Vector3 rot = new Vector3( 0, 0, angle * 90.0f + 90 );
+			// The facing angle is Atan2 converted to degrees, plus 90. For
+			// example, atan2 = pi/2 gives 180 degrees.
+			Vector3 rot = new Vector3( 0, 0, angle * Mathf.Rad2Deg + 90 );
 			mGuidedData[loop].playObject.transform.localEulerAngles = rot;
 
 			// 距離判定だけだと行き過ぎるのでちょいオーバーに
