@@ -51,7 +51,7 @@ public class AttrCharaController : MonoBehaviour
 		int num = 4;
 		if (GameResData.questData.isExa)
 		{
-			if (GameResData.player[num].jobId == -1)
+			if (GameResData.player[num].jobId == -1 && this.gobjChara[num] != null)
 			{
 				this.gobjChara[num].SetActive(false);
 				return;
