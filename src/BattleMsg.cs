@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays master-data battle text line by line: each line advances on a timer or by tap, and the
-/// break gauge is locked while it plays.
+/// Plays master-data battle text line by line: each line advances on a timer or by tap, and with
+/// gauge control on the break gauge is locked while it plays.
 /// </summary>
 public class BattleMsg : MonoBehaviour
 {
@@ -146,7 +146,9 @@ public class BattleMsg : MonoBehaviour
 
 		MsgWindow.SetMessage( mStrPlayMsg[mMsgOfs] ,MsgWindow.ePriority.premium, false, iStartWait );
 		mMsgOfs++;
-		BreakGauge.SetGaugeEnable( false );
+		if (mIsGaugeCtrl){
+			BreakGauge.SetGaugeEnable( false );
+		}
 	}
 	//====================================================================================
 	public void EntryMsg( int msgId )
@@ -165,7 +167,7 @@ public class BattleMsg : MonoBehaviour
 	}
 	//====================================================================================
     public void SetActive(bool isActive) {
-        mIsActive = true;
+        mIsActive = isActive;
 	}
 	//====================================================================================
 	public bool IsActive()
