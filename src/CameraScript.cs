@@ -158,8 +158,8 @@ public class CameraScript : MonoBehaviour {
 		
 		if (isCameraRot) {
 			float rot = xAngleGoal - xAngle;
-			// Turns toward the goal by at most xSpeed degrees per frame, along the shorter way.
-			xAngle += ClampAngle(rot,-xSpeed,xSpeed);
+			// Turns toward the goal by at most xSpeed degrees per frame.
+			xAngle += Mathf.Clamp(rot,-xSpeed,xSpeed);
 			
 			//カメラ角度決定
 			Quaternion tempQuaternion = Quaternion.Euler (yAngle, xAngle, 0.0f);
