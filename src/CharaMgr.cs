@@ -47,7 +47,7 @@ public class CharaMgr : MonoBehaviour {
 	{
 		for (int i = 0; i < gobjAnimList.Length; ++i)
 		{
-			gobjAnimList[i].SetActive(false);
+			gobjAnimList[i].SetActive(isActive);
 		}
 	}
 
@@ -129,7 +129,7 @@ public class CharaMgr : MonoBehaviour {
 		}
 
 		CharacterLoader.CharaData data2 = CharacterLoader.GetData(mRequestId) ;
-		if (data2.baseMaterial == null)
+		if (data2 == null || data2.baseMaterial == null)
 		{
 			return ;
 		}
@@ -140,6 +140,7 @@ public class CharaMgr : MonoBehaviour {
 		}
 
 		mCharacterMaterial = data2.baseMaterial;
+		mId = mRequestId;
 		for (int i = 0; i < gobjAnimList.Length; ++i)
 		{
 
@@ -357,7 +358,7 @@ public class CharaMgr : MonoBehaviour {
 		{
 			subCnt++;
 			// Only the basic attack object is destroyed here; the mystic slot is cut from the list
-			// without Destroy, and both ids stay as they were.
+			// without Destroy.
 			Destroy (gobjAnimList[mAtkAnimId]);
 		}
 		if (mSpAnimId != -1)
@@ -381,7 +382,8 @@ public class CharaMgr : MonoBehaviour {
 
 		}
 
-
+		mAtkAnimId = -1;
+		mSpAnimId = -1;
 	}
 
 	public void SetWeaponMaterial(Material mat)
