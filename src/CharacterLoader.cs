@@ -64,6 +64,7 @@ public class CharacterLoader : MonoBehaviour {
 	
 	static bool				mIsLoading;
 	static bool				mStopReq;
+	static AssetBundle		mBundle;
 	
 	void Start()
 	{
@@ -163,12 +164,11 @@ public class CharacterLoader : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only the bundle URL is set here. Update starts the load on its next frame, ahead of any stop
-	/// request or character stage.
+	/// Only the request is set here. Update starts the load on a later frame, once no other load
+	/// is running.
 	/// </summary>
 	public static void LoadSupportMemoria()
 	{
-		mLoadStat = eLoadStat.supportMemoria;
 		supportMaterial = new Material[5];
 		supportReq = true;
 	}
@@ -190,14 +190,14 @@ public class CharacterLoader : MonoBehaviour {
 
 	void Update () {
 		
-		// The support load starts without checking mIsLoading. LoadAssets uses shared statics, so
-		// a character load already running can have its mLoadStat overwritten mid-flight.
-		if( supportReq )
+		// The support load waits until no load is running, because LoadAssets uses shared statics.
+		if( supportReq && !mIsLoading )
 		{
 			string dayPath = AssetLoader.GetDayPath("CharaBasicMaterialPack");
 			string fileName = "character/" + dayPath + "CharaBasicMaterialPack";
 			mVersion = AssetLoader.GetAssetVersion("CharaBasicMaterialPack");
 			mUrl = DefineURL.AssetBundleURL + fileName + ".unity3d";
+			mLoadStat = eLoadStat.supportMemoria;
 			
 			StartCoroutine(
 				"LoadAssets"
@@ -212,6 +212,10 @@ public class CharacterLoader : MonoBehaviour {
 			if(mIsLoading)
 			{
 				StopCoroutine("LoadAssets");
+			}
+			if(mBundle != null){
+				mBundle.Unload( false );
+				mBundle = null;
 			}
 			
 			mIsLoading = false;
@@ -328,6 +332,7 @@ public class CharacterLoader : MonoBehaviour {
 		Utility.Log( "Load Success" );
 
 		AssetBundle bundle = www.assetBundle;
+		mBundle = bundle;
 		AssetBundleRequest request = null;
 		switch(mLoadStat){
 			case eLoadStat.charaTex:
@@ -455,8 +460,10 @@ public class CharacterLoader : MonoBehaviour {
 		}
 		Utility.Log( mFileName );
 		// A null request means no asset load ran, for example when every support slot was skipped.
-		// The bundle is then not unloaded here.
+		// The bundle is still unloaded here.
 		if(request == null){
+			bundle.Unload( false );
+			mBundle = null;
 			mIsLoading = false;
 			Utility.Log("request null");
 			yield break;
@@ -465,6 +472,7 @@ public class CharacterLoader : MonoBehaviour {
 		// charaData.
 		bundle.Unload( false );
 		bundle = null;
+		mBundle = null;
 		mIsLoading = false;
 
 		yield break; 
