@@ -730,6 +730,7 @@ public class ChocoboMap : ChocoboBase
                 {
                     Utility.Log(www.error);
                     Utility.Log("AssetBundle Load Error");
+                    ShowMapLoadRetryWindow();
                     // エラー終了
                     yield break;
                 }
@@ -763,6 +764,7 @@ public class ChocoboMap : ChocoboBase
                 {
                     Utility.Log(www.error);
                     Utility.Log("AssetBundle Load Error");
+                    ShowMapLoadRetryWindow();
                     // エラー終了
                     yield break;
                 }
@@ -953,6 +955,30 @@ public class ChocoboMap : ChocoboBase
         }
 
         /* ここから下に処理を入れないこと */
+    }
+
+    void ShowMapLoadRetryWindow()
+    {
+        Utility.dispUtilityWindow(
+            MenuCommon.WindowType.OK,
+            "通信に失敗しました",
+            new Vector2(0, 0),
+            gameObject,
+            "MapLoadRetry",//Yes　リトライ
+            "リトライ",
+            null,//No
+            null,
+            "いいえ",
+            false,
+            "プレミアムメモリアを返喚する",
+            true
+            );
+    }
+
+    void MapLoadRetry()
+    {
+        Utility.HideUtilityWindow();
+        StartCoroutine("MapLoad");
     }
 
     /// <summary>

@@ -28,16 +28,38 @@ public class ChocoboMultiTests : IDisposable
 	// The map test scene with a player whose save is on the device: it logs in and loads the first floor.
 	ChocoboMap StartMapTest(out GameServer.Player player)
 	{
-		Game.Start("ChocoboMapTest");		// no save on the device yet: the scene waits
-		player = server.NewPlayer("chocobo-tester");
-		MenuCommon.InitUserData(true);
-		MenuCommon.UserSave.Uuid = player.Uuid;
-		SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
-		Game.Start("ChocoboMapTest", keepData: true);
+		player = StartMapTestScene();
 		ChocoboMap map = null;
 		Assert.True(EngineLoop.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<ChocoboMap>()) != null && map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 600));
 		EngineLoop.RunFrames(2);
 		return map;
+	}
+
+	GameServer.Player StartMapTestScene()
+	{
+		Game.Start("ChocoboMapTest");		// no save on the device yet: the scene waits
+		GameServer.Player player = server.NewPlayer("chocobo-tester");
+		MenuCommon.InitUserData(true);
+		MenuCommon.UserSave.Uuid = player.Uuid;
+		SaveLoadUtility.SaveBinary<UserData.Save>(UserData.SaveDataFileName, MenuCommon.UserSave, UserData.SaveDataCryptoKey);
+		Game.Start("ChocoboMapTest", keepData: true);
+		return player;
+	}
+
+	// The floor's bundles fail to download (the server out of reach): a window offers a retry, which loads the map.
+	[Fact]
+	public void AMapWhoseBundlesFailToDownloadIsLoadedByTheRetryWindow()
+	{
+		StartMapTestScene();
+		Until(() => server.Calls.Any(c => c.EndsWith("maptest")), 600, "the map's call");
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+		Until(() => Shown("UtilityWindow/Camera/Anchor/Window_OK"), 300, "the retry window");
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+		Assert.True(EngineLoop.Tap("UtilityWindow/Camera/Anchor/Window_OK/OKButton/Button1"));
+		ChocoboMap map = UnityEngine.Object.FindObjectOfType<ChocoboMap>();
+		Until(() => map.choFade.GetStat == ChocoboFade.FadeStat.in_end, 600, "the map");
+		Assert.Equal("1", map.miniMap.ulFloorNum.text);
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	static bool Arrived(ChocoboMap map, int x, int y)
