@@ -466,7 +466,9 @@ public class Chocobo_top : API_ActionBase
 				Utility.Log(www.error);
 				Utility.Log("AssetBundle Load Error");
 				// リトライ
-				retry();
+				Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "retry", "リトライ");
+				MainMenuScript.closeMenuInputMask();
+				endIndicator();
 				yield break;	// 終了
 			}
 		}
@@ -485,7 +487,9 @@ public class Chocobo_top : API_ActionBase
 				Utility.Log(www.error);
 				Utility.Log("AssetBundle Load Error");
 				// リトライ
-				retry();
+				Utility.dispUtilityWindow(MenuCommon.WindowType.OK, MenuCommon.WindowTextDataDict[65], Vector2.zero, gameObject, "retry", "リトライ");
+				MainMenuScript.closeMenuInputMask();
+				endIndicator();
 				yield break;	// 終了
 			}
 		}
