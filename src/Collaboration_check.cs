@@ -144,10 +144,12 @@ public class Collaboration_check : API_ActionBase {
 		WWW www = WWW.LoadFromCacheOrDownload( mUrl, mVersion );
 		yield return www;
 		
-		// Breaking here leaves dlAsset true, so Update stops and setQuestMap is never called for
-		// this check.
+		// On error this banner is skipped, so Update moves on to the next index.
 		if ( www.error != null ) {
 			Utility.Log ("Download error:" + www.error + mUrl);
+			www.Dispose();
+			checkAssetIndex++;
+			dlAsset = false;
 			yield break;
 		}
 		Utility.Log ("Load Success");    
