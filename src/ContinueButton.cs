@@ -70,6 +70,10 @@ public class ContinueButton : MonoBehaviour
 	void OnPress( bool isPressed )
 	{
 		isPressing = isPressed;
+		if( !isPressed )
+		{
+			isPressingContinue = false;
+		}
 	}
 	
 	void OnDrag( Vector2 delta )
