@@ -30,8 +30,8 @@ public class CrystalCore : MonoBehaviour {
 				}
 				break;
 			case 2:
-					// Check runs on the end object, still inactive from Start.
-					if (!gobjAnimEnd.GetComponentInChildren<Script_SpriteStudio_Root>().StatusIsPlaying) {
+					// Check runs on the loop object, waiting for its current pass.
+					if (!gobjAnimLoop.GetComponentInChildren<Script_SpriteStudio_Root>().StatusIsPlaying) {
 					gobjAnimLoop.SetActive(false);
 					gobjAnimEnd.SetActive(true);
 					gobjAnimEnd.GetComponentInChildren<Script_SpriteStudio_Root>().AnimationPlay(-1, 1, -1, 0.0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE);
