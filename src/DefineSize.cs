@@ -28,8 +28,12 @@ public class DefineSize : MonoBehaviour
 	//初期化
 	public DefineSize()
 	{
-		// Each new instance resets the orientation to portrait.
-		SetOrientation(ScreenOrientation.Portrait);
+	}
+
+	void Awake()
+	{
+		// Applies the stored orientation, which stays portrait until SetOrientation changes it.
+		SetOrientation(m_orientation);
 	}
 	
 	// 向きの設定
