@@ -560,11 +560,11 @@ public class DefineURL
 
 	public static readonly string OtherCredit = DefineURL.WebViewURL + "web/credit/index";
 
-	public static readonly string OtherSupport = DefineURL.WebViewURL2 + "web/support/index/page/_gp/session_id/{0}";
+	public static readonly string OtherSupport = DefineURL.BaseURL + "web/support/index/page/_gp/session_id/{0}";
 
 	public static readonly string InitAgreement = DefineURL.WebViewURL + "web/kiyaku/index/page/_gp";
 
-	public static readonly string BridgeNews = DefineURL.WebViewURL2 + "web/bridgenews/index/session_id/{0}";
+	public static readonly string BridgeNews = DefineURL.BaseURL + "web/bridgenews/index/session_id/{0}";
 
 	public static readonly string PlateLineup = DefineURL.WebViewURL + "web/lineup/index";
 
@@ -578,7 +578,7 @@ public class DefineURL
 
 	public static readonly string PlateLineup_Chaos = DefineURL.WebViewURL + "web/lineup/chaos";
 
-	public static readonly string PlateNews = DefineURL.WebViewURL2 + "web/bridgenews/seleinfo/session_id/{0}/info/{1}";
+	public static readonly string PlateNews = DefineURL.BaseURL + "web/bridgenews/seleinfo/session_id/{0}/info/{1}";
 
 	public static readonly string PremiumSkillInformation = DefineURL.WebViewURL + "web/premiumskill/index";
 
