@@ -481,6 +481,13 @@ public class DetailItemData : MonoBehaviour
 				var maxy = Vector3.zero;
 				for ( var n = 0; n < 4; ++n ) {
 					var objcategory = MysticBase.transform.Find(string.Format("Category{0}",n)).gameObject;
+					// 前回のSkill行を削除
+					for ( var c = objcategory.transform.childCount - 1; c >= 0; --c ) {
+						var oldskill = objcategory.transform.GetChild(c).gameObject;
+						if ( oldskill.name.StartsWith("Additional") ) {
+							GameObject.Destroy(oldskill);
+						}
+					}
 					var catlist = itemData.getLearningAdditionalCategory(n);
 					if ( catlist.Count > 0 ) {
 						objcategory.SetActive(true);
