@@ -255,7 +255,9 @@ public class DetailItemDataMini : MonoBehaviour {
 				// the frame, so these children are still present while the new icons are added
 				// below.
 				for( int i = childIconCount - 1; i >= 0 ; i-- ) {
-					Destroy( this.LimitWeaponRoot.transform.GetChild( i ).gameObject );
+					GameObject oldIcon = this.LimitWeaponRoot.transform.GetChild( i ).gameObject;
+					this.LimitWeaponRoot.GetComponent<CrossFadeObjectManager>().ItemList.Remove( oldIcon );
+					Destroy( oldIcon );
 				}
 				CrossFadeObjectManager crossFade = this.LimitWeaponRoot.GetComponent<CrossFadeObjectManager>();
 				foreach( int limitWeaponCategory in limitsWeapon )
