@@ -548,9 +548,9 @@ public partial class Enemy : MonoBehaviour {
 			gobjEnemy.GetComponent<AudioSource>().Play();
 			break;
 		case "Heal" :
-			if ( data.num == 0 ) data.num = (int)mAbility.EffectParam0;
+			if ( data.num == 0 && mAbility != null ) data.num = (int)mAbility.EffectParam0;
 			// HP連動タイプならば換算処理する
-			if ( mAbility.EffectKind == (int)Define.eAbilityEffectType.heal_for_received_damage ) {
+			if ( mAbility != null && mAbility.EffectKind == (int)Define.eAbilityEffectType.heal_for_received_damage ) {
 				Enemy targetEnemy = data.gobjSender.GetComponent<Enemy>();
 				float rate = mAbility.EffectParam3;
 				if ( rate == 0f ) rate = 1f;
@@ -560,7 +560,7 @@ public partial class Enemy : MonoBehaviour {
 			if ( mIsSpAttack || mIsSpAttackOp ) {
 				// EffectParam1 1 heals every enemy. The break skips HealDownCheck and the zombie
 				// check for this enemy.
-				if ( mAbility.EffectParam1 == (float)1.0 ) {
+				if ( mAbility != null && mAbility.EffectParam1 == (float)1.0 ) {
 					gobjEnemyController.GetComponent<EnemyController>().SetHealAll( data.num );
 					break;
 				}
