@@ -845,9 +845,9 @@ public partial class Enemy : MonoBehaviour {
 				{
 					GameResData.OpInBattleStart data = new GameResData.OpInBattleStart();
 					string[] parse = op.inScript.Split(',');
-					// An empty or single-field script falls back to turn 1 with an equality
+					// An empty script falls back to turn 1 with an equality
 					// compare.
-					if( parse[0] == string.Empty || parse.Length == 1 ){
+					if( parse[0] == string.Empty ){
 						data.turn = 1;
 						data.turnNow = data.turn;
 						data.compType = GameResData.OpInBattleStart.Comp.equal;	// 1を同一判定
