@@ -197,8 +197,8 @@ public partial class Enemy : MonoBehaviour
 					GameResData.skipOpType = 1;
 				}
 				RunOperation(arg.operationIndex);
-				// A null result means no form change took place, and every flag and resume value
-				// below is left as it was.
+				// A null result means no form change took place: every flag and resume value below
+				// is left as it was, and the event ends here.
 				GameResData.QuestMonsterParam param = gameObject.GetComponent<EnemySub>().SetFormChange(morph.id, morph.animType, (EnemySub.eFCHP)morph.hpType, morph.dir);
 				if(param != null)
 				{
@@ -287,6 +287,10 @@ public partial class Enemy : MonoBehaviour
 					mIsTurnGaugeHold = false;
 					mIsBuffHold = false;
 				}
+				else
+				{
+					gameObject.GetComponent<BattleCharaCommon>().SetEventEnd();
+				}
 			}
 			break;
 		case eEnemyEvent.escape:
@@ -296,6 +300,7 @@ public partial class Enemy : MonoBehaviour
 		case eEnemyEvent.translate:
 			// localScale returns a copy, so this Set call leaves the transform unchanged.
 			gameObject.transform.localScale.Set(-1.0f, 0.0f, 0.0f);
+			gameObject.GetComponent<BattleCharaCommon>().SetEventEnd();
 			break;
 		case eEnemyEvent.destruct:
 			RunOperation(arg.operationIndex);
@@ -1222,7 +1227,7 @@ public partial class Enemy : MonoBehaviour
 			}
 			else
 			{
-				isRevival = true;
+				isRevival = !isReq;
 			}
 		}
 		if(isRevival)

@@ -469,6 +469,23 @@ public class BattleTests : IDisposable
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// quest 2's boss turns its body at half HP (master operation 3); a translation there is its event too, which ends and
+	// lets the turn go on to the next board
+	[Fact]
+	public void AMonstersTranslationEventEndsAndTheTurnGoesOn()
+	{
+		StartToMainMenu();
+		QuestMain main = FightUntil(m => State(m) == "puzzle" && QuestResData.resumeBattle.BattleNum == 2, true, 2);
+		HitSoftly();
+		GameResData.CharaOperation op = GameResData.enemy[0].operationData.Find(o => o.outId == Define.eCharaOpOut.turnBody);
+		op.outId = Define.eCharaOpOut.translation;
+		BattleCommon.GetEnemyObjects()[0].GetComponent<Enemy>().SetDamage(900, DamageController.eDamageResultType.normal, false, true);	// 600 of 1500 left
+		PlayTurn(main);
+		Assert.Equal(0, op.validNum);
+		Assert.Equal("puzzle", State(main));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// quest 2 (three battles) from the main menu; its party does not dodge and hits softly, so that each enemy turn lands
 	// and the party does not end the quest first
 	static QuestMain StartQuestTwoFromTheMenu()
