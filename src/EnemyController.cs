@@ -1415,8 +1415,8 @@ public class EnemyController : MonoBehaviour {
 	
 	// 行動情報のリセット
 	public void ResetAction() {
-		// Only the first five slots are reset here, and the loop stops at the first -1.
-		for( int i=0; i<5; i++ ){
+		// All six slots are reset here, and the loop stops at the first -1.
+		for( int i=0; i<6; i++ ){
 			// 無きゃ落ちる>_<
 			if( GameResData.questBattleData[mBattleId].enemyId[i] == -1 ) break;
 			int id = GameResData.questBattleData[mBattleId].enemyId[i];
