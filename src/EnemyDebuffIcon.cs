@@ -144,6 +144,7 @@ public class EnemyDebuffIcon : MonoBehaviour {
 	// ------------------------------------------------------------
 
 	void Start(){
+		if(iconData != null) return;
 		iconData = new IconData[c_IconMax];
 		for(int i=0;i<c_IconMax;i++){
 			iconData[i].Initialize();
