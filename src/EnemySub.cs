@@ -70,6 +70,9 @@ public class EnemySub : MonoBehaviour {
 		// Returns null when the id is not in the current master table; the caller must check
 		// before using the result.
 		GameResData.QuestMonsterParam mon_param = GetMonsterParam(monster_id, hp_state);
+		if (mon_param == null) {
+			return null;
+		}
 
 		mIsFormChange = true;
 		// 変身用テクスチャ生成
