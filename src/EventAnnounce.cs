@@ -220,6 +220,7 @@ public class EventAnnounce : UnityEngine.MonoBehaviour
 	{
 		if (this.child == null)
 		{
+			EventAnnounce.isAnnounce = true;
 			return;
 		}
 		// Taps are ignored while the opening clip is still playing.
