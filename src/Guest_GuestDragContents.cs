@@ -139,6 +139,7 @@ public class Guest_GuestDragContents : MonoBehaviour {
 
 			if (MasterData.UnitJobSkillData.ContainsKey(searchId)) {
 				m_unit_job_skill skill = MasterData.UnitJobSkillData[searchId];
+				skillSet.SetActive(true);
 
 				skillSet.transform.FindChild("Name").GetComponent<AutoScaleLabel>().setString(skill.Name);
 			} else {
