@@ -30,8 +30,11 @@ public class HalfColorSetting : MonoBehaviour
 
 			foreach ( UIWidget obj in this.objectList )
 			{
-				// Null entries or duplicates in objectList would throw here.
-				this.colorDict.Add( obj, obj.color );
+				// Null entries are skipped; duplicates in objectList would throw here.
+				if ( obj != null )
+				{
+					this.colorDict.Add( obj, obj.color );
+				}
 			}
 		}
 	}
