@@ -16,8 +16,10 @@ public class IllustAnimation : MonoBehaviour
 
 	public void Start()
 	{
-		isAnimWait  = false;
-		animWaitCount = 0;
+		if(!isAnimWait) {
+			isAnimWait  = false;
+			animWaitCount = 0;
+		}
 	}
 
 	void Update()
