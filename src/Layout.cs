@@ -156,20 +156,20 @@ public class Layout : MonoBehaviour {
 		switch( stretchLR )
 		{
 			case StretchLR.Non	 :	break;
-			// When stretching one side, the origin moves by diffW and the width grows by diffW.
+			// When stretching one side, the width grows by diffW, and for Left the origin also moves by diffW.
 			// When stretching both sides, the width grows by twice that.
 			case StretchLR.Left	 :	rect.x -= diffW; rect.width += diffW; break;
-			case StretchLR.Right :	rect.x += diffW; rect.width += diffW; break;
+			case StretchLR.Right :	rect.width += diffW; break;
 			case StretchLR.Left_Right :	rect.x -= diffW; rect.width += diffW*2f; break;
 		}
 
 		switch( stretectUB )
 		{
 			case StretchUB.Non	 :	break;
-			// Upper moves y up and grows the height. Bottom moves y down. Either way the rectangle
+			// Upper moves y up and grows the height. Bottom keeps y and grows the height. Either way the rectangle
 			// gains diffH on that edge.
 			case StretchUB.Upper :	rect.y += diffH; rect.height += diffH; break;
-			case StretchUB.Bottom:	rect.y -= diffH; rect.height += diffH; break;
+			case StretchUB.Bottom:	rect.height += diffH; break;
 			case StretchUB.Upper_Bottom :	rect.y += diffH; rect.height += diffH * 2f; break;
 		}
 
