@@ -60,8 +60,9 @@ public class Login_getFestaBonus : API_ActionBase
 
     void setFailure(Dictionary<string, object> ret_data)
     {
-        // Retries straight away with no dialog and no limit.
-        this.startGetFestaBonus(festaBonus);
+        // Ends the bonus screen the same way as an errorCode response.
+        festaBonus.StartCoroutine("SetEnd");
+        this.cleanup();
     }
 
     void cleanup()
