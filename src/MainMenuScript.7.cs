@@ -151,9 +151,9 @@ public partial class MainMenuScript : MonoBehaviour {
 			GameResData.exaData.monsterList.Add(data);
 
 			GameResData.EnemyPositionData posData = new GameResData.EnemyPositionData();
-			// This fallback branch runs only when matMonster is null, yet it still reads
-			// matMonster.monDat.
-			int monPos = Menu_ExaBattlia.matMonster.monDat.position + 1;
+			// This fallback branch runs only when matMonster is null, so it uses the default
+			// position entry 1.
+			int monPos = 1;
 			m_battle_monster_position pos;
 			if (MasterData.BattleMonsterPositionData.ContainsKey(monPos))
 			{
@@ -171,9 +171,9 @@ public partial class MainMenuScript : MonoBehaviour {
 
 		GameResData.questBattleData = new GameResData.QuestBattleData[1];
 		GameResData.QuestBattleData data2 = new GameResData.QuestBattleData();
-		// This reads matMonster even when the earlier null check failed, so the count depends on
-		// matMonster being set here as well.
-		int count = Menu_ExaBattlia.matMonster.monList.Count;
+		// The count follows the menu monster list, which holds one entry per mat monster or the
+		// single fallback entry.
+		int count = GameResData.exaData.monsterList.Count;
 		if (GameResData.exaData.isFever)
 		{
 			count = 1;
