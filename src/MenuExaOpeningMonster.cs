@@ -93,6 +93,7 @@ public class MenuExaOpeningMonster : UnityEngine.MonoBehaviour
 				// scale, which the grow step overwrote.
 				this.SetMonsterData(this.nowMonsterId);
 				this.mState = 0;
+				break;
 			}
 			this.gobjEnemy.transform.localScale = new UnityEngine.Vector3(this.mScale, this.mScale, 1f);
 			break;
