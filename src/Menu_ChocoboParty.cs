@@ -160,6 +160,7 @@ public class Menu_ChocoboParty : BodyMenuBase {
 				chocoboParty.memberItem[i].setDispLeaderText( false );
 				chocoboParty.memberItem[i].changeLeaderIcon( i == tempLeaderIndex );
 			}
+			enableSetting.setEnabled( string.IsNullOrEmpty( tempParty[tempLeaderIndex] ) == false );
 		}
 	}
 	
