@@ -2042,6 +2042,7 @@ public class Menu_Endless : BodyMenuBase {
 			monster.AbiParam = temp.AbiParam;                  // モンスター固有技補正値
 			monster.RegistData = temp.RegistData;   // 属性耐性対応表
 			monster.WeakData = temp.WeakData;       // 属性弱体対応表
+			monster.AttrPriority = temp.AttrPriority;       // 属性強化・弱体選択優先度
 			monster.AddParam = temp.AddParam; // 上限強化率など
 			monster.DispOfsY = temp.DispOfsY;       // 立ち絵表示位置オフセット
 			monster.ActParam0 = temp.ActParam0;              // 味方に特殊な行動を取らせる場合のパラメータ０
