@@ -81,7 +81,7 @@ public class Menu_ExaHugePlate : MonoBehaviour {
 		rootLocalPos = localPos;
 		// Before loading finishes only the stored position changes; the coroutine applies it at
 		// the end.
-		if( isLoaded )
+		if( isLoaded && goHugePlateRoot != null )
 		{		
 			goHugePlateRoot.transform.localPosition = localPos;
 		}
