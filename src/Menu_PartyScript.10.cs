@@ -553,7 +553,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 					{
 						// クラスから代表を割り出す
 						foreach (var tmp in MasterData.UnitCharacterData) {
-							if (tmp.Value.Cid == tmpid) {
+							if (tmp.Value.Gid == tmpid) {
 								charadata = tmp.Value;
 								break;
 							}
