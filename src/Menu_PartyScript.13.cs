@@ -420,11 +420,19 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 		//現在のプラスチョコボの素材最大数
 		int[] allLimitNumBefore = new int[5];
-		allLimitNumBefore[0] = MasterData.PlusFusionData.LimitHp / MasterData.PlusFusionData.UpHp;
-		allLimitNumBefore[1] = MasterData.PlusFusionData.LimitStr / MasterData.PlusFusionData.UpStr;
-		allLimitNumBefore[2] = MasterData.PlusFusionData.LimitInt / MasterData.PlusFusionData.UpInt;
-		allLimitNumBefore[3] = MasterData.PlusFusionData.LimitAgi / MasterData.PlusFusionData.UpAgi;
-		allLimitNumBefore[4] = MasterData.PlusFusionData.LimitLuk / MasterData.PlusFusionData.UpLuk;
+		if (FusionTarget.PlusOverLimit > 0) {
+			allLimitNumBefore[0] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitHp / MasterData.PlusFusionData.UpHp;
+			allLimitNumBefore[1] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitStr / MasterData.PlusFusionData.UpStr;
+			allLimitNumBefore[2] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitInt / MasterData.PlusFusionData.UpInt;
+			allLimitNumBefore[3] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitAgi / MasterData.PlusFusionData.UpAgi;
+			allLimitNumBefore[4] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitLuk / MasterData.PlusFusionData.UpLuk;
+		} else {
+			allLimitNumBefore[0] = MasterData.PlusFusionData.LimitHp / MasterData.PlusFusionData.UpHp;
+			allLimitNumBefore[1] = MasterData.PlusFusionData.LimitStr / MasterData.PlusFusionData.UpStr;
+			allLimitNumBefore[2] = MasterData.PlusFusionData.LimitInt / MasterData.PlusFusionData.UpInt;
+			allLimitNumBefore[3] = MasterData.PlusFusionData.LimitAgi / MasterData.PlusFusionData.UpAgi;
+			allLimitNumBefore[4] = MasterData.PlusFusionData.LimitLuk / MasterData.PlusFusionData.UpLuk;
+		}
 
 		//次のステップのプラスチョコボの素材最大数
 		int[] allLimitNumAfter = new int[5];
@@ -437,11 +445,19 @@ public partial class Menu_PartyScript : BodyMenuBase
 
 		//プラスチョコボの各ステータス上限値
 		int[] allLimitStetus = new int[5];
-		allLimitStetus[0] = MasterData.PlusFusionData.LimitHp;
-		allLimitStetus[1] = MasterData.PlusFusionData.LimitStr;
-		allLimitStetus[2] = MasterData.PlusFusionData.LimitInt;
-		allLimitStetus[3] = MasterData.PlusFusionData.LimitAgi;
-		allLimitStetus[4] = MasterData.PlusFusionData.LimitLuk;
+		if (FusionTarget.PlusOverLimit > 0) {
+			allLimitStetus[0] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitHp;
+			allLimitStetus[1] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitStr;
+			allLimitStetus[2] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitInt;
+			allLimitStetus[3] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitAgi;
+			allLimitStetus[4] = MasterData.PlusFusionOverLimitData[FusionTarget.PlusOverLimit].LimitLuk;
+		} else {
+			allLimitStetus[0] = MasterData.PlusFusionData.LimitHp;
+			allLimitStetus[1] = MasterData.PlusFusionData.LimitStr;
+			allLimitStetus[2] = MasterData.PlusFusionData.LimitInt;
+			allLimitStetus[3] = MasterData.PlusFusionData.LimitAgi;
+			allLimitStetus[4] = MasterData.PlusFusionData.LimitLuk;
+		}
 
 		string upText = "[4FE8FB]";   //上限増加時の色
 		string maxText = "[FAD300]";   //MAX時の色
