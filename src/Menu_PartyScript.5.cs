@@ -159,7 +159,7 @@ public partial class Menu_PartyScript : BodyMenuBase
                             {
                                 foreach (var io in MenuCommon.UserUnit.PossData)
                                 {
-                                    if (io.Value.Cid == matID && io.Value.Lv >= matParam)
+                                    if (io.Value.Cid == matID && io.Value.Lv >= matParam && !NonMaterialList_Character.Contains(io.Value))
                                     {
                                         // An owned unit that already fills an earlier slot is
                                         // skipped, so two slots that need the same character get
@@ -270,13 +270,13 @@ public partial class Menu_PartyScript : BodyMenuBase
                             }
                             break;
                         case MasterData.RecipeItemKind.Class:
-                            // The Class entry only checks that some master character has Cid equal
+                            // The Class entry only checks that some master character has Gid equal
                             // to matID. The owned units are then matched on getGid() against the
                             // same matID.
                             m_unit_character matUnit = null;
                             foreach (var at in MasterData.UnitCharacterData)
                             {
-                                if (at.Value.Cid == matID)
+                                if (at.Value.Gid == matID)
                                 {
                                     matUnit = at.Value;
                                     break;
@@ -288,7 +288,7 @@ public partial class Menu_PartyScript : BodyMenuBase
                             {
                                 foreach (var io in MenuCommon.UserUnit.PossData)
                                 {
-                                    if (io.Value.getGid() == matID && io.Value.Lv >= matParam)
+                                    if (io.Value.getGid() == matID && io.Value.Lv >= matParam && !NonMaterialList_Character.Contains(io.Value))
                                     {
                                         if (isAlreadySelectedMaterialBox(io.Value.Id, true) != -1)
                                         {
