@@ -181,15 +181,16 @@ public partial class Menu_PartyScript : BodyMenuBase {
             // MemoriaResultで使用する情報を格納
             FAResult_Script.ResultType = FAResult_Script.FAResultType.FusionEx;
             // Stores "before" values for the result screen. An EX result starts from level 1 and 0
-            // experience, using the master stats of the recipe's character.
+            // experience, using the master stats of the recipe's character, or 0 when the result
+            // is not a character.
             FAResult_Script.ResultID = recipe.ResID;
             FAResult_Script.ResultBeforeExp = 0;
             FAResult_Script.ResultBeforeLv = 1;
-            FAResult_Script.ResultBeforeHP = target.Hp;
-            FAResult_Script.ResultBeforeStr = target.Str;
-            FAResult_Script.ResultBeforeInt = target.Int;
-            FAResult_Script.ResultBeforeAgi = target.Agi;
-            FAResult_Script.ResultBeforeLuk = target.Luk;
+            FAResult_Script.ResultBeforeHP = target != null ? target.Hp : 0;
+            FAResult_Script.ResultBeforeStr = target != null ? target.Str : 0;
+            FAResult_Script.ResultBeforeInt = target != null ? target.Int : 0;
+            FAResult_Script.ResultBeforeAgi = target != null ? target.Agi : 0;
+            FAResult_Script.ResultBeforeLuk = target != null ? target.Luk : 0;
             FAResult_Script.ResultBeforeDef = 0;
             FAResult_Script.ResultBeforeMdef = 0;
         }
@@ -699,17 +700,17 @@ public partial class Menu_PartyScript : BodyMenuBase {
 
                     // クラスチェンジ（通常使用したことない）
                     case MasterData.RecipeItemKind.Class:
-                        // Class entries look up the master character by Cid, but owned units are
-                        // matched by Gid further down. Both comparisons use the same recipe id.
+                        // Class entries look up the master character by Gid, as owned units are
+                        // matched further down. Both comparisons use the same recipe id.
                         foreach (KeyValuePair<int, m_unit_character> pair in MasterData.UnitCharacterData)
                         {
-                            if (pair.Value.Cid == resId)
+                            if (pair.Value.Gid == resId)
                             {
                                 matResource = pair.Value;
                                 break;
                             }
                         }
-                        // If no master character has that Cid, the cell keeps only its template
+                        // If no master character has that Gid, the cell keeps only its template
                         // look, and the slot is never filled or flagged.
                         if (matResource != null)
                         {
