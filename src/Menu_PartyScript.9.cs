@@ -881,13 +881,13 @@ public partial class Menu_PartyScript : BodyMenuBase
                         break;
 
                     case MasterData.RecipeItemKind.Class:
-                        // A Class slot shows the first master character with a matching Cid, but
+                        // A Class slot shows the first master character with a matching Gid, and
                         // owned characters are matched by getGid() == MatID, combined with the
                         // level floor. If no master row matches, the slot stays blank and does not
                         // count as missing.
                         foreach (KeyValuePair<int, m_unit_character> p in MasterData.UnitCharacterData)
                         {
-                            if (p.Value.Cid == mat_id)
+                            if (p.Value.Gid == mat_id)
                             {
                                 unit_character = p.Value;
                                 break;
