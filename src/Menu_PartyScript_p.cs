@@ -207,7 +207,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 		{
 			summonLevel.SetActive(false);
 		}
-		MenuCommon.UnitQuestBonus unitQuestBonus = MenuCommon.GetUnitQuestBonus(unitData.Cid, -1, -1, unitData.StrWeapon[0]);
+		MenuCommon.UnitQuestBonus unitQuestBonus = MenuCommon.GetUnitQuestBonus(unitData.Cid, -1, -1, (unitData.StrWeapon.Count > 0) ? unitData.StrWeapon[0] : -1);
 		// Slot accounting. slotMax starts at 2. A weapon that has learned the AbilitySlot
 		// additional adds one, and each SlotFree ability adds one more. slotMax is capped at 4
 		// only inside the ability branch, while slotCapacity is never capped. Example: base 2,
@@ -273,7 +273,7 @@ public partial class Menu_PartyScript : BodyMenuBase
 			bonusInt = Mathf.FloorToInt((float)character.Int * unitQuestBonus.inte);
 			bonusLuk = Mathf.FloorToInt((float)character.Luk * unitQuestBonus.luk);
 		}
-		float bonusMdef = 0f;
+		float bonusMdef = (IsChocoboDungeon && !character.isChocoboData) ? (float)chocoboUnitData.Mdef : (float)Mathf.FloorToInt((float)character.Mdef * unitQuestBonus.mdef);
 		int critical = 0;
 		int avoid = 0;
 		bool hasFixedCritical = false;

@@ -174,6 +174,8 @@ public class MenusTests : IDisposable
 
 		// the status of the swordsman, the leader (a long press in the member list), then a spare sword in his weapon slot:
 		// the leader's mark goes to it from his old one, at once and after a new start
+		Unit("c1")["mdef"] = 30;
+		Restore();
 		Go(Footer + "2", PartyTop + "CharacterButton");
 		Go(PartyTop + "CharacterButton", List);
 		Until(() => Entry("c1") != null, 120);
@@ -182,6 +184,7 @@ public class MenusTests : IDisposable
 		Until(() => Shown(Status + "Slot_0"), 120);
 		Assert.Equal("鉄の大剣", Text(Status + "Slot_0/Text_ItemName"));
 		Assert.Equal("ファイア", Text(Status + "Slot_1/Text_ItemName"));
+		Assert.Equal("30", Text(Status + "StatusScroll/Status_Page2/Status_7/Text_Num"));	// his own magic defence
 		Assert.True(EngineLoop.Tap(Status + "Slot_0"));
 		Pick("i6");
 		Until(() => (string)Item("i6")["owner_id"] == "c1", 120);
