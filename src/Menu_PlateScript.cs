@@ -1109,9 +1109,10 @@ public class Menu_PlateScript : BodyMenuBase
 		{
 			Utility.Log(www.error);
 			Utility.Log("ChaosBanner AssetBundle Load Error");
+			// On failure the banners are still set, without the chaos atlas.
+			setBanner(bannersTemp, bonusTemp);
 			MainMenuScript.closeMenuInputMask();
 			Menu_DownloadingScript.endIndicator();
-			// On failure setBanner is never called, so the deposit screen stays hidden.
 			yield break;
 		}
 
