@@ -429,14 +429,14 @@ public partial class Menu_QuestScript : BodyMenuBase {
 						if (!questInfomationFlag) {
 							if (m.LowerRank != 0 || m.UpperRank != 0) {
 								if (m.LowerRank != 0 && m.UpperRank != 0) {
-									eventNews.StringList.Add(string.Format("ランク{0}～{1}限定 スタミナ消費{2}％！", m.LowerRank, m.UpperRank, (int)(questStaminaRatio[data.Key] * 100)));
+									eventNews.StringList.Add(string.Format("ランク{0}～{1}限定 スタミナ消費{2}％！", m.LowerRank, m.UpperRank, (int)(questStaminaRatio[groupID] * 100)));
 								} else if (m.LowerRank != 0) {
-									eventNews.StringList.Add(string.Format("ランク{0}以上限定 スタミナ消費{1}％！", m.LowerRank, (int)(questStaminaRatio[data.Key] * 100)));
+									eventNews.StringList.Add(string.Format("ランク{0}以上限定 スタミナ消費{1}％！", m.LowerRank, (int)(questStaminaRatio[groupID] * 100)));
 								} else if (m.UpperRank != 0) {
-									eventNews.StringList.Add(string.Format("ランク{0}以下限定 スタミナ消費{1}％！", m.UpperRank, (int)(questStaminaRatio[data.Key] * 100)));
+									eventNews.StringList.Add(string.Format("ランク{0}以下限定 スタミナ消費{1}％！", m.UpperRank, (int)(questStaminaRatio[groupID] * 100)));
 								}
 							} else {
-								eventNews.StringList.Add(string.Format("スタミナ消費{0}％！", (int)(questStaminaRatio[data.Key] * 100)));
+								eventNews.StringList.Add(string.Format("スタミナ消費{0}％！", (int)(questStaminaRatio[groupID] * 100)));
 							}
 						}
 					}

@@ -126,7 +126,10 @@ public class MenusTests : IDisposable
 		Assert.Equal("剣士アルト", Text("Main Menu/Menu_Party/Anchor/PartyEditMain/Plate_0/Page1/Text_CharaName"));
 		Input.PressKey(KeyCode.Escape);
 		Until(() => Shown(PartyTop + "PartyButton"), 120);
+		// an event halving the stamina of the first forest, whose tutorial group the list shows under its new id
+		MasterData.ExclusiveEventData.Add(new m_exclusive { GroupID = Define.NEW_TUTORIAL_GID, Stamina = 0.5m });
 		Go(Footer + "1", () => Row("はじまりの森") != null);
+		Assert.Contains("スタミナ消費50％！", GameObject.Find(Row("はじまりの森") + "/OptionInfomation").GetComponent<EventNewsString>().StringList);
 		Assert.Empty(EngineLoop.Errors);
 	}
 
