@@ -326,7 +326,7 @@ public class MsgWindow : MonoBehaviour
 		MsgWindow.s_window.GetComponent<MsgWindow>().SetScale(scale);
 	}
 
-	public static void SetMessage(int msgId, MsgWindow.ePriority priority, bool autoEnd = true, int endCnt = 0, int setLate = 0)
+	public static void SetMessage(int msgId, MsgWindow.ePriority priority, bool autoEnd = true, int endCnt = 60, int setLate = 0)
 	{
 		MsgWindow.s_window.GetComponent<MsgWindow>().SetMessageSub(msgId, priority, autoEnd, endCnt, setLate);
 		MsgWindow.s_window.GetComponent<MsgWindow>().SetScale(0);
