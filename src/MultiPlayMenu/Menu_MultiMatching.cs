@@ -241,6 +241,8 @@ namespace MultiPlayMenu
 			}
 			else
 			{
+				Menu_DownloadingScript.endIndicator();
+				MainMenuScript.closeMenuInputMask();
 				seqStat				= MMSeqStat.Failure;
 				erroMessage			= "現在アクセスが集中しているため\n接続制限を行っています\nしばらくお待ちください";
 			}
