@@ -54,6 +54,7 @@ namespace MultiPlayMenu
 			{
 				if (pDat.memoriaSet[ii] != null)
 				{
+					goCharaDataArray[ii].SetActive(true);
 					goCharaDataArray[ii].GetComponent<Mrnu_MultiCharaData>().setData(pDat.memoriaSet[ii]);
 				}
 				else
@@ -76,7 +77,7 @@ namespace MultiPlayMenu
 
 		public void setMessage(int playerID, int stat)
 		{
-			if (playerID == partyData.playerID)
+			if (partyData != null && playerID == partyData.playerID)
 			{
 				setMessage(stat);
 			}
