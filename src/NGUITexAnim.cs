@@ -48,7 +48,7 @@ public class NGUItexAnim : MonoBehaviour {
 			m_nowIndex++;
 
 			// Past the last frame, playback either wraps to 0 or stops on the last sprite. When it
-			// stops, m_isEnd blocks further updates until ResetAnim.
+			// stops, m_isEnd blocks further updates until ResetAnim or SetAnim.
 			if( m_nowIndex >= m_mainAnimData.animNum )
 			{
 				if( m_isLoop == true )
@@ -74,6 +74,7 @@ public class NGUItexAnim : MonoBehaviour {
 		m_spr.spriteName = m_mainAnimData.sprName[m_nowIndex];
 		m_isLoop = animData.isLoop;
 		m_isPlay = true;
+		m_isEnd = false;
 	}
 	public void SetAnim( NGUItexAnimData animData, int index, int frame )
 	{
