@@ -1022,9 +1022,9 @@ public partial class PlayerChara : MonoBehaviour
 		if( 0 <= QuestResData.partyBonus.addElement ) {
 			int aId = QuestResData.partyBonus.addElement;
 			data.data.attr[aId] = 1;
-			int aId2 = (int)GameResData.player[mId].equipMainWeapon.attr[aId];
+			int aId2 = aId;
 			if( 0 < GameResData.player[mId].atkAttribute[aId2] ) {
-				data.data.attr[aId2] += GameResData.player[mId].atkAttribute[aId2] - aId2;
+				data.data.attr[aId2] += GameResData.player[mId].atkAttribute[aId2] - 1;
 			}
 		} else {
 			for( int i = 0; i < 8; i++ ) {
