@@ -49,9 +49,9 @@ public partial class PlayerChara : MonoBehaviour
 
 			if( data.isDamage )
 			{
-				// addNum is overwritten for each enemy, so only the value from the last enemy hit
-				// is added to skill_damage at the end.
-				addNum = obj.GetComponent<Enemy>().SetDamageFast( (int) mDamageParam[num].damage,
+				// addNum accumulates the value from every enemy hit, and the total is added to
+				// skill_damage at the end.
+				addNum += obj.GetComponent<Enemy>().SetDamageFast( (int) mDamageParam[num].damage,
 						attackParam, mDamageParam[num].type );
 
 				Enemy.eCounterType flag = Enemy.eCounterType.JobSkill;
