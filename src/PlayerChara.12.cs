@@ -664,6 +664,7 @@ public partial class PlayerChara : MonoBehaviour
                     if (GameResData.player[mId].equipMainWeapon.attrFly < 0)
                     {
                         SetFlyBonus(flyBonus);
+                        trgStatus.flyBonus = flyBonus;
                     }
 
                     //順番が大切
@@ -964,6 +965,7 @@ public partial class PlayerChara : MonoBehaviour
                     if (GameResData.player[mId].equipMainWeapon.attrFly < 0)
                     {
                         SetFlyBonus(flyBonus);
+                        trgStatus.flyBonus = flyBonus;
                     }
 
                     //順番が大切
