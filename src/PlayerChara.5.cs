@@ -540,7 +540,7 @@ public partial class PlayerChara : MonoBehaviour
 		case 265: if (skill != null) { status.summonBonus = skill.Rate / 100.0f; } else {status.summonBonus = 1.0f;} break;
 		case 281: break;
 		case 323: break;
-		case 360:if (skill != null) { status.damageRate = 1.0f + GetChaosNumState(true); } else {status.damageRate = 1.0f;} break;
+		case 360:if (skill != null) { status.damageRate = GetChaosNumState(true); } else {status.damageRate = 1.0f;} break;
 		// The max limit-skill gain grows with the stored use count; a null skill resets that count
 		// to 0 as well.
 		case 439: int addMaxLS = 0; if (skill != null) { addMaxLS = QuestResData.resumeBattle.premCount[mId] * skill.Param0[0]; } else { QuestResData.resumeBattle.premCount[mId] = 0; } UpdateSortieParam(addMaxLS); break;
