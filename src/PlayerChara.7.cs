@@ -312,8 +312,8 @@ public partial class PlayerChara:MonoBehaviour {
 					mDamageParam[playerNo].isCritical = dATmp.isCritical;
 					mDamageParam[playerNo].type = dATmp.param;
 					//敵にダメージ
-					damageCM = obj.GetComponent<Enemy>().SetDamageFast(dATmp.damageNum, pData, dATmp.param);
-					gobjTargetObject.GetComponent<Enemy>().CounterCheck(this.gameObject, Enemy.eCounterType.NormalAttack, pData);
+					damageCM += obj.GetComponent<Enemy>().SetDamageFast(dATmp.damageNum, pData, dATmp.param);
+					obj.GetComponent<Enemy>().CounterCheck(this.gameObject, Enemy.eCounterType.NormalAttack, pData);
 					playerNo++;
 				}
 			}
@@ -532,7 +532,7 @@ public partial class PlayerChara:MonoBehaviour {
 		data.data.attr[GameResData.player[mId].equipMainWeapon.magicComboElementId] = 1;
 		data.data.attrFly = 0;
 		//風属性は浮遊に-1のスキルを追加
-		if (data.data.attr[GameResData.player[mId].equipMainWeapon.magicComboElementId] == 4)
+		if (GameResData.player[mId].equipMainWeapon.magicComboElementId == (int)Define.eCharaAttr.wind)
 		{
 			data.data.attrFly = -1;
 		}
@@ -737,11 +737,11 @@ public partial class PlayerChara:MonoBehaviour {
 				{
 					isAerial = CheckAerialPulse (!isDebugComp && damage != -2);
 				}
-				if (!isAerial)
+				if (!isMasterSummon && !isAerial)
 				{
 					isStoneskin = CheckStoneskin (!isDebugComp && damage != -2);
 				}
-				if (!isStoneskin)
+				if (!isMasterSummon && !isAerial && !isStoneskin)
 				{
 					isEncouraged = CheckEncouraged (!isDebugComp && damage != -2);
 				}
