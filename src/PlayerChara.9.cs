@@ -1096,8 +1096,8 @@ public partial class PlayerChara : MonoBehaviour
             mDamageParam[num].type = damage.param;
             if (damage.isDamage)
             {
-                // totalDamage holds only the last SetDamageFast result, not a sum across enemies.
-                totalDamage = ene.GetComponent<Enemy>().SetDamageFast(
+                // totalDamage sums the SetDamageFast results across enemies.
+                totalDamage += ene.GetComponent<Enemy>().SetDamageFast(
                     (int)mDamageParam[num].damage, data, mDamageParam[num].type);
                 ene.GetComponent<Enemy>().CounterCheck(gameObject, Enemy.eCounterType.JobSkill, data);
             }
