@@ -52,8 +52,9 @@ public class PlayerCharaDebuffController : MonoBehaviour
 		if( isActive ) {
 			for( int i=0; i<c_debuffMax; ++i ) {
 				if( mDebuffData[i].isActive == true ) {
-					// gobjDebuffEffects is indexed by the effect id, not the slot, so it must
-					// cover every id that can be added.
+					// gobjDebuffEffects is indexed by the effect id, not the slot; ids it does
+					// not cover, or without an object, are skipped.
+					if( gobjDebuffEffects.Length <= (int)mDebuffData[i].id || gobjDebuffEffects[ (int)mDebuffData[i].id ] == null ) continue;
 					gobjDebuffEffects[ (int)mDebuffData[i].id ].SetActive( true );
 				}
 			}
@@ -62,6 +63,7 @@ public class PlayerCharaDebuffController : MonoBehaviour
 			for( int i=0; i<c_debuffMax; ++i ) {
 				if( mDebuffData[i].isActive == true ) {
 					if( gobjDebuffEffects == null ) continue;
+					if( gobjDebuffEffects.Length <= (int)mDebuffData[i].id || gobjDebuffEffects[ (int)mDebuffData[i].id ] == null ) continue;
 					gobjDebuffEffects[ (int)mDebuffData[i].id ].SetActive( false );
 				}
 			}
