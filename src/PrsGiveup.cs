@@ -15,7 +15,7 @@ public class PrsGiveup : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		isActive = false;
+		isActive = this.gameObject.activeSelf;
 	}
 	
 	public void SetActive( bool active )
@@ -24,8 +24,9 @@ public class PrsGiveup : MonoBehaviour {
 		
 		isActive = active;
 		
-		// Restarts the SpriteStudio animation on every call, including when hiding; needs a child
+		// Restarts the SpriteStudio animation on every call that shows the panel; needs a child
 		// with Script_SpriteStudio_Root.
+		if (active)
 		gameObject.GetComponentInChildren<Script_SpriteStudio_Root>().AnimationPlay
 		(-1,1,-1,0.0f
 							,Script_SpriteStudio_Root.PlayStyle.NO_CHANGE
