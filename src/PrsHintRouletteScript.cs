@@ -151,8 +151,10 @@ public class PrsHintRouletteScript : MonoBehaviour {
 		
 		moveSpeedH = c_moveSpeed;
 		stopCntH = c_rouletteStopCntH;
+		isStopH = false;
 		
 		moveSpeedV = c_moveSpeed;
 		stopCntV = c_rouletteStopCntV;
+		isStopV = false;
 	}
 }
