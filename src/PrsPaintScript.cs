@@ -125,8 +125,9 @@ public class PrsPaintScript : MonoBehaviour
             }
             else
             {
+                bool changed = m_status != Analize.eAnalizeState.Non;
                 Reset();
-                return false;
+                return changed;
             }
         }
 

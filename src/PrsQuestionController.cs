@@ -623,8 +623,10 @@ public class PrsQuestionController : MonoBehaviour {
 
         if (gobjPaintController.GetComponent<PrsPaintController>().OnPaintUpdate(x, y, nowState, targetState))
         {
-            UpdateField(x, y, targetState);               //解析など
-            prs.SetAnalizeState(x, y, targetState);
+            // A drag from a marked cell clears cells, so the new state is read back, not targetState.
+            Analize.eAnalizeState newState = gobjPaintController.GetComponent<PrsPaintController>().GetState(x, y);
+            UpdateField(x, y, newState);               //解析など
+            prs.SetAnalizeState(x, y, newState);
             prs.ExecAnalizeHints();
             UpdateHintColor();
         }
