@@ -113,19 +113,20 @@ public class PrsResultFadeBg : MonoBehaviour
 		{
 			//絵を移動
 			Vector3 pos = gobjPaintBox.transform.localPosition;
+			float step = Mathf.Min (Time.deltaTime * 60.0f, mScaleCnt);
 			// Per-step movement comes from Set(); after c_moveTime steps the box reaches the
 			// picture's end position.
-			pos.x += mMoveSpeed.x;
-			pos.y += mMoveSpeed.y;
+			pos.x += mMoveSpeed.x * step;
+			pos.y += mMoveSpeed.y * step;
 			gobjPaintBox.transform.localPosition = pos;
 			//絵を小さく
 			Vector3 sca = gobjPaintBox.transform.localScale;
 			// The X and Y scale both fall by the same step, so the box stays square.
-			sca.x -= mAlphaSpeed;
-			sca.y -= mAlphaSpeed;
+			sca.x -= mAlphaSpeed * step;
+			sca.y -= mAlphaSpeed * step;
 			gobjPaintBox.transform.localScale = sca;
 			//演出カウンタを減らす
-			mScaleCnt -= Time.deltaTime * 60.0f;
+			mScaleCnt -= step;
 			//演出時間が過ぎたら終了
 			if (0.0f >= mScaleCnt) {
 				// Scale is snapped to the exact final value, because stepping by deltaTime can
