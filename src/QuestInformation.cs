@@ -3,9 +3,12 @@ using UnityEngine;
 public class QuestInformation : MonoBehaviour
 {
 	/// <summary>
-	/// Fires on both press and release, so one tap sends two information requests.
+	/// Fires on both press and release; only the release sends the information request.
 	/// </summary>
 	private void OnPress(bool isPressed) {
+		if (isPressed) {
+			return;
+		}
 		Menu_QuestScript.SelectQuestID = transform.parent.GetComponent<MenuItemUtility>().id;
 
 		bool isRouteRequest = false;
