@@ -783,6 +783,7 @@ public class Quest_clear : API_ActionBase
 			GameResData.questData.dropList [0].itemId = iID;
 			GameResData.questData.dropList [0].sellFlg = sellFlg;
 			GameResData.questData.dropList [0].is_exclusive = exclusive;
+			GameResData.questData.dropList [0].itemNum = item_num;
 		}
 		
 		//報酬情報がない場合は終了
@@ -861,6 +862,8 @@ public class Quest_clear : API_ActionBase
 				}
 				break;
 			case Define.eItemType.drop:
+				ItemCommon.AddItemDefault((Define.eItemType)iType, iID, item_num);
+				break;
 			case Define.eItemType.element:
 				ItemCommon.AddItemDefault((Define.eItemType)iType, iID, 1);
 				break;
