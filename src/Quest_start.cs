@@ -138,8 +138,8 @@ public class Quest_start : API_ActionBase
 	{
 		retDataTemp = ret_data;
 		int err = 0;
-		// Any errorCode ends the flow with a dialog and destroys this object. Codes 2 and 3 offer
-		// "reload", which goes back to title loading.
+		// Any errorCode ends the flow with a dialog. Codes 2 and 3 keep this object alive and offer
+		// "reload", which goes back to title loading; the others destroy this object.
 		if (ret_data.ContainsKey("errorCode"))
 		{
 			err = System.Convert.ToInt32(ret_data["errorCode"]);
@@ -171,7 +171,7 @@ public class Quest_start : API_ActionBase
 						"いいえ"
 						);
 					MainMenuScript.closeMenuInputMask();
-					cleanup();
+					endIndicator();
 					break;
 				case 3:
 					//メンテナンス中
@@ -190,7 +190,7 @@ public class Quest_start : API_ActionBase
 						true
 						);
 					MainMenuScript.closeMenuInputMask();
-					cleanup();
+					endIndicator();
 					break;
 				case 4:
 					//ブラウザロック中
