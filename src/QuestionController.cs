@@ -283,8 +283,8 @@ public class QuestionController : MonoBehaviour {
 		if( !IsOverwriteMode( state ) ) {
 			if( GameResData.gameMode == Define.eGameMode.quest && mNow != Analize.eAnalizeState.Batu ) {
 				mNow = Analize.eAnalizeState.Non;
-				mLastPanel.x = x;
-				mLastPanel.y = y;
+				mLastPanel.x = SetMirrorX( x );
+				mLastPanel.y = SetMirrorY( y );
 				
 				return true;
 			}
@@ -812,8 +812,8 @@ public class QuestionController : MonoBehaviour {
 	/// </summary>
 	private void WizardOnPaint() {
 		if( mIsWizardFirst ) {
-			int x = (int)mLastPanel.x;
-			int y = (int)mLastPanel.y;
+			int x = Mathf.Max( (int)mLastPanel.x, 0 );
+			int y = Mathf.Max( (int)mLastPanel.y, 0 );
 		
 			gameObject.GetComponent<PaintController>().SetClearPanel( x, y );
 		
