@@ -170,7 +170,15 @@ public class QuestionCreater : MonoBehaviour
 		int randomLine;
 		int cornerLine;
 		bool isStary;
-		if( MasterData.BattlePictlogicaData == null ){
+		if( GameResData.questData.isExa == true && Menu_ExaBattlia.supportItem.textbook == 1 ){
+			// Only fever boards are generated here; they use none of the table values.
+			nuriNum = 0;
+			scoreMin = 0;
+			scoreMax = 0;
+			randomLine = 0;
+			cornerLine = 0;
+			isStary = false;
+		}else if( MasterData.BattlePictlogicaData == null ){
 			nuriNum = mEvaluationTbl[mDifficulty].nuriNum;
 			scoreMin = mEvaluationTbl[mDifficulty].scoreMin;
 			scoreMax = mEvaluationTbl[mDifficulty].scoreMax;

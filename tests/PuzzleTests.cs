@@ -428,6 +428,15 @@ public class PuzzleJobTests : IDisposable
 		PrsRes.PrsResData fever = creater.CreateQuestion(true);
 		Assert.True(creater.IsFever());
 		Assert.All(fever.isNuri, line => Assert.All(line, Assert.True));
+		// An Exa battle on the textbook's boards has no difficulty row; its fever board is full all the same.
+		Menu_ExaBattlia.SupportItem item = Menu_ExaBattlia.supportItem;
+		GameResData.questData.isExa = true;
+		Menu_ExaBattlia.supportItem = new Menu_ExaBattlia.SupportItem { textbook = 1 };
+		creater.Initialize(creater.GetDifficulty());
+		fever = creater.CreateQuestion(true);
+		GameResData.questData.isExa = false;
+		Menu_ExaBattlia.supportItem = item;
+		Assert.All(fever.isNuri, line => Assert.All(line, Assert.True));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
