@@ -176,6 +176,7 @@ public class Save_restorelocal : API_ActionBase
             // Fallback party shaped like a parsed one: 4 empty members, each with 5 empty slots,
             // and 5 empty supports. This keeps index access into chara, equip and support in
             // range.
+            MenuCommon.UserUnit.PartyData.Clear();
             u_user_party u_party = new u_user_party();
             u_party.Pid = 0;
             for (int i = 0; i < 4; i++)
