@@ -108,7 +108,7 @@ public class SimpleGauge : MonoBehaviour {
 
 			// 割合からアニメーションターゲットのX座標を算出.
 			float animScale = ratio / spriteLengthRatio;
-			if (0.0f == animScale) {
+			if (0.0f == animScale && duration == 0.0f) {
 				this.isNGUIErrorObject = true;
 			} else {
 				gaugeSprite.gameObject.SetActive (true);
