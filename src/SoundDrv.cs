@@ -244,9 +244,10 @@ public class SoundDrv : MonoBehaviour {
 		for(int i = 0; i<idxResBgmData.Count; i++) {
 			SoundDrv.SoundData dataTmp = new SoundDrv.SoundData();
 			string strId = idxResBgmData[i][0].strId;
-			// The loop stops at the first id already present instead of skipping it.
+			// Ids already in the list are skipped, so reloading a pack never registers a bank
+			// twice.
 			if(bgmList != null && bgmList.ContainsKey(strId)) {
-				return;
+				continue;
 			}
 			string seStr = strId + ".akb";
 			int bank = RegisterBank(seStr);
