@@ -120,7 +120,7 @@ public class SoundLoader : MonoBehaviour {
 								bgmCnt++;
 							}
 						} else {
-							break;
+							bgmCnt++;
 						}
 					}
 				}
@@ -152,7 +152,7 @@ public class SoundLoader : MonoBehaviour {
 				// does not stall the sequence.
 				if(mLoadStat == eLoadStat.bgm) {
 					bgmCnt++;
-					if(idxResBgmData.Count <= bgmCnt) {
+					if(idxResBgmData == null || idxResBgmData.Count <= bgmCnt) {
 						mLoadStat++;
 					}
 				} else {
