@@ -44,9 +44,9 @@ public class StateHitEffect : MonoBehaviour
 	// エフェクトの設定
 	public void Play( int id, Vector3 setPos )
 	{
-		// An ID beyond the array is ignored and the slot stays inactive. Negative IDs are not
-		// checked here.
-		if( ssEffect.Length <= id ){
+		// An ID beyond the array or with no effect is ignored and the slot stays inactive.
+		// Negative IDs are not checked here.
+		if( ssEffect.Length <= id || ssEffect[id] == null ){
 			return;
 		}
 		mId = id;
