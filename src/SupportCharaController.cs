@@ -13,7 +13,7 @@ public class SupportCharaController : MonoBehaviour
 		
 		gobjChara[0] = gobjCopyBase;
 		// The template is hidden when slot 0 is unused, but the clones are made from it anyway, so
-		// they copy that inactive state until they are activated below.
+		// they copy that inactive state until CopyObject activates them.
 		if( !GameResData.support[0].enable ){
 			gobjChara[0].SetActive( false );	
 		}
@@ -44,6 +44,7 @@ public class SupportCharaController : MonoBehaviour
 	void CopyObject( int id )
 	{
 		GameObject copyObj = GameObject.Instantiate( gobjCopyBase ) as GameObject;
+		copyObj.SetActive( true );
 		copyObj.transform.parent = gobjCopyBase.transform.parent;
 		copyObj.transform.localPosition = Vector3.zero;
 		copyObj.transform.localScale = Vector3.one;
