@@ -366,8 +366,9 @@ public class TutorialController : MonoBehaviour {
         // here.
         int excelId = excelList[id];
 
-        if (mTutoId == -1)
+        if (excelId == -1)
         {
+            mTutoId = -1;
             return;
         }
 
