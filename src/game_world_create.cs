@@ -76,7 +76,8 @@ public class game_world_create : API_ActionBase
 
                 //ワールド作成に失敗しました
                 Utility.Log(Convert.ToString(ret_data["returnData"]));
-                break;
+                createFailure(ret_data);
+                return;
 
             case BridgeDefine.ResponseCode.OK:
             case BridgeDefine.ResponseCode.Created:
