@@ -478,9 +478,9 @@ public class m_unit_ability
 		BaseExp = System.Convert.ToInt32(data["base_exp"]);
 		LimitLv = System.Convert.ToInt32(data["limit_lv"]);
 		ExpId = System.Convert.ToInt32(data["exp_id"]);
-		// Read as Int32 although the property is float, so a fractional value in short_per_level
-		// is rounded to an integer.
-		ShortPerLevel = System.Convert.ToInt32(data["short_per_level"]);
+		// Read as Single to match the float property, so a fractional value in short_per_level
+		// is kept.
+		ShortPerLevel = System.Convert.ToSingle(data["short_per_level"]);
 		SellPrice = System.Convert.ToInt32(data["sell_price"]);
 		
 		// 装備可能ジョブ
