@@ -159,6 +159,7 @@ public class u_stock
 						case MasterData.RecipeItemKind.MaterialObject:	slotKind = MasterData.SlotItemKind.MaterialObject;	break;
 						}
 
+						int found = 0;
 						foreach( var poss in MenuCommon.UserItem.PossData )
 						{
 							if( poss.Value.Kind == (int)slotKind && poss.Value.Iid == iid )
@@ -167,8 +168,11 @@ public class u_stock
 									continue;
 								}
 
-								boFind = true;
 								work.Add( poss.Value );
+								if( ++found < num ){
+									continue;
+								}
+								boFind = true;
 								break;
 							}
 						}
