@@ -355,12 +355,12 @@ public partial class Menu_PartyScript : BodyMenuBase {
 						// 対象のレベルを満たしている物を抽出
 						if(MaterialBox[j] == null) {
 							// The first owned character with a matching Cid and Lv at or above
-							// MatParam that is not already placed in another slot is taken.
-							// Iteration order of PossData decides which one is chosen when several
-							// qualify.
+							// MatParam that is neither protected nor already placed in another
+							// slot is taken. Iteration order of PossData decides which one is
+							// chosen when several qualify.
 							foreach(KeyValuePair<string, u_character> entryCh in MenuCommon.UserUnit.PossData)
 							{
-								if (entryCh.Value.Cid == alchemyMatID) {
+								if (entryCh.Value.Cid == alchemyMatID && !NonMaterialList_Character.Contains(entryCh.Value)) {
 									if (entryCh.Value.Lv >= alchemyMatParam) {
 										// 既に選択しているかのチェック
 										if(isAlreadySelectedMaterialBox(entryCh.Value.Id, true) == -1) {
@@ -476,7 +476,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 					case MasterData.RecipeItemKind.Class:
 						// 対応するキャラクターを取る
 						foreach(KeyValuePair<int, m_unit_character> entryClObj in MasterData.UnitCharacterData) {
-							if(entryClObj.Value.Cid == alchemyMatID) {
+							if(entryClObj.Value.Gid == alchemyMatID) {
 								unitCh = entryClObj.Value;
 								break;
 							}
@@ -487,7 +487,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 							if(MaterialBox[j] == null) {
 								foreach(KeyValuePair<string,u_character> entryChCl in MenuCommon.UserUnit.PossData)
 								{
-									if(entryChCl.Value.getGid() == alchemyMatID) {
+									if(entryChCl.Value.getGid() == alchemyMatID && !NonMaterialList_Character.Contains(entryChCl.Value)) {
 										if(entryChCl.Value.Lv >= alchemyMatParam) {
 											// 既に選択しているかのチェック
 											if(isAlreadySelectedMaterialBox(entryChCl.Value.Id, true) == -1) {
@@ -669,7 +669,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 						if(MaterialBox[j] == null) {
 							foreach(KeyValuePair<string, u_character> entryCh in MenuCommon.UserUnit.PossData)
 							{
-								if (entryCh.Value.Cid == alchemyMatID) {
+								if (entryCh.Value.Cid == alchemyMatID && !NonMaterialList_Character.Contains(entryCh.Value)) {
 									if (entryCh.Value.Lv >= alchemyMatParam) {
 										// 既に選択しているかのチェック
 										if(isAlreadySelectedMaterialBox(entryCh.Value.Id, true) == -1) {
@@ -776,7 +776,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 					case MasterData.RecipeItemKind.Class:
 						// 対応するキャラクターを取る
 						foreach(KeyValuePair<int, m_unit_character> entryClObj in MasterData.UnitCharacterData) {
-							if(entryClObj.Value.Cid == alchemyMatID) {
+							if(entryClObj.Value.Gid == alchemyMatID) {
 								unitCh = entryClObj.Value;
 								break;
 							}
@@ -787,7 +787,7 @@ public partial class Menu_PartyScript : BodyMenuBase {
 							if(MaterialBox[j] == null) {
 								foreach(KeyValuePair<string,u_character> entryChCl in MenuCommon.UserUnit.PossData)
 								{
-									if(entryChCl.Value.getGid() == alchemyMatID) {
+									if(entryChCl.Value.getGid() == alchemyMatID && !NonMaterialList_Character.Contains(entryChCl.Value)) {
 										if(entryChCl.Value.Lv >= alchemyMatParam) {
 											// 既に選択しているかのチェック
 											if(isAlreadySelectedMaterialBox(entryChCl.Value.Id, true) == -1) {
