@@ -993,6 +993,7 @@ public partial class PlayerChara : MonoBehaviour
 						if (GameResData.player[mId].equipMainWeapon.attrFly < 0)
 						{
 							SetFlyBonus(_flyRate);
+							_status.flyBonus = _flyRate;
 						}
 						_status.skillAttrFly = false;
 						gameObject.GetComponent<BattleCharaCommon>().UpdateStatus(_status);
