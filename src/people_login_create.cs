@@ -97,7 +97,8 @@ public class people_login_create : API_ActionBase
 
                 //ログインに失敗しました
                 Utility.Log(Convert.ToString(ret_data["returnData"]));
-                break;
+                loginFailure(ret_data);
+                return;
 
             case BridgeDefine.ResponseCode.OK:
             case BridgeDefine.ResponseCode.Created:
