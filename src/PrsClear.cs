@@ -14,7 +14,7 @@ public class PrsClear : MonoBehaviour
 	
 	void Start () 
 	{
-		mIsActive = false;
+		mIsActive = this.gameObject.activeSelf;
 	}
 	
 	public void SetActive( bool active )
