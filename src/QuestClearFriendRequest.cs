@@ -85,8 +85,8 @@ public class QuestClearFriendRequest : MonoBehaviour {
 		
 		// フレンド申請済みリターン
 		if (qbf.errorCode == 100) {
-			// When a request was already sent, both buttons are turned back on so the player can
-			// pick again.
+			// When the player cancels the request's retry window, both buttons are turned back on
+			// so the player can pick again.
 			mIsFriendReq = false;
 			boxCollider.enabled = false;
 			
