@@ -75,23 +75,23 @@ public partial class MainMenuScript : MonoBehaviour {
 				posData.y = pos.PosY;
 				GameResData.enemyPosData.Add(posData);
 
-				GameResData.QuestMonsterParam hogeData = new GameResData.QuestMonsterParam();
-				hogeData.grapId = mon.gid;
-				hogeData.name = mon.name;
-				hogeData.maxHp = mon.hp_max;
-				hogeData.hp = mon.hp;
-				hogeData.def = mon.def;
-				hogeData.def_rate = mon.def_rate;
-				hogeData.mdef = mon.mdef;
-				hogeData.mdef_rate = mon.mdef_rate;
-				hogeData.resistData = mon.reg_data;
-				hogeData.weakData = mon.week_data;
-				hogeData.addParam = mon.add_param;
-				hogeData.dispOfsY = mon.disp_ofs_y;
+				GameResData.QuestMonsterParam monsterParam = new GameResData.QuestMonsterParam();
+				monsterParam.grapId = mon.gid;
+				monsterParam.name = mon.name;
+				monsterParam.maxHp = mon.hp_max;
+				monsterParam.hp = mon.hp;
+				monsterParam.def = mon.def;
+				monsterParam.def_rate = mon.def_rate;
+				monsterParam.mdef = mon.mdef;
+				monsterParam.mdef_rate = mon.mdef_rate;
+				monsterParam.resistData = mon.reg_data;
+				monsterParam.weakData = mon.week_data;
+				monsterParam.addParam = mon.add_param;
+				monsterParam.dispOfsY = mon.disp_ofs_y;
 				// picDifficulty is overwritten on every pass, so the last monster in the list
 				// decides it.
 				GameResData.questData.picDifficulty = mon.difficulty;
-				GameResData.questMonsterDataList.Add(hogeData);
+				GameResData.questMonsterDataList.Add(monsterParam);
 			}
 
 			if (GameResData.exaData.isFever)
@@ -118,21 +118,21 @@ public partial class MainMenuScript : MonoBehaviour {
 				posData.y = pos.PosY;
 				GameResData.enemyPosData.Add(posData);
 
-				GameResData.QuestMonsterParam hogeData = new GameResData.QuestMonsterParam();
-				hogeData.grapId = Menu_ExaBattlia.feverMonster.gid;
-				hogeData.name = Menu_ExaBattlia.feverMonster.name;
-				hogeData.maxHp = Menu_ExaBattlia.feverMonster.hp_max;
-				hogeData.hp = Menu_ExaBattlia.feverMonster.hp;
-				hogeData.def = Menu_ExaBattlia.feverMonster.def;
-				hogeData.def_rate = Menu_ExaBattlia.feverMonster.def;
-				hogeData.mdef = Menu_ExaBattlia.feverMonster.def;
-				hogeData.mdef_rate = Menu_ExaBattlia.feverMonster.def;
-				hogeData.resistData = Menu_ExaBattlia.feverMonster.reg_data;
-				hogeData.weakData = Menu_ExaBattlia.feverMonster.week_data;
-				hogeData.addParam = Menu_ExaBattlia.feverMonster.add_param;
-				hogeData.dispOfsY = Menu_ExaBattlia.feverMonster.disp_ofs_y;
+				GameResData.QuestMonsterParam monsterParam = new GameResData.QuestMonsterParam();
+				monsterParam.grapId = Menu_ExaBattlia.feverMonster.gid;
+				monsterParam.name = Menu_ExaBattlia.feverMonster.name;
+				monsterParam.maxHp = Menu_ExaBattlia.feverMonster.hp_max;
+				monsterParam.hp = Menu_ExaBattlia.feverMonster.hp;
+				monsterParam.def = Menu_ExaBattlia.feverMonster.def;
+				monsterParam.def_rate = Menu_ExaBattlia.feverMonster.def;
+				monsterParam.mdef = Menu_ExaBattlia.feverMonster.def;
+				monsterParam.mdef_rate = Menu_ExaBattlia.feverMonster.def;
+				monsterParam.resistData = Menu_ExaBattlia.feverMonster.reg_data;
+				monsterParam.weakData = Menu_ExaBattlia.feverMonster.week_data;
+				monsterParam.addParam = Menu_ExaBattlia.feverMonster.add_param;
+				monsterParam.dispOfsY = Menu_ExaBattlia.feverMonster.disp_ofs_y;
 				GameResData.questData.picDifficulty = Menu_ExaBattlia.feverMonster.difficulty;
-				GameResData.questMonsterDataList.Add(hogeData);
+				GameResData.questMonsterDataList.Add(monsterParam);
 			}
 		}
 		else
