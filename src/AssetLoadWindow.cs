@@ -120,8 +120,8 @@ public class AssetLoadWindow : MonoBehaviour
 
 			if( mDispNum.CompareTo( mMaxNum ) == 0 )
 			{
-				// The OK button appears only once the download stage's displayed count reaches the
-				// asset count, not after the sound and asset stages.
+				// The OK button appears once the displayed count reaches the asset count, whichever
+				// stage the load is in.
 				if( mDispNum.CompareTo( mMaxNum ) == 0 || mDispNum.CompareTo( mMaxNum ) > 0 )
 				{
 					mDispNum = mMaxNum;
