@@ -129,8 +129,8 @@ public class PrsResultFadeBg : MonoBehaviour
 			mScaleCnt -= step;
 			//演出時間が過ぎたら終了
 			if (0.0f >= mScaleCnt) {
-				// Scale is snapped to the exact final value, because stepping by deltaTime can
-				// overshoot or undershoot it.
+				// Scale is snapped to the exact final value, since the extra 0.1 in the count (see Set)
+				// overshoots it.
 				mStat = 3;
 				mWaitCnt = 5.0f;
 				mScaleCnt = 0.0f;
