@@ -106,8 +106,9 @@ public class RookieIllustLoader : MonoBehaviour
 		yield return www;
 		// 最後まで読み込む
 		if (www.error != null) {
-			// On a download error mIsLoadEnd stays false, so any wait on IsLoadEnd never ends.
+			// On a download error the load still ends: the ids stay out of the cache and have no atlas.
 			mIsLoading = false;
+			mIsLoadEnd = true;
 			Utility.Log("Download error:" + www.error + url);
 			yield break;
 		}

@@ -172,7 +172,7 @@ public class TitleDesignation : BodyMenuBase {
 	// Updateは１フレームごとに呼ばれます
 	private void Update()
 	{
-		// Illustrations are applied only once the loader reports every atlas loaded.
+		// Illustrations are applied only once the loader's load has ended (a failed download leaves them without atlas).
 		if (illustLoading && RookieIllustLoader.IsLoadEnd ()) {
 			illustLoading = false;
 			setTitle();

@@ -408,9 +408,21 @@ public class MenusSocialTests : IDisposable
 	public void APlayerWithoutMemoriasChoosesASeriesAndGetsItsMemoria()
 	{
 		server.NewPlayerFile = "rookie_player.json";
+		// the series' art cannot be downloaded: the server goes out of reach as it answers the bonuses (held half a second)
+		var outOfReach = System.Threading.Tasks.Task.Run(() => {
+			while (!server.Calls.Any(c => c.EndsWith("exabattlia/check-open"))) System.Threading.Thread.Sleep(1);
+			server.DelayMs = 500;
+			while (!server.Calls.Any(c => c.EndsWith("rookie-bonus/fetch"))) System.Threading.Thread.Sleep(1);
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+			server.DelayMs = 0;
+		});
 		ToMainMenu();
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("TitleDesignation") != null && TitleDesignation.TitleDesignationObject.transform.Find("seriesSet").gameObject.activeSelf, 600));
 		Settle();
+		Assert.True(outOfReach.IsCompleted);
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+		Assert.DoesNotContain(server.Calls, c => c.Contains("CharaIllustPack"));
+		Assert.Equal("ファイナルファンタジー", TitleDesignation.TitleDesignationObject.GetComponent<TitleDesignation>().title.text);
 		Tap("TitleDesignation/seriesSet/OkButton");
 		Assert.Contains("「剣士アルト」を", EngineLoop.Show());
 		Tap("Main Menu/RookieBonusConfirmWindow/YesButton");
