@@ -704,6 +704,12 @@ public class ChocoboMultiTests : IDisposable
 		Assert.Equal(11, mp.SearchQueuePlayerA(1, 3));
 		mp.DeleteOwnerQueuePlayerA(0);
 		Assert.Equal(1, mp.FetchQueuePlayerA().Owner);
+		// two actions sent before either arrives have their own IDs: deleting the second keeps the first
+		int first = mp.AddQueuePlayerA(2, PffMultiPlay.ePffmpAction.Normal), second = mp.AddQueuePlayerA(4, PffMultiPlay.ePffmpAction.Ability);
+		EngineLoop.RunFrames(2);
+		mp.DeleteQueuePlayerA(second);
+		Assert.Equal(first, mp.SearchQueuePlayerA(0, 2));
+		Assert.Equal(-1, mp.SearchQueuePlayerA(0, 4));
 
 		// The phases move on together; the hate decides the enemies' target.
 		mp.SetPhaseNextAll();

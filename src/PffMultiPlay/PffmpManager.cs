@@ -142,6 +142,8 @@ namespace PffMultiPlay {
 		}
 
 		private PffmpQueueManager qmCache = null;
+		// The queue entries this client has sent: each one's ID takes the next number, so no two of them share an ID.
+		private int queueIdCount = 0;
 		public PffmpQueueManager queueManager {
 			get {
 				if (qmCache == null) {
@@ -731,7 +733,7 @@ namespace PffMultiPlay {
 		/// <param name="memoria"></param>
 		/// <param name="blocks"></param>
 		public int AddQueuePlayerA(int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer) {
-			int id = this.CountLocalQueuePlayerA * 100 + MyPlayerID * 10 + 1;
+			int id = this.queueIdCount++ * 100 + MyPlayerID * 10 + 1;
 			this.photonView.RPC("RPC_AddQueuePlayerA", PT, new object[] { id, MyPlayerID, memoria, (int)actionType});
 			return id;
 		}
@@ -792,7 +794,7 @@ namespace PffMultiPlay {
 		/// <param name="memoria"></param>
 		/// <param name="blocks"></param>
 		public int AddQueuePlayerB(int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer) {
-			int id = this.CountLocalQueuePlayerB * 100 + MyPlayerID * 10 + 2;
+			int id = this.queueIdCount++ * 100 + MyPlayerID * 10 + 2;
 			this.photonView.RPC("RPC_AddQueuePlayerB", PT, new object[] { id, MyPlayerID, memoria, (int)actionType});
 			return id;
 		}
@@ -852,7 +854,7 @@ namespace PffMultiPlay {
 		/// <param name="memoria"></param>
 		/// <param name="blocks"></param>
 		public int AddQueuePlayerC(int memoria, ePffmpAction actionType, PhotonTargets PT = PhotonTargets.AllViaServer) {
-			int id = this.CountLocalQueuePlayerC * 100 + MyPlayerID * 10 + 3;
+			int id = this.queueIdCount++ * 100 + MyPlayerID * 10 + 3;
 			this.photonView.RPC("RPC_AddQueuePlayerC", PT, new object[] { id, MyPlayerID, memoria, (int)actionType});
 			return id;
 		}
@@ -975,7 +977,7 @@ namespace PffMultiPlay {
 		/// <param name="memoria"></param>
 		/// <param name="blocks"></param>
 		public int AddQueueEnemy(int target, int enemyID, PhotonTargets PT = PhotonTargets.All) {
-			int id = this.CountLocalQueueEnemy * 100 + enemyID * 10 + 4;
+			int id = this.queueIdCount++ * 100 + enemyID * 10 + 4;
 			this.photonView.RPC("RPC_AddQueueEnemy", PT, new object[] { id, target, enemyID});
 			return id;
 		}
