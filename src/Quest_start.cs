@@ -247,9 +247,8 @@ public class Quest_start : API_ActionBase
 			if (ret_data.ContainsKey("is_special"))
 			{
 				beforeIsSpecial = System.Convert.ToInt32(ret_data["is_special"]) == 1;
-				// This is always true here, because the key was just checked. So questAgain always
-				// picks Gil over Special for a special quest.
-				beforeIsGil = ret_data.ContainsKey("is_special");
+				// A gil quest that is running has its entry in UserCore.GilQuest.
+				beforeIsGil = MenuCommon.UserCore.GilQuest.ContainsKey(System.Convert.ToInt32(ret_data["group_id"]));
 				beforeGroupID = System.Convert.ToInt32(ret_data["group_id"]);
 				beforeQuestLv = System.Convert.ToInt32(ret_data["quest_lv"]);
 
