@@ -561,10 +561,11 @@ public class CharaMgr : MonoBehaviour {
 		else
 		{
 			// A value equal to the base count plays the basic attack object, any higher value
-			// plays the mystic one; each attack object plays its clip 0.
+			// plays the mystic one (the basic one if none was added); each attack object plays
+			// its clip 0.
 			gobjAnimList[mBaseAnimOfs].SetActive(false);
 			int idx = mAtkAnimId;
-			if (cnt != (int)id)
+			if (cnt != (int)id && mSpAnimId != -1)
 			{
 				idx = mSpAnimId;
 			}
@@ -608,7 +609,7 @@ public class CharaMgr : MonoBehaviour {
 		{
 			return gobjAnimList[mBaseAnimOfs];
 		}
-		else if (cnt == mActiveId)
+		else if (cnt == mActiveId || mSpAnimId == -1)
 		{
 			return gobjAnimList[mAtkAnimId];
 		}
