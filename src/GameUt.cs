@@ -12,8 +12,8 @@ public class GameUt : MonoBehaviour {
     /// スキル属性UP判定
     /// </summary>
     public static bool IsElementUp( CommandAbilityData abilityData, m_unit_weapon weaponData, Define.eCharaAttr element ) {
-        // Both sources must carry the element; the skill alone or the weapon alone is not enough.
-        if( IsElementUp( abilityData, element ) && IsElementUp( weaponData, element ) )
+        // Either source carrying the element is enough: the skill's or the weapon's.
+        if( IsElementUp( abilityData, element ) || IsElementUp( weaponData, element ) )
             return true;
         return false;
     }
