@@ -247,9 +247,9 @@ public class Quest_start : API_ActionBase
 			if (ret_data.ContainsKey("is_special"))
 			{
 				beforeIsSpecial = System.Convert.ToInt32(ret_data["is_special"]) == 1;
-				// A gil quest that is running has its entry in UserCore.GilQuest.
-				beforeIsGil = MenuCommon.UserCore.GilQuest.ContainsKey(System.Convert.ToInt32(ret_data["group_id"]));
 				beforeGroupID = System.Convert.ToInt32(ret_data["group_id"]);
+				// A gil quest that is running has its entry in UserCore.GilQuest.
+				beforeIsGil = MenuCommon.UserCore.GilQuest.ContainsKey(beforeGroupID);
 				beforeQuestLv = System.Convert.ToInt32(ret_data["quest_lv"]);
 
 				m_quest goldenQuest = Utility.getQuestStageData(beforeGroupID, beforeQuestLv);
